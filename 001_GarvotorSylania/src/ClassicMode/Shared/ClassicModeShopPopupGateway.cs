@@ -1,0 +1,10 @@
+namespace Garvotor.Sylania.ClassicMode.Shared
+{
+    /// <summary>
+    /// Opens the shop popup.
+    /// </summary>
+    public interface ClassicModeShopPopupGateway
+    {
+        void ShowShopPopup();
+    }
+}

@@ -1,0 +1,14 @@
+namespace Garvotor.Sylania.Dock.Presentation
+{
+    /// <summary>
+    /// Dock tabs.
+    /// </summary>
+    public enum DockLocation
+    {
+        Shop,
+        Games,
+        Home,
+        Teams,
+        Ranking
+    }
+}

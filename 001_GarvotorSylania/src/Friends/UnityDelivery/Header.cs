@@ -1,0 +1,11 @@
+namespace Garvotor.Sylania.Friends.UnityDelivery
+{
+    /// <summary>
+    /// Group a search result belongs to.
+    /// </summary>
+    public enum Header
+    {
+        Friends,
+        Other
+    }
+}

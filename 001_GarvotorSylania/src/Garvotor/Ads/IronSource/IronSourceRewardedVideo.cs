@@ -1,0 +1,94 @@
+using Garvotor.Ads.Framework;
+using Garvotor.Ads.Formats;
+using Functional.Maybe;
+using UniRx;
+using System;
+
+namespace Garvotor.Ads.IronSource
+{
+    public class IronSourceRewardedVideo : IRewardedVideo
+    {
+        private string adunitid;
+        private IIronSourceWrapper ironSourceWrapper;
+        private bool expired;
+
+        public IronSourceRewardedVideo(string adunitid, IIronSourceWrapper ironSourceWrapper)
+        {
+            this.adunitid = adunitid;
+            this.ironSourceWrapper = ironSourceWrapper;
+        }
+
+        ISubject<Unit> close = new Subject<Unit>();
+        public IObservable<Unit> OnClose { get { return close; } }
+
+        ISubject<Unit> click = new Subject<Unit>();
+        public IObservable<Unit> OnClick { get { return click; } }
+
+        ISubject<Unit> demandOnlyClick = new Subject<Unit>();
+        public IObservable<Unit> OnDemandOnlyClick { get { return demandOnlyClick; } }
+
+        ISubject<RewardedVideoReward> reward = new Subject<RewardedVideoReward>();
+        public IObservable<RewardedVideoReward> OnReward { get { return reward; } }
+
+        ISubject<string> failToShow = new Subject<string>();
+        public IObservable<string> OnFailToShow { get { return failToShow; } }
+
+        public Maybe<RewardedVideoReward> Reward { get; private set; }
+        public bool IsExpired()
+        {
+            return expired;
+        }
+        /// <summary>
+        /// Handlers are attached and expired is set inside the started callback, both before any
+        /// event can arrive.
+        /// </summary>
+        public void Show()
+        {
+            ironSourceWrapper.ShowRewardedVideo(adunitid, () =>
+           {
+               ironSourceWrapper.OnRewardedVideoAdClickedEvent += OnRewardedVideoAdClickedHandler;
+               ironSourceWrapper.OnRewardedVideoAdClosedEvent += OnRewardedVideoAdClosedHandler;
+               ironSourceWrapper.OnRewardedVideoAdRewardedEvent += OnRewardedVideoAdRewardedHandler;
+               // Once expired is set here, Dispose returns early and never removes these handlers.
+               // They stay attached to the wrapper after close.
+               expired = true;
+           },
+                 IronSourceAdsUtils.ThrowIronSourceException);
+        }
+        void OnRewardedVideoAdClickedHandler(IronSourcePlacement placement)
+        {
+            click.OnNext(Unit.Default);
+            click.OnCompleted();
+        }
+
+        void OnRewardedVideoAdRewardedHandler(IronSourcePlacement placement)
+        {
+            // Reward is stored before it is emitted, so subscribers that read Reward during OnNext
+            // see it; the reward stream completes after one value.
+            Reward = new RewardedVideoReward(placement.getRewardName(), placement.getRewardAmount()).ToMaybe();
+            reward.OnNext(Reward.Value);
+            reward.OnCompleted();
+        }
+
+        void OnRewardedVideoAdClosedHandler()
+        {
+            close.OnNext(Unit.Default);
+            close.OnCompleted();
+            // Dispose is a no-op at this point because expired was already set when the show
+            // started.
+            this.Dispose();
+        }
+
+        public void Dispose()
+        {
+            if (this.expired)
+                return;
+            ironSourceWrapper.OnRewardedVideoAdClickedEvent -= OnRewardedVideoAdClickedHandler;
+            ironSourceWrapper.OnRewardedVideoAdClosedEvent -= OnRewardedVideoAdClosedHandler;
+            ironSourceWrapper.OnRewardedVideoAdRewardedEvent -= OnRewardedVideoAdRewardedHandler;
+            expired = true;
+        }
+
+    }
+
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Garvotor.Sylania.Inventory.Core.Domain
+{
+    public class NegativeCurrencyException : Exception
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Garvotor.Sylania.Notifications.Core.Domain
+{
+    public static class NotificationType
+    {
+        /// <summary>
+        /// Type string matched against incoming notifications.
+        /// </summary>
+        public const string FullRefill = "FullRefill";
+    }
+}

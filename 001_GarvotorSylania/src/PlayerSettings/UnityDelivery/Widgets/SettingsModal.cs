@@ -1,0 +1,50 @@
+using System;
+using Garvotor.Sylania.Shared.UnityDelivery.Modals;
+using Garvotor.Translation;
+
+namespace Garvotor.Sylania.PlayerSettings.UnityDelivery.Widgets
+{
+    /// <summary>
+    /// Translated confirmation dialogs for logging out and for requiring a password.
+    /// </summary>
+    public class SettingsModal
+    {
+        private readonly ModalWidget modal;
+        private readonly Translator translator;
+
+        /// <summary>
+        /// Parameterless constructor for subclasses; its fields stay null, so the base methods
+        /// cannot be used from it.
+        /// </summary>
+        protected SettingsModal()
+        {
+        }
+
+        public SettingsModal(ModalWidget modalWidget, Translator translator)
+        {
+            modal = modalWidget;
+            this.translator = translator;
+        }
+
+        public virtual void ShowLogoutConfirmation(Action onOk, Action onCancel)
+        {
+            modal.ShowConfirmation(Translate("TID_attention"),
+                Translate("TID_confirm_exit_app"),
+                Translate("TID_ok"),
+                Translate("TID_cancel"), onOk, onCancel);
+        }
+
+        public virtual void ShowSetPassword(Action onOk, Action onCancel)
+        {
+            modal.ShowConfirmation(Translate("TID_must_set_pass_title"),
+                Translate("TID_must_set_pass_desc"),
+                Translate("TID_ok"),
+                Translate("TID_cancel"), onOk, onCancel);
+        }
+
+        private string Translate(string key)
+        {
+            return translator.Translate(key);
+        }
+    }
+}

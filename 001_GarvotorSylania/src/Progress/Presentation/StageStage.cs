@@ -1,0 +1,12 @@
+namespace Garvotor.Sylania.Progress.Presentation
+{
+    /// <summary>
+    /// Lock state of a progress stage.
+    /// </summary>
+    public enum StageStage
+    {
+        LOCKED,
+        UNLOCKED,
+        UNLOCK
+    }
+}

@@ -1,0 +1,7 @@
+namespace Garvotor.Sylania.QuestionReports.Core.Domain
+{
+    public interface QuestionReportMetricsGateway
+    {
+        void SendQuestionReportMetric(QuestionReport questionReport);
+    }
+}

@@ -1,0 +1,14 @@
+using Functional.Maybe;
+
+namespace Garvotor.Sylania.Questions.Shared
+{
+    public interface QuestionPlayerDetailsGateway
+    {
+
+        /// <summary>
+        /// Empty when no player id is known.
+        /// </summary>
+        Maybe<long> GetId();
+
+    }
+}

@@ -1,0 +1,30 @@
+using UniRx;
+
+namespace Garvotor.Sylania.Tutorial.Presentation.Events
+{
+    /// <summary>
+    /// Tutorial step for picking a game mode, run only while the classic board step is still ahead.
+    /// </summary>
+    public class GameModeSelectionEvent : TutorialEvent
+    {
+        public GameModeSelectionEvent() : base(TutorialStep.GAME_MODE_SELECTION){}
+
+        public override IObservable<Unit> Execute(TutorialView view)
+        {
+            return ShowStep(view.ShowGameModeSelection);
+        }
+
+        /// <summary>
+        /// If the classic board step is unavailable, this step is marked skipped instead of shown,
+        /// so it will not be offered later.
+        /// </summary>
+        public override bool ShouldExecute()
+        {
+            if (IsStepAvailable(TutorialStep.CLASSIC_BOARD)){
+                return true;
+            }
+            SkipStep(TutorialStep.GAME_MODE_SELECTION);
+            return false;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Almenix.Core.Exceptions
+{
+    /// <summary>
+    /// An ArgumentException with no message or parameter name.
+    /// </summary>
+    public class InvalidArgumentException : ArgumentException
+    {
+        public InvalidArgumentException()
+        {
+        }
+    }
+}

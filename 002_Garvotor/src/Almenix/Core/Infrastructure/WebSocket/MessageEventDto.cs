@@ -1,0 +1,9 @@
+namespace Almenix.Core.Infrastructure.WebSocket
+{
+    /// <summary>
+    /// Empty marker type.
+    /// </summary>
+    public class MessageEventDto
+    {
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Linq;
+using Almenix.Core.Actions.Clans;
+using Almenix.Core.Domain.Clans;
+using Functional.Maybe;
+using UniRx;
+
+namespace Almenix.Presentation.Clans.Ranking
+{
+    /// <summary>
+    /// Loads one ranking, using the model's filter, when the view loads.
+    /// </summary>
+    public class RankingPresenter
+    {
+        private RankingViewModel model;
+        private readonly RankingView view;
+        private readonly GetClansRanking getClansRanking;
+
+        public RankingPresenter(RankingView view, RankingViewModel model, GetClansRanking getClansRanking)
+        {
+            this.view = view;
+            this.model = model;
+            this.getClansRanking = getClansRanking;
+        }
+
+        public void DidLoad()
+        {
+            getClansRanking.Execute(
+                        model.Filter.Country.ToMaybe()
+                    )
+                    .Subscribe(
+                        ranking =>
+                        {
+                            // Replaces the items with a new list each time, then redraws.
+                            model.Items = ranking.Select(clan => new RankingItemViewModel(clan)).ToList();
+                            view.UpdateView(model);
+                        },
+                        exception => { }
+                    );
+        }
+
+        public void DidAppear()
+        {
+        }
+
+        public void WillDisappear()
+        {
+        }
+
+        public void DidUnload()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Almenix.Core.Domain.Clans;
+using UniRx;
+
+namespace Almenix.Utils
+{
+    /// <summary>
+    /// A stream of online-user updates.
+    /// </summary>
+    public interface OnlineUsersWatcher
+    {
+        IObservable<OnlineUsers> Observe();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Garvotor.Platform.WebModal
+{
+    public class UnityWebModalFactory
+    {
+        public static IWebModal CreateModal()
+        {
+            return DefaultWebModal.Create();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using UniRx;
+
+using Garvotor.Sylania.Bingo.Core;
+
+namespace Garvotor.Sylania.Bingo.Shared
+{
+    /// <summary>
+    /// Exit returns an observable; PresentQuestionOf takes the category to show.
+    /// </summary>
+    public interface BingoNavigatorGateway
+    {
+        UniRx.IObservable<UniRx.Unit> Exit();
+
+        void PresentQuestionOf(BingoCategory bingoCategory);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Garvotor.Sylania.NewsFeed.Core.Actions.Gateway
+{
+    /// <summary>
+    /// Leaves the news feed module.
+    /// </summary>
+    public interface NewsFeedNavigatorGateway
+    {
+        void ExitModule();
+    }
+}

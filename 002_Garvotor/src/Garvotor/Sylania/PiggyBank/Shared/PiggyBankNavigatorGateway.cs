@@ -1,0 +1,10 @@
+namespace Garvotor.Sylania.PiggyBank.Shared
+{
+    /// <summary>
+    /// Leaves the piggy bank module.
+    /// </summary>
+    public interface PiggyBankNavigatorGateway
+    {
+        void ExitModule();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Garvotor.Sylania.QuestionDisplay.Shared
+{
+    /// <summary>
+    /// Debug switch for revealing the correct answer.
+    /// </summary>
+    public interface DebugTogglesGateway
+    {
+        bool ShouldShowCorrectAnswer();
+    }
+}

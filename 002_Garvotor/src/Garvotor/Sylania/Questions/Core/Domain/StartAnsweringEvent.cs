@@ -1,0 +1,7 @@
+namespace Garvotor.Sylania.Questions.Core.Domain
+{
+
+    public class StartAnsweringEvent : AnswerEvent
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Garvotor.Sylania.Shop.Core
+{
+	/// <summary>
+	/// Remote switches for shop features.
+	/// </summary>
+	public interface ShopFeatureChecker
+	{
+		bool AreVipSubscriptionsEnabled();
+        bool AreDailyDealsEnabled();
+        bool IsPackPromoPopupEnabled();
+	}
+}

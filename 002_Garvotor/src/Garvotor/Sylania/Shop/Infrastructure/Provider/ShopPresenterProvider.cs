@@ -1,0 +1,83 @@
+using Garvotor.Sylania.Shop.Presentation;
+using Garvotor.Sylania.Shop.UnityDelivery;
+using UnityEngine;
+
+namespace Garvotor.Sylania.Shop.Infrastructure.Provider
+{
+    /// <summary>
+    /// Builds a new presenter on every call, while the services it pulls in come back as shared
+    /// instances from the registry.
+    /// </summary>
+    public class ShopPresenterProvider
+    {
+        internal static ShopScreenPresenter ProvideShopScreenPresenter(UnityShopScreenView shopScreen)
+        {
+            return new ShopScreenPresenter(
+                shopScreen,
+                ProvideShopWidgetPresenterFactory(),
+                ShopServicesProvider.ProvideShopInventoryGateway(),
+                ShopConfigurationProvider.ProvideShopNavigator());
+        }
+
+        internal static ShopPopupPresenter ProvideShopPopupPresenter(
+            UnityShopPopupView shopPopupView)
+        {
+
+            return new ShopPopupPresenter(
+                shopPopupView,
+                ProvideShopWidgetPresenterFactory(),
+                ShopConfigurationProvider.ProvideShopNavigator());
+        }
+
+        /// <summary>
+        /// A new factory is built per presenter, but the shop, deal and badge services it gets are
+        /// the shared registry instances.
+        /// </summary>
+        private static ShopWidgetPresenterFactory ProvideShopWidgetPresenterFactory()
+        {
+            var shopService = ShopServicesProvider.ProvideShopService();
+            return new ShopWidgetPresenterFactory(shopService,
+                ShopConfigurationProvider.ProvideTranslator(),
+                ShopConfigurationProvider.ProvideLoaderView(),
+                ShopSubscriptionsServiceProvider.ProvideVipSubscriptionsChecker(),
+                ShopConfigurationProvider.ProvideFeatureChecker(),
+                ShopConfigurationProvider.ProvideShopMetrics(),
+                ShopServicesProvider.ProvideDealService(),
+                ShopServicesProvider.ProvideBadgeNotifier(),
+				ShopConfigurationProvider.ProvideHasEnoughCurrencyInInventoryGateway(),
+                ShopConfigurationProvider.ProvideIsFeatureEnabledGateway());
+        }
+
+        public static PurchaseModalPresenter ProvidePurchaseModalWidgetPresenter(PurchaseModalWidget purchaseModal)
+        {
+            return new PurchaseModalPresenter(purchaseModal,
+                ShopConfigurationProvider.ProvideTranslator());
+        }
+
+        /// <summary>
+        /// The promo execution rules and offer details must be registered before this is called;
+        /// they are read once at construction.
+        /// </summary>
+        public static IPromoOfferModule ProvidePromoOfferModule()
+        {
+            return new PromoOfferModule(
+                ShopConfigurationProvider.ProvideShopNavigator(), 
+                ShopActionProvider.ProvideFetchAvailablePromo(),
+                ShopConfigurationProvider.ProvidePromoOfferExecutionRules(),
+                ShopConfigurationProvider.ProvidePromoOfferDetails());
+        }
+
+        /// <summary>
+        /// Uses the foreground loader, so the spinner for this popup is separate from the one used
+        /// by the shop widgets.
+        /// </summary>
+        public static PackPromoPopupPresenter ProvidePackPromoPopupPresenter(UnityPackPromoPopup view)
+        {
+            return new PackPromoPopupPresenter(
+                view,
+                ShopConfigurationProvider.ProvideForegroundLoaderView(),
+                ShopActionProvider.ProvideBuyProduct(),
+                ShopServicesProvider.ProvideShopService());
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ItemRequests.Core.Domain
+{
+    /// <summary>
+    /// Component with an explicit Start step.
+    /// </summary>
+    public interface Startable
+    {
+        void Start();
+    }
+}

@@ -1,0 +1,10 @@
+namespace ItemRequests.Core.Events
+{
+    /// <summary>
+    /// An event that writes its data into a Trackable.
+    /// </summary>
+    public interface AnalyticsEvent
+    {
+        void Parse (Trackable trackable);
+    }
+}
