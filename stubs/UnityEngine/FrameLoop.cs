@@ -1,0 +1,242 @@
+// Part of the UnityEngine stand-in (no such type in Unity): the player loop with simulated time.
+// Each frame advances Time by 1/60 s, then runs Start, Update, coroutines, LateUpdate, the end of the frame
+// and the pending Destroy calls, so that runs repeat exactly. The Player and the tests drive it.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace UnityEngine
+{
+    public static class FrameLoop
+    {
+        public const float FrameSeconds = 1f / 60f;
+
+        private static readonly List<Action> Posted = new List<Action>();
+        private static readonly List<KeyValuePair<Object, float>> PendingDestroys = new List<KeyValuePair<Object, float>>();
+        private static int pendingRequests;
+
+        internal static bool AtEndOfFrame { get; private set; }
+
+        /// <summary>Raised after the scripts' Update calls of each frame.</summary>
+        public static event Action Updated;
+
+        /// <summary>Raised after the scripts' LateUpdate calls of each frame.</summary>
+        public static event Action LateUpdated;
+
+        /// <summary>Raised at the end of each frame, before the pending Destroy calls.</summary>
+        public static event Action EndOfFrame;
+
+        /// <summary>Number of outside operations (web requests) still in flight.</summary>
+        public static int PendingOperations
+        {
+            get { return pendingRequests; }
+        }
+
+        /// <summary>Queues an action to run on the frame loop's thread at the start of the next frame (safe from any thread).</summary>
+        public static void Post(Action action)
+        {
+            lock (Posted)
+            {
+                Posted.Add(action);
+            }
+        }
+
+        internal static void OperationStarted()
+        {
+            Interlocked.Increment(ref pendingRequests);
+        }
+
+        internal static void OperationEnded()
+        {
+            Interlocked.Decrement(ref pendingRequests);
+        }
+
+        internal static void ScheduleDestroy(Object target, float delay)
+        {
+            if (target.isDestroyPending)
+            {
+                return;
+            }
+            if (delay <= 0f)
+            {
+                target.isDestroyPending = true;
+            }
+            PendingDestroys.Add(new KeyValuePair<Object, float>(target, Time.time + delay));
+        }
+
+        /// <summary>Runs one frame.</summary>
+        public static void RunFrame()
+        {
+            Time.Advance(FrameSeconds);
+            RunPosted();
+            foreach (var behaviour in SceneObjects.AllBehaviours())
+            {
+                if (!behaviour.started && behaviour.enableCalled && !behaviour.isDestroyed)
+                {
+                    behaviour.started = true;
+                    var routine = behaviour.CallMessage("Start", null) as System.Collections.IEnumerator;
+                    if (routine != null && behaviour.isActiveAndEnabled)
+                    {
+                        Coroutines.Start(behaviour, routine, "Start");
+                    }
+                }
+            }
+            CallOnActive("Update");
+            Invoker.RunDue();
+            Raise(Updated);
+            Coroutines.ResumeAfterUpdate();
+            CallOnActive("LateUpdate");
+            Raise(LateUpdated);
+            AtEndOfFrame = true;
+            Coroutines.ResumeAtEndOfFrame();
+            Raise(EndOfFrame);
+            AtEndOfFrame = false;
+            RunDestroys();
+        }
+
+        /// <summary>Runs the given number of frames.</summary>
+        public static void RunFrames(int count)
+        {
+            for (var i = 0; i < count; i++)
+            {
+                RunFrame();
+            }
+        }
+
+        /// <summary>Runs frames until the simulated clock has moved on by the given seconds.</summary>
+        public static void RunSeconds(float seconds)
+        {
+            RunFrames((int)Math.Ceiling(seconds / FrameSeconds - 0.0001));
+        }
+
+        /// <summary>
+        /// Runs frames while outside operations (web requests) are in flight, waiting real time between frames,
+        /// until none is left or the real-time limit passes; then one more frame so their results are read.
+        /// Returns false when the limit passed first.
+        /// </summary>
+        public static bool RunUntilSettled(TimeSpan limit)
+        {
+            var deadline = DateTime.UtcNow + limit;
+            while (pendingRequests > 0 && DateTime.UtcNow < deadline)
+            {
+                RunFrame();
+                Thread.Sleep(5);
+            }
+            RunFrame();
+            return pendingRequests == 0;
+        }
+
+        /// <summary>Ends the run: OnApplicationQuit on every script, then OnDisable and OnDestroy.</summary>
+        public static void Quit()
+        {
+            Application.RaiseQuitting();
+            foreach (var behaviour in SceneObjects.AllBehaviours())
+            {
+                if (!behaviour.isDestroyed)
+                {
+                    behaviour.CallMessage("OnApplicationQuit", null);
+                }
+            }
+            foreach (var gameObject in SceneObjects.All())
+            {
+                if (gameObject && gameObject.transform.parent == null)
+                {
+                    gameObject.DestroyNow();
+                }
+            }
+        }
+
+        /// <summary>Forgets the scene, the clock and all pending work (for tests that each start afresh).</summary>
+        public static void Reset()
+        {
+            foreach (var gameObject in SceneObjects.All())
+            {
+                if (gameObject && gameObject.transform.parent == null)
+                {
+                    gameObject.DestroyNow();
+                }
+            }
+            SceneObjects.Clear();
+            Coroutines.Clear();
+            Invoker.Clear();
+            PendingDestroys.Clear();
+            lock (Posted)
+            {
+                Posted.Clear();
+            }
+            Time.Reset();
+        }
+
+        /// <summary>Destroys every scene object not kept with DontDestroyOnLoad (a scene load).</summary>
+        internal static void UnloadScene()
+        {
+            foreach (var gameObject in SceneObjects.All())
+            {
+                if (gameObject && gameObject.transform.parent == null && !gameObject.keepOnLoad)
+                {
+                    gameObject.DestroyNow();
+                }
+            }
+        }
+
+        private static void RunPosted()
+        {
+            Action[] actions;
+            lock (Posted)
+            {
+                actions = Posted.ToArray();
+                Posted.Clear();
+            }
+            foreach (var action in actions)
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception exception)
+                {
+                    Debug.LogException(exception);
+                }
+            }
+        }
+
+        private static void CallOnActive(string message)
+        {
+            foreach (var behaviour in SceneObjects.AllBehaviours())
+            {
+                if (behaviour.started && behaviour.enableCalled && !behaviour.isDestroyed)
+                {
+                    behaviour.CallMessage(message, null);
+                }
+            }
+        }
+
+        private static void Raise(Action handlers)
+        {
+            if (handlers == null)
+            {
+                return;
+            }
+            try
+            {
+                handlers();
+            }
+            catch (Exception exception)
+            {
+                Debug.LogException(exception);
+            }
+        }
+
+        private static void RunDestroys()
+        {
+            foreach (var pending in PendingDestroys.ToArray())
+            {
+                if (pending.Value <= Time.time)
+                {
+                    PendingDestroys.Remove(pending);
+                    pending.Key.DestroyNow();
+                }
+            }
+        }
+    }
+}
