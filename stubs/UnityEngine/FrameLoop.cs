@@ -85,6 +85,7 @@ namespace UnityEngine
             Invoker.RunDue();
             Raise(Updated);
             Coroutines.ResumeAfterUpdate();
+            Animator.AdvanceAll();
             CallOnActive("LateUpdate");
             Raise(LateUpdated);
             AtEndOfFrame = true;
@@ -159,6 +160,7 @@ namespace UnityEngine
             SceneObjects.Clear();
             Coroutines.Clear();
             Invoker.Clear();
+            Animator.Clear();
             PendingDestroys.Clear();
             lock (Posted)
             {

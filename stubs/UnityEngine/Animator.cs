@@ -1,0 +1,380 @@
+// Stands in for UnityEngine.Animator, Animation and StateMachineBehaviour. No clips exist here, so the animator's
+// controller plays each state for a fixed simulated time: SetTrigger or Play enters a state named after the trigger,
+// its behaviours get OnStateEnter, OnStateUpdate each frame with the normalized time, and OnStateExit when it ends.
+// The controller holds every state machine behaviour the code asks it for.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class Animator : Behaviour
+    {
+        /// <summary>How long each state plays, in simulated seconds.</summary>
+        public const float StateSeconds = 0.25f;
+
+        private static readonly List<Animator> Playing = new List<Animator>();
+
+        private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+        private readonly Dictionary<int, int> integers = new Dictionary<int, int>();
+        private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        private readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        private string stateName;
+        private float stateTime;
+
+        public float speed { get; set; } = 1f;
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        public bool applyRootMotion { get; set; }
+
+        public AnimatorUpdateMode updateMode { get; set; }
+
+        public bool isInitialized
+        {
+            get { return true; }
+        }
+
+        public static int StringToHash(string name)
+        {
+            var hash = 17;
+            foreach (var character in name)
+            {
+                hash = hash * 31 + character;
+            }
+            return hash;
+        }
+
+        public void SetTrigger(string name)
+        {
+            Enter(name);
+        }
+
+        public void SetTrigger(int id)
+        {
+            Enter(id.ToString());
+        }
+
+        public void ResetTrigger(string name)
+        {
+        }
+
+        public void ResetTrigger(int id)
+        {
+        }
+
+        public void Play(string name)
+        {
+            Enter(name);
+        }
+
+        public void Play(string name, int layer)
+        {
+            Enter(name);
+        }
+
+        public void Play(string name, int layer, float normalizedTime)
+        {
+            Enter(name);
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            bools[StringToHash(name)] = value;
+        }
+
+        public void SetBool(int id, bool value)
+        {
+            bools[id] = value;
+        }
+
+        public bool GetBool(string name)
+        {
+            return GetBool(StringToHash(name));
+        }
+
+        public bool GetBool(int id)
+        {
+            bool value;
+            return bools.TryGetValue(id, out value) && value;
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            integers[StringToHash(name)] = value;
+        }
+
+        public int GetInteger(string name)
+        {
+            int value;
+            return integers.TryGetValue(StringToHash(name), out value) ? value : 0;
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            floats[StringToHash(name)] = value;
+        }
+
+        public float GetFloat(string name)
+        {
+            float value;
+            return floats.TryGetValue(StringToHash(name), out value) ? value : 0f;
+        }
+
+        public void Rebind()
+        {
+            bools.Clear();
+            integers.Clear();
+            floats.Clear();
+            Playing.Remove(this);
+            stateName = null;
+        }
+
+        public void Update(float deltaTime)
+        {
+            Advance(deltaTime);
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo(stateName ?? string.Empty, stateName == null ? 1f : stateTime / StateSeconds, StateSeconds);
+        }
+
+        public T GetBehaviour<T>() where T : StateMachineBehaviour
+        {
+            foreach (var behaviour in behaviours)
+            {
+                var found = behaviour as T;
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            if (typeof(T).IsAbstract)
+            {
+                return null;
+            }
+            var created = ScriptableObject.CreateInstance<T>();
+            behaviours.Add(created);
+            return created;
+        }
+
+        public T[] GetBehaviours<T>() where T : StateMachineBehaviour
+        {
+            return new[] { GetBehaviour<T>() };
+        }
+
+        private void Enter(string name)
+        {
+            if (stateName != null)
+            {
+                Notify(behaviour => behaviour.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0));
+            }
+            stateName = name;
+            stateTime = 0f;
+            if (!Playing.Contains(this))
+            {
+                Playing.Add(this);
+            }
+            Notify(behaviour => behaviour.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0));
+        }
+
+        private void Advance(float deltaTime)
+        {
+            if (stateName == null)
+            {
+                return;
+            }
+            stateTime += deltaTime * speed;
+            Notify(behaviour => behaviour.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0));
+            if (stateName != null && stateTime >= StateSeconds)
+            {
+                var ended = GetCurrentAnimatorStateInfo(0);
+                stateName = null;
+                Playing.Remove(this);
+                Notify(behaviour => behaviour.OnStateExit(this, ended, 0));
+            }
+        }
+
+        private void Notify(Action<StateMachineBehaviour> call)
+        {
+            foreach (var behaviour in behaviours.ToArray())
+            {
+                try
+                {
+                    call(behaviour);
+                }
+                catch (Exception exception)
+                {
+                    Debug.LogException(exception, this);
+                }
+            }
+        }
+
+        /// <summary>Moves the playing animators on by one frame (the frame loop calls it after the coroutines).</summary>
+        internal static void AdvanceAll()
+        {
+            foreach (var animator in Playing.ToArray())
+            {
+                if (!animator)
+                {
+                    Playing.Remove(animator);
+                    continue;
+                }
+                if (animator.isActiveAndEnabled)
+                {
+                    animator.Advance(animator.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+                }
+            }
+        }
+
+        internal static void Clear()
+        {
+            Playing.Clear();
+        }
+    }
+
+    public enum AnimatorUpdateMode
+    {
+        Normal = 0,
+        AnimatePhysics = 1,
+        UnscaledTime = 2
+    }
+
+    public partial class RuntimeAnimatorController : Object
+    {
+    }
+
+    public partial struct AnimatorStateInfo
+    {
+        private readonly string name;
+
+        internal AnimatorStateInfo(string name, float normalizedTime, float length)
+        {
+            this.name = name;
+            this.normalizedTime = normalizedTime;
+            this.length = length;
+        }
+
+        public float normalizedTime { get; private set; }
+
+        public float length { get; private set; }
+
+        public float speed
+        {
+            get { return 1f; }
+        }
+
+        public bool loop
+        {
+            get { return false; }
+        }
+
+        public int shortNameHash
+        {
+            get { return Animator.StringToHash(name ?? string.Empty); }
+        }
+
+        public int fullPathHash
+        {
+            get { return Animator.StringToHash("Base Layer." + (name ?? string.Empty)); }
+        }
+
+        public bool IsName(string stateName)
+        {
+            return stateName == name || stateName == "Base Layer." + name;
+        }
+
+        public bool IsTag(string tag)
+        {
+            return false;
+        }
+    }
+
+    public abstract partial class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+
+        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+
+        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+
+        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash)
+        {
+        }
+
+        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash)
+        {
+        }
+    }
+
+    /// <summary>The legacy animation component: plays its clip for the clip's length on the simulated clock.</summary>
+    public sealed partial class Animation : Behaviour, System.Collections.IEnumerable
+    {
+        private float startedAt = -1f;
+
+        public AnimationClip clip { get; set; }
+
+        public bool playAutomatically { get; set; } = true;
+
+        public WrapMode wrapMode { get; set; }
+
+        public bool isPlaying
+        {
+            get { return startedAt >= 0f && Time.time - startedAt < (clip == null ? 0f : clip.length); }
+        }
+
+        public bool Play()
+        {
+            startedAt = Time.time;
+            return true;
+        }
+
+        public bool Play(string animation)
+        {
+            return Play();
+        }
+
+        public void Stop()
+        {
+            startedAt = -1f;
+        }
+
+        public bool IsPlaying(string name)
+        {
+            return isPlaying;
+        }
+
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            return new object[0].GetEnumerator();
+        }
+    }
+
+    public sealed partial class AnimationClip : Object
+    {
+        public float length { get; set; }
+
+        public bool legacy { get; set; }
+    }
+
+    public sealed partial class AnimationEvent
+    {
+        public string functionName { get; set; }
+
+        public float time { get; set; }
+    }
+}
