@@ -1,11 +1,13 @@
 using System;
 using System.Reflection;
+using UnityEngine;
 
 namespace Player
 {
     /// <summary>
-    /// Stands for the Unity player: loads the game's assembly and looks its scene's entry script up by
-    /// name, the way the main scene names it.
+    /// Stands for the Unity player: loads the game's assembly, builds what the main scene holds (a Canvas and the
+    /// Context script, looked up by name the way the scene names it, with its canvas field set), then runs the
+    /// engine stand-in's frames as the commands on stdin say, and ends with OnApplicationQuit.
     /// </summary>
     public static class Program
     {
@@ -20,8 +22,31 @@ namespace Player
                 Console.Error.WriteLine(ContextTypeName + " is not built yet: see Excluded.props.");
                 return 1;
             }
-            Console.WriteLine("Found " + contextType.FullName + "; the scene comes with the engine stand-in.");
+            BuildScene(contextType);
+            FrameLoop.RunFrame();
+            var commands = new Commands(Console.Out);
+            string line;
+            while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                if (!commands.Run(line))
+                {
+                    break;
+                }
+            }
+            FrameLoop.Quit();
             return 0;
+        }
+
+        /// <summary>The main scene: a Canvas, and the Context with its serialized canvas field set before it wakes.</summary>
+        public static Component BuildScene(Type contextType)
+        {
+            var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
+            var contextObject = new GameObject("Context");
+            contextObject.SetActive(false);
+            var context = contextObject.AddComponent(contextType);
+            contextType.GetField("canvas", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(context, canvas);
+            contextObject.SetActive(true);
+            return context;
         }
     }
 }

@@ -14,6 +14,13 @@ namespace UnityEngine
         private static readonly List<Action> Posted = new List<Action>();
         private static readonly List<KeyValuePair<Object, float>> PendingDestroys = new List<KeyValuePair<Object, float>>();
         private static int pendingRequests;
+        private static DateTime lastOperationChange = DateTime.UtcNow;
+
+        /// <summary>
+        /// How long (real time) a frame waits for outside operations in flight before it runs, so that answers
+        /// from real servers arrive between two frames and simulated runs repeat. Zero turns the wait off.
+        /// </summary>
+        public static TimeSpan OperationWaitLimit = TimeSpan.FromSeconds(10);
 
         internal static bool AtEndOfFrame { get; private set; }
 
@@ -41,14 +48,27 @@ namespace UnityEngine
             }
         }
 
-        internal static void OperationStarted()
+        /// <summary>Tells the loop an outside operation (a web request) started; stand-ins call it from any thread.</summary>
+        public static void OperationStarted()
         {
             Interlocked.Increment(ref pendingRequests);
+            lastOperationChange = DateTime.UtcNow;
         }
 
-        internal static void OperationEnded()
+        /// <summary>Tells the loop an outside operation ended.</summary>
+        public static void OperationEnded()
         {
             Interlocked.Decrement(ref pendingRequests);
+            lastOperationChange = DateTime.UtcNow;
+        }
+
+        /// <summary>Waits (real time) while operations are in flight and the last one started or ended within the limit.</summary>
+        private static void WaitForOperations()
+        {
+            while (pendingRequests > 0 && DateTime.UtcNow - lastOperationChange < OperationWaitLimit)
+            {
+                Thread.Sleep(1);
+            }
         }
 
         internal static void ScheduleDestroy(Object target, float delay)
@@ -67,6 +87,7 @@ namespace UnityEngine
         /// <summary>Runs one frame.</summary>
         public static void RunFrame()
         {
+            WaitForOperations();
             Time.Advance(FrameSeconds);
             RunPosted();
             foreach (var behaviour in SceneObjects.AllBehaviours())
@@ -111,19 +132,21 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs frames while outside operations (web requests) are in flight, waiting real time between frames,
-        /// until none is left or the real-time limit passes; then one more frame so their results are read.
-        /// Returns false when the limit passed first.
+        /// Waits (real time) for the outside operations in flight, runs a frame so their results are read, and goes on
+        /// while that frame starts new ones, until none is left or the limit passes. Returns false when the limit passed.
         /// </summary>
         public static bool RunUntilSettled(TimeSpan limit)
         {
             var deadline = DateTime.UtcNow + limit;
-            while (pendingRequests > 0 && DateTime.UtcNow < deadline)
+            do
             {
+                while (pendingRequests > 0 && DateTime.UtcNow < deadline)
+                {
+                    Thread.Sleep(1);
+                }
                 RunFrame();
-                Thread.Sleep(5);
             }
-            RunFrame();
+            while (pendingRequests > 0 && DateTime.UtcNow < deadline);
             return pendingRequests == 0;
         }
 
