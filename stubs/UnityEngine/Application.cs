@@ -48,9 +48,17 @@ namespace UnityEngine
             get { return RuntimePlatform.LinuxPlayer; }
         }
 
+        /// <summary>Environment variable giving the version the player was built with.</summary>
+        public const string VersionVariable = "UNITY_APP_VERSION";
+
+        /// <summary>The version the player was built with: UNITY_APP_VERSION, else 1.0.0.</summary>
         public static string version
         {
-            get { return "1.0.0"; }
+            get
+            {
+                var built = Environment.GetEnvironmentVariable(VersionVariable);
+                return string.IsNullOrEmpty(built) ? "1.0.0" : built;
+            }
         }
 
         public static string unityVersion

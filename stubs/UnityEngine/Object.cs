@@ -173,6 +173,7 @@ namespace UnityEngine
             target.DestroyNow();
         }
 
+        /// <summary>Keeps a root object (and all below it) through scene loads; Unity ignores it for a child.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
             if (IsNull(target))
@@ -180,11 +181,17 @@ namespace UnityEngine
                 return;
             }
             var transform = Cloner.TransformOf(target);
-            if (transform != null)
+            if (transform == null)
             {
-                transform.root.gameObject.keepOnLoad = true;
+                target.keepOnLoad = true;
+                return;
             }
-            target.keepOnLoad = true;
+            if (transform.parent != null)
+            {
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                return;
+            }
+            transform.gameObject.keepOnLoad = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object

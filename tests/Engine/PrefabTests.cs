@@ -1,0 +1,56 @@
+using System.Reflection;
+using Garvotor.Sylania.Shared.UnityDelivery;
+using Recyclers.Infraestructure.Services;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UsersRanking.Presentation;
+using Xunit;
+
+namespace Tests.Engine
+{
+    public class PrefabTests
+    {
+        public PrefabTests()
+        {
+            FrameLoop.Reset();
+        }
+
+        [Fact]
+        public void InstantiatedCopyKeepsSerializedFieldsAndStartsBeforeItsFirstUpdate()
+        {
+            var prefab = Resources.Load<OnAspectRatio>("Widgets/OnAspectRatio");
+            SetSerialized(prefab, "width", 16);
+            SetSerialized(prefab, "height", 9);
+            SetSerialized(prefab, "action", OnAspectRatio.AspectAction.ShowOnMoreWide);
+            var parent = new GameObject("Board").transform;
+
+            var copy = new GameObjectFactory().CreateAndGetComponentWithParent<OnAspectRatio>(prefab, parent);
+
+            Assert.Same(parent, copy.transform.parent);
+            Assert.Equal("OnAspectRatio(Clone)", copy.name);
+            Assert.True(copy.gameObject.activeSelf);
+            FrameLoop.RunFrame();
+            Assert.False(copy.gameObject.activeSelf);
+            Assert.True(prefab.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void PlaceholderPrefabHasBlankNamedAssetsAndSurvivesSceneLoadsWhenKept()
+        {
+            var emojis = Object.Instantiate(Resources.Load<EmojisLoaderService>("Prefabs/EmojisLoader"));
+            var other = new GameObject("Screen");
+
+            Assert.Equal("Texture", emojis.Texture.name);
+            Assert.False(emojis.HasEmoji("smile"));
+
+            SceneManager.LoadScene("Main");
+            Assert.True(other == null);
+            Assert.True(emojis != null);
+        }
+
+        private static void SetSerialized(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+    }
+}
