@@ -1,0 +1,133 @@
+// Stands in for Ubiety's Xmpp client and its settings: opens the session on a TCP socket in the
+// background, raising OnConnected once it runs and OnError when something fails.
+using System;
+using System.Threading;
+using Quadevel.Core.Configurations;
+using Ubiety.Common;
+using Ubiety.Infrastructure;
+using Ubiety.Infrastructure.Stanzas;
+using Ubiety.States;
+
+namespace Ubiety
+{
+    public class Xmpp
+    {
+        public Xmpp()
+        {
+            Settings = new XmppSettings();
+        }
+
+        public XmppSettings Settings { get; private set; }
+
+        public event EventHandler<ErrorEventArgs> OnError;
+
+        public event EventHandler OnConnected;
+
+        public bool Connected
+        {
+            get { return ProtocolState.State is RunningState && ProtocolState.Socket.Connected; }
+        }
+
+        /// <summary>
+        /// Connects to the server of Settings.Id, on the port XmppConfiguration.Init was given.
+        /// </summary>
+        public void Connect()
+        {
+            var socket = new AsyncSocket();
+            ProtocolState.Client = this;
+            ProtocolState.Settings = Settings;
+            ProtocolState.Socket = socket;
+            ProtocolState.Authenticated = false;
+            ProtocolState.TakeRestart();
+            ProtocolState.State = new ServerFeaturesState();
+            new Thread(() => Run(socket)) { IsBackground = true }.Start();
+        }
+
+        public void Disconnect()
+        {
+            AsyncSocket socket = ProtocolState.Socket;
+            try
+            {
+                socket.Write("</stream:stream>");
+            }
+            catch (Exception)
+            {
+                // Closing anyway.
+            }
+            ProtocolState.Disconnect();
+        }
+
+        internal void RaiseError(ErrorEventArgs error)
+        {
+            EventHandler<ErrorEventArgs> handler = OnError;
+            if (handler != null)
+            {
+                handler(this, error);
+            }
+        }
+
+        internal void RaiseConnected()
+        {
+            EventHandler handler = OnConnected;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+        }
+
+        private void Run(AsyncSocket socket)
+        {
+            try
+            {
+                int port = XmppConfiguration.Port > 0 ? XmppConfiguration.Port : Settings.Port;
+                socket.Connect(Settings.Id.Server, port);
+            }
+            catch (Exception e)
+            {
+                if (!socket.Closed)
+                {
+                    RaiseError(new ErrorEventArgs(e.Message, ErrorType.ConnectionFailed, ErrorSeverity.Reconnect));
+                }
+                return;
+            }
+            try
+            {
+                do
+                {
+                    socket.Write(StreamTags.Header(Settings.Id.Server));
+                }
+                while (ProtocolParser.ReadStream(socket) && !socket.Closed);
+                if (!socket.Closed)
+                {
+                    socket.Close();
+                    RaiseError(new ErrorEventArgs("The server closed the stream.", ErrorType.XmlError, ErrorSeverity.Disconnect));
+                }
+            }
+            catch (Exception e)
+            {
+                if (!socket.Closed)
+                {
+                    socket.Close();
+                    RaiseError(new ErrorEventArgs(e.Message, e is System.Xml.XmlException ? ErrorType.XmlError : ErrorType.ConnectionFailed, ErrorSeverity.Disconnect));
+                }
+            }
+        }
+    }
+
+    public class XmppSettings
+    {
+        public XmppSettings()
+        {
+            Port = 5222;
+            AuthenticationTypes = MechanismType.Plain;
+        }
+
+        public JID Id { get; set; }
+
+        public string Password { get; set; }
+
+        public MechanismType AuthenticationTypes { get; set; }
+
+        public int Port { get; set; }
+    }
+}
