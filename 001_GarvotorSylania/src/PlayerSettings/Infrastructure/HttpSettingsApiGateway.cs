@@ -9,7 +9,7 @@ using Garvotor.HTTP;
 using Functional.Maybe;
 using Newtonsoft.Json;
 using UniRx;
-using StandardTupleString = System.Tuple<string, string>;
+using StandardTupleString = UniRx.Tuple<string, string>;
 
 namespace Garvotor.Sylania.PlayerSettings.Infrastructure
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Quadevel.Functional.Maybe;
+using Functional.Maybe;
 
 namespace Quadevel.SpriteLoaders
 {

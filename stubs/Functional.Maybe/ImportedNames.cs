@@ -1,0 +1,35 @@
+// Stands in for the Functional library's names that some files import but take nothing from:
+// the static classes Functional.F, Functional.ListExtensions and Functional.Maybe.MaybeFunctional,
+// and the namespaces Functional.Maybe.Option and Functional.Maybe.MaybeExtensions (a namespace
+// needs a type in it to be imported).
+namespace Functional
+{
+    public static class F
+    {
+    }
+
+    public static class ListExtensions
+    {
+    }
+}
+
+namespace Functional.Maybe
+{
+    public static class MaybeFunctional
+    {
+    }
+}
+
+namespace Functional.Maybe.Option
+{
+    internal static class OptionNamespace
+    {
+    }
+}
+
+namespace Functional.Maybe.MaybeExtensions
+{
+    internal static class MaybeExtensionsNamespace
+    {
+    }
+}

@@ -1,0 +1,23 @@
+// Stands in for Functional.Maybe's MaybeLinq: Select, SelectMany and Where over a Maybe.
+using System;
+
+namespace Functional.Maybe
+{
+    public static class MaybeLinq
+    {
+        public static Maybe<TResult> Select<T, TResult>(this Maybe<T> maybe, Func<T, TResult> selector)
+        {
+            return maybe.HasValue ? selector(maybe.Value).ToMaybe() : Maybe<TResult>.Nothing;
+        }
+
+        public static Maybe<TResult> SelectMany<T, TResult>(this Maybe<T> maybe, Func<T, Maybe<TResult>> selector)
+        {
+            return maybe.HasValue ? selector(maybe.Value) : Maybe<TResult>.Nothing;
+        }
+
+        public static Maybe<T> Where<T>(this Maybe<T> maybe, Func<T, bool> predicate)
+        {
+            return maybe.HasValue && predicate(maybe.Value) ? maybe : Maybe<T>.Nothing;
+        }
+    }
+}
