@@ -110,7 +110,7 @@ namespace Quadevel.Core.Infrastructure.Contacts
         /// </summary>
         private static string GetUserinfo(string ids)
         {
-            var query = TagRegistry.GetIq<Ubiety.Core.Iq.Iq>("iq", "jabber:client");
+            var query = TagRegistry.GetIq<global::Ubiety.Core.Iq.Iq>("iq", "jabber:client");
             query.IqType = IqType.Get;
             var userQuery = TagRegistry.GetTag<GenericTag>("query", "garvotor:iq:users");
             var idTag = TagRegistry.GetTag<GenericTag>("id", "garvotor:iq:users");

@@ -25,7 +25,7 @@ namespace Quadevel.Core.Infrastructure.XMPP
         {
             var presence = TagRegistry.GetTag<GenericTag>("presence", "jabber:client");
             var priority = TagRegistry.GetTag<GenericTag>("priority", "jabber:client");
-            var caps = TagRegistry.GetTag<Ubiety.Core.Disco.C>("c", "http://jabber.org/protocol/caps");
+            var caps = TagRegistry.GetTag<global::Ubiety.Core.Disco.C>("c", "http://jabber.org/protocol/caps");
 
             caps.SetAttribute("node", ProtocolState.Settings.Id.Server);
 

@@ -190,7 +190,7 @@ namespace Quadevel.Core.Infrastructure.Conversations.xmpp
         {
             // A throwaway iq carrying only the id, used as the lookup key against the sender's
             // pending set.
-            Iq iq = new Ubiety.Core.Iq.Iq { Id = trackingId };
+            Iq iq = new global::Ubiety.Core.Iq.Iq { Id = trackingId };
             if (iqSender.IqWasSent(iq))
             {
                 iqSender.Remove(iq);
