@@ -1,5 +1,6 @@
 using System;
 using UniRx.InternalUtil;
+using UniRx.Util;
 
 namespace UniRx
 {
