@@ -23,6 +23,8 @@ namespace Player
             Add("seconds", "seconds S: runs the frames of S simulated seconds", Seconds);
             Add("wait", "wait [S]: waits (up to S real seconds, 30 by default) for web requests in flight, running a frame after each answer", Wait);
             Add("back", "back: presses the device's back button (Escape) for the next frame", Back);
+            Add("pause", "pause: sends the app to the background (OnApplicationPause(true))", arguments => Pause(true));
+            Add("resume", "resume: brings the app back (OnApplicationPause(false))", arguments => Pause(false));
             Add("quit", "quit: ends the run (OnApplicationQuit)", arguments => false);
             Add("help", "help: lists the commands", Help);
         }
@@ -87,6 +89,12 @@ namespace Player
         {
             Input.PressKey(KeyCode.Escape);
             FrameLoop.RunFrame();
+            return Report();
+        }
+
+        private bool Pause(bool paused)
+        {
+            FrameLoop.SetPaused(paused);
             return Report();
         }
 

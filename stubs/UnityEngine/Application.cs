@@ -166,6 +166,15 @@ namespace UnityEngine
             }
         }
 
+        internal static void RaiseFocusChanged(bool focused)
+        {
+            var handlers = focusChanged;
+            if (handlers != null)
+            {
+                handlers(focused);
+            }
+        }
+
         internal static void RaiseQuitting()
         {
             var handlers = quitting;

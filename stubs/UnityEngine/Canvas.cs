@@ -67,3 +67,33 @@ namespace UnityEngine
         public Color backgroundColor { get; set; }
     }
 }
+
+namespace UnityEngine
+{
+    /// <summary>Stands in for UnityEngine.SortingLayer: the project's sorting layers (only Default here).</summary>
+    public partial struct SortingLayer
+    {
+        private SortingLayer(int id, string name, int value)
+        {
+            this.id = id;
+            this.name = name;
+            this.value = value;
+        }
+
+        public static SortingLayer[] layers
+        {
+            get { return new[] { new SortingLayer(0, "Default", 0) }; }
+        }
+
+        public int id { get; private set; }
+
+        public string name { get; private set; }
+
+        public int value { get; private set; }
+
+        public static int GetLayerValueFromName(string name)
+        {
+            return 0;
+        }
+    }
+}

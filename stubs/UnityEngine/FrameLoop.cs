@@ -150,6 +150,26 @@ namespace UnityEngine
             return pendingRequests == 0;
         }
 
+        /// <summary>The app goes to the background (true) or comes back (false): OnApplicationFocus and OnApplicationPause on every script.</summary>
+        public static void SetPaused(bool paused)
+        {
+            Application.RaiseFocusChanged(!paused);
+            foreach (var behaviour in SceneObjects.AllBehaviours())
+            {
+                if (behaviour.isActiveAndEnabled && !behaviour.isDestroyed)
+                {
+                    behaviour.CallMessage("OnApplicationFocus", !paused);
+                }
+            }
+            foreach (var behaviour in SceneObjects.AllBehaviours())
+            {
+                if (behaviour.isActiveAndEnabled && !behaviour.isDestroyed)
+                {
+                    behaviour.CallMessage("OnApplicationPause", paused);
+                }
+            }
+        }
+
         /// <summary>Ends the run: OnApplicationQuit on every script, then OnDisable and OnDestroy.</summary>
         public static void Quit()
         {

@@ -82,6 +82,19 @@ namespace UnityEngine
             return encoded;
         }
 
+        /// <summary>Takes raw pixel bytes (kept as they are, not an encoded image).</summary>
+        public void LoadRawTextureData(byte[] data)
+        {
+            encoded = data;
+        }
+
+        public void LoadRawTextureData(IntPtr data, int size)
+        {
+            var bytes = new byte[size];
+            System.Runtime.InteropServices.Marshal.Copy(data, bytes, 0, size);
+            encoded = bytes;
+        }
+
         public void Apply()
         {
         }
@@ -153,6 +166,7 @@ namespace UnityEngine
         Alpha8 = 1,
         RGB24 = 3,
         RGBA32 = 4,
-        ARGB32 = 5
+        ARGB32 = 5,
+        BGRA32 = 14
     }
 }
