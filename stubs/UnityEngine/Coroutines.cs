@@ -137,6 +137,7 @@ namespace UnityEngine
                     if (coroutine.stack.Count == 0)
                     {
                         Finish(coroutine);
+                        ResumeWaitersOf(coroutine);
                         return;
                     }
                     continue;
@@ -155,6 +156,18 @@ namespace UnityEngine
                 }
                 Wait(coroutine, yielded);
                 return;
+            }
+        }
+
+        /// <summary>A coroutine that yielded another one goes on as soon as that one ends.</summary>
+        private static void ResumeWaitersOf(Coroutine finished)
+        {
+            foreach (var waiter in Running.ToArray())
+            {
+                if (!waiter.finished && ReferenceEquals(waiter.waitingOn, finished))
+                {
+                    Step(waiter);
+                }
             }
         }
 
