@@ -37,7 +37,10 @@ namespace Player
             return 0;
         }
 
-        /// <summary>The main scene: a Canvas, and the Context with its serialized canvas field set before it wakes.</summary>
+        /// <summary>
+        /// The main scene: a Canvas, and the Context with its serialized canvas field set before it wakes. The other
+        /// scripts the scene hands the Context (its serialized fields of component types) stand under it, blank.
+        /// </summary>
         public static Component BuildScene(Type contextType)
         {
             var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
@@ -45,6 +48,16 @@ namespace Player
             contextObject.SetActive(false);
             var context = contextObject.AddComponent(contextType);
             contextType.GetField("canvas", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(context, canvas);
+            foreach (var field in contextType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                var serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), true);
+                if (serialized && typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && field.GetValue(context) == null)
+                {
+                    var holder = new GameObject(field.Name);
+                    holder.transform.SetParent(contextObject.transform, false);
+                    field.SetValue(context, holder.AddComponent(field.FieldType));
+                }
+            }
             contextObject.SetActive(true);
             return context;
         }

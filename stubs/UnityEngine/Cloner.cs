@@ -34,7 +34,7 @@ namespace UnityEngine
             if (sourceRoot == null)
             {
                 var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<Object, Object>(), true);
+                CopyFields(original, copy, new Dictionary<Object, Object>(), false);
                 copy.name = original.name + "(Clone)";
                 return copy;
             }

@@ -77,6 +77,11 @@ namespace UnityEngine
             {
                 return;
             }
+            if (target is Transform)
+            {
+                Debug.LogError("Destroying the transform component is not permitted; destroy its GameObject instead.");
+                return;
+            }
             if (delay <= 0f)
             {
                 target.isDestroyPending = true;
