@@ -267,13 +267,16 @@ namespace UnityEngine
             {
                 return;
             }
-            try
+            foreach (Action handler in handlers.GetInvocationList())
             {
-                handlers();
-            }
-            catch (Exception exception)
-            {
-                Debug.LogException(exception);
+                try
+                {
+                    handler();
+                }
+                catch (Exception exception)
+                {
+                    Debug.LogException(exception);
+                }
             }
         }
 
