@@ -215,6 +215,8 @@ namespace UnityEngine
                 Posted.Clear();
             }
             Time.Reset();
+            Input.Clear();
+            Application.QuitRequested = false;
         }
 
         /// <summary>Destroys every scene object not kept with DontDestroyOnLoad (a scene load).</summary>

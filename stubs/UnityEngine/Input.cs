@@ -38,6 +38,11 @@ namespace UnityEngine
             KeyDownFrames[key] = Time.frameCount + 1;
         }
 
+        internal static void Clear()
+        {
+            KeyDownFrames.Clear();
+        }
+
         public static bool GetKeyDown(KeyCode key)
         {
             int frame;
