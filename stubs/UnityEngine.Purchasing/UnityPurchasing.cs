@@ -1,0 +1,87 @@
+// Stands in for Unity IAP's UnityPurchasing and the store behind it (UnityEngine.Purchasing). No store
+// can take payment on this machine: the store starts with the products the builder holds, with no
+// prices, and every purchase fails as declined. Only a test may switch payments on (StandInStore).
+// Answers come on the next frame of the engine stand-in, as a store's answers come later.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Purchasing
+{
+    public static class UnityPurchasing
+    {
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            var store = new StandInStoreController(listener, builder.Products);
+            FrameLoop.Post(() => listener.OnInitialized(store, store));
+        }
+    }
+
+    /// <summary>
+    /// Not in Unity IAP: the switch of the stand-in store. Payments are declined unless a test sets
+    /// PaymentsAccepted; the game never sets it.
+    /// </summary>
+    public static class StandInStore
+    {
+        public const string Name = "StandInStore";
+
+        public static bool PaymentsAccepted { get; set; }
+    }
+
+    internal class StandInStoreController : IStoreController, IExtensionProvider
+    {
+        private readonly IStoreListener listener;
+        private readonly ProductCollection collection;
+        private readonly List<Product> pending = new List<Product>();
+
+        internal StandInStoreController(IStoreListener listener, IEnumerable<ProductDefinition> definitions)
+        {
+            this.listener = listener;
+            // No store gives this machine a price list, so the price texts are empty.
+            collection = new ProductCollection(definitions.Select(definition => new Product(definition, new ProductMetadata(string.Empty))));
+        }
+
+        public ProductCollection products
+        {
+            get { return collection; }
+        }
+
+        public void InitiatePurchase(string productId)
+        {
+            var product = collection.WithID(productId);
+            if (product == null)
+            {
+                var unknown = new Product(new ProductDefinition(productId, productId, ProductType.Consumable), new ProductMetadata(string.Empty));
+                FrameLoop.Post(() => listener.OnPurchaseFailed(unknown, PurchaseFailureReason.ProductUnavailable));
+                return;
+            }
+            if (!StandInStore.PaymentsAccepted)
+            {
+                FrameLoop.Post(() => listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined));
+                return;
+            }
+            product.receipt = Receipt(product);
+            FrameLoop.Post(() => Deliver(product));
+        }
+
+        /// <summary>Ends a purchase the game answered Pending: the store stops holding it.</summary>
+        public void ConfirmPendingPurchase(Product product)
+        {
+            pending.Remove(product);
+        }
+
+        private void Deliver(Product product)
+        {
+            if (listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Pending && !pending.Contains(product))
+            {
+                pending.Add(product);
+            }
+        }
+
+        private static string Receipt(Product product)
+        {
+            return "{\"Store\":\"" + StandInStore.Name + "\",\"TransactionID\":\"" + Guid.NewGuid().ToString("N") +
+                   "\",\"ProductID\":\"" + product.definition.storeSpecificId + "\"}";
+        }
+    }
+}
