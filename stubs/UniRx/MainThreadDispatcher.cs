@@ -16,6 +16,7 @@ namespace UniRx
 
         private static readonly object Gate = new object();
         private static readonly List<TimedAction> Timers = new List<TimedAction>();
+        private static readonly Subject<bool> ApplicationPause = new Subject<bool>();
         private static ThreadSafeQueueWorker queueWorker = new ThreadSafeQueueWorker();
         private static MainThreadDispatcher instance;
         private static long sequence;
@@ -73,6 +74,13 @@ namespace UniRx
             }
         }
 
+        /// <summary>Sends what the engine passes to the dispatcher's OnApplicationPause.</summary>
+        public static IObservable<bool> OnApplicationPauseAsObservable()
+        {
+            Initialize();
+            return ApplicationPause.AsObservable();
+        }
+
         private static void RequestInstance()
         {
             if (instance == null)
@@ -119,6 +127,11 @@ namespace UniRx
                     Debug.LogException(exception);
                 }
             }
+        }
+
+        private void OnApplicationPause(bool pause)
+        {
+            ApplicationPause.OnNext(pause);
         }
 
         /// <summary>The dispatcher goes with the scene's reset: the work queued for it goes too.</summary>
