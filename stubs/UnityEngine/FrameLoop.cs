@@ -77,6 +77,11 @@ namespace UnityEngine
             {
                 return;
             }
+            if (target is Transform)
+            {
+                Debug.LogError("Destroying the transform component is not permitted; destroy its GameObject instead.");
+                return;
+            }
             if (delay <= 0f)
             {
                 target.isDestroyPending = true;
@@ -148,6 +153,26 @@ namespace UnityEngine
             }
             while (pendingRequests > 0 && DateTime.UtcNow < deadline);
             return pendingRequests == 0;
+        }
+
+        /// <summary>The app goes to the background (true) or comes back (false): OnApplicationFocus and OnApplicationPause on every script.</summary>
+        public static void SetPaused(bool paused)
+        {
+            Application.RaiseFocusChanged(!paused);
+            foreach (var behaviour in SceneObjects.AllBehaviours())
+            {
+                if (behaviour.isActiveAndEnabled && !behaviour.isDestroyed)
+                {
+                    behaviour.CallMessage("OnApplicationFocus", !paused);
+                }
+            }
+            foreach (var behaviour in SceneObjects.AllBehaviours())
+            {
+                if (behaviour.isActiveAndEnabled && !behaviour.isDestroyed)
+                {
+                    behaviour.CallMessage("OnApplicationPause", paused);
+                }
+            }
         }
 
         /// <summary>Ends the run: OnApplicationQuit on every script, then OnDisable and OnDestroy.</summary>
