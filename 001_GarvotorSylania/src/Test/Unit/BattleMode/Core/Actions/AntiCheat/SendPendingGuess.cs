@@ -39,7 +39,7 @@ namespace Garvotor.Sylania.Test.Unit.BattleMode.Core.Actions.AntiCheat
             this.battleRepository = battleRepository;
         }
 
-        public virtual IObservable<Unit> Execute(long currentBattleId, BattleState state)
+        public virtual IObservable<UniRx.Unit> Execute(long currentBattleId, BattleState state)
         {
             if (featureToggleService.IsEnabled("duel_battle_anticheat_questions"))
             {
