@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Garvotor.Platform.WebSockets;
+using UniRx;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Network
+{
+    public class NormalWebSocketTests
+    {
+        [Fact]
+        public void TextCachedWhileClosedGoesOutOnOpenAnswersArriveAndTheCloseIsReported()
+        {
+            int port = FreePort();
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/chat/");
+            listener.Start();
+            var heard = new List<string>();
+            Task server = Task.Run(() => Echo(listener, heard));
+
+            var socket = new NormalWebSocket().Config("ws://127.0.0.1:" + port + "/chat/");
+            var opened = false;
+            var messages = new List<string>();
+            WebSocketSharp.CloseEventArgs closed = null;
+            socket.OpenStream.Subscribe(_ => opened = true);
+            socket.MessageStream.Subscribe(response => messages.Add(response.Data));
+            socket.CloseStream.Subscribe(e => closed = e);
+
+            socket.Send("hello");
+            socket.Connect();
+            RunFramesUntil(() => messages.Count == 1);
+            Assert.True(opened);
+            Assert.True(socket.IsConnected);
+            socket.Send("again");
+            RunFramesUntil(() => messages.Count == 2);
+            socket.Disconnect();
+            RunFramesUntil(() => closed != null);
+
+            Assert.Equal(new[] { "echo hello", "echo again" }, messages);
+            Assert.Equal(new[] { "hello", "again" }, heard);
+            Assert.Equal(1000, closed.Code);
+            Assert.False(socket.IsConnected);
+            Assert.True(server.Wait(5000));
+            listener.Stop();
+        }
+
+        /// <summary>
+        /// A WebSocket server of .NET for one client: answers each text with "echo " and the text,
+        /// and answers the client's close.
+        /// </summary>
+        private static async Task Echo(HttpListener listener, List<string> heard)
+        {
+            HttpListenerContext context = await listener.GetContextAsync();
+            System.Net.WebSockets.WebSocket socket = (await context.AcceptWebSocketAsync(null)).WebSocket;
+            var buffer = new byte[4096];
+            while (true)
+            {
+                WebSocketReceiveResult result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                if (result.MessageType == WebSocketMessageType.Close)
+                {
+                    await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "bye", CancellationToken.None);
+                    return;
+                }
+                string text = Encoding.UTF8.GetString(buffer, 0, result.Count);
+                heard.Add(text);
+                byte[] answer = Encoding.UTF8.GetBytes("echo " + text);
+                await socket.SendAsync(new ArraySegment<byte>(answer), WebSocketMessageType.Text, true, CancellationToken.None);
+            }
+        }
+
+        private static void RunFramesUntil(Func<bool> done)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.ElapsedMilliseconds < 5000, "timed out");
+                FrameLoop.RunFrame();
+                Thread.Sleep(5);
+            }
+        }
+
+        private static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+    }
+}
