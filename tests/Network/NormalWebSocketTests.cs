@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using Garvotor.Platform.WebSockets;
 using UniRx;
 using UnityEngine;
@@ -24,7 +23,8 @@ namespace Tests.Network
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/chat/");
             listener.Start();
             var heard = new List<string>();
-            Task server = Task.Run(() => Echo(listener, heard));
+            var server = new Thread(() => Echo(listener, heard)) { IsBackground = true };
+            server.Start();
 
             var socket = new NormalWebSocket().Config("ws://127.0.0.1:" + port + "/chat/");
             var opened = false;
@@ -48,7 +48,7 @@ namespace Tests.Network
             Assert.Equal(new[] { "hello", "again" }, heard);
             Assert.Equal(1000, closed.Code);
             Assert.False(socket.IsConnected);
-            Assert.True(server.Wait(5000));
+            Assert.True(server.Join(5000));
             listener.Stop();
         }
 
@@ -56,23 +56,23 @@ namespace Tests.Network
         /// A WebSocket server of .NET for one client: answers each text with "echo " and the text,
         /// and answers the client's close.
         /// </summary>
-        private static async Task Echo(HttpListener listener, List<string> heard)
+        private static void Echo(HttpListener listener, List<string> heard)
         {
-            HttpListenerContext context = await listener.GetContextAsync();
-            System.Net.WebSockets.WebSocket socket = (await context.AcceptWebSocketAsync(null)).WebSocket;
+            HttpListenerContext context = listener.GetContext();
+            System.Net.WebSockets.WebSocket socket = context.AcceptWebSocketAsync(null).GetAwaiter().GetResult().WebSocket;
             var buffer = new byte[4096];
             while (true)
             {
-                WebSocketReceiveResult result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                WebSocketReceiveResult result = socket.ReceiveAsync(new ArraySegment<byte>(buffer), System.Threading.CancellationToken.None).GetAwaiter().GetResult();
                 if (result.MessageType == WebSocketMessageType.Close)
                 {
-                    await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "bye", CancellationToken.None);
+                    socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "bye", System.Threading.CancellationToken.None).GetAwaiter().GetResult();
                     return;
                 }
                 string text = Encoding.UTF8.GetString(buffer, 0, result.Count);
                 heard.Add(text);
                 byte[] answer = Encoding.UTF8.GetBytes("echo " + text);
-                await socket.SendAsync(new ArraySegment<byte>(answer), WebSocketMessageType.Text, true, CancellationToken.None);
+                socket.SendAsync(new ArraySegment<byte>(answer), WebSocketMessageType.Text, true, System.Threading.CancellationToken.None).GetAwaiter().GetResult();
             }
         }
 
