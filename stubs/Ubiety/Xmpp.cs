@@ -12,6 +12,8 @@ namespace Ubiety
 {
     public class Xmpp
     {
+        private int opening;
+
         public Xmpp()
         {
             Settings = new XmppSettings();
@@ -40,6 +42,11 @@ namespace Ubiety
             ProtocolState.Authenticated = false;
             ProtocolState.TakeRestart();
             ProtocolState.State = new ServerFeaturesState();
+            // Opening the session counts as an outside operation, so the engine stand-in's next frame
+            // waits for it (and the project's simulated-time timeouts don't run ahead of the server).
+            EndOpening();
+            Interlocked.Exchange(ref opening, 1);
+            UnityEngine.FrameLoop.OperationStarted();
             new Thread(() => Run(socket)) { IsBackground = true }.Start();
         }
 
@@ -68,6 +75,7 @@ namespace Ubiety
 
         internal void RaiseConnected()
         {
+            EndOpening();
             EventHandler handler = OnConnected;
             if (handler != null)
             {
@@ -75,7 +83,27 @@ namespace Ubiety
             }
         }
 
+        private void EndOpening()
+        {
+            if (Interlocked.Exchange(ref opening, 0) == 1)
+            {
+                UnityEngine.FrameLoop.OperationEnded();
+            }
+        }
+
         private void Run(AsyncSocket socket)
+        {
+            try
+            {
+                Read(socket);
+            }
+            finally
+            {
+                EndOpening();
+            }
+        }
+
+        private void Read(AsyncSocket socket)
         {
             try
             {

@@ -77,7 +77,13 @@ namespace WebSocketSharp
                 switch (opcode)
                 {
                     case Frames.Ping:
-                        Send(Frames.Pong, payload);
+                        lock (writeLock)
+                        {
+                            if (!closeSent)
+                            {
+                                Frames.Write(stream, Frames.Pong, payload, mask);
+                            }
+                        }
                         break;
                     case Frames.Pong:
                         break;

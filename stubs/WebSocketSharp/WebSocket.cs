@@ -60,6 +60,9 @@ namespace WebSocketSharp
                 }
                 connecting = true;
             }
+            // The handshake counts as an outside operation, so the engine stand-in's next frame waits for
+            // its answer and runs repeat.
+            UnityEngine.FrameLoop.OperationStarted();
             new Thread(Run) { IsBackground = true }.Start();
         }
 
@@ -139,6 +142,7 @@ namespace WebSocketSharp
                 {
                     connecting = false;
                 }
+                UnityEngine.FrameLoop.OperationEnded();
                 RaiseError(e.Message, e);
                 Raise(OnClose, new CloseEventArgs((ushort)CloseStatusCode.Abnormal, e.Message));
                 return;
@@ -149,6 +153,7 @@ namespace WebSocketSharp
                 session = opened;
                 connecting = false;
             }
+            UnityEngine.FrameLoop.OperationEnded();
             Raise(OnOpen, EventArgs.Empty);
 
             CloseEventArgs closed;
