@@ -32,7 +32,7 @@ namespace Ubiety.States
         {
             if (tag.LocalName == "error" && tag.Namespace == StreamTags.StreamNamespace)
             {
-                StreamErrorState.Fail(tag);
+                StreamError.Fail(tag);
                 return;
             }
             if (tag.LocalName != "features")
@@ -116,7 +116,7 @@ namespace Ubiety.States
         }
     }
 
-    internal static class StreamErrorState
+    internal static class StreamError
     {
         internal static void Fail(TagDefinition error)
         {
@@ -140,7 +140,7 @@ namespace Ubiety.States
         {
             if (tag.LocalName == "error" && tag.Namespace == StreamTags.StreamNamespace)
             {
-                StreamErrorState.Fail(tag);
+                StreamError.Fail(tag);
                 return;
             }
             foreach (StanzaProccessor processor in processors)
