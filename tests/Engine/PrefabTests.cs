@@ -1,5 +1,6 @@
 using System.Reflection;
 using Garvotor.Sylania.Shared.UnityDelivery;
+using Quadevel.Presentation.Views;
 using Recyclers.Infraestructure.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -46,6 +47,31 @@ namespace Tests.Engine
             SceneManager.LoadScene("Main");
             Assert.True(other == null);
             Assert.True(emojis != null);
+        }
+
+        [Fact]
+        public void CopyOfAPlaceholderDrivesItsOwnChildrenFoundByFieldName()
+        {
+            var prefab = Resources.Load<SpinnerController>("Prefabs/Spinner");
+            var canvas = new GameObject("Canvas", typeof(Canvas)).transform;
+            var spinner = Object.Instantiate(prefab, canvas);
+            new GameObject("Home").transform.SetParent(canvas);
+
+            spinner.ShowAndBlockScreen();
+
+            Assert.Same(spinner.transform.Find("Container").gameObject, spinner.Container);
+            Assert.True(spinner.Container.activeSelf);
+            Assert.True(spinner.IsShown());
+            Assert.Equal(1, spinner.transform.GetSiblingIndex());
+            Assert.NotSame(prefab.Container, spinner.Container);
+
+            spinner.Hide();
+            FrameLoop.RunFrames(5);
+            Assert.True(spinner.IsShown());
+            FrameLoop.RunFrames(2);
+            Assert.False(spinner.IsShown());
+            Assert.True(spinner.BlockScreen.activeSelf);
+            Assert.Equal(0, spinner.transform.GetSiblingIndex());
         }
 
         private static void SetSerialized(object target, string field, object value)
