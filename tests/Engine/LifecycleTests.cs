@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using WaitFor = Garvotor.UITester.WaitFor;
 using Garvotor.Notifications.Domain;
 using Garvotor.Notifications.Domain.LocalNotifications.Adapters;
 using Garvotor.Sylania.Shared.UnityDelivery;
@@ -51,6 +53,36 @@ namespace Tests.Engine
             notificator.CancelAll();
             FrameLoop.RunSeconds(1f);
             Assert.DoesNotContain("Chest ready", logged);
+        }
+
+        [Fact]
+        public void CoroutineResumesOnTheFrameTheProjectsWaitConditionsHold()
+        {
+            var popup = new GameObject("Popup");
+            popup.transform.SetParent(new GameObject("Canvas").transform);
+            popup.SetActive(false);
+            var resumedAt = new List<int>();
+
+            Coroutiner.sharedInstance.StartCoroutine(WaitForPopupThenHalfASecond(resumedAt));
+            FrameLoop.RunFrames(10);
+            Assert.Empty(resumedAt);
+
+            popup.SetActive(true);
+            FrameLoop.RunFrame();
+            Assert.Equal(new[] { 11 }, resumedAt);
+
+            FrameLoop.RunFrames(29);
+            Assert.Single(resumedAt);
+            FrameLoop.RunFrames(2);
+            Assert.Equal(2, resumedAt.Count);
+        }
+
+        private static IEnumerator WaitForPopupThenHalfASecond(List<int> resumedAt)
+        {
+            yield return WaitFor.GameObjectActivated("Canvas/Popup");
+            resumedAt.Add(Time.frameCount);
+            yield return WaitFor.Seconds(0.5f);
+            resumedAt.Add(Time.frameCount);
         }
 
         [Fact]
