@@ -14,6 +14,7 @@ using Garvotor.Sylania.PlayerSettings.Presentation.Navigation;
 using Garvotor.Sylania.PlayerSettings.UnityDelivery;
 using Garvotor.Sylania.PlayerSettings.UnityDelivery.Views;
 using Garvotor.Sylania.PlayerSettings.UnityDelivery.Widgets;
+using SettingsModal = Garvotor.Sylania.PlayerSettings.UnityDelivery.Views.SettingsModal;
 using Garvotor.Sylania.Shared.Core.Service;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Sylania.Shared.Presentation;

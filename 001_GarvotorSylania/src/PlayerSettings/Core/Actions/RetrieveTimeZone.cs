@@ -4,6 +4,9 @@ using Functional.Maybe;
 
 namespace Garvotor.Sylania.PlayerSettings.Core.Actions
 {
+    /// <summary>
+    /// Returns the device time zone id.
+    /// </summary>
     public interface RetrieveTimeZone
     {
         string TimeZoneId();

@@ -1,4 +1,3 @@
-using JsonProperty = Newtonsoft.Json.JsonPropertyAttribute;
 using DefaultValue = System.ComponentModel.DefaultValueAttribute;
 using DefaultValueHandling = Newtonsoft.Json.DefaultValueHandling;
 using Garvotor.Sylania.Shared.Infrastructure.Response;

@@ -1,4 +1,3 @@
-using JsonProperty = Newtonsoft.Json.JsonPropertyAttribute;
 using Garvotor.Sylania.Authentication.Core.Actions.Messages;
 using Garvotor.Sylania.Shared.Infrastructure.Response;
 using Newtonsoft.Json;
