@@ -7,7 +7,7 @@ namespace Garvotor.Sylania.Shared.Core.Domain
     /// <summary>
     /// Question data; only IsCustom can be changed after construction.
     /// </summary>
-    public class Question
+    public partial class Question
     {
 
         public string Id { get; private set; }

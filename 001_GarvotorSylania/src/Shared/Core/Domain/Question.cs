@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Garvotor.Sylania.Shared.Core.Domain
 {
-    public class Question
+    public partial class Question
     {
         public Question()
         {

@@ -1,0 +1,28 @@
+using Garvotor.Sylania.Shared.Core;
+using UnityEngine;
+
+namespace Garvotor.Sylania.AnotherChance.Infrastructure
+{
+    /// <summary>
+    /// Counts the another-chance uses paid with gold in PlayerPrefs, so the count outlives a restart.
+    /// </summary>
+    public class UnityAnotherChanceUsesByGoldRepository : AnotherChanceUsesRepository
+    {
+        private const string UsesKey = "another_chance_uses_by_gold";
+
+        public int Get()
+        {
+            return PlayerPrefs.GetInt(UsesKey, 0);
+        }
+
+        public void Use()
+        {
+            PlayerPrefs.SetInt(UsesKey, Get() + 1);
+        }
+
+        public void Reset()
+        {
+            PlayerPrefs.DeleteKey(UsesKey);
+        }
+    }
+}
