@@ -1,11 +1,12 @@
 using System;
+using Garvotor.Sylania.Shared.Core;
 
 namespace Garvotor.Sylania.Shared.Infrastructure
 {
     /// <summary>
-    /// The device's clock, for the modules that read the time through either Clock interface.
+    /// The device's clock.
     /// </summary>
-    public class SystemClock : Clock, Core.Clock
+    public class SystemClock : Clock
     {
         public DateTime NowInUTC()
         {

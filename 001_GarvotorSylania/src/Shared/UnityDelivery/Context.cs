@@ -202,7 +202,7 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
         /// Created only once the foreground spinner exists. Every CreateLazyView call registers
         /// with it, so no lazy view may be created before that assignment.
         /// </summary>
-        private Loader.Infraestructure.ModuleLoader moduleLoader;
+        private Sylania.Loader.Infraestructure.ModuleLoader moduleLoader;
         /// <summary>
         /// Static, so the value carries over if this component is created again in the same
         /// process. Each step adds 0.05, and nothing here resets it or caps it at 1.
@@ -421,7 +421,7 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
 
             // Any CreateLazyView call has to come after this line; the helper dereferences
             // moduleLoader.
-            moduleLoader = new Loader.Infraestructure.ModuleLoader(spinnerLoaderForeground);
+            moduleLoader = new Sylania.Loader.Infraestructure.ModuleLoader(spinnerLoaderForeground);
 
             // One question view is created up front and shared by battle, classic, bingo and
             // streaks, so every mode reuses the same screen object.
@@ -1836,14 +1836,14 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             return presenter;
         }
 
-        LazyInit<T> CreateLazyView<T>(Loader.Infraestructure.Module[] usedByModules,
+        LazyInit<T> CreateLazyView<T>(Sylania.Loader.Infraestructure.Module[] usedByModules,
             Action<T> postInstantiate = null)
             where T : UnityEngine.Object
         {
             return CreateLazyView(usedByModules, canvas.transform, postInstantiate);
         }
 
-        LazyInit<T> CreateLazyView<T>(Loader.Infraestructure.Module[] usedByModules, Transform parent,
+        LazyInit<T> CreateLazyView<T>(Sylania.Loader.Infraestructure.Module[] usedByModules, Transform parent,
             Action<T> postInstantiate = null) where T : UnityEngine.Object
         {
             // Only the time to register the lazy view is logged; the prefab itself is loaded later
@@ -1862,10 +1862,10 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             return lazyView;
         }
 
-        Loader.Infraestructure.Module[] NoModule()
+        Sylania.Loader.Infraestructure.Module[] NoModule()
         {
             // Returns a fresh empty array each call.
-            return new Loader.Infraestructure.Module[] { };
+            return new Sylania.Loader.Infraestructure.Module[] { };
         }
 
         void OnApplicationQuit()

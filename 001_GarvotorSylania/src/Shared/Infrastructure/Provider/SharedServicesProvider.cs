@@ -117,7 +117,7 @@ namespace Garvotor.Sylania.Shared.Infrastructure.Provider
         /// <summary>
         /// Only the first call's clock and gateway are used; later calls get the same service.
         /// </summary>
-        public static FriendService ProvideFriendsService(Core.Clock clock, FriendsGateway friendsGateway)
+        public static FriendService ProvideFriendsService(Clock clock, FriendsGateway friendsGateway)
         {
             return DependencyProvider.GetOrInstanciate(
                 () => new FriendService(new FriendsRepository(clock), ProvidePlayerDetails(), friendsGateway));
@@ -128,7 +128,7 @@ namespace Garvotor.Sylania.Shared.Infrastructure.Provider
         /// service once the player is logged in.
         /// </summary>
         public static AuthenticationService ProvideAuthenticationService(FriendsGateway friendsGateway,
-            TeamsAuthenticationService teamsAuthenticationService, Core.Clock clock,
+            TeamsAuthenticationService teamsAuthenticationService, Clock clock,
             DynamicLinksService dynamicLinksService,
             AuthenticationFeatureCheckerGateway authenticationFeatureCheckerGateway)
         {
