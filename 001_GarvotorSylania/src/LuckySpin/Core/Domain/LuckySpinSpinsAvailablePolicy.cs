@@ -1,5 +1,8 @@
 namespace Garvotor.Sylania.LuckySpin.Core.Domain
 {
+    /// <summary>
+    /// Tracks spin count against availability; Spin records a spin and Reset starts the count over.
+    /// </summary>
     public interface LuckySpinSpinsAvailablePolicy
     {
         bool NoMoreSpinsAvailable();
