@@ -1,6 +1,7 @@
 using System;
 using Garvotor.Sylania.AnotherChance.Core.Domain;
 using Garvotor.Sylania.AnotherChance.Shared;
+using Garvotor.Sylania.Shared.Core;
 
 namespace Garvotor.Sylania.AnotherChance.Presentation.Service
 {

@@ -32,8 +32,8 @@ namespace Garvotor.Sylania.ClassicMode.Core.Actions
         {
             // CanUsePowerUp is still consulted after extra time was used, so the returned receipt
             // keeps the real payment source, amount and balance.
-            var isNotUsedYet = !powerUpsUsed.Get().Contains(PowerUp.EXTRATIME);
-            var paymentReceipt = powerUpService.CanUsePowerUp(PowerUp.EXTRATIME);
+            var isNotUsedYet = !powerUpsUsed.Get().Contains(PowerUp.ExtraTime);
+            var paymentReceipt = powerUpService.CanUsePowerUp(PowerUp.ExtraTime);
             return isNotUsedYet
                 ? paymentReceipt
                 : new PaymentReceipt(paymentReceipt.paymentFrom, paymentReceipt.amount, paymentReceipt.balance, false);
