@@ -4,25 +4,25 @@ using UnityEngine;
 namespace Garvotor.Sylania.AnotherChance.Infrastructure
 {
     /// <summary>
-    /// Counts the another-chance uses paid with video in PlayerPrefs, so the count outlives a restart.
+    /// Counts the another chances used by video in PlayerPrefs, so the count outlives a restart.
     /// </summary>
     public class UnityAnotherChanceUsesByVideoRepository : AnotherChanceUsesRepository
     {
-        private const string UsesKey = "another_chance_uses_by_video";
+        private const string Key = "another_chance_uses_by_video";
 
         public int Get()
         {
-            return PlayerPrefs.GetInt(UsesKey, 0);
+            return PlayerPrefs.GetInt(Key, 0);
         }
 
         public void Use()
         {
-            PlayerPrefs.SetInt(UsesKey, Get() + 1);
+            PlayerPrefs.SetInt(Key, Get() + 1);
         }
 
         public void Reset()
         {
-            PlayerPrefs.DeleteKey(UsesKey);
+            PlayerPrefs.DeleteKey(Key);
         }
     }
 }
