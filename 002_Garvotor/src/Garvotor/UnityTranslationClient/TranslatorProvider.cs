@@ -1,4 +1,3 @@
-using Garvotor.Logging;
 using Garvotor.UnityTranslationClient;
 using UnityEngine;
 using Garvotor.Translation;
