@@ -4,8 +4,7 @@ using System.Collections.Generic;
 namespace Garvotor.Deeplink.Domain
 {
     /// <summary>
-    /// A received deep link, e.g. "tc2://screen/?location=shop": its query read as name and value
-    /// pairs.
+    /// A received link and the values of its query string.
     /// </summary>
     public class DeeplinkInfo
     {
@@ -26,14 +25,11 @@ namespace Garvotor.Deeplink.Domain
             }
             foreach (var pair in uri.Substring(start + 1).Split('&'))
             {
-                if (pair.Length == 0)
-                {
-                    continue;
-                }
                 var separator = pair.IndexOf('=');
-                var name = separator < 0 ? pair : pair.Substring(0, separator);
-                var value = separator < 0 ? string.Empty : pair.Substring(separator + 1);
-                query[Uri.UnescapeDataString(name)] = Uri.UnescapeDataString(value);
+                if (separator > 0)
+                {
+                    query[Uri.UnescapeDataString(pair.Substring(0, separator))] = Uri.UnescapeDataString(pair.Substring(separator + 1));
+                }
             }
             return query;
         }
