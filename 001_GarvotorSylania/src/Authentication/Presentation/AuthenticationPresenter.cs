@@ -170,21 +170,21 @@ namespace Garvotor.Sylania.Authentication.Presentation
                 registrationModal.ShowRegisterNewUserConfirmation(() => { Register(email); });
                 metrics.LogInWithEmail(loginError.Result);
             }
-            else if (loginError.Result == LoginErrorReason.InvalidCredentials)
+            else if (loginError.Result == LoginErrorReason.InvalidPassword)
             {
                 registrationModal.ShowInvalidPasswordAlert();
             }
-            else if (loginError.Result == LoginErrorReason.PasswordNeeded)
+            else if (loginError.Result == LoginErrorReason.UserHasPassword)
             {
                 GetView().ShowPasswordInput();
                 metrics.LogInWithEmail(loginError.Result);
             }
-            else if (loginError.Result == LoginErrorReason.UnexpectedPasswordRequired)
+            else if (loginError.Result == LoginErrorReason.UserHasNoPassword)
             {
                 GetView().ShowRecoverPassword();
                 metrics.LogInWithEmail(loginError.Result);
             }
-            else if (loginError.Result == LoginErrorReason.ServerError)
+            else if (loginError.Result == LoginErrorReason.UnhandledError)
             {
                 registrationModal.ShowUnexpectedAuthenticationErrorAlert();
             }

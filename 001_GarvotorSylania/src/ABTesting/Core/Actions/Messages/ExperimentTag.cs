@@ -13,5 +13,10 @@ namespace Garvotor.Sylania.ABTesting.Core.Actions.Messages
             Campaign = campaign;
             Segment = segment;
         }
+
+        public override string ToString()
+        {
+            return Campaign + "_" + Segment;
+        }
     }
 }
