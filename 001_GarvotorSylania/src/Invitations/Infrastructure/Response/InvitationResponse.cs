@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Functional.Maybe;
 using Newtonsoft.Json;
+using Domain = Garvotor.Sylania.Invitations.Core.Domain;
 
 namespace Garvotor.Sylania.Invitations.Infrastructure.Response
 {
