@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Functional.Maybe;
+using Garvotor.Collections;
 using Garvotor.Sylania.Loader.Infraestructure;
+using Garvotor.Sylania.Shared.UnityDelivery;
 using UniRx;
 using UnityEngine;
 
@@ -10,6 +13,9 @@ namespace Garvotor.Sylania.Shared.Presentation.Navigation
 	public class Navigator
 	{
         private readonly IModuleLoader moduleLoader;
+        private readonly Transform parent;
+        private readonly IPrefabsMapper prefabsMapper;
+        private readonly Dictionary<Type, Component> views = new Dictionary<Type, Component>();
 
 		/// <summary>
 		/// This constructor leaves moduleLoader null, so Navigate and NavigatePopUp can only be
@@ -25,13 +31,67 @@ namespace Garvotor.Sylania.Shared.Presentation.Navigation
             this.moduleLoader = moduleLoader;
         }
 
-        public PresenterContext PresenterContext { get; set; }
+        /// <summary>
+        /// Views shown through a bundle are made from their prefab (named by the prefabs mapper)
+        /// under parent the first time, and kept for later navigations.
+        /// </summary>
+        public Navigator(IModuleLoader moduleLoader, Transform parent, IPrefabsMapper prefabsMapper)
+        {
+            this.moduleLoader = moduleLoader;
+            this.parent = parent;
+            this.prefabsMapper = prefabsMapper;
+        }
+
+        public HideableContext HideableContext { get; set; }
+
+        public void RegisterPrefabs(Map<Type, string> prefabs)
+        {
+            prefabsMapper.RegisterPrefabs(prefabs);
+        }
+
+        /// <summary>
+        /// Hides every screen, then shows the bundle's view with the bundle applied.
+        /// </summary>
+        public IObservable<Unit> Navigate<T>(ViewBundle<T> bundle) where T : Component, Showable<T>
+        {
+            return moduleLoader.LoadModuleIfNeeded(typeof(T))
+                .Do(_ => HideAll())
+                .SelectMany(_ => GetView<T>().Show(bundle));
+        }
+
+        /// <summary>
+        /// Shows the bundle's view over the current screen.
+        /// </summary>
+        public IObservable<Unit> NavigatePopUp<T>(ViewBundle<T> bundle) where T : Component, Showable<T>
+        {
+            return moduleLoader.LoadModuleIfNeeded(typeof(T))
+                .SelectMany(_ => GetView<T>().Show(bundle));
+        }
+
+        private T GetView<T>() where T : Component
+        {
+            Component view;
+            if (!views.TryGetValue(typeof(T), out view) || view == null)
+            {
+                var prefab = Resources.Load<T>(prefabsMapper.GetName<T>());
+                var created = UnityEngine.Object.Instantiate(prefab, parent);
+                view = created;
+                views[typeof(T)] = view;
+                var hideable = created as Hideable;
+                if (hideable != null)
+                {
+                    HideableContext.Add(hideable);
+                }
+            }
+
+            return (T) view;
+        }
 
         /// <summary>
         /// The presenter's module is loaded first. Then every presenter is hidden, and only after
         /// that is the target presented, so it is not hidden along with the others.
         /// </summary>
-        public IObservable<Unit> Navigate<T>(Action<T> presentAction) where T : Hideable
+        public IObservable<Unit> Navigate<T>(Action<T> presentAction) where T : class, Hideable
 	    {
 	        Hideable presenter = GetPresenter<T>();
 
@@ -44,7 +104,7 @@ namespace Garvotor.Sylania.Shared.Presentation.Navigation
         /// This works like Navigate but without HideAll, so the popup is presented on top of the
         /// current screen.
         /// </summary>
-        public IObservable<Unit> NavigatePopUp<T>(Action<T> presentAction) where T : Hideable
+        public IObservable<Unit> NavigatePopUp<T>(Action<T> presentAction) where T : class, Hideable
         {
             Hideable presenter = GetPresenter<T>();
             
@@ -54,16 +114,16 @@ namespace Garvotor.Sylania.Shared.Presentation.Navigation
 
         void HideAll()
 		{
-		    this.PresenterContext.GetAll().ForEach(presenter => presenter.Hide());
+		    this.HideableContext.GetAll().ForEach(presenter => presenter.Hide());
 		}
 
-		private Hideable GetPresenter<T>() where T : Hideable
+		private Hideable GetPresenter<T>() where T : class, Hideable
 		{
-		    return this.PresenterContext.Provide<T>();
+		    return this.HideableContext.Provide<T>().Value;
 		}
 	}
 
-	class ConstructionPresenterContext : PresenterContext
+	public class ConstructionHideableContext : HideableContext
 	{
 	    private readonly Garvotor.Collections.Map<Type, Hideable> presentersByType;
 
@@ -71,7 +131,7 @@ namespace Garvotor.Sylania.Shared.Presentation.Navigation
 	    /// Presenters are keyed by their concrete runtime type. Two presenters of the same type
 	    /// make ToDictionary throw.
 	    /// </summary>
-	    public ConstructionPresenterContext(List<Hideable> presenters)
+	    public ConstructionHideableContext(List<Hideable> presenters)
 	    {
 	        presentersByType = Garvotor.Collections.Map.ToMap(
 	            presenters.ToDictionary(delegate(Hideable presenter) { return presenter.GetType(); },
@@ -82,15 +142,20 @@ namespace Garvotor.Sylania.Shared.Presentation.Navigation
 	    /// The lookup uses typeof(T) exactly, so T must be the registered concrete type, not a base
 	    /// type or interface.
 	    /// </summary>
-	    public T Provide<T>() where T : Hideable
+	    public Maybe<T> Provide<T>() where T : class, Hideable
 	    {
 	        Type typeOfPresenter = typeof(T);
-	        return (T) presentersByType.Get(typeOfPresenter).Value;
+	        return presentersByType.Get(typeOfPresenter).Select(presenter => (T) presenter);
 	    }
 
 	    public List<Hideable> GetAll()
 	    {
 	        return presentersByType.Keys().Select(key => presentersByType.Get(key).Value).ToList();
+	    }
+
+	    public void Add(Hideable hideable)
+	    {
+	        presentersByType.Put(hideable.GetType(), hideable);
 	    }
 	}
 }

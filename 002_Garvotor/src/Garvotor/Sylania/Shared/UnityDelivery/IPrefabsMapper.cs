@@ -1,7 +1,5 @@
 using System;
 using Garvotor.Collections;
-using Garvotor.Loader;
-using Garvotor.Prefabs;
 using UniRx;
 using Object = UnityEngine.Object;
 
