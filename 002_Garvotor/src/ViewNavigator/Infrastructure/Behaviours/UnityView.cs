@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Garvotor.Core.Extentions;
+using Utils;
 using UniRx;
 using ViewNavigator.Domain;
 using Navigator = Package.ViewNavigator.Domain.Navigator;

@@ -1,0 +1,25 @@
+namespace UnityEngine
+{
+    /// <summary>
+    /// Layout helpers for a view just put under a parent.
+    /// </summary>
+    public static class GameObjectExtensions
+    {
+        /// <summary>
+        /// Makes the object's RectTransform fill its parent.
+        /// </summary>
+        public static void Stretch(this GameObject gameObject)
+        {
+            var rectTransform = gameObject.GetComponent<RectTransform>();
+            rectTransform.anchorMin = Vector2.zero;
+            rectTransform.anchorMax = Vector2.one;
+            rectTransform.offsetMin = Vector2.zero;
+            rectTransform.offsetMax = Vector2.zero;
+        }
+
+        public static void ScaleOne(this GameObject gameObject)
+        {
+            gameObject.transform.localScale = Vector3.one;
+        }
+    }
+}
