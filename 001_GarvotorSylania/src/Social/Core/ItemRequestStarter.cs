@@ -7,7 +7,6 @@ using ItemRequests;
 using ItemRequests.Core.Domain;
 using ItemRequests.Presentation.Services;
 using Garvotor.Notifications.Domain;
-using Robotlegs.Bender.Framework.API;
 using SocialModule.Presentation;
 using UniRx;
 using UnityEngine;

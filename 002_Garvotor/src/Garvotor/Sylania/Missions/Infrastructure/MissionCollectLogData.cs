@@ -1,5 +1,4 @@
 using Garvotor.Sylania.Missions.Core;
-using MessagePack;
 
 namespace Garvotor.Sylania.Missions.Infrastructure {
     /// <summary>

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using UniRx;
 using UnityEngine.Events;
 using Garvotor.Translation;
-using Amazon;
 using Functional.Maybe;
 using UnityEngine;
 

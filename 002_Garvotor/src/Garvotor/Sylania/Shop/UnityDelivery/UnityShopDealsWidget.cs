@@ -6,7 +6,6 @@ using UniRx;
 using UnityEngine.Events;
 using Garvotor.Translation;
 using Garvotor.Sylania.Shop.Presentation;
-using Amazon;
 
 namespace Garvotor.Sylania.Shop.UnityDelivery {
     /// <summary>

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Persistence;
 using UniRx;
 using UnityEngine.Events;
-using Amazon;
 using Garvotor.Sylania.Shop.Domain;
 using Garvotor.Sylania.Shop.Presentation;
 using Functional.Maybe;

@@ -1,8 +1,6 @@
 using UnityEngine.UI;
-using Persistence;
 using UniRx;
 using UnityEngine.Events;
-using Amazon;
 using Garvotor.Sylania.Shop.Presentation;
 
 namespace Garvotor.Sylania.Shop.UnityDelivery

@@ -8,10 +8,8 @@ using UnityEngine;
 using Quadevel.Core.Infrastructure.XMPP.Queue;
 using UnityEngine.Assertions;
 using Quadevel.Core.Domain;
-using Package.EventStream.Domain;
 using Quadevel.Core.Utils.Collections;
 using Quadevel.Core.Domain.Daemon;
-using Presentation.Controls.Token;
 
 namespace SocialModule.Core.Domain.Chat
 {
