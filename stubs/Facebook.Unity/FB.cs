@@ -27,11 +27,6 @@ namespace Facebook.Unity
 
         public static bool IsInitialized { get; private set; }
 
-        public static bool IsLoggedIn
-        {
-            get { return AccessToken.CurrentAccessToken != null; }
-        }
-
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse)
         {
             FrameLoop.Post(() =>
@@ -54,7 +49,7 @@ namespace Facebook.Unity
             {
                 // The user id is the run's own number: digits like a Facebook id, the same for every log-in of the run.
                 var userId = (Math.Abs((long)RunId.GetHashCode()) + 100000000000000L).ToString();
-                AccessToken.CurrentAccessToken = new AccessToken("standin-" + RunId + "-" + Guid.NewGuid().ToString("N"), userId, new List<string>(permissions));
+                AccessToken.CurrentAccessToken = new AccessToken("standin-" + RunId + "-" + Guid.NewGuid().ToString("N"), userId);
                 callback(new LoginResult(AccessToken.CurrentAccessToken));
             });
         }

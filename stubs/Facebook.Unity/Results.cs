@@ -17,7 +17,6 @@ namespace Facebook.Unity
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IGraphResult : IResult
@@ -26,11 +25,10 @@ namespace Facebook.Unity
 
     public class AccessToken
     {
-        internal AccessToken(string tokenString, string userId, List<string> permissions)
+        internal AccessToken(string tokenString, string userId)
         {
             TokenString = tokenString;
             UserId = userId;
-            Permissions = permissions;
         }
 
         public static AccessToken CurrentAccessToken { get; internal set; }
@@ -38,23 +36,18 @@ namespace Facebook.Unity
         public string TokenString { get; private set; }
 
         public string UserId { get; private set; }
-
-        public IEnumerable<string> Permissions { get; private set; }
     }
 
     internal class LoginResult : ILoginResult
     {
         internal LoginResult(AccessToken accessToken)
         {
-            AccessToken = accessToken;
             ResultDictionary = new Dictionary<string, object>
             {
                 { "access_token", accessToken.TokenString },
                 { "user_id", accessToken.UserId }
             };
         }
-
-        public AccessToken AccessToken { get; private set; }
 
         public string Error
         {

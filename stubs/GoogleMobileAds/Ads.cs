@@ -159,11 +159,6 @@ namespace GoogleMobileAds.Api
         {
         }
 
-        public bool IsLoaded()
-        {
-            return Loaded;
-        }
-
         public void LoadAd(AdRequest request)
         {
             Load(request);
@@ -172,18 +167,13 @@ namespace GoogleMobileAds.Api
         /// <summary>Opens at once and closes on the next frame; an ad shows once.</summary>
         public void Show()
         {
-            if (!Loaded || Destroyed)
+            if (!Loaded)
             {
                 return;
             }
             Loaded = false;
             RaiseOpening();
             FrameLoop.Post(RaiseClosed);
-        }
-
-        public void Destroy()
-        {
-            Destroyed = true;
         }
     }
 
@@ -201,11 +191,6 @@ namespace GoogleMobileAds.Api
         }
 
         public event EventHandler<Reward> OnAdRewarded;
-
-        public bool IsLoaded()
-        {
-            return Loaded;
-        }
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
