@@ -26,6 +26,7 @@ namespace Player
             Add("pause", "pause: sends the app to the background (OnApplicationPause(true))", arguments => Pause(true));
             Add("resume", "resume: brings the app back (OnApplicationPause(false))", arguments => Pause(false));
             Add("quit", "quit: ends the run (OnApplicationQuit)", arguments => false);
+            new ScreenCommands(output).AddTo(this);
             Add("help", "help: lists the commands", Help);
         }
 

@@ -7,6 +7,8 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
+        private static Material defaultMaterial;
+
         [SerializeField]
         private Color m_Color = Color.white;
         [SerializeField]
@@ -20,10 +22,21 @@ namespace UnityEngine.UI
             set { m_Color = value; }
         }
 
+        public static Material defaultGraphicMaterial
+        {
+            get { return defaultMaterial ?? (defaultMaterial = new Material(Shader.Find("UI/Default"))); }
+        }
+
+        /// <summary>The material set, else the shared default one.</summary>
         public virtual Material material
         {
-            get { return m_Material; }
+            get { return m_Material != null ? m_Material : defaultGraphicMaterial; }
             set { m_Material = value; }
+        }
+
+        public virtual Material materialForRendering
+        {
+            get { return material; }
         }
 
         public virtual bool raycastTarget

@@ -30,6 +30,23 @@ namespace UnityEngine.UI
 
         public float lineSpacing { get; set; } = 1f;
 
+        /// <summary>The width of the text on one line, measured with the font's glyphs (half the size wide each, see Font).</summary>
+        public virtual float preferredWidth
+        {
+            get
+            {
+                var width = 0;
+                var measure = font ?? new Font();
+                foreach (var character in m_Text)
+                {
+                    CharacterInfo info;
+                    measure.GetCharacterInfo(character, out info, fontSize);
+                    width += info.advance;
+                }
+                return width;
+            }
+        }
+
         public HorizontalWrapMode horizontalOverflow { get; set; }
 
         public VerticalWrapMode verticalOverflow { get; set; }
