@@ -5,7 +5,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-namespace Tests.UniRx
+namespace Tests.Rx
 {
     /// <summary>Loader's helpers rest on the Rx rules of the UniRx replacement: subscription, termination, disposal, timers.</summary>
     [Collection("FrameLoop")]
