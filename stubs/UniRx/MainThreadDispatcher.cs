@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading;
 using UniRx.InternalUtil;
 using UnityEngine;
 
@@ -19,6 +20,7 @@ namespace UniRx
         private static readonly Subject<bool> ApplicationPause = new Subject<bool>();
         private static ThreadSafeQueueWorker queueWorker = new ThreadSafeQueueWorker();
         private static MainThreadDispatcher instance;
+        private static Thread mainThread;
         private static long sequence;
 
         public static bool IsInitialized
@@ -59,18 +61,20 @@ namespace UniRx
             return timed.Cancel;
         }
 
-        /// <summary>Starts a coroutine on the dispatcher; to be called on the frame loop's thread.</summary>
-        internal static Coroutine StartRoutine(IEnumerator routine)
+        /// <summary>
+        /// Starts a coroutine on the dispatcher: at once on the frame loop's thread, from another thread in the next
+        /// Update. The first caller, when there is no dispatcher yet, is taken for the frame loop's thread.
+        /// </summary>
+        internal static void StartRoutine(IEnumerator routine)
         {
             Initialize();
-            return instance.StartCoroutine(routine);
-        }
-
-        internal static void StopRoutine(Coroutine coroutine)
-        {
-            if (instance != null && coroutine != null)
+            if (Thread.CurrentThread == mainThread)
             {
-                instance.StopCoroutine(coroutine);
+                instance.StartCoroutine(routine);
+            }
+            else
+            {
+                queueWorker.Enqueue(() => StartRoutine(routine));
             }
         }
 
@@ -87,6 +91,11 @@ namespace UniRx
             {
                 FrameLoop.Post(Initialize);
             }
+        }
+
+        private void Awake()
+        {
+            mainThread = Thread.CurrentThread;
         }
 
         private void Update()

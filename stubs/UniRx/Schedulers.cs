@@ -177,6 +177,10 @@ namespace UniRx
             }
         }
 
+        /// <summary>
+        /// Runs work on real pool threads. Each piece of work counts as an outside operation of the engine
+        /// stand-in's frame loop while it runs, so that the next frame waits for it and runs repeat.
+        /// </summary>
         private sealed class ThreadPoolScheduler : IScheduler
         {
             public DateTimeOffset Now
@@ -187,13 +191,8 @@ namespace UniRx
             public IDisposable Schedule(Action action)
             {
                 var cancel = new BooleanDisposable();
-                System.Threading.ThreadPool.QueueUserWorkItem(_ =>
-                {
-                    if (!cancel.IsDisposed)
-                    {
-                        action();
-                    }
-                });
+                UnityEngine.FrameLoop.OperationStarted();
+                System.Threading.ThreadPool.QueueUserWorkItem(_ => Run(cancel, action));
                 return cancel;
             }
 
@@ -204,10 +203,8 @@ namespace UniRx
                 timer = new Timer(_ =>
                 {
                     timer.Dispose();
-                    if (!cancel.IsDisposed)
-                    {
-                        action();
-                    }
+                    UnityEngine.FrameLoop.OperationStarted();
+                    Run(cancel, action);
                 }, null, Timeout.Infinite, Timeout.Infinite);
                 timer.Change((long)Normalize(dueTime).TotalMilliseconds, Timeout.Infinite);
                 return Disposable.Create(() =>
@@ -215,6 +212,25 @@ namespace UniRx
                     cancel.Dispose();
                     timer.Dispose();
                 });
+            }
+
+            private static void Run(BooleanDisposable cancel, Action action)
+            {
+                try
+                {
+                    if (!cancel.IsDisposed)
+                    {
+                        action();
+                    }
+                }
+                catch (Exception exception)
+                {
+                    UnityEngine.Debug.LogException(exception);
+                }
+                finally
+                {
+                    UnityEngine.FrameLoop.OperationEnded();
+                }
             }
         }
     }
