@@ -72,33 +72,33 @@ namespace Tests.Maybe
 
             public List<long> AskedIds { get; } = new List<long>();
 
-            public UniRx.IObservable<Maybe<Invitation>> GetInvitation(long invitationId)
+            public global::UniRx.IObservable<Maybe<Invitation>> GetInvitation(long invitationId)
             {
                 AskedIds.Add(invitationId);
                 return Observable.Return(answers.Dequeue().ToMaybe());
             }
 
-            public UniRx.IObservable<Maybe<Invitation>> StartInvitation(long guestId)
+            public global::UniRx.IObservable<Maybe<Invitation>> StartInvitation(long guestId)
             {
                 throw new NotSupportedException();
             }
 
-            public UniRx.IObservable<Maybe<Invitation>> FindActiveInvitation()
+            public global::UniRx.IObservable<Maybe<Invitation>> FindActiveInvitation()
             {
                 throw new NotSupportedException();
             }
 
-            public UniRx.IObservable<bool> CancelInvitation(long id)
+            public global::UniRx.IObservable<bool> CancelInvitation(long id)
             {
                 throw new NotSupportedException();
             }
 
-            public UniRx.IObservable<Unit> AcceptInvitation(long id, System.Action onSuccess, Action<AcceptError> onError)
+            public global::UniRx.IObservable<Unit> AcceptInvitation(long id, System.Action onSuccess, Action<AcceptError> onError)
             {
                 throw new NotSupportedException();
             }
 
-            public UniRx.IObservable<Unit> RejectInvitation(long id)
+            public global::UniRx.IObservable<Unit> RejectInvitation(long id)
             {
                 throw new NotSupportedException();
             }
