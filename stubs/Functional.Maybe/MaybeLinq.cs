@@ -10,6 +10,12 @@ namespace Functional.Maybe
             return maybe.HasValue ? selector(maybe.Value).ToMaybe() : Maybe<TResult>.Nothing;
         }
 
+        // A selector that itself gives a Maybe is flattened, not nested (callers assign the result to a Maybe<TResult>).
+        public static Maybe<TResult> Select<T, TResult>(this Maybe<T> maybe, Func<T, Maybe<TResult>> selector)
+        {
+            return maybe.SelectMany(selector);
+        }
+
         public static Maybe<TResult> SelectMany<T, TResult>(this Maybe<T> maybe, Func<T, Maybe<TResult>> selector)
         {
             return maybe.HasValue ? selector(maybe.Value) : Maybe<TResult>.Nothing;
