@@ -83,6 +83,11 @@ namespace System.Threading.Tasks
             get { return result; }
         }
 
+        public Task ContinueWith(Action<Task<TResult>> continuation)
+        {
+            return base.ContinueWith((Task task) => continuation(this));
+        }
+
         internal void Complete(TResult value)
         {
             result = value;
