@@ -85,7 +85,7 @@ namespace System.Threading.Tasks
 
         public Task ContinueWith(Action<Task<TResult>> continuation)
         {
-            return base.ContinueWith(_ => continuation(this));
+            return base.ContinueWith((Task task) => continuation(this));
         }
 
         internal void Complete(TResult value)
