@@ -56,6 +56,8 @@ namespace Garvotor.Notifications.Domain
             return new iOSNotificator();
             #elif UNITY_ANDROID
             return new AndroidNotificator();
+            #else
+            return new FakeNotificator();
             #endif
             #endif
         }
@@ -69,6 +71,8 @@ namespace Garvotor.Notifications.Domain
             return new iOSNotificationRegistration();
             #elif UNITY_ANDROID
             return new AndroidNotificationRegistration();
+            #else
+            return new FakeNotificationRegistration();
             #endif
 #endif
         }
