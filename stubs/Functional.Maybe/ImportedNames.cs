@@ -1,7 +1,7 @@
 // Stands in for the Functional library's names that some files import but take nothing from:
-// the static classes Functional.F, Functional.ListExtensions and Functional.Maybe.MaybeFunctional,
-// and the namespaces Functional.Maybe.Option and Functional.Maybe.MaybeExtensions (a namespace
-// needs a type in it to be imported).
+// the static classes Functional.F and Functional.ListExtensions, and the namespaces
+// Functional.Maybe.Option and Functional.Maybe.MaybeExtensions (a namespace needs a type in it
+// to be imported).
 namespace Functional
 {
     public static class F
@@ -9,13 +9,6 @@ namespace Functional
     }
 
     public static class ListExtensions
-    {
-    }
-}
-
-namespace Functional.Maybe
-{
-    public static class MaybeFunctional
     {
     }
 }
