@@ -215,6 +215,8 @@ namespace UnityEngine
                 Posted.Clear();
             }
             Time.Reset();
+            Input.Clear();
+            Application.QuitRequested = false;
         }
 
         /// <summary>Destroys every scene object not kept with DontDestroyOnLoad (a scene load).</summary>
@@ -267,13 +269,16 @@ namespace UnityEngine
             {
                 return;
             }
-            try
+            foreach (Action handler in handlers.GetInvocationList())
             {
-                handlers();
-            }
-            catch (Exception exception)
-            {
-                Debug.LogException(exception);
+                try
+                {
+                    handler();
+                }
+                catch (Exception exception)
+                {
+                    Debug.LogException(exception);
+                }
             }
         }
 
