@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ItemRequests.Core.Domain;
 using ItemRequests.Presentation.Services;
 using UnityEngine;
+using UniRx;
 
 namespace ItemRequests.Core
 {
