@@ -51,7 +51,7 @@ namespace UniRx
         /// <summary>Runs the action in the first Update at which the simulated clock has moved on by dueTime.</summary>
         internal static IDisposable Schedule(TimeSpan dueTime, Action action)
         {
-            var timed = new TimedAction(Time.time + (float)dueTime.TotalSeconds, action);
+            var timed = new TimedAction(Time.frameCount, Time.time + (float)dueTime.TotalSeconds, action);
             lock (Gate)
             {
                 timed.Sequence = sequence++;
@@ -104,19 +104,21 @@ namespace UniRx
             RunDueTimers();
         }
 
-        /// <summary>Runs the timers due now in due order; those they add wait at least for the next frame.</summary>
+        /// <summary>Runs the timers due now in due order; a timer waits at least for the frame after it was set.</summary>
         private static void RunDueTimers()
         {
             List<TimedAction> due;
             lock (Gate)
             {
                 var now = Time.time + DueTolerance;
-                due = Timers.FindAll(timed => timed.DueTime <= now);
+                var frame = Time.frameCount;
+                Predicate<TimedAction> isDue = timed => timed.DueTime <= now && timed.Frame < frame;
+                due = Timers.FindAll(isDue);
                 if (due.Count == 0)
                 {
                     return;
                 }
-                Timers.RemoveAll(timed => timed.DueTime <= now);
+                Timers.RemoveAll(isDue);
             }
             due.Sort((left, right) => left.DueTime != right.DueTime
                 ? left.DueTime.CompareTo(right.DueTime)
@@ -160,13 +162,15 @@ namespace UniRx
 
         private sealed class TimedAction
         {
+            public readonly int Frame;
             public readonly float DueTime;
             public readonly Action Action;
             public readonly BooleanDisposable Cancel = new BooleanDisposable();
             public long Sequence;
 
-            public TimedAction(float dueTime, Action action)
+            public TimedAction(int frame, float dueTime, Action action)
             {
+                Frame = frame;
                 DueTime = dueTime;
                 Action = action;
             }

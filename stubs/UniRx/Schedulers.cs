@@ -103,9 +103,6 @@ namespace UniRx
             [ThreadStatic]
             private static List<ScheduledAction> queue;
 
-            [ThreadStatic]
-            private static long sequence;
-
             public DateTimeOffset Now
             {
                 get { return Scheduler.Now; }
@@ -118,7 +115,7 @@ namespace UniRx
 
             public IDisposable Schedule(TimeSpan dueTime, Action action)
             {
-                var item = new ScheduledAction(Now + Normalize(dueTime), sequence++, action);
+                var item = new ScheduledAction(Now + Normalize(dueTime), action);
                 if (queue != null)
                 {
                     Insert(item);
@@ -164,14 +161,12 @@ namespace UniRx
             private sealed class ScheduledAction
             {
                 public readonly DateTimeOffset DueTime;
-                public readonly long Sequence;
                 public readonly Action Action;
                 public readonly BooleanDisposable Cancel = new BooleanDisposable();
 
-                public ScheduledAction(DateTimeOffset dueTime, long sequence, Action action)
+                public ScheduledAction(DateTimeOffset dueTime, Action action)
                 {
                     DueTime = dueTime;
-                    Sequence = sequence;
                     Action = action;
                 }
             }
