@@ -23,11 +23,6 @@ namespace UniRx
         private static Thread mainThread;
         private static long sequence;
 
-        public static bool IsInitialized
-        {
-            get { return instance != null; }
-        }
-
         /// <summary>Creates the dispatcher's object if there is none; to be called on the frame loop's thread.</summary>
         public static void Initialize()
         {

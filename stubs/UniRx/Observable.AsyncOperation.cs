@@ -40,20 +40,11 @@ namespace UniRx
 
     public static class ObservableWWW
     {
-        public static IObservable<string> Get(string url, Dictionary<string, string> headers = null)
-        {
-            return Send(() => UnityWebRequest.Get(url), headers);
-        }
 
         public static IObservable<string> Post(string url, byte[] postData, Dictionary<string, string> headers = null)
         {
             return Send(() => new UnityWebRequest(url, UnityWebRequest.kHttpVerbPOST, new DownloadHandlerBuffer(),
                 new UploadHandlerRaw(postData)), headers);
-        }
-
-        public static IObservable<string> Post(string url, WWWForm content, Dictionary<string, string> headers = null)
-        {
-            return Send(() => UnityWebRequest.Post(url, content), headers);
         }
 
         /// <summary>Sends a request per subscription; the response text, or a WWWErrorException.</summary>

@@ -1,5 +1,5 @@
-// Stands in for UniRx's operators over several sequences: SelectMany, Merge, Concat, Switch, Zip, CombineLatest,
-// WhenAll, ContinueWith.
+// Stands in for UniRx's operators over several sequences: SelectMany, Merge, Concat, Zip, CombineLatest,
+// ContinueWith.
 using System;
 using System.Collections.Generic;
 
@@ -239,63 +239,6 @@ namespace UniRx
             });
         }
 
-        /// <summary>Passes on the values of the latest inner sequence only.</summary>
-        public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources)
-        {
-            return Create<T>(observer =>
-            {
-                var gate = new object();
-                var serial = new SerialDisposable();
-                var outerSubscription = new SingleAssignmentDisposable();
-                var latest = 0;
-                var innerActive = false;
-                var outerDone = false;
-                outerSubscription.Disposable = sources.Subscribe(Observer.Create<IObservable<T>>(inner =>
-                {
-                    int id;
-                    lock (gate)
-                    {
-                        id = ++latest;
-                        innerActive = true;
-                    }
-                    var subscription = new SingleAssignmentDisposable();
-                    serial.Disposable = subscription;
-                    subscription.Disposable = inner.Subscribe(Observer.Create<T>(value =>
-                    {
-                        if (latest == id)
-                        {
-                            observer.OnNext(value);
-                        }
-                    }, error =>
-                    {
-                        if (latest == id)
-                        {
-                            observer.OnError(error);
-                        }
-                    }, () =>
-                    {
-                        if (latest != id)
-                        {
-                            return;
-                        }
-                        innerActive = false;
-                        if (outerDone)
-                        {
-                            observer.OnCompleted();
-                        }
-                    }));
-                }, observer.OnError, () =>
-                {
-                    outerDone = true;
-                    if (!innerActive)
-                    {
-                        observer.OnCompleted();
-                    }
-                }));
-                return new CompositeDisposable(outerSubscription, serial);
-            });
-        }
-
         public static IObservable<TResult> Zip<TLeft, TRight, TResult>(this IObservable<TLeft> left,
             IObservable<TRight> right, Func<TLeft, TRight, TResult> selector)
         {
@@ -508,36 +451,6 @@ namespace UniRx
                 }
                 return subscriptions;
             });
-        }
-
-        /// <summary>Sends the last values of all sources, in their order, once all completed.</summary>
-        public static IObservable<T[]> WhenAll<T>(params IObservable<T>[] sources)
-        {
-            if (sources.Length == 0)
-            {
-                return Return(new T[0]);
-            }
-            var lasts = new List<IObservable<T>>();
-            foreach (var source in sources)
-            {
-                lasts.Add(source.Last());
-            }
-            return Zip(lasts.ToArray()).Select(list => new List<T>(list).ToArray());
-        }
-
-        public static IObservable<T[]> WhenAll<T>(this IEnumerable<IObservable<T>> sources)
-        {
-            return WhenAll(new List<IObservable<T>>(sources).ToArray());
-        }
-
-        public static IObservable<Unit> WhenAll(params IObservable<Unit>[] sources)
-        {
-            return WhenAll<Unit>(sources).AsUnitObservable();
-        }
-
-        public static IObservable<Unit> WhenAll(this IEnumerable<IObservable<Unit>> sources)
-        {
-            return WhenAll<Unit>(sources).AsUnitObservable();
         }
 
         /// <summary>After the source completes, goes on with the sequence made from its last value.</summary>

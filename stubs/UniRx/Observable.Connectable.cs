@@ -1,4 +1,4 @@
-// Stands in for UniRx's sharing operators: Multicast, Publish, PublishLast, Replay, RefCount, Share.
+// Stands in for UniRx's sharing operators: Multicast, Publish, RefCount, Share.
 using System;
 
 namespace UniRx
@@ -18,21 +18,6 @@ namespace UniRx
         public static IConnectableObservable<T> Publish<T>(this IObservable<T> source, T initialValue)
         {
             return source.Multicast(new BehaviorSubject<T>(initialValue));
-        }
-
-        public static IConnectableObservable<T> PublishLast<T>(this IObservable<T> source)
-        {
-            return source.Multicast(new AsyncSubject<T>());
-        }
-
-        public static IConnectableObservable<T> Replay<T>(this IObservable<T> source)
-        {
-            return source.Multicast(new ReplaySubject<T>());
-        }
-
-        public static IConnectableObservable<T> Replay<T>(this IObservable<T> source, int bufferSize)
-        {
-            return source.Multicast(new ReplaySubject<T>(bufferSize));
         }
 
         /// <summary>Connects with the first subscriber and disconnects when the last one leaves.</summary>

@@ -1,4 +1,4 @@
-// Stands in for UniRx's Observable factory methods: Create, CreateWithState, Return, ReturnUnit, Empty, Never,
+// Stands in for UniRx's Observable factory methods: Create, CreateWithState, Return, ReturnUnit, Empty,
 // Throw, Defer, Start, Repeat of a source, ToObservable of a sequence.
 using System;
 using System.Collections.Generic;
@@ -49,11 +49,6 @@ namespace UniRx
         public static IObservable<T> Empty<T>(IScheduler scheduler)
         {
             return Create<T>(observer => scheduler.Schedule(observer.OnCompleted));
-        }
-
-        public static IObservable<T> Never<T>()
-        {
-            return Create<T>(observer => Disposable.Empty);
         }
 
         public static IObservable<T> Throw<T>(Exception error)

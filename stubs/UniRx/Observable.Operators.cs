@@ -202,32 +202,6 @@ namespace UniRx
             });
         }
 
-        /// <summary>Calls the action when the subscription is disposed before the source ends.</summary>
-        public static IObservable<T> DoOnCancel<T>(this IObservable<T> source, Action onCancel)
-        {
-            return Create<T>(observer =>
-            {
-                var ended = false;
-                var subscription = source.Subscribe(Observer.Create<T>(observer.OnNext, error =>
-                {
-                    ended = true;
-                    observer.OnError(error);
-                }, () =>
-                {
-                    ended = true;
-                    observer.OnCompleted();
-                }));
-                return Disposable.Create(() =>
-                {
-                    if (!ended)
-                    {
-                        onCancel();
-                    }
-                    subscription.Dispose();
-                });
-            });
-        }
-
         /// <summary>Calls the action once, after OnError or OnCompleted was passed on, or on disposal.</summary>
         public static IObservable<T> Finally<T>(this IObservable<T> source, Action finallyAction)
         {
@@ -489,11 +463,6 @@ namespace UniRx
             return source.SingleCore(predicate, false);
         }
 
-        public static IObservable<T> SingleOrDefault<T>(this IObservable<T> source)
-        {
-            return source.SingleCore(_ => true, true);
-        }
-
         private static IObservable<T> SingleCore<T>(this IObservable<T> source, Func<T, bool> predicate,
             bool useDefault)
         {
@@ -609,33 +578,6 @@ namespace UniRx
         public static IObservable<T> Skip<T>(this IObservable<T> source, int count)
         {
             return source.Where((value, index) => index >= count);
-        }
-
-        public static IObservable<T> SkipWhile<T>(this IObservable<T> source, Func<T, bool> predicate)
-        {
-            return Create<T>(observer =>
-            {
-                var skipping = true;
-                return source.Subscribe(Observer.Create<T>(value =>
-                {
-                    if (skipping)
-                    {
-                        try
-                        {
-                            skipping = predicate(value);
-                        }
-                        catch (Exception ex)
-                        {
-                            observer.OnError(ex);
-                            return;
-                        }
-                    }
-                    if (!skipping)
-                    {
-                        observer.OnNext(value);
-                    }
-                }, observer.OnError, observer.OnCompleted));
-            });
         }
 
         public static IObservable<T> DistinctUntilChanged<T>(this IObservable<T> source)

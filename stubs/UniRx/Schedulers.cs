@@ -63,14 +63,6 @@ namespace UniRx
                 get { return asyncConversions ?? (asyncConversions = ThreadPool); }
                 set { asyncConversions = value; }
             }
-
-            public static void SetDefaultForUnity()
-            {
-                constantTime = Immediate;
-                iteration = CurrentThread;
-                timeBased = DefaultTimeBased();
-                asyncConversions = ThreadPool;
-            }
         }
 
         private sealed class ImmediateScheduler : IScheduler

@@ -13,11 +13,6 @@ namespace UniRx.Triggers
         private Subject<Unit> onDestroy;
         private bool calledDestroy;
 
-        public bool IsCalledOnDestroy
-        {
-            get { return calledDestroy; }
-        }
-
         private void OnDestroy()
         {
             if (calledDestroy)

@@ -1,21 +1,14 @@
 // Stands in for UniRx.Triggers.ObservableStateMachineTrigger: an animator state machine behaviour whose calls from
-// the engine stand-in's Animator (state enter, update, exit, state machine enter and exit) become observables.
+// the engine stand-in's Animator (state update, state exit, state machine exit) become observables.
 using UnityEngine;
 
 namespace UniRx.Triggers
 {
     public class ObservableStateMachineTrigger : StateMachineBehaviour
     {
-        private Subject<OnStateInfo> onStateEnter;
         private Subject<OnStateInfo> onStateUpdate;
         private Subject<OnStateInfo> onStateExit;
-        private Subject<OnStateMachineInfo> onStateMachineEnter;
         private Subject<OnStateMachineInfo> onStateMachineExit;
-
-        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-        {
-            Send(onStateEnter, new OnStateInfo(animator, stateInfo, layerIndex));
-        }
 
         public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
@@ -27,19 +20,9 @@ namespace UniRx.Triggers
             Send(onStateExit, new OnStateInfo(animator, stateInfo, layerIndex));
         }
 
-        public override void OnStateMachineEnter(Animator animator, int stateMachinePathHash)
-        {
-            Send(onStateMachineEnter, new OnStateMachineInfo(animator, stateMachinePathHash));
-        }
-
         public override void OnStateMachineExit(Animator animator, int stateMachinePathHash)
         {
             Send(onStateMachineExit, new OnStateMachineInfo(animator, stateMachinePathHash));
-        }
-
-        public IObservable<OnStateInfo> OnStateEnterAsObservable()
-        {
-            return onStateEnter ?? (onStateEnter = new Subject<OnStateInfo>());
         }
 
         public IObservable<OnStateInfo> OnStateUpdateAsObservable()
@@ -50,11 +33,6 @@ namespace UniRx.Triggers
         public IObservable<OnStateInfo> OnStateExitAsObservable()
         {
             return onStateExit ?? (onStateExit = new Subject<OnStateInfo>());
-        }
-
-        public IObservable<OnStateMachineInfo> OnStateMachineEnterAsObservable()
-        {
-            return onStateMachineEnter ?? (onStateMachineEnter = new Subject<OnStateMachineInfo>());
         }
 
         public IObservable<OnStateMachineInfo> OnStateMachineExitAsObservable()
