@@ -8,7 +8,6 @@ using Xunit;
 namespace Tests.Rx
 {
     /// <summary>Loader's helpers rest on the Rx rules of the UniRx replacement: subscription, termination, disposal, timers.</summary>
-    [Collection("FrameLoop")]
     public class LoaderTests
     {
         private sealed class CountingLoader : LoaderView

@@ -8,7 +8,6 @@ using Xunit;
 namespace Tests.Rx
 {
     /// <summary>RxTween rests on EveryUpdate ticking with the engine stand-in's frames and on disposal stopping it.</summary>
-    [Collection("FrameLoop")]
     public class RxTweenTests
     {
         [Fact]
