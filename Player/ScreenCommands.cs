@@ -129,7 +129,15 @@ namespace Player
                 return true;
             }
             var handler = Touch(path);
-            output.WriteLine(handler == null ? "nothing there takes a click: " + path : "clicked " + PathOf(handler.transform));
+            var selectable = handler == null ? null : handler.GetComponent<Selectable>();
+            if (handler == null)
+            {
+                output.WriteLine("nothing there takes a click: " + path);
+            }
+            else
+            {
+                output.WriteLine("clicked " + PathOf(handler.transform) + (selectable != null && !selectable.IsInteractable() ? " (not interactable: nothing happens)" : string.Empty));
+            }
             return RunFrame();
         }
 
