@@ -64,7 +64,8 @@ namespace UnityEngine.UI
             Set(input, false);
         }
 
-        private void Set(float input, bool notify)
+        /// <summary>Sets the value (kept within the bounds), raising onValueChanged when it changes and notify is true.</summary>
+        public void Set(float input, bool notify = true)
         {
             var clamped = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
             if (m_WholeNumbers)
