@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading;
 using UniRx.InternalUtil;
 using UnityEngine;
 
@@ -19,12 +20,8 @@ namespace UniRx
         private static readonly Subject<bool> ApplicationPause = new Subject<bool>();
         private static ThreadSafeQueueWorker queueWorker = new ThreadSafeQueueWorker();
         private static MainThreadDispatcher instance;
+        private static Thread mainThread;
         private static long sequence;
-
-        public static bool IsInitialized
-        {
-            get { return instance != null; }
-        }
 
         /// <summary>Creates the dispatcher's object if there is none; to be called on the frame loop's thread.</summary>
         public static void Initialize()
@@ -49,7 +46,7 @@ namespace UniRx
         /// <summary>Runs the action in the first Update at which the simulated clock has moved on by dueTime.</summary>
         internal static IDisposable Schedule(TimeSpan dueTime, Action action)
         {
-            var timed = new TimedAction(Time.time + (float)dueTime.TotalSeconds, action);
+            var timed = new TimedAction(Time.frameCount, Time.time + (float)dueTime.TotalSeconds, action);
             lock (Gate)
             {
                 timed.Sequence = sequence++;
@@ -59,18 +56,20 @@ namespace UniRx
             return timed.Cancel;
         }
 
-        /// <summary>Starts a coroutine on the dispatcher; to be called on the frame loop's thread.</summary>
-        internal static Coroutine StartRoutine(IEnumerator routine)
+        /// <summary>
+        /// Starts a coroutine on the dispatcher: at once on the frame loop's thread, from another thread in the next
+        /// Update. The first caller, when there is no dispatcher yet, is taken for the frame loop's thread.
+        /// </summary>
+        internal static void StartRoutine(IEnumerator routine)
         {
             Initialize();
-            return instance.StartCoroutine(routine);
-        }
-
-        internal static void StopRoutine(Coroutine coroutine)
-        {
-            if (instance != null && coroutine != null)
+            if (Thread.CurrentThread == mainThread)
             {
-                instance.StopCoroutine(coroutine);
+                instance.StartCoroutine(routine);
+            }
+            else
+            {
+                queueWorker.Enqueue(() => StartRoutine(routine));
             }
         }
 
@@ -89,25 +88,32 @@ namespace UniRx
             }
         }
 
+        private void Awake()
+        {
+            mainThread = Thread.CurrentThread;
+        }
+
         private void Update()
         {
             queueWorker.ExecuteAll(Debug.LogException);
             RunDueTimers();
         }
 
-        /// <summary>Runs the timers due now in due order; those they add wait at least for the next frame.</summary>
+        /// <summary>Runs the timers due now in due order; a timer waits at least for the frame after it was set.</summary>
         private static void RunDueTimers()
         {
             List<TimedAction> due;
             lock (Gate)
             {
                 var now = Time.time + DueTolerance;
-                due = Timers.FindAll(timed => timed.DueTime <= now);
+                var frame = Time.frameCount;
+                Predicate<TimedAction> isDue = timed => timed.DueTime <= now && timed.Frame < frame;
+                due = Timers.FindAll(isDue);
                 if (due.Count == 0)
                 {
                     return;
                 }
-                Timers.RemoveAll(timed => timed.DueTime <= now);
+                Timers.RemoveAll(isDue);
             }
             due.Sort((left, right) => left.DueTime != right.DueTime
                 ? left.DueTime.CompareTo(right.DueTime)
@@ -151,13 +157,15 @@ namespace UniRx
 
         private sealed class TimedAction
         {
+            public readonly int Frame;
             public readonly float DueTime;
             public readonly Action Action;
             public readonly BooleanDisposable Cancel = new BooleanDisposable();
             public long Sequence;
 
-            public TimedAction(float dueTime, Action action)
+            public TimedAction(int frame, float dueTime, Action action)
             {
+                Frame = frame;
                 DueTime = dueTime;
                 Action = action;
             }
