@@ -53,7 +53,8 @@ namespace Player
                 return null;
             }
             var eventSystem = CurrentEventSystem();
-            var pointer = new PointerEventData(eventSystem) { position = Vector2.zero, pointerPress = target };
+            Vector2 where = target.transform.position;
+            var pointer = new PointerEventData(eventSystem) { position = where, pressPosition = where, pointerPress = target };
             var pressed = ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(pressed ?? target, pointer, ExecuteEvents.pointerUpHandler);
             return ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
