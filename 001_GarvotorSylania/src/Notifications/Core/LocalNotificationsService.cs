@@ -63,7 +63,7 @@ namespace Garvotor.Sylania.Notifications.Core
 
         public virtual void Schedule(Date date, String notificationType, String message)
         {
-            Notification notification = NotificationBuilder.New()
+            var notification = NotificationBuilder.New()
                 .WithTitle(translator.Translate("TID_app_name"))
                 .WithSmallImage("sylania")
                 .WithMesage(message)

@@ -9,14 +9,14 @@ namespace Garvotor.Sylania.Notifications.Core.Domain
     /// </summary>
     public class LocalNotification
     {
-        public LocalNotification(Notification notification, string notificationType, Date date)
+        public LocalNotification(Garvotor.Notifications.Domain.Notification notification, string notificationType, Date date)
         {
             this.notification = notification;
             this.notificationType = notificationType;
             this.date = date;
         }
 
-        public Notification notification { get; private set; }
+        public Garvotor.Notifications.Domain.Notification notification { get; private set; }
         public String notificationType { get; private set; }
         public Date date { get; private set; }
 
