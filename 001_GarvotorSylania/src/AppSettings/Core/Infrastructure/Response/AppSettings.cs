@@ -84,10 +84,10 @@ namespace Garvotor.Sylania.AppSettings.Core.Infrastructure.Response
         private static PowerUp MapToClassicModePowerUp(string powerUp)
         {
             var map = Map.Of(
-                Entry.Create("bomb", PowerUp.BOMB),
-                Entry.Create("skip", PowerUp.SKIP),
-                Entry.Create("double_guess", PowerUp.DOUBLE_GUESS), 
-                Entry.Create("extra_time", PowerUp.EXTRA_TIME)
+                Entry.Create("bomb", PowerUp.Bomb),
+                Entry.Create("skip", PowerUp.Skip),
+                Entry.Create("double_guess", PowerUp.DoubleGuess), 
+                Entry.Create("extra_time", PowerUp.ExtraTime)
                 );
             // An unknown power-up name throws instead of being skipped, so one unexpected key
             // fails the whole settings conversion.
@@ -97,9 +97,9 @@ namespace Garvotor.Sylania.AppSettings.Core.Infrastructure.Response
         private static PowerUp MapToPowerUp(string powerUp)
         {
             var map = Map.Of(
-                Entry.Create("bomb", PowerUp.BOMB),
-                Entry.Create("skip", PowerUp.SKIP),
-                Entry.Create("double_guess", PowerUp.DOUBLE_GUESS)
+                Entry.Create("bomb", PowerUp.Bomb),
+                Entry.Create("skip", PowerUp.Skip),
+                Entry.Create("double_guess", PowerUp.DoubleGuess)
                 );
             return map.Get(powerUp).OrElse(() => new Exception());
         }
@@ -338,13 +338,13 @@ namespace Garvotor.Sylania.AppSettings.Core.Infrastructure.Response
             // The server may omit skip or double_guess for streak mode; missing entries get the
             // same prices as the battle mode defaults, 100 and 150. Bomb gets no default, so a
             // list without it stays without it.
-            if (!map.Get(PowerUp.SKIP).HasValue)
+            if (!map.Get(PowerUp.Skip).HasValue)
             {
-                powerUps.Add(PowerUp.SKIP, 100);
+                powerUps.Add(PowerUp.Skip, 100);
             }
-            if (!map.Get(PowerUp.DOUBLE_GUESS).HasValue)
+            if (!map.Get(PowerUp.DoubleGuess).HasValue)
             {
-                powerUps.Add(PowerUp.DOUBLE_GUESS, 150);
+                powerUps.Add(PowerUp.DoubleGuess, 150);
             }
            
             var powerUpsConfig = new PowerUpsConfig(powerUps);
