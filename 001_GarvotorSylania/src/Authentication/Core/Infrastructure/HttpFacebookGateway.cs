@@ -73,7 +73,7 @@ namespace Garvotor.Sylania.Authentication.Core.Infrastructure
             {
                 // The Graph call runs only after a successful login, so the current access token
                 // is already set when From reads it.
-                FB.API("me?fields=name,email", HttpMethod.GET, result => EmitUserDetails(result, emitter));
+                FB.API("me?fields=name,email", Facebook.Unity.HttpMethod.GET, result => EmitUserDetails(result, emitter));
             }
         }
 
