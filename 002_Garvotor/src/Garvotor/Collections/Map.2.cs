@@ -21,7 +21,7 @@ namespace Garvotor.Collections
         /// </summary>
         Maybe<V> Remove(K key);
         int Size();
-        IEnumerable<K> Keys { get; }
+        IEnumerable<K> Keys();
     }
 
 }

@@ -91,6 +91,6 @@ namespace Garvotor.Collections {
 
         public int Size() { return innerDictionary.Count; }
 
-        public IEnumerable<K> Keys { get { return innerDictionary.Keys; } }
+        public IEnumerable<K> Keys() { return innerDictionary.Keys; }
     }
 }

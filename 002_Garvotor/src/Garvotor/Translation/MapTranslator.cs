@@ -62,7 +62,7 @@ namespace Garvotor.Translation
 
         private static string ReplaceNames(string text, Map<string, object> replacements)
         {
-            return replacements.Keys.Aggregate(text, (current, name) =>
+            return replacements.Keys().Aggregate(text, (current, name) =>
                 current.Replace("{" + name + "}", Convert.ToString(replacements[name])));
         }
     }
