@@ -130,7 +130,7 @@ namespace Garvotor.Sylania.Shared.Core.Factories
         private static InvitationGateway invitationGateway;
         private static RewardGateway rewardGateway;
         private static FirebaseDynamicLinks firebaseDynamicLinksService;
-        private static CustomUrlDeepLinkService customUrlDeepLinkServiceService;
+        private static CustomURLDynamicLinks customUrlDeepLinkServiceService;
         private static DebugToggles debugToggles;
         private static EloRatingRepository eloRatingRepository;
         private static LuckySpinGateway luckySpinGateway;
@@ -466,9 +466,9 @@ namespace Garvotor.Sylania.Shared.Core.Factories
                    (firebaseDynamicLinksService = new FirebaseDynamicLinks(Metrics(), PlayerDetails()));
         }
 
-        public static CustomUrlDeepLinkService CustomUrlDynamicLinks()
+        public static CustomURLDynamicLinks CustomUrlDynamicLinks()
         {
-            return customUrlDeepLinkServiceService ?? (customUrlDeepLinkServiceService = new CustomUrlDeepLinkService(PlayerDetails()));
+            return customUrlDeepLinkServiceService ?? (customUrlDeepLinkServiceService = new CustomURLDynamicLinks(PlayerDetails()));
         }
 
         public static DebugToggles DebugToggles()
