@@ -1,13 +1,10 @@
 using System;
 using Garvotor.Sylania.Home.Infrastructure;
-using Garvotor.Sylania.Home.UnityDelivery.Scenes;
 using Garvotor.Sylania.Home.UnityDelivery.Widgets;
 using Garvotor.Sylania.Progress;
 using Garvotor.Sylania.Progress.UnityDelivery.Widget;
-using Garvotor.Sylania.Shared.Core.Share;
 using Garvotor.Sylania.Shared.UnityDelivery;
 using Garvotor.Translation;
-using Garvotor.Xcelerate.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,121 @@
+using System;
+using Garvotor.Sylania.AppRater;
+using Garvotor.Sylania.ClassicMode.Core.Actions;
+using Garvotor.Sylania.Dock.Presentation;
+using Garvotor.Sylania.Events.Shared;
+using Garvotor.Sylania.Home.Presentation.Navigation;
+using Garvotor.Sylania.Home.UnityDelivery.Views;
+using Garvotor.Sylania.Inventory.Core.Actions;
+using Garvotor.Sylania.Inventory.Core.Domain;
+using Garvotor.Sylania.Inventory.Presentation;
+using Garvotor.Sylania.Loader.UnityDelivery;
+using Garvotor.Sylania.LuckySpin.Presentation;
+using Garvotor.Sylania.Missions;
+using Garvotor.Sylania.PiggyBank;
+using Garvotor.Sylania.PlayerSettings.Presentation;
+using Garvotor.Sylania.Quests;
+using Garvotor.Sylania.Rating.Core.Actions;
+using Garvotor.Sylania.Shared.Core.Service;
+using Garvotor.Sylania.Shared.Presentation;
+using Garvotor.Sylania.Shared.UnityDelivery;
+using Garvotor.Sylania.Shop.Infrastructure;
+using Garvotor.Sylania.Tutorial.Presentation.Events;
+using Garvotor.Sylania.UserHeader.Presentation;
+using Garvotor.Utilities.Rx;
+using UniRx;
+using UnityEngine;
+
+namespace Garvotor.Sylania.Home.Presentation
+{
+    /// <summary>
+    /// The home screen: shown with its header and the dock on home, it refreshes the inventory,
+    /// the games (for the dock badge) and the Elo, and starts a game from the new game popup when
+    /// the player has a life left, or offers lives when not. The other collaborators the start hands
+    /// in (pending game resume, VIP check, settings, app rater, piggy bank, missions, quests, events
+    /// and promo offers) are not used here yet: each module presents its own home widget.
+    /// </summary>
+    public class HomePresenter : Hideable
+    {
+        private readonly RetrieveGameSummaries retrieveGames;
+        private readonly HasEnoughLives hasEnoughLives;
+        private readonly HomeView view;
+        private readonly DockWidgetPresenter dockWidgetPresenter;
+        private readonly UserHeaderPresenter userHeaderPresenter;
+        private readonly OutOfLivesPresenter outOfLivesPresenter;
+        private readonly SynchronizeInventory synchronizeInventory;
+        private readonly FindPlayerEloRating findPlayerEloRating;
+        private readonly MusicPlayer musicPlayer;
+        private readonly NewGamePopupPresenter newGamePopupPresenter;
+        private readonly LuckySpinButtonWidgetPresenter luckySpinPresenter;
+        private readonly Disposer subscriptions = new Disposer();
+
+        public HomePresenter(RetrieveGameSummaries retrieveGames, ResumeGameIfPending resumeGameIfPending,
+            HasEnoughLives hasEnoughLives, FeatureChecker featureChecker, HomeView view,
+            DockWidgetPresenter dockWidgetPresenter, UserHeaderPresenter userHeaderPresenter,
+            OutOfLivesPresenter outOfLivesPresenter, HomeNavigator homeNavigator,
+            SynchronizeInventory synchronizeInventory, FindPlayerEloRating findPlayerEloRating,
+            VipMembershipSubscriptionChecker vipPassSubscriptionChecker, MusicPlayer musicPlayer, LoaderView loader,
+            TutorialEventPublisher tutorialEventPublisher, SettingsPresenter settingsPresenter,
+            NewGamePopupPresenter newGamePopupPresenter,
+            LuckySpinWidgetPresenterFactory luckySpinWidgetPresenterFactory, SylaniaAppRater appRater,
+            PiggyBankModule piggyBankModule, MissionModule missionModule, QuestsModule questsModule,
+            EventUserPropertyLogger eventUserPropertyLogger, IPromoOfferModule promoOfferModule)
+        {
+            this.retrieveGames = retrieveGames;
+            this.hasEnoughLives = hasEnoughLives;
+            this.view = view;
+            this.dockWidgetPresenter = dockWidgetPresenter;
+            this.userHeaderPresenter = userHeaderPresenter;
+            this.outOfLivesPresenter = outOfLivesPresenter;
+            this.synchronizeInventory = synchronizeInventory;
+            this.findPlayerEloRating = findPlayerEloRating;
+            this.musicPlayer = musicPlayer;
+            this.newGamePopupPresenter = newGamePopupPresenter;
+            luckySpinPresenter = luckySpinWidgetPresenterFactory.Create(view.GetLuckySpinWidgetView());
+            view.Setup();
+            view.OnCreateGame += CreateGame;
+            view.OnCreateGameDuringTutorial += () =>
+                newGamePopupPresenter.Present(Shared.Infrastructure.Metrics.GamesNavigationLocation.PopupHome, true);
+        }
+
+        public void Present()
+        {
+            view.Show();
+            userHeaderPresenter.Present();
+            dockWidgetPresenter.Present(DockLocation.Home);
+            luckySpinPresenter.Present();
+            if (!musicPlayer.IsPlaying())
+            {
+                musicPlayer.PlayInGameMusic();
+            }
+
+            subscriptions.Add(synchronizeInventory.Execute().Subscribe());
+            subscriptions.Add(retrieveGames.Execute().Subscribe());
+            subscriptions.Add(findPlayerEloRating.Execute().Subscribe());
+        }
+
+        public void Hide()
+        {
+            subscriptions.Dispose();
+            userHeaderPresenter.Hide();
+            view.Hide();
+        }
+
+        public Type GetViewType()
+        {
+            return typeof(UnityHomeView);
+        }
+
+        private void CreateGame()
+        {
+            if (hasEnoughLives.Execute())
+            {
+                newGamePopupPresenter.Present();
+            }
+            else
+            {
+                outOfLivesPresenter.Present(OutOfLivesReferral.ClassicMode);
+            }
+        }
+    }
+}
