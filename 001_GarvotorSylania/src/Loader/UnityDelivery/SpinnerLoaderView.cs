@@ -1,5 +1,4 @@
 using System;
-using Garvotor.Sylania.Shared.Logging;
 using Garvotor.Utilities;
 using Garvotor.Utilities.Rx;
 using Functional.Maybe;

@@ -1,5 +1,4 @@
 using System;
-using Garvotor.Sylania.Shared.Core.ErrorReporting;
 using Garvotor.HTTP;
 using Fabric.Crashlytics;
 using UniRx;

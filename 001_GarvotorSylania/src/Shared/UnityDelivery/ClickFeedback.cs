@@ -5,7 +5,7 @@ using System;
 using Garvotor.Sylania.DevelopmentTools;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Utils.Vibration;
-using Garvotor.Rx.UnityDelivery.Widgets;
+using Garvotor.Sylania.UnityDelivery.Widgets;
 using Garvotor.Utilities;
 using Garvotor.Utilities.Rx;
 using Functional.Maybe;

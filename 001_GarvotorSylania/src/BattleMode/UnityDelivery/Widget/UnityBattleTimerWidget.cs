@@ -1,6 +1,6 @@
 using System;
 using Garvotor.Sylania.BattleMode.Presentation.Widget;
-using Garvotor.Rx.UnityDelivery.Widgets;
+using Garvotor.Sylania.UnityDelivery.Widgets;
 using Garvotor.Translation;
 using Garvotor.Utilities.Rx;
 using TMPro;

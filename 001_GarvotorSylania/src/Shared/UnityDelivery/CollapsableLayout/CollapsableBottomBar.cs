@@ -1,5 +1,5 @@
 using System;
-using Garvotor.Rx.UnityDelivery.Widgets;
+using Garvotor.Sylania.UnityDelivery.Widgets;
 using TMPro;
 using UniRx;
 using UnityEngine;

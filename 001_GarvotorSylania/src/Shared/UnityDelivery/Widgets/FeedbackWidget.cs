@@ -1,4 +1,4 @@
-using Garvotor.Rx.UnityDelivery.Widgets;
+using Garvotor.Sylania.UnityDelivery.Widgets;
 using Garvotor.UnityTranslationClient;
 using TMPro;
 using UniRx;

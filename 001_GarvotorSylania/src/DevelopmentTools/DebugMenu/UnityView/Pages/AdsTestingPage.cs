@@ -2,7 +2,6 @@ using Garvotor.Sylania.Ads.Core.Services;
 using Garvotor.Sylania.Ads.Infrastructure.Factories;
 using Garvotor.Sylania.Ads.Infrastructure;
 using Garvotor.Sylania.Shared.Core.Factories;
-using Garvotor.Sylania.Shared.Domain.Logs;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,7 @@ using Garvotor.Sylania.QuestionDisplay.Infrastructure.Providers;
 using Garvotor.Sylania.QuestionDisplay.Presentation.Widgets;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.UnityDelivery;
-using Garvotor.Rx.UnityDelivery.Widgets;
+using Garvotor.Sylania.UnityDelivery.Widgets;
 using Garvotor.UnityTranslationClient;
 using UnityEngine;
 using UniRx;
