@@ -1,6 +1,8 @@
 // Stands in for UnityEngine.Animator, Animation and StateMachineBehaviour. No clips exist here, so the animator's
 // controller plays each state for a fixed simulated time: SetTrigger or Play enters a state named after the trigger,
 // its behaviours get OnStateEnter, OnStateUpdate each frame with the normalized time, and OnStateExit when it ends.
+// A state entered from rest enters the state machine (OnStateMachineEnter); a state that plays to its end with no
+// other after it leaves the state machine through its exit (OnStateMachineExit).
 // The controller holds every state machine behaviour the code asks it for.
 using System;
 using System.Collections.Generic;
@@ -11,6 +13,8 @@ namespace UnityEngine
     {
         /// <summary>How long each state plays, in simulated seconds.</summary>
         public const float StateSeconds = 0.25f;
+
+        private static readonly int BaseLayerHash = StringToHash("Base Layer");
 
         private static readonly List<Animator> Playing = new List<Animator>();
 
@@ -165,7 +169,8 @@ namespace UnityEngine
 
         private void Enter(string name)
         {
-            if (stateName != null)
+            var fromRest = stateName == null;
+            if (!fromRest)
             {
                 Notify(behaviour => behaviour.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0));
             }
@@ -174,6 +179,10 @@ namespace UnityEngine
             if (!Playing.Contains(this))
             {
                 Playing.Add(this);
+            }
+            if (fromRest)
+            {
+                Notify(behaviour => behaviour.OnStateMachineEnter(this, BaseLayerHash));
             }
             Notify(behaviour => behaviour.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0));
         }
@@ -192,6 +201,7 @@ namespace UnityEngine
                 stateName = null;
                 Playing.Remove(this);
                 Notify(behaviour => behaviour.OnStateExit(this, ended, 0));
+                Notify(behaviour => behaviour.OnStateMachineExit(this, BaseLayerHash));
             }
         }
 
