@@ -63,14 +63,6 @@ namespace UniRx
                 get { return asyncConversions ?? (asyncConversions = ThreadPool); }
                 set { asyncConversions = value; }
             }
-
-            public static void SetDefaultForUnity()
-            {
-                constantTime = Immediate;
-                iteration = CurrentThread;
-                timeBased = DefaultTimeBased();
-                asyncConversions = ThreadPool;
-            }
         }
 
         private sealed class ImmediateScheduler : IScheduler
@@ -103,9 +95,6 @@ namespace UniRx
             [ThreadStatic]
             private static List<ScheduledAction> queue;
 
-            [ThreadStatic]
-            private static long sequence;
-
             public DateTimeOffset Now
             {
                 get { return Scheduler.Now; }
@@ -118,7 +107,7 @@ namespace UniRx
 
             public IDisposable Schedule(TimeSpan dueTime, Action action)
             {
-                var item = new ScheduledAction(Now + Normalize(dueTime), sequence++, action);
+                var item = new ScheduledAction(Now + Normalize(dueTime), action);
                 if (queue != null)
                 {
                     Insert(item);
@@ -164,19 +153,21 @@ namespace UniRx
             private sealed class ScheduledAction
             {
                 public readonly DateTimeOffset DueTime;
-                public readonly long Sequence;
                 public readonly Action Action;
                 public readonly BooleanDisposable Cancel = new BooleanDisposable();
 
-                public ScheduledAction(DateTimeOffset dueTime, long sequence, Action action)
+                public ScheduledAction(DateTimeOffset dueTime, Action action)
                 {
                     DueTime = dueTime;
-                    Sequence = sequence;
                     Action = action;
                 }
             }
         }
 
+        /// <summary>
+        /// Runs work on real pool threads. Each piece of work counts as an outside operation of the engine
+        /// stand-in's frame loop while it runs, so that the next frame waits for it and runs repeat.
+        /// </summary>
         private sealed class ThreadPoolScheduler : IScheduler
         {
             public DateTimeOffset Now
@@ -187,13 +178,8 @@ namespace UniRx
             public IDisposable Schedule(Action action)
             {
                 var cancel = new BooleanDisposable();
-                System.Threading.ThreadPool.QueueUserWorkItem(_ =>
-                {
-                    if (!cancel.IsDisposed)
-                    {
-                        action();
-                    }
-                });
+                UnityEngine.FrameLoop.OperationStarted();
+                System.Threading.ThreadPool.QueueUserWorkItem(_ => Run(cancel, action));
                 return cancel;
             }
 
@@ -204,10 +190,8 @@ namespace UniRx
                 timer = new Timer(_ =>
                 {
                     timer.Dispose();
-                    if (!cancel.IsDisposed)
-                    {
-                        action();
-                    }
+                    UnityEngine.FrameLoop.OperationStarted();
+                    Run(cancel, action);
                 }, null, Timeout.Infinite, Timeout.Infinite);
                 timer.Change((long)Normalize(dueTime).TotalMilliseconds, Timeout.Infinite);
                 return Disposable.Create(() =>
@@ -215,6 +199,25 @@ namespace UniRx
                     cancel.Dispose();
                     timer.Dispose();
                 });
+            }
+
+            private static void Run(BooleanDisposable cancel, Action action)
+            {
+                try
+                {
+                    if (!cancel.IsDisposed)
+                    {
+                        action();
+                    }
+                }
+                catch (Exception exception)
+                {
+                    UnityEngine.Debug.LogException(exception);
+                }
+                finally
+                {
+                    UnityEngine.FrameLoop.OperationEnded();
+                }
             }
         }
     }
