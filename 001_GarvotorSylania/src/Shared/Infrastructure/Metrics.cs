@@ -23,13 +23,14 @@ using Garvotor.Sylania.QuestionReports.Core.Domain;
 using Garvotor.Sylania.Questions.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
-using Garvotor.Sylania.Shared.Game.Domain;
 using Garvotor.Sylania.Shop.Domain;
 using Garvotor.Sylania.Tutorial.Presentation;
 using Garvotor.Sylania.VideoReward.Core.Domain;
 using Garvotor.Sylania.VideoReward.Core.Presentation;
 using Functional.Maybe;
 using UnityEngine;
+using Currency = Garvotor.Sylania.Inventory.Core.Domain.Currency;
+using QuestionType = Garvotor.Sylania.Questions.Core.Domain.QuestionType;
 
 namespace Garvotor.Sylania.Shared.Infrastructure
 {
