@@ -53,7 +53,8 @@ namespace Player
                 return null;
             }
             var eventSystem = CurrentEventSystem();
-            var pointer = new PointerEventData(eventSystem) { position = Vector2.zero, pointerPress = target };
+            Vector2 where = target.transform.position;
+            var pointer = new PointerEventData(eventSystem) { position = where, pressPosition = where, pointerPress = target };
             var pressed = ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(pressed ?? target, pointer, ExecuteEvents.pointerUpHandler);
             return ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
@@ -129,7 +130,15 @@ namespace Player
                 return true;
             }
             var handler = Touch(path);
-            output.WriteLine(handler == null ? "nothing there takes a click: " + path : "clicked " + PathOf(handler.transform));
+            var selectable = handler == null ? null : handler.GetComponent<Selectable>();
+            if (handler == null)
+            {
+                output.WriteLine("nothing there takes a click: " + path);
+            }
+            else
+            {
+                output.WriteLine("clicked " + PathOf(handler.transform) + (selectable != null && !selectable.IsInteractable() ? " (not interactable: nothing happens)" : string.Empty));
+            }
             return RunFrame();
         }
 
