@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using Garvotor.Notifications.Domain;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Platform
+{
+    public class NotificatorTests
+    {
+        [Fact]
+        public void ScheduledNotificationIsShownWhenDueAndCancelledOnesAreNot()
+        {
+            FrameLoop.Reset();
+            var shown = new List<string>();
+            Application.LogCallback record = (message, stackTrace, type) => shown.Add(message);
+            Application.logMessageReceived += record;
+            var notificator = Notificator.New();
+            try
+            {
+                notificator.Schedule(NotificationBuilder.New().WithTitle("Lives full").WithMesage("Play again").Build(), Date.FromSeconds(0));
+                FrameLoop.RunFrames(2);
+                notificator.Schedule(NotificationBuilder.New().WithTitle("Gift ready").WithMesage("Open it").Build(), Date.FromSeconds(0.05f));
+                notificator.CancelAll();
+                System.Threading.Thread.Sleep(100);
+                FrameLoop.RunFrames(2);
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+            }
+
+            Assert.Contains("Lives full", shown);
+            Assert.Contains("Play again", shown);
+            Assert.DoesNotContain("Gift ready", shown);
+        }
+    }
+}
