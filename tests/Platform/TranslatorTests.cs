@@ -1,3 +1,4 @@
+using Garvotor.Sylania.Authentication.Core.Infrastructure;
 using Garvotor.Translation;
 using Garvotor.UnityTranslationClient;
 using TMPro;
@@ -11,7 +12,10 @@ namespace Tests.Platform
         [Fact]
         public void LabelShowsTheChosenLanguagesTextFromTheConfigAsset()
         {
-            TranslatorProvider.InitTranslator("es");
+            var language = new UnityApplicationLanguage();
+            language.SetOverride("es");
+            TranslatorProvider.InitTranslator(language.GetLanguageCodeForTranslator());
+            language.ClearOverride();
             var label = new GameObject("Prize", typeof(TextMeshProUGUI)).AddComponent<ParameterizedLocalizedTextMeshPro>();
 
             label.RefreshByPositionWithKey("TID_won_coins_txt", 30);
