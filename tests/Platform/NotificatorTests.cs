@@ -21,8 +21,7 @@ namespace Tests.Platform
                 FrameLoop.RunFrames(2);
                 notificator.Schedule(NotificationBuilder.New().WithTitle("Gift ready").WithMesage("Open it").Build(), Date.FromSeconds(0.05f));
                 notificator.CancelAll();
-                System.Threading.Thread.Sleep(100);
-                FrameLoop.RunFrames(2);
+                FrameLoop.RunFrames(10);
             }
             finally
             {
