@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Clans.Items;
-using Garvotor.Sylania.Homestead.Core.UnityDelivery;
 using Garvotor.Sylania.Social.Presentation;
 using Garvotor.Sylania.Social.Presentation.Factory;
 using UnityEngine;
