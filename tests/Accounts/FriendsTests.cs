@@ -16,7 +16,7 @@ namespace Tests.Accounts
         {
             var gateway = new InMemoryFriendsGateway();
             gateway.Friends.Add(UserProfile.NotFromFacebook(2, "ana"));
-            var friendService = new FriendService(new FriendsRepository(new FixedClock()), null, gateway);
+            var friendService = new FriendService(new FriendsRepository(new FixedClock()), new LoggedPlayer(1, "me"), gateway);
             var getFriends = new GetFriends(friendService, new Subject<Exception>());
 
             List<UserProfile> listed = null;
