@@ -7,6 +7,7 @@ using System.Threading;
 using Garvotor.Sylania.Authentication.Core.Actions.Messages;
 using Garvotor.Sylania.Authentication.Core.Errors;
 using Garvotor.Sylania.Authentication.Core.Infrastructure;
+using Garvotor.Sylania.Notifications.Infrastructure;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Functional.Maybe;
@@ -20,15 +21,16 @@ namespace Tests.Accounts
     /// The authentication gateway over the program's HTTP transport, against a listener on this
     /// machine that answers as the game's API would.
     /// </summary>
-    public class EmailLogInTests : IDisposable
+    public class AuthenticationGatewayTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
         private readonly HttpListener listener = new HttpListener();
         private readonly string baseUrl;
         private readonly UnitySessionStore sessionStore;
         private readonly HttpAuthenticationGateway gateway;
+        private volatile string deviceRegistration;
 
-        public EmailLogInTests()
+        public AuthenticationGatewayTests()
         {
             Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
             FrameLoop.Reset();
@@ -75,6 +77,17 @@ namespace Tests.Accounts
             Assert.True(recentlyReset);
         }
 
+        [Fact]
+        public void ThePushTokenIsRegisteredAsTheDevicesNotificationId()
+        {
+            var pushNotifications = new AndroidPushNotifications();
+            pushNotifications.Register().Subscribe(token => gateway.RegisterDevice(token).Subscribe());
+            FrameLoop.RunFrames(5);
+            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
+
+            Assert.Contains("\"notification_id\":\"" + pushNotifications.GetRegistrationData().Value + "\"", deviceRegistration);
+        }
+
         private void Answer()
         {
             while (listener.IsListening)
@@ -94,6 +107,11 @@ namespace Tests.Accounts
                 {
                     context.Response.AddHeader("Set-Cookie", "sid=abc; Path=/");
                     Reply(context, 200, "{\"id\":7,\"username\":\"known\",\"has_pass\":true}");
+                }
+                else if (path.EndsWith("/users/7/device"))
+                {
+                    deviceRegistration = body;
+                    Reply(context, 200, "{}");
                 }
                 else if (path.EndsWith("/users/login"))
                 {
