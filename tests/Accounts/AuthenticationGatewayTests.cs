@@ -1,31 +1,26 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Garvotor.Sylania.Authentication.Core.Actions.Messages;
 using Garvotor.Sylania.Authentication.Core.Errors;
 using Garvotor.Sylania.Authentication.Core.Infrastructure;
 using Garvotor.Sylania.Notifications.Infrastructure;
-using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Functional.Maybe;
 using UniRx;
 using UnityEngine;
 using Xunit;
+using Tuple = System.Tuple;
 
 namespace Tests.Accounts
 {
     /// <summary>
-    /// The authentication gateway over the program's HTTP transport, against a listener on this
-    /// machine that answers as the game's API would.
+    /// The authentication gateway over the program's HTTP transport, against a local listener that
+    /// answers as the game's API would.
     /// </summary>
     public class AuthenticationGatewayTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
-        private readonly HttpListener listener = new HttpListener();
-        private readonly string baseUrl;
+        private readonly LocalApi api;
         private readonly UnitySessionStore sessionStore;
         private readonly HttpAuthenticationGateway gateway;
         private volatile string deviceRegistration;
@@ -34,17 +29,15 @@ namespace Tests.Accounts
         {
             Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
             FrameLoop.Reset();
-            baseUrl = "http://127.0.0.1:" + FreePort() + "/";
-            listener.Prefixes.Add(baseUrl);
-            listener.Start();
-            new Thread(Answer) { IsBackground = true }.Start();
+            api = new LocalApi(Answer);
             sessionStore = new UnitySessionStore();
-            gateway = new HttpAuthenticationGateway(new ListenerUrls(baseUrl), new UnityHttpGateway(sessionStore));
+            gateway = new HttpAuthenticationGateway(api, new UnityHttpGateway(sessionStore));
         }
 
         [Fact]
         public void AKnownPlayerLogsInAndItsSessionIsKept()
         {
+            api.NextCookie = "sid=abc; Path=/";
             LoginDetail detail = null;
             gateway.LogInWithEmail("known@example.com", "secret", Maybe<string>.Nothing, "UTC")
                 .Subscribe(result => detail = result);
@@ -88,90 +81,32 @@ namespace Tests.Accounts
             Assert.Contains("\"notification_id\":\"" + pushNotifications.GetRegistrationData().Value + "\"", deviceRegistration);
         }
 
-        private void Answer()
+        private System.Tuple<int, string> Answer(string method, string path, string body)
         {
-            while (listener.IsListening)
+            if (path.EndsWith("/users/login") && body.Contains("known@example.com"))
             {
-                HttpListenerContext context;
-                try
-                {
-                    context = listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                var body = new StreamReader(context.Request.InputStream).ReadToEnd();
-                var path = context.Request.Url.AbsolutePath;
-                if (path.EndsWith("/users/login") && body.Contains("known@example.com"))
-                {
-                    context.Response.AddHeader("Set-Cookie", "sid=abc; Path=/");
-                    Reply(context, 200, "{\"id\":7,\"username\":\"known\",\"has_pass\":true}");
-                }
-                else if (path.EndsWith("/users/7/device"))
-                {
-                    deviceRegistration = body;
-                    Reply(context, 200, "{}");
-                }
-                else if (path.EndsWith("/users/login"))
-                {
-                    Reply(context, 400, "{\"code\":301}");
-                }
-                else
-                {
-                    Reply(context, 400, "{\"code\":0}");
-                }
+                return Tuple.Create(200, "{\"id\":7,\"username\":\"known\",\"has_pass\":true}");
             }
-        }
-
-        private static void Reply(HttpListenerContext context, int status, string json)
-        {
-            var bytes = Encoding.UTF8.GetBytes(json);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = "application/json";
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint) probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
+            if (path.EndsWith("/users/login"))
+            {
+                return Tuple.Create(400, "{\"code\":301}");
+            }
+            if (path.EndsWith("/users/7/device"))
+            {
+                deviceRegistration = body;
+                return Tuple.Create(200, "{}");
+            }
+            return Tuple.Create(400, "{\"code\":0}");
         }
 
         public void Dispose()
         {
-            listener.Close();
+            api.Dispose();
             Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
             if (Directory.Exists(folder))
             {
                 Directory.Delete(folder, true);
             }
-        }
-
-        private class ListenerUrls : UrlResolver
-        {
-            public ListenerUrls(string baseUrl)
-            {
-                BaseUrl = baseUrl + "sylania/";
-            }
-
-            public string BaseUrl { get; private set; }
-
-            public string UserBaseUrl()
-            {
-                return BaseUrl + "users/7";
-            }
-
-            public string GameBaseUrl() => UserBaseUrl() + "/games";
-            public string GameBaseUrl(long gameId) => GameBaseUrl() + "/" + gameId;
-            public string GameV3BaseUrl() => UserBaseUrl() + "/v3/games";
-            public string GameV4BaseUrl() => UserBaseUrl() + "/v4/games";
-            public string GameV3BaseUrl(long gameId) => GameV3BaseUrl() + "/" + gameId;
-            public string GameV4BaseUrl(long gameId) => GameV4BaseUrl() + "/" + gameId;
         }
     }
 }

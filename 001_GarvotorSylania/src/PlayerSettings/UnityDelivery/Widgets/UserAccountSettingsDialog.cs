@@ -49,7 +49,7 @@ namespace Garvotor.Sylania.PlayerSettings.UnityDelivery.Widgets
         {
             // Only UserAlreadyExists gets its own message; every other error value falls back to
             // the generic unknown-error text.
-            var msg = resultError == Error.UserAlreadyExists ? Translate("TID_username_already_registered") : Translate("TID_unknown_error");
+            var msg = resultError == Error.EXISTING_USERNAME ? Translate("TID_username_already_registered") : Translate("TID_unknown_error");
             // Closing the alert just hides the modal and runs no further action.
             modalWidget.ShowAlert(commonTranslatedWords.Error, msg, commonTranslatedWords.Ok, modalWidget.Hide);
         }

@@ -47,7 +47,7 @@ namespace Garvotor.Sylania.PlayerSettings.UnityDelivery.Widgets
         {
             // Only a duplicate user name gets its own message; every other error shows a generic
             // one.
-            var translatedError = resultError == Error.UsernameAlreadyExists
+            var translatedError = resultError == Error.EXISTING_USERNAME
                 ? Translate("TID_username_already_registered")
                 : Translate("TID_unknown_error");
             // The error alerts close themselves on OK and run no other callback.

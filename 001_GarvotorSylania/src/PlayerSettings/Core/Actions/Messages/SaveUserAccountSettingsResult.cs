@@ -34,7 +34,7 @@ namespace Garvotor.Sylania.PlayerSettings.Core.Actions.Messages
         
         public static SaveUserAccountSettingsResult Fail(SaveUserAccountSettingsErrorResponse errorResponse)
         {
-            return new SaveUserAccountSettingsResult(false, errorResponse.code == EXISTING_USERNAME_CODE_ERROR ? Error.ExistingUsername : Error.Unknown);
+            return new SaveUserAccountSettingsResult(false, errorResponse.code == EXISTING_USERNAME_CODE_ERROR ? Error.EXISTING_USERNAME : Error.UNEXPECTED_ERROR);
         }
     }
 }
