@@ -24,6 +24,7 @@ namespace Tests.Accounts
         private readonly UnitySessionStore sessionStore;
         private readonly HttpAuthenticationGateway gateway;
         private volatile string deviceRegistration;
+        private volatile string socialAccount;
 
         public AuthenticationGatewayTests()
         {
@@ -81,6 +82,27 @@ namespace Tests.Accounts
             Assert.Contains("\"notification_id\":\"" + pushNotifications.GetRegistrationData().Value + "\"", deviceRegistration);
         }
 
+        [Fact]
+        public void AFacebookAccountIsLinkedWithItsSignInAndUnlinkedAgain()
+        {
+            FacebookLoginResult login = null;
+            new HttpFacebookGateway().LogIn().Subscribe(result => login = result);
+            FrameLoop.RunFrames(5);
+            SocialLinkResult linked = null;
+            var linkInfo = new SocialAccountLinkInfo(Maybe<string>.Nothing, login.userId, login.accessToken, login.fullName);
+            gateway.SocialLink(linkInfo, Maybe<string>.Nothing).Subscribe(result => linked = result);
+            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
+            Assert.Contains("\"access_token\":\"" + login.accessToken + "\"", socialAccount);
+
+            var unlinked = false;
+            gateway.SocialUnlink().Subscribe(_ => unlinked = true);
+            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
+
+            Assert.Equal("known@example.com", linked.Email);
+            Assert.True(unlinked);
+            Assert.Null(socialAccount);
+        }
+
         private System.Tuple<int, string> Answer(string method, string path, string body)
         {
             if (path.EndsWith("/users/login") && body.Contains("known@example.com"))
@@ -90,6 +112,11 @@ namespace Tests.Accounts
             if (path.EndsWith("/users/login"))
             {
                 return Tuple.Create(400, "{\"code\":301}");
+            }
+            if (path.EndsWith("/users/7/social"))
+            {
+                socialAccount = method == "PUT" ? body : null;
+                return Tuple.Create(200, "{\"id\":7,\"username\":\"known\",\"email\":\"known@example.com\"}");
             }
             if (path.EndsWith("/users/7/device"))
             {
