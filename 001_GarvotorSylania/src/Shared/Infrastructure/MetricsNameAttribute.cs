@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace Garvotor.Sylania.Shared.Infrastructure
+namespace Garvotor.Sylania.Shared.Core.Domain
 {
     public class MetricsNameAttribute : DescriptionAttribute
     {

@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Infrastructure;
 
 namespace Garvotor.Sylania.Inventory.Core.Actions
