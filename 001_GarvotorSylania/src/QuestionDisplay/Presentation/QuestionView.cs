@@ -10,6 +10,8 @@ using Garvotor.Sylania.Shared.UnityDelivery;
 using Garvotor.Sylania.Shared.UnityDelivery.Widgets;
 using UniRx;
 using UnityEngine;
+using AnswerState = Garvotor.Sylania.Questions.Core.Domain.AnswerState;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.QuestionDisplay.Presentation
 {

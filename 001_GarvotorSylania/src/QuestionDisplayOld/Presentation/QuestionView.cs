@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
+using AnswerState = Garvotor.Sylania.Questions.Core.Domain.AnswerState;
 
 namespace Garvotor.Sylania.QuestionDisplayOld.Presentation
 {

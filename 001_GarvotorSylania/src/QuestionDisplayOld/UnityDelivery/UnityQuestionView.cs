@@ -26,6 +26,7 @@ using Object = UnityEngine.Object;
 using BannerPlacementId = Garvotor.Sylania.Ads.Core.Domain.BannerPlacementId;
 using BannerShower = Garvotor.Sylania.Ads.UnityDelivery.BannerShower;
 using QuestionReportQuestion = Garvotor.Sylania.QuestionReports.Core.Domain.Question;
+using AnswerState = Garvotor.Sylania.Questions.Core.Domain.AnswerState;
 
 namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
 {

@@ -68,7 +68,7 @@ namespace Garvotor.Sylania.RewardRoulette.UnityDelivery
                 okButtonText.text = Translate("TID_ok");
                 soundPlayer.Play(noRewardSound);
             }
-            else if (reward.Type == RewardType.Coins)
+            else if (reward.Type == RewardType.Gold)
             {
                 title.text = Translate("TID_won_coins_title");
                 // A coin quantity with no matching entry in coinSprites throws

@@ -1,4 +1,4 @@
-using Garvotor.Sylania.Questions.Core.Domain;
+using Garvotor.Sylania.QuestionReports.Core.Domain;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
 using System;
 
