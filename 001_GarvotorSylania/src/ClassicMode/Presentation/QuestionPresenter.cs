@@ -26,6 +26,7 @@ using Garvotor.Sylania.PowerUps.Actions;
 using Functional.Maybe;
 using UniRx;
 using PowerUpWidget = Garvotor.Sylania.Shared.UnityDelivery.Widgets.PowerUpWidget;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.ClassicMode.Presentation
 {

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
 using AnswerState = Garvotor.Sylania.Questions.Core.Domain.AnswerState;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.QuestionDisplayOld.Presentation
 {

@@ -27,6 +27,7 @@ using BannerPlacementId = Garvotor.Sylania.Ads.Core.Domain.BannerPlacementId;
 using BannerShower = Garvotor.Sylania.Ads.UnityDelivery.BannerShower;
 using QuestionReportQuestion = Garvotor.Sylania.QuestionReports.Core.Domain.Question;
 using AnswerState = Garvotor.Sylania.Questions.Core.Domain.AnswerState;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
 {

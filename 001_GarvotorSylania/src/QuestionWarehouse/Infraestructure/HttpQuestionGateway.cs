@@ -9,6 +9,7 @@ using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.HTTP;
 using Newtonsoft.Json;
 using UniRx;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.QuestionWarehouse.Infraestructure
 {

@@ -11,6 +11,7 @@ using UnityEngine;
 using Garvotor.Sylania.BattleMode.Infraestructure.Response;
 using Garvotor.Sylania.QuestionWarehouse.Shared;
 using Functional.Maybe;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.QuestionWarehouse.Infraestructure
 {

@@ -8,6 +8,7 @@ using Garvotor.Sylania.Shared.Core.Service;
 using Functional.Maybe;
 using UniRx;
 using static Garvotor.Sylania.Shared.Core.EntryPointObservableEx;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.ClassicMode.Core.Actions {
 

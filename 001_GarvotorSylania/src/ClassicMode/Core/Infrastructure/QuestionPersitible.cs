@@ -3,6 +3,7 @@ using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.ClassicMode.Core.Infrastructure
 {

@@ -2,6 +2,7 @@ using Garvotor.Sylania.Questions.Core.Domain;
 using Garvotor.Sylania.Shared.Core.Domain;
 using System.Collections.Generic;
 using Functional.Maybe;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.QuestionWarehouse.Core.Domain
 {

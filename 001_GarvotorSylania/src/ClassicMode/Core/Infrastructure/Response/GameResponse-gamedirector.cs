@@ -13,6 +13,7 @@ using Functional.Maybe;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Runtime.Serialization;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.ClassicMode.Core.Infrastructure.Response
 {

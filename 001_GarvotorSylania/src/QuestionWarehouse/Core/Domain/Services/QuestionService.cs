@@ -5,6 +5,7 @@ using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Functional.Maybe;
 using UniRx;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.QuestionWarehouse.Core.Domain.Services
 {
