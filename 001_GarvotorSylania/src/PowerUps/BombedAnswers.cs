@@ -1,6 +1,6 @@
 using Garvotor.Sylania.Shared.Core;
 
-namespace Garvotor.Sylania.PowerUps
+namespace Garvotor.Sylania.Shared.Core
 {
     /// <summary>
     /// Holds the two answer choices marked as bombed. Both values are set only in the constructor.

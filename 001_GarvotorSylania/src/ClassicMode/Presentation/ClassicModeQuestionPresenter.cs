@@ -166,8 +166,8 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
         private void EmitNewQuestion(Question newQuestion, bool allowPowerups)
         {
             var presentableQuestion = allowPowerups ?
-                NewQuestion.WithPowerups(newQuestion, GameMode.ClassicMode) :
-                NewQuestion.WithoutPowerups(newQuestion, GameMode.ClassicMode);
+                NewQuestion.WithPowerups(newQuestion, GameMode.CLASSIC) :
+                NewQuestion.WithoutPowerups(newQuestion, GameMode.CLASSIC);
 
             newQuestionEmitter.OnNext(presentableQuestion);
         }

@@ -361,7 +361,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
         {
             // The bombed answers are applied to the state before the view, so RefreshPowerUps sees
             // the updated state; if nothing is returned, the not-enough-gold path runs.
-            bombPowerUp(currentQuestion.CorrectAnswer, currentQuestion.Category, GameMode.Classic, stepType)
+            bombPowerUp(currentQuestion.CorrectAnswer, currentQuestion.Category, GameMode.CLASSIC, stepType)
                 .Do(questionState.BombAnswers)
                 .Do(view.BombAnswers)
                 .Do(_ => RefreshPowerUps())
@@ -397,7 +397,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
         public void UseDoubleGuessPowerUp()
         {
             // A false result from the action is treated only as not enough currency.
-            var usedDoubleGuess = doubleGuessPowerUp(currentQuestion.Category, GameMode.Classic, stepType);
+            var usedDoubleGuess = doubleGuessPowerUp(currentQuestion.Category, GameMode.CLASSIC, stepType);
             if (usedDoubleGuess)
             {
                 view.ShowDoubleGuessAnimation();

@@ -523,8 +523,8 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
 
         private void PresentQuestionOrSendTurnFinishedMetrics(Result result, Action presentQuestion)
         {
-            // Any result other than Another or Dismissed does nothing here.
-            if (result == Result.Another)
+            // Any result other than Used or Dismissed does nothing here.
+            if (result == Result.Used)
             {
                 presentQuestion.Invoke();
             }

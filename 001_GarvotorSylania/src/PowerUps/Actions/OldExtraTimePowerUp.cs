@@ -19,7 +19,7 @@ namespace Garvotor.Sylania.PowerUps.Actions {
 
         public virtual int Execute(Category category, string stepType) {
             // The game mode is fixed to Classic and the payment receipt is ignored.
-            powerUpService.UsePowerUp(PowerUp.ExtraTime, category, GameMode.Classic, stepType);
+            powerUpService.UsePowerUp(PowerUp.ExtraTime, category, GameMode.CLASSIC, stepType);
             // Returned even if payment failed.
             return ExtraTimeForGuessing;
         }

@@ -17,7 +17,7 @@ namespace Garvotor.Sylania.PowerUps.Actions
         /// True only when payment succeeded.
         /// </summary>
         public virtual bool Execute(Category category, GameMode gameMode, string stepType = null) {
-            return powerUpService.UsePowerUp(PowerUp.SkipQuestion, category, gameMode, stepType).Succeed();
+            return powerUpService.UsePowerUp(PowerUp.Skip, category, gameMode, stepType).Succeed();
         }
     }
 }

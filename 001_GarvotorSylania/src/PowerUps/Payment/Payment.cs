@@ -13,11 +13,11 @@ namespace Garvotor.Sylania.PowerUps.Payment
         public static SubstractedAt GetConceptByGameMode(GameMode gameMode)
         {
             Dictionary<GameMode, SubstractedAt> conceptByGameMode = new Dictionary<GameMode, SubstractedAt>();
-            conceptByGameMode.Add(GameMode.Classic, SubstractedAt.ClassicMode);
-            conceptByGameMode.Add(GameMode.DuelStreaks, SubstractedAt.StreaksMode);
-            conceptByGameMode.Add(GameMode.Battle, SubstractedAt.BattleMode);
-            conceptByGameMode.Add(GameMode.BattleFriendly, SubstractedAt.BattleFriendlyMode);
-            conceptByGameMode.Add(GameMode.Bingo, SubstractedAt.BingoMode);
+            conceptByGameMode.Add(GameMode.CLASSIC, SubstractedAt.ClassicMode);
+            conceptByGameMode.Add(GameMode.STREAKS, SubstractedAt.StreaksMode);
+            conceptByGameMode.Add(GameMode.BATTLE, SubstractedAt.BattleMode);
+            conceptByGameMode.Add(GameMode.BATTLE_FRIENDLY, SubstractedAt.BattleFriendlyMode);
+            conceptByGameMode.Add(GameMode.BINGO, SubstractedAt.BingoMode);
 
             // Any game mode not listed above throws KeyNotFoundException.
             return conceptByGameMode[gameMode];

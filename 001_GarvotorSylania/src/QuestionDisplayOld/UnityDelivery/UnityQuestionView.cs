@@ -264,7 +264,7 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
 
             // Streaks mode always shows the streaks character, whatever the category. Other modes
             // map the category to its character, and show nothing if the category has none.
-            var character = gameMode == GameMode.Streaks
+            var character = gameMode == GameMode.STREAKS
                 ? characters.GetForStreaksMode()
                 : characters.GetByCategory(category);
 

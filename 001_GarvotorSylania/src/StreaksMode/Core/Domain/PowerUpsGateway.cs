@@ -1,5 +1,6 @@
 using Garvotor.Sylania.BattleMode.Core.Domain;
 using Garvotor.Sylania.PowerUps;
+using Garvotor.Sylania.Shared.Core;
 using Functional.Maybe;
 using Garvotor.Sylania.Shared.Core.Domain;
 

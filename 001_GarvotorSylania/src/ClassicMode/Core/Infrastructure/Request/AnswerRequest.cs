@@ -62,10 +62,10 @@ namespace Garvotor.Sylania.ClassicMode.Core.Infrastructure.Request
         {
             switch (powerUp)
             {
-                case PowerUp.BOMB: return "BOMB";
-                case PowerUp.DOUBLE_CHANCE: return "DOUBLE_CHANCE";
-                case PowerUp.SWAP_QUESTION: return "SWAP_QUESTION";
-                case PowerUp.EXTRA_TIME: return "EXTRA_TIME";
+                case PowerUp.Bomb: return "BOMB";
+                case PowerUp.DoubleGuess: return "DOUBLE_CHANCE";
+                case PowerUp.Skip: return "SWAP_QUESTION";
+                case PowerUp.ExtraTime: return "EXTRA_TIME";
                 default: { throw new ArgumentException("Unhandled powerUp: " + powerUp); }
             }
         }
