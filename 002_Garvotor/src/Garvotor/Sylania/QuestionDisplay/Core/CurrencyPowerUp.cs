@@ -1,4 +1,4 @@
-namespace Garvotor.Sylania.QuestionDisplay.Core
+namespace Garvotor.Sylania.Shared.Core
 {
     /// <summary>
     /// Power-up stock with lock and infinite flags.
