@@ -1,4 +1,4 @@
-using Garvotor.Sylania.Shared.Infrastructure.Metrics;
+using static Garvotor.Sylania.Shared.Infrastructure.Metrics;
 using System;
 using UniRx;
 

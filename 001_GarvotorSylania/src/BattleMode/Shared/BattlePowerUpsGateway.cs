@@ -1,3 +1,4 @@
+using Garvotor.Sylania.PowerUps;
 using Garvotor.Sylania.BattleMode.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;

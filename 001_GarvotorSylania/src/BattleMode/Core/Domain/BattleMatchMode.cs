@@ -1,4 +1,5 @@
 using Garvotor.Sylania.Shared.Core.Domain;
+using Garvotor.Sylania.Shared.Infrastructure;
 
 namespace Garvotor.Sylania.BattleMode.Core.Domain
 {

@@ -1,0 +1,33 @@
+using Garvotor.Sylania.BattleMode.Shared;
+using Garvotor.Sylania.Shared.Core.Service;
+
+namespace Garvotor.Sylania.Integration.BattleMode
+{
+    /// <summary>
+    /// Battle mode's feature flags, read from the game's feature checker on every call.
+    /// </summary>
+    public class BattleFeatureCheckerModuleGateway : BattleFeatureCheckerGateway
+    {
+        private readonly FeatureChecker featureChecker;
+
+        public BattleFeatureCheckerModuleGateway(FeatureChecker featureChecker)
+        {
+            this.featureChecker = featureChecker;
+        }
+
+        public bool IsEloRatingEnabled()
+        {
+            return featureChecker.IsEloRatingEnabled();
+        }
+
+        public bool IsEloRatingForOpponentEnabled()
+        {
+            return featureChecker.IsEloRatingForOpponentEnabled();
+        }
+
+        public bool IsNewQuestionScreenEnabled()
+        {
+            return featureChecker.IsNewQuestionScreenEnabled();
+        }
+    }
+}
