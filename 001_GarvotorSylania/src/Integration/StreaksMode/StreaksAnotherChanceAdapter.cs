@@ -1,0 +1,39 @@
+using Garvotor.Sylania.AnotherChance.Presentation;
+using Garvotor.Sylania.Shared.Infrastructure;
+using Garvotor.Sylania.StreaksMode.Core;
+using Garvotor.Sylania.StreaksMode.Shared;
+using UniRx;
+
+namespace Garvotor.Sylania.Integration.StreaksMode
+{
+    /// <summary>
+    /// Another chance in a lost streak, offered through the shared another chance adapter with the
+    /// streaks placement. Context also hands in the streaks game repository and the metrics;
+    /// nothing here reads them.
+    /// </summary>
+    public class StreaksAnotherChanceAdapter : StreaksAnotherChanceGateway
+    {
+        private readonly AnotherChanceAdapter anotherChanceAdapter;
+
+        public StreaksAnotherChanceAdapter(AnotherChanceAdapter anotherChanceAdapter,
+            StreaksGameRepository gameRepository, Metrics metrics)
+        {
+            this.anotherChanceAdapter = anotherChanceAdapter;
+        }
+
+        public IObservable<bool> PresentAnotherChance(int currentStage, int currentStreak)
+        {
+            return anotherChanceAdapter.Present(Metrics.Placement.StreaksMode);
+        }
+
+        public void Prepare()
+        {
+            anotherChanceAdapter.Prepare();
+        }
+
+        public void Reset()
+        {
+            anotherChanceAdapter.ResetPrice();
+        }
+    }
+}
