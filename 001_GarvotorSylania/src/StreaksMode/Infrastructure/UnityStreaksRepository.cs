@@ -6,7 +6,7 @@ namespace Garvotor.Sylania.StreaksMode.Infrastructure
     /// <summary>
     /// Remembers in PlayerPrefs whether the streak rules modal was shown.
     /// </summary>
-    public class UnityStreaksRepository : StreaksRepository
+    public class UnityStreaksRepository : StreaksRulesRepository
     {
         private const int Shown = 0;
         private const int NotShown = 1;

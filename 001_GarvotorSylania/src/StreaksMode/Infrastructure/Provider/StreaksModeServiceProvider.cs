@@ -24,7 +24,7 @@ namespace Garvotor.Sylania.StreaksMode.Infrastructure.Provider
         {
             return DependencyProvider.GetOrInstanciate<StreaksRulesPresenterService>(() =>
             {
-                return new StreaksRulesPresenterService(new UnityStreaksRulesRepository());
+                return new StreaksRulesPresenterService(new UnityStreaksRepository());
             });
         }
 

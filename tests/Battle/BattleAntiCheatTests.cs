@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Garvotor.Sylania.BattleMode.Core.Actions.AntiCheat;
+using Garvotor.Sylania.BattleMode.Core.Domain;
+using Garvotor.Sylania.BattleMode.Infraestructure.AntiCheat;
+using Garvotor.Sylania.Shared.Core.Domain;
+using Garvotor.Sylania.Shared.Core.Service;
+using UniRx;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Battle
+{
+    /// <summary>
+    /// A duel question on screen is saved as pending before it is answered, so leaving the app
+    /// cannot dodge a wrong answer; answering deletes it.
+    /// </summary>
+    public class BattleAntiCheatTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
+
+        public BattleAntiCheatTests()
+        {
+            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
+        }
+
+        [Fact]
+        public void QuestionShownStaysPendingAfterARestartUntilItIsAnswered()
+        {
+            new SavePendingGuess(new UnityPendingGuessRepository(), new Language("es"))
+                .Execute(77, BattleMatchMode.DUEL, Category.Sports, 1234).Subscribe();
+
+            var afterRestart = new UnityPendingGuessRepository();
+            var pending = new List<PendingGuess>();
+            afterRestart.Find().Subscribe(pending.Add);
+
+            var guess = Assert.Single(pending);
+            Assert.Equal(77, guess.BattleId);
+            Assert.Equal(BattleMatchMode.DUEL, guess.BattleMatchMode);
+            Assert.Equal(Category.Sports, guess.Category);
+            Assert.Equal("es", guess.Language);
+            Assert.Equal(1234, guess.QuestionId);
+
+            new DeletePendingGuess(afterRestart).Execute().Subscribe();
+            var left = new List<PendingGuess>();
+            new UnityPendingGuessRepository().Find().Subscribe(left.Add);
+            Assert.Empty(left);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private class Language : GameLanguageService
+        {
+            private readonly string code;
+
+            public Language(string code)
+            {
+                this.code = code;
+            }
+
+            public string GetGameLanguage() => code;
+            public bool HasGameLanguage() => true;
+            public void SetGameLanguage(string languageCode) { }
+            public Dictionary<string, string> SupportedLanguagesByCode() => new Dictionary<string, string>();
+            public bool IsSupportedLanguage(string language) => language == code;
+            public string GetDefaultLanguage() => code;
+        }
+    }
+}
