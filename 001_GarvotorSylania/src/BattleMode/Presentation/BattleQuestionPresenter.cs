@@ -6,7 +6,6 @@ using Garvotor.Sylania.BattleMode.Core;
 using Garvotor.Sylania.BattleMode.Core.Actions;
 using Garvotor.Sylania.BattleMode.Core.Actions.AntiCheat;
 using Garvotor.Sylania.BattleMode.Core.Domain;
-using Garvotor.Sylania.BattleMode.Core.Domain.Repositories;
 using Garvotor.Sylania.BattleMode.Core.Domain.Services;
 using Garvotor.Sylania.BattleMode.Presentation.Navigators;
 using Garvotor.Sylania.BattleMode.Shared;

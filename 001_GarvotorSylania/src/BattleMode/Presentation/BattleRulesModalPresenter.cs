@@ -2,7 +2,6 @@ using System;
 using UniRx;
 using Garvotor.Sylania.BattleMode.Core;
 using Garvotor.Sylania.BattleMode.Core.Domain;
-using Garvotor.Sylania.BattleMode.Core.Domain.Repositories;
 using Garvotor.Translation;
 using Garvotor.Utilities.Rx;
 

@@ -4,7 +4,6 @@ using Garvotor.Sylania.BattleMode.Core.Domain.Ads;
 using Garvotor.Sylania.BattleMode.Core.Domain.Services;
 using Garvotor.Sylania.BattleMode.Infraestructure.AntiCheat;
 using Garvotor.Sylania.BattleMode.Presentation.Navigators;
-using Garvotor.Sylania.BattleMode.Presentation.Widgets;
 using Garvotor.Sylania.Shared.Infrastructure.Provider;
 
 namespace Garvotor.Sylania.BattleMode.Infraestructure.Provider

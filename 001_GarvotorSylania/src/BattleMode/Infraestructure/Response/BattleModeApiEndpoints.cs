@@ -1,5 +1,4 @@
 using Garvotor.Sylania.BattleMode.Infraestructure.Response;
-using Garvotor.Sylania.BattleMode.Shared.Response;
 using Garvotor.Sylania.Questions.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;

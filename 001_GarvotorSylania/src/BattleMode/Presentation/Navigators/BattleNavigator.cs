@@ -1,5 +1,4 @@
 using Garvotor.Sylania.BattleMode.Core.Domain;
-using Garvotor.Sylania.BattleMode.Presentation.Scenes.BattleQuestions;
 using Garvotor.Sylania.BattleMode.Shared;
 using Garvotor.Sylania.BattleMode.UnityDelivery;
 using Garvotor.Sylania.Shared.Presentation.Navigation;

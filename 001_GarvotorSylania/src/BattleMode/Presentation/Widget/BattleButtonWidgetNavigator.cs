@@ -1,5 +1,4 @@
 using Garvotor.Sylania.BattleMode.Core.Domain;
-using Garvotor.Sylania.BattleMode.UnityDelivery.Views.BattleDeltas;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
 using UniRx;
 

@@ -1,6 +1,5 @@
 using System;
 using Garvotor.Sylania.BattleMode.Core.Domain;
-using Garvotor.Sylania.Core;
 using Garvotor.Sylania.QuestionDisplay.Core;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;

@@ -2,7 +2,6 @@ using System;
 using Garvotor.Sylania.BattleMode.Core.Domain;
 using Garvotor.Sylania.BattleMode.Infraestructure.Provider;
 using Garvotor.Sylania.BattleMode.Presentation;
-using Garvotor.Sylania.BattleMode.Presentation.Navigation;
 using Garvotor.Sylania.Shared.Presentation;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
 using Garvotor.Sylania.Shared.UnityDelivery.Modals;
@@ -45,7 +44,7 @@ namespace Garvotor.Sylania.BattleMode.UnityDelivery.EndOfBattle
         [SerializeField] private TextMeshProUGUI tiePlayerScore;
         [SerializeField] private TextMeshProUGUI tieOpponentScore;
 
-        private Shared.UnityDelivery.SoundPlayer soundPlayer;
+        private Sylania.Shared.UnityDelivery.SoundPlayer soundPlayer;
         private Translation.Translator translator;
         private ViewBundle<UnityEndOfBattleModal> viewBundle;
         private BattleModeNavigatorGateway navigatorGateway;
