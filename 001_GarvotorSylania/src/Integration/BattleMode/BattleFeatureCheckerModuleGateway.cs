@@ -4,7 +4,7 @@ using Garvotor.Sylania.Shared.Core.Service;
 namespace Garvotor.Sylania.Integration.BattleMode
 {
     /// <summary>
-    /// Battle mode's feature flags, read from the game's feature checker on every call.
+    /// The battle module's feature switches, read from the app's feature checker.
     /// </summary>
     public class BattleFeatureCheckerModuleGateway : BattleFeatureCheckerGateway
     {
