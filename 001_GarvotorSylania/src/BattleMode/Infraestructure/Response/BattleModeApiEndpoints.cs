@@ -79,12 +79,12 @@ namespace Garvotor.Sylania.BattleMode.Infraestructure.Response
 
         public Question ToBattleQuestion()
         {
-            // A category name that doesn't parse falls back to pop, so an unknown server category
+            // A category name that doesn't parse falls back to Entertainment, so an unknown server category
             // never fails deserialization.
-            var category = Category.ToEnum(Garvotor.Sylania.Shared.Core.Domain.Category.pop);
-            // Every question read from here is built as ChallengeTypeA with an empty extra-data
+            var category = Category.ToEnum(Garvotor.Sylania.Shared.Core.Domain.Category.Entertainment);
+            // Every question read from here is built as a text question with an empty extra-data
             // dictionary, whatever the server sent.
-            return new Question(Id, Text, Answers, AnswerMethods.ToAnswerOrdinal(Correct), category, QuestionType.ChallengeTypeA, new Dictionary<string, string>());
+            return new Question(Id, Text, Answers, AnswerMethods.ToAnswerOrdinal(Correct), category, QuestionType.Normal, new Dictionary<string, string>());
         }
 
         public static QuestionResponse From(Question question)
@@ -193,7 +193,7 @@ namespace Garvotor.Sylania.BattleMode.Infraestructure.Response
             var progressCategory = Maybe<Category>.Nothing;
             // Only an empty string means no category; a null from an explicit JSON null would
             // still go through ToEnum.
-            if (CurrentCategory != string.Empty) progressCategory = CurrentCategory.ToEnum(Category.pop).ToMaybe();
+            if (CurrentCategory != string.Empty) progressCategory = CurrentCategory.ToEnum(Category.Entertainment).ToMaybe();
             // Assumes the player profile is present, since .Value is read with no check.
             return new Garvotor.Sylania.BattleMode.Core.Domain.PlayerProgress(Player.GetUserProfile().Value, Chances, EloRating, PlayerScore.Select(response => response.ToPlayerScore()).ToList(), progressCategory);
         }
