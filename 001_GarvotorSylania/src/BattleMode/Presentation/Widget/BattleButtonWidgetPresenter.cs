@@ -1,45 +1,51 @@
-using Functional.Maybe;
-using Garvotor.Sylania.BattleMode.Core.Actions;
+using System;
 using Garvotor.Sylania.BattleMode.Core.Domain;
+using Garvotor.Sylania.BattleMode.Infraestructure;
 using Garvotor.Sylania.BattleMode.Presentation.Navigators;
 using Garvotor.Sylania.Loader.Presentation;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.Core.Service;
 using Garvotor.Sylania.Shared.Infrastructure;
+using Garvotor.Sylania.Shared.UnityDelivery;
+using Garvotor.Translation;
 using Garvotor.Utilities.Rx;
+using Functional.Maybe;
 using UniRx;
 
 namespace Garvotor.Sylania.BattleMode.Presentation.Widget
 {
     /// <summary>
-    /// The battle button of the new game popup: it tells whether the player has a battle going,
-    /// and a tap resumes that battle or opens the battle lobby.
+    /// The duel button of the games popup. Presenting it shows whether a duel is on (from the
+    /// cached battle); a click asks the server for the current duel and resumes it, or opens the
+    /// lobby to start one. Hidden while battle mode is off.
     /// </summary>
     public class BattleButtonWidgetPresenter
     {
-        private readonly BattleButtonWidget view;
+        private readonly BattleButtonWidget widget;
+        private readonly Disposer subscriptions;
         private readonly FeatureChecker featureChecker;
         private readonly LoaderView loader;
-        private readonly BattleNavigator navigator;
+        private readonly BattleNavigator battleNavigator;
         private readonly RefreshBattle refreshBattle;
         private readonly RefreshBattle refreshBattleWithCache;
         private readonly Metrics metrics;
-        private readonly Disposer subscriptions;
         private Metrics.GamesNavigationLocation location;
 
-        public BattleButtonWidgetPresenter(BattleButtonWidget view, FeatureChecker featureChecker, LoaderView loader,
-            BattleNavigator navigator, RefreshBattle refreshBattle, RefreshBattle refreshBattleWithCache,
-            Metrics metrics, Disposer subscriptions)
+        public BattleButtonWidgetPresenter(BattleButtonWidget widget, Disposer subscriptions,
+            FeatureChecker featureChecker, LoaderView loader, BattleNavigator battleNavigator,
+            RefreshBattle refreshBattle, RefreshBattle refreshBattleWithCache, SoundPlayer soundPlayer,
+            Translator translator, Metrics metrics)
         {
-            this.view = view;
+            this.widget = widget;
+            this.subscriptions = subscriptions;
             this.featureChecker = featureChecker;
             this.loader = loader;
-            this.navigator = navigator;
+            this.battleNavigator = battleNavigator;
             this.refreshBattle = refreshBattle;
             this.refreshBattleWithCache = refreshBattleWithCache;
             this.metrics = metrics;
-            this.subscriptions = subscriptions;
-            view.OnClick += OpenBattle;
+            widget.Setup(soundPlayer, translator);
+            widget.OnClick += OnClick;
         }
 
         public void Present(Metrics.GamesNavigationLocation location)
@@ -47,32 +53,32 @@ namespace Garvotor.Sylania.BattleMode.Presentation.Widget
             this.location = location;
             if (!featureChecker.IsBattleModeEnabled())
             {
-                view.Hide();
+                widget.Hide();
                 return;
             }
 
-            subscriptions.Add(refreshBattleWithCache.Execute().Subscribe(ShowBattle, _ => view.ShowWhenNoData()));
+            subscriptions.Add(refreshBattleWithCache.Execute(BattleMatchMode.DUEL)
+                .Subscribe(ShowBattle, _ => widget.ShowWhenNoData()));
         }
 
         private void ShowBattle(Maybe<BattleGame> battle)
         {
-            if (battle.HasValue && battle.Value.IsActive())
-            {
-                view.Show(battle.Value.State);
-            }
-            else
-            {
-                view.ShowWhenNoGame();
-            }
+            battle.Do(game =>
+                {
+                    widget.Show(game.State);
+                    widget.ShowTimer(game.SecondsLeft());
+                })
+                .DoWhenAbsent(widget.ShowWhenNoGame);
         }
 
-        private void OpenBattle(bool duringTutorial)
+        private void OnClick(bool isTutorial)
         {
-            metrics.ClickBattleGameButton(location, duringTutorial);
-            subscriptions.Add(refreshBattle.Execute()
-                .ShowLoading(loader, battle => battle.HasValue && battle.Value.IsActive()
-                    ? navigator.NavigateToResumedGame(battle.Value)
-                    : navigator.NavigateToLobby())
+            metrics.ClickBattleGameButton(location, isTutorial);
+            subscriptions.Add(refreshBattle.Execute(BattleMatchMode.DUEL)
+                .ShowLoading(loader)
+                .SelectMany(battle => battle.SelectOrElse(
+                    game => battleNavigator.NavigateToResumedGame(game),
+                    () => battleNavigator.NavigateToLobby()))
                 .Subscribe());
         }
     }

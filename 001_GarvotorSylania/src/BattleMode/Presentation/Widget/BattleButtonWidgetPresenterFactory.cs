@@ -1,4 +1,4 @@
-using Garvotor.Sylania.BattleMode.Core.Actions;
+using Garvotor.Sylania.BattleMode.Infraestructure;
 using Garvotor.Sylania.BattleMode.Presentation.Navigators;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.Core.Service;
@@ -10,14 +10,13 @@ using Garvotor.Utilities.Rx;
 namespace Garvotor.Sylania.BattleMode.Presentation.Widget
 {
     /// <summary>
-    /// Makes the battle button's presenter for the view the new game popup holds, once that
-    /// popup exists.
+    /// Builds the duel button's presenter once the games popup has its view.
     /// </summary>
     public class BattleButtonWidgetPresenterFactory
     {
         private readonly FeatureChecker featureChecker;
         private readonly LoaderView loader;
-        private readonly BattleNavigator navigator;
+        private readonly BattleNavigator battleNavigator;
         private readonly RefreshBattle refreshBattle;
         private readonly RefreshBattle refreshBattleWithCache;
         private readonly SoundPlayer soundPlayer;
@@ -25,12 +24,12 @@ namespace Garvotor.Sylania.BattleMode.Presentation.Widget
         private readonly Metrics metrics;
 
         public BattleButtonWidgetPresenterFactory(FeatureChecker featureChecker, LoaderView loader,
-            BattleNavigator navigator, RefreshBattle refreshBattle, RefreshBattle refreshBattleWithCache,
+            BattleNavigator battleNavigator, RefreshBattle refreshBattle, RefreshBattle refreshBattleWithCache,
             SoundPlayer soundPlayer, Translator translator, Metrics metrics)
         {
             this.featureChecker = featureChecker;
             this.loader = loader;
-            this.navigator = navigator;
+            this.battleNavigator = battleNavigator;
             this.refreshBattle = refreshBattle;
             this.refreshBattleWithCache = refreshBattleWithCache;
             this.soundPlayer = soundPlayer;
@@ -38,11 +37,10 @@ namespace Garvotor.Sylania.BattleMode.Presentation.Widget
             this.metrics = metrics;
         }
 
-        public BattleButtonWidgetPresenter Create(BattleButtonWidget view, Disposer subscriptions)
+        public BattleButtonWidgetPresenter Create(BattleButtonWidget widget, Disposer subscriptions)
         {
-            view.Setup(soundPlayer, translator);
-            return new BattleButtonWidgetPresenter(view, featureChecker, loader, navigator, refreshBattle,
-                refreshBattleWithCache, metrics, subscriptions);
+            return new BattleButtonWidgetPresenter(widget, subscriptions, featureChecker, loader, battleNavigator,
+                refreshBattle, refreshBattleWithCache, soundPlayer, translator, metrics);
         }
     }
 }
