@@ -21,7 +21,7 @@ namespace Garvotor.Sylania.Events.UnityDelivery
 		private Button closeButton;
 
         private IObservable<Unit> feedbackAnimation;
-		private Shared.UnityDelivery.SoundPlayer soundPlayer;
+		private Sylania.Shared.UnityDelivery.SoundPlayer soundPlayer;
 
 		private readonly ISubject<Unit> closeSubject = new Subject<Unit>();
 

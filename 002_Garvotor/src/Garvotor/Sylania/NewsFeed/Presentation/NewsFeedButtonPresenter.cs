@@ -1,5 +1,4 @@
 using Garvotor.Sylania.NewsFeed.Core.Actions;
-using Garvotor.Sylania.NewsFeed.Presentation.Interface;
 using Garvotor.Sylania.NewsFeed.UnityDelivery;
 using Garvotor.Utilities.Rx;
 using UniRx;

@@ -7,7 +7,7 @@ namespace Garvotor.Sylania.Quests.Core {
 	/// </summary>
 	public class NewQuestsRepository {
 			
-		private readonly Shared.Infrastructure.LocalPersistence localPersistence;
+		private readonly Sylania.Shared.Infrastructure.LocalPersistence localPersistence;
 		private const string IsNewKey = "quests/isNew";
 		private const int True = 1;
 		private const int False = 0;
@@ -22,7 +22,7 @@ namespace Garvotor.Sylania.Quests.Core {
 
         protected NewQuestsRepository() { }
 
-        public NewQuestsRepository(Shared.Infrastructure.LocalPersistence localPersistence) {
+        public NewQuestsRepository(Sylania.Shared.Infrastructure.LocalPersistence localPersistence) {
 			this.localPersistence = localPersistence;
 		}
 				

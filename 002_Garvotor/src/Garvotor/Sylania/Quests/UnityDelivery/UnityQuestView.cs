@@ -1,4 +1,5 @@
 using System;
+using Garvotor.Sylania.Missions.UnityDelivery.Views;
 using Garvotor.Sylania.Quests.Core.Domain;
 using Garvotor.Sylania.Quests.Presentation;
 using TMPro;
