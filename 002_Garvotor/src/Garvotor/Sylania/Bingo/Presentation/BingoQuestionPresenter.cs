@@ -5,7 +5,6 @@ using Garvotor.Sylania.Bingo.Shared;
 using Garvotor.Sylania.Loader.Presentation;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.QuestionDisplay.Core;
-using Garvotor.Sylania.QuestionDisplay.Domain;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Utilities.Rx;

@@ -54,7 +54,7 @@ namespace Garvotor.Sylania.Quests.Infrastructure
         {
             return Quests.ToMaybe()
                 .SelectMany(questResponses =>
-                    questResponses.Select(quest => quest.ToQuest()).Sequence())
+                    MaybeExtensions.Sequence(questResponses.Select(quest => quest.ToQuest())))
                 .Select(quests =>
                 {
                     var result = quests.ToList();

@@ -30,7 +30,7 @@ namespace Garvotor.Sylania.Quests.UnityDelivery
             gameObject.SetActive(true);
             // Go appears only for an incomplete quest with a target; Collect only for a completed
             // one, so they never show together.
-            goButton.gameObject.SetActive(quest.Target != Target.NONE && !quest.IsCompleted());
+            goButton.gameObject.SetActive(quest.Target != QuestTarget.NO_TARGET && !quest.IsCompleted());
             collectButton.gameObject.SetActive(quest.IsCompleted());
 
             return Observable.Merge(goButton.OnClickAsObservable().Select(_ => QuestAction.GO),

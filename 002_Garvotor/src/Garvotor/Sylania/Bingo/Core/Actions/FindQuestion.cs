@@ -35,7 +35,7 @@ namespace Garvotor.Sylania.Bingo.Core.Actions
         /// fetched. Errors are forwarded to the error publisher while still flowing to the
         /// subscriber.
         /// </summary>
-        public virtual IObservable<Maybe<Question>> Execute(Category category)
+        public virtual IObservable<Maybe<Garvotor.Sylania.Questions.Core.Domain.Question>> Execute(Category category)
         {
             string gameLanguage = gameLanguageService.GetGameLanguage();
             return questionService.Find(category, gameLanguage)

@@ -84,7 +84,7 @@ namespace roulette.Assets.Package.Scripts.Garvotor.Sylania.Roulettes.Core.Domain
         private void ValidateActive(List<Roulette> roulettes)
         {
             if (ThereIsNoActiveRoulette(roulettes))
-                throw new InvalidArgumentException("there is no active or more than one active roulettes in the collection");
+                throw new InvalidArgumentException(); // there is no active or more than one active roulettes in the collection
         }
 
         /// <summary>
