@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Garvotor.Utils.Log;
+using static Garvotor.Utils.Log;
 using Functional.Maybe;
 using ItemRequests.Core;
 using ItemRequests.Core.Domain;
@@ -44,7 +44,7 @@ namespace ItemRequests
         {
             if (spriteService == null) throw new ItemRequestInitializationException("Must Provide a Sprite Service");
 
-            Provider.Set(spriteService);
+            Provider.Set<ItemRequestSpriteService>(spriteService);
             Configuration.ItemResourcesList = itemResourceses.ToList();
         }
 
@@ -60,7 +60,7 @@ namespace ItemRequests
             // service are registered before the init action runs so it can use them.
             if (messagesService == null) throw new ItemRequestInitializationException("Must Provide a Message Service");
 
-            Provider.Set(messagesService);
+            Provider.Set<MessagesService>(messagesService);
             ItemRequestLog.SetLogState(logState);
             ItemRequestProvider.ProvideInit().Execute();
         }

@@ -12,13 +12,12 @@ namespace Garvotor.Sylania.ItemRequest.Presentation
         private static readonly Dictionary<ItemRequestNotification.NotificationType, string> Dictionary =
             new Dictionary<ItemRequestNotification.NotificationType, string>
             {
-                {ItemRequestNotification.NotificationType.OPENED_REQUEST, "TID_clan_request_new_lives"},
-                {ItemRequestNotification.NotificationType.SOME_REQUEST_COMPLETED, "TID_clan_push_request_lives"}
+                {ItemRequestNotification.NotificationType.ItemRequestCreationAvailable, "TID_clan_request_new_lives"},
+                {ItemRequestNotification.NotificationType.ItemRequestCreationAvailableReminder, "TID_clan_push_request_lives"}
             };
 
         /// <summary>
-        /// Throws KeyNotFoundException for any type without an entry; only OPENED_REQUEST and
-        /// SOME_REQUEST_COMPLETED have one.
+        /// Throws KeyNotFoundException for any type without an entry; both types of the module have one.
         /// </summary>
         public static string Get(ItemRequestNotification.NotificationType key)
         {

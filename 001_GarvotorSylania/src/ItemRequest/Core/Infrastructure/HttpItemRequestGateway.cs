@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Garvotor.Sylania.Shared.Infrastructure.ApiEnvironments;
+using static Garvotor.Sylania.Shared.Infrastructure.ApiEnvironments;
 using Garvotor.HTTP;
 using UniRx;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System;
 using Garvotor.Sylania.Shared.Core.Factories;
-using Garvotor.Sylania.Shared.Infrastructure.ApiEnvironments;
+using static Garvotor.Sylania.Shared.Infrastructure.ApiEnvironments;
 
 namespace Garvotor.Sylania.ItemRequest.Core.Infrastructure
 {

@@ -1,9 +1,6 @@
 using Garvotor.Sylania.Inventory.Core.Actions.Messages;
 using Garvotor.Sylania.ItemRequest.Core;
-using Garvotor.Sylania.ItemRequest.Core.Domain;
-using Garvotor.Sylania.ItemRequest.Core.Tracking.MixPanel;
 using Garvotor.Sylania.Shared.Core.Service;
-using Garvotor.Sylania.Shared.Presentation.Popups;
 using UniRx;
 
 namespace Garvotor.Sylania.ItemRequest.Presentation.Popups
