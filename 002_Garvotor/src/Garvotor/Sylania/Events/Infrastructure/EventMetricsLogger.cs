@@ -3,6 +3,7 @@ using Garvotor.Analytics.Data;
 using Garvotor.Sylania.Events.Core.Domain;
 using Garvotor.Sylania.Events.Core.Domain.Mechanics;
 using Garvotor.Sylania.Shared.Core;
+using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Infrastructure;
 
 namespace Garvotor.Sylania.Events.Infrastructure

@@ -1,6 +1,7 @@
 using Garvotor.Analytics.Data;
 using Garvotor.Sylania.Quests.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
+using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Infrastructure;
 
 namespace Garvotor.Sylania.Quests.Infrastructure

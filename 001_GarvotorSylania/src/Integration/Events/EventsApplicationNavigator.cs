@@ -1,0 +1,45 @@
+using System;
+using Garvotor.Sylania.Bingo.Infrastructure;
+using Garvotor.Sylania.Events.Shared;
+using Garvotor.Sylania.Home.Presentation;
+using Garvotor.Sylania.Shared.Presentation.Navigation;
+using Garvotor.Sylania.Shop.Infrastructure.Provider;
+using UniRx;
+
+namespace Garvotor.Sylania.Integration.Events
+{
+    /// <summary>
+    /// Where the events screens lead out of their module: home, the shop, and a new bingo
+    /// (tictac5) game. Tickets are sold in the shop screen, which reports no purchase back, so the
+    /// ticket shop's callback is not called from here.
+    /// </summary>
+    public class EventsApplicationNavigator : EventsNavigatorGateway
+    {
+        private readonly Navigator navigator;
+
+        public EventsApplicationNavigator(Navigator navigator)
+        {
+            this.navigator = navigator;
+        }
+
+        public void Exit()
+        {
+            navigator.Navigate<HomePresenter>(presenter => presenter.Present()).Subscribe();
+        }
+
+        public void OpenShop()
+        {
+            ShopConfigurationProvider.ProvideShopNavigator().OnEnter();
+        }
+
+        public void NavigateToTicTac5(int targetScore)
+        {
+            BingoServiceProvider.ProvideBingoNavigator().NavigateToNewGame().Subscribe();
+        }
+
+        public void OpenTicketShop(Action onPurchaseSucceed)
+        {
+            OpenShop();
+        }
+    }
+}
