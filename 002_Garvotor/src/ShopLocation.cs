@@ -17,7 +17,14 @@ public enum ShopLocation
     [MetricsName("bingo_mode")]
     BingoMode,
     [MetricsName("minishop_classic")]
-    MinishopClassicMode,
+    ClassicModeMinishop,
     [MetricsName("minishop_battle")]
-    MinishopBattleMode
+    BattleModeMinishop,
+    StreaksModeMinishop,
+    InApp,
+    OutOfLivesPopup,
+    OutOfLivesPopupConsumption,
+    OutOfEnergy,
+    Events,
+    HeadStartPackPopup
 }

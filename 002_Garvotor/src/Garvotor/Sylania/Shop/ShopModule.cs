@@ -14,7 +14,6 @@ using Garvotor.Sylania.Shop.Services;
 using Garvotor.Sylania.Shop.UnityDelivery;
 using UniRx;
 using Garvotor.Translation;
-using Garvotor.Xerpa.Specifications.Core;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

@@ -6,9 +6,7 @@ using Garvotor.Sylania.Shop.Core.Shared;
 using Garvotor.Sylania.Shop.Infrastructure.Request;
 using Garvotor.Sylania.Shop.Presentation;
 using UniRx;
-using Garvotor.Logging;
 using Garvotor.Sylania.Shared.Infrastructure;
-using Garvotor.Sylania.Shop.Presentation.Validations.Purchase;
 using Garvotor.Sylania.Shop.Deals;
 using System.Collections.Generic;
 
