@@ -15,7 +15,17 @@ namespace Garvotor.Sylania.AppConfiguration.Repository
     {
         private const string LocalFile = "AppConfig/local_config";
 
+        private static List<AppConfig> shipped;
+
+        /// <summary>
+        /// The file is read once; each call gets its own list.
+        /// </summary>
         public static List<AppConfig> GetAll()
+        {
+            return new List<AppConfig>(shipped ?? (shipped = Read()));
+        }
+
+        private static List<AppConfig> Read()
         {
             var values = JsonConvert.DeserializeObject<List<AppConfig>>(Resources.Load<TextAsset>(LocalFile).text);
             values.AddRange(new AppConfigBuilder()
