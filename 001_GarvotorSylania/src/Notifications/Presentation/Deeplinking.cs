@@ -10,7 +10,6 @@ using Garvotor.Sylania.Inventory.Core.Domain;
 using Garvotor.Sylania.Loader.Presentation;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Notifications.Core;
-using Garvotor.Sylania.Shared.Presentation.UnityDelivery;
 using Garvotor.Sylania.Shared.UnityDelivery;
 using Functional.Maybe;
 using UniRx;
