@@ -3,7 +3,12 @@ using System.Collections.Generic;
 using Functional.Maybe;
 using Garvotor.Sylania.Invitations.Core.Actions;
 using Garvotor.Sylania.Invitations.Core.Domain;
+using Garvotor.Sylania.Authentication.Core.Infrastructure;
+using Garvotor.Sylania.Invitations.Infrastructure;
 using Garvotor.Sylania.Shared.Core;
+using Garvotor.Sylania.Shared.Infrastructure;
+using System.IO;
+using UnityEngine;
 using UniRx;
 using Xunit;
 
@@ -34,28 +39,55 @@ namespace Tests.Accounts
             Assert.Equal("No invitation to accept", Assert.Single(errors).Message);
         }
 
+        [Fact]
+        public void AnInvitationTheServerSaysHasExpiredIsReportedAsExpired()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
+            FrameLoop.Reset();
+            using (var api = new LocalApi((method, path, body) => path.EndsWith("/users/7/v1/invitation/accept")
+                       ? System.Tuple.Create(200, "{\"success\":false,\"error\":{\"code\":1011}}")
+                       : System.Tuple.Create(404, "{}")))
+            {
+                var repository = new InvitationRepository();
+                repository.Put(new InMemoryInvitationGateway().Active.ToMaybe());
+                var gateway = new HTTPInvitationGateway(api, new UnityHttpGateway(new UnitySessionStore()));
+                var acceptInvitation = new AcceptInvitation(gateway, repository, new Subject<Exception>());
+
+                var accepted = false;
+                AcceptError? error = null;
+                acceptInvitation.Execute(() => accepted = true, reason => error = reason).Subscribe();
+                FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
+
+                Assert.False(accepted);
+                Assert.Equal(AcceptError.Expired, error);
+                Assert.False(repository.Get().HasValue);
+            }
+            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
+        }
+
         private class InMemoryInvitationGateway : InvitationGateway
         {
             public readonly List<long> Accepted = new List<long>();
 
-            private readonly Invitation active = new Invitation(42,
+            public readonly Invitation Active = new Invitation(42,
                 new InvitationPlayer(UserProfile.NotFromFacebook(1, "creator")),
                 new InvitationPlayer(UserProfile.NotFromFacebook(2, "guest")),
                 InvitationState.PENDING, true, InvitationType.FRIENDLY_TEAM_DUEL);
 
             public global::UniRx.IObservable<Maybe<Invitation>> StartInvitation(long guestId)
             {
-                return Observable.Return(active.ToMaybe());
+                return Observable.Return(Active.ToMaybe());
             }
 
             public global::UniRx.IObservable<Maybe<Invitation>> FindActiveInvitation()
             {
-                return Observable.Return(active.ToMaybe());
+                return Observable.Return(Active.ToMaybe());
             }
 
             public global::UniRx.IObservable<Maybe<Invitation>> GetInvitation(long invitationId)
             {
-                return Observable.Return(active.ToMaybe());
+                return Observable.Return(Active.ToMaybe());
             }
 
             public global::UniRx.IObservable<bool> CancelInvitation(long id)

@@ -85,14 +85,14 @@ namespace Garvotor.Sylania.Invitations.Infrastructure
                 .Select(response => InvitationResponse.Deserialize(response.Body))
                 .Do(response =>
                 {
-                    // On failure, code 1011 maps to ExpiredInvitation and every other code to
-                    // CannotStartMatch.
+                    // On failure, code 1011 maps to Expired and every other code to
+                    // Canceled.
                     if (response.Success)
                         onSuccess();
                     else
                         onError(response.InvitationErrorResponse.Code == 1011
-                            ? AcceptError.ExpiredInvitation
-                            : AcceptError.CannotStartMatch);
+                            ? AcceptError.Expired
+                            : AcceptError.Canceled);
                 })
                 .AsUnitObservable();
         }
