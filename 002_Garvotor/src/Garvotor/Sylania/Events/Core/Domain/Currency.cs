@@ -1,4 +1,4 @@
-using Garvotor.Sylania.Shared.Infrastructure;
+using Garvotor.Sylania.Shared.Core.Domain;
 
 namespace Garvotor.Sylania.Events.Core.Domain
 {
