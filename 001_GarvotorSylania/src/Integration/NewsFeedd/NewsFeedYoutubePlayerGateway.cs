@@ -3,7 +3,7 @@ using Garvotor.Sylania.NewsFeed;
 using Garvotor.Sylania.YoutubePlayer;
 using UnityEngine;
 
-namespace Garvotor.Sylania.Integration.NewsFeedd
+namespace Garvotor.Sylania.Integration.NewsFeed
 {
     /// <summary>
     /// Bridges the news feed to the video player screen through the navigator.

@@ -20,6 +20,13 @@ namespace Garvotor.Sylania.Quests.Infrastructure.Provider
                 QuestsConfigurationProvider.ProvideEventLogger());
         }
 
+        public static QuestsWidgetPresenter ProvideQuestsWidgetPresenter(QuestsWidget widget)
+        {
+            return new QuestsWidgetPresenter(widget, QuestsActionProvider.ProvideRetrieveQuests(),
+                QuestsConfigurationProvider.ProvideQuestsFeatureCheckerGateway(), ProvideQuestsNavigator(),
+                QuestsConfigurationProvider.ProvideEventLogger(), QuestsServiceProvider.ProvideQuestsService());
+        }
+
         private static QuestsNavigator ProvideQuestsNavigator()
         {
             return new QuestsNavigator(QuestsConfigurationProvider.ProvideNavigator(),
