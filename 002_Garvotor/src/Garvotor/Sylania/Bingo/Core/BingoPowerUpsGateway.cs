@@ -1,4 +1,5 @@
 using Functional.Maybe;
+using Garvotor.Sylania.PowerUps;
 
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
