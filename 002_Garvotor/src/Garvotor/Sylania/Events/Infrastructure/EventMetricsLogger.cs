@@ -3,7 +3,7 @@ using Garvotor.Analytics.Data;
 using Garvotor.Sylania.Events.Core.Domain;
 using Garvotor.Sylania.Events.Core.Domain.Mechanics;
 using Garvotor.Sylania.Shared.Core;
-using Garvotor.Sylania.Shared.Infrastructure;
+using Garvotor.Sylania.Shared.Core.Domain;
 
 namespace Garvotor.Sylania.Events.Infrastructure
 {

@@ -1,7 +1,7 @@
 using Garvotor.Analytics.Data;
 using Garvotor.Sylania.Quests.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
-using Garvotor.Sylania.Shared.Infrastructure;
+using Garvotor.Sylania.Shared.Core.Domain;
 
 namespace Garvotor.Sylania.Quests.Infrastructure
 {

@@ -8,9 +8,9 @@ namespace Garvotor.Sylania.Bingo.Core.Domain
     /// </summary>
     public enum BingoLoggerGameResult
     {
-        [Garvotor.Sylania.Shared.Infrastructure.MetricsName("Win")]
+        [Garvotor.Sylania.Shared.Core.Domain.MetricsName("Win")]
         Win,
-        [Garvotor.Sylania.Shared.Infrastructure.MetricsName("Lost")]
+        [Garvotor.Sylania.Shared.Core.Domain.MetricsName("Lost")]
         Lost
     }
 
@@ -19,13 +19,13 @@ namespace Garvotor.Sylania.Bingo.Core.Domain
     /// </summary>
     public enum BingoLoggerLineType
     {
-        [Garvotor.Sylania.Shared.Infrastructure.MetricsName("Row")]
+        [Garvotor.Sylania.Shared.Core.Domain.MetricsName("Row")]
         Row,
-        [Garvotor.Sylania.Shared.Infrastructure.MetricsName("Column")]
+        [Garvotor.Sylania.Shared.Core.Domain.MetricsName("Column")]
         Column,
-        [Garvotor.Sylania.Shared.Infrastructure.MetricsName("DiagonalInverse")]
+        [Garvotor.Sylania.Shared.Core.Domain.MetricsName("DiagonalInverse")]
         DiagonalInverse,
-        [Garvotor.Sylania.Shared.Infrastructure.MetricsName("DiagonalIndentity")]
+        [Garvotor.Sylania.Shared.Core.Domain.MetricsName("DiagonalIndentity")]
         DiagonalIndentity
     }
 

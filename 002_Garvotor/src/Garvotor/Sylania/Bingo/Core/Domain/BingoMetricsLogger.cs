@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Garvotor.Analytics.Data;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
-using Garvotor.Sylania.Shared.Infrastructure;
 
 namespace Garvotor.Sylania.Bingo.Core.Domain {
     /// <summary>
