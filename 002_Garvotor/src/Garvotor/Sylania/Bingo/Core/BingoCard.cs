@@ -78,7 +78,7 @@ namespace Garvotor.Sylania.Bingo.Core {
         private BingoResult CalculateResult() {
             // Reaching the objective takes priority over a full card when both happen on the same
             // answer.
-            return HasReachedObjective() ? BingoResult.HasReachedObjective : scoreCard.IsCardFull() ? BingoResult.HasFinishedTheCard : BingoResult.None;
+            return HasReachedObjective() ? BingoResult.Win : scoreCard.IsCardFull() ? BingoResult.Lose : BingoResult.InProgress;
         }
 
         public int GetCurrentScore() {

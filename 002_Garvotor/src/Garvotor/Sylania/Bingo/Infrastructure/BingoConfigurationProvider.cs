@@ -19,7 +19,7 @@ namespace Garvotor.Sylania.Bingo.Infrastructure
         {
             // Registers under the generic type T, not the runtime type, so callers must Set with
             // the same type they later Get.
-            DependencyProvider.Set<T>((object) singletonObj);
+            DependencyProvider.Set<T>(singletonObj);
         }
 
         public static Navigator GetNavigator()

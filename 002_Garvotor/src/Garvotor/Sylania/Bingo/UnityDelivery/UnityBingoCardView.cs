@@ -1,4 +1,4 @@
-using Garvotor.Core.Extentions;
+using Utils;
 using Garvotor.Sylania.Bingo.Core;
 using Garvotor.Sylania.Bingo.Infrastructure;
 using Garvotor.Sylania.Bingo.Presentation;

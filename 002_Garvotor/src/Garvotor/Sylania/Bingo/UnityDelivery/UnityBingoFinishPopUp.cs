@@ -8,6 +8,7 @@ using Garvotor.Sylania.Shared.UnityDelivery;
 using Garvotor.Sylania.Shared.UnityDelivery.Modals;
 using Garvotor.Translation;
 using ItemRequests.Core.Utils;
+using Utils;
 using System;
 using System.Linq;
 using TMPro;
