@@ -13,9 +13,10 @@ namespace Garvotor.Sylania.Bingo {
         /// <summary>
         /// Registers every shared service with the configuration provider so the bingo module can
         /// resolve them later. This must run before any bingo screen asks the provider for a
-        /// dependency.
+        /// dependency. The feature checker, the another-chance gateway and the spinner are taken in the
+        /// form Context passes them; the question presenter Context builds gets the last two itself.
         /// </summary>
-        public static void Init(Navigator navigator, BingoNavigatorGateway navigatorGateway, ModalWidget modalWidget, BingoConfigurationFetcher configurationFetcher, BingoConsumablesRepository consumablesRepository, AdsService adsService, HttpGateway httpGateway, UrlResolver urlResolver, Translator translator, WillyLoaderView willyLoader, EventLogger eventLogger, TranslatorAdapter translatorAdapter, SoundPlayer soundPlayer) {
+        public static void Init(Navigator navigator, BingoNavigatorGateway navigatorGateway, ModalWidget modalWidget, BingoConfigurationFetcher configurationFetcher, BingoFeatureCheckerGateway featureChecker, BingoConsumablesRepository consumablesRepository, AdsService adsService, HttpGateway httpGateway, UrlResolver urlResolver, Translator translator, WillyLoaderView willyLoader, EventLogger eventLogger, TranslatorAdapter translatorAdapter, SoundPlayer soundPlayer, BingoQuestionServiceGateway questionService, BingoGameLanguageGateway gameLanguage, BingoAnotherChanceGateway anotherChance, BackgroundSpinnerLoaderView spinnerLoader, UniRx.IObserver<System.Exception> errorPublisher) {
             BingoConfigurationProvider.Set(navigator);
             BingoConfigurationProvider.Set(navigatorGateway);
             BingoConfigurationProvider.Set(modalWidget);
@@ -29,6 +30,9 @@ namespace Garvotor.Sylania.Bingo {
             BingoConfigurationProvider.Set(eventLogger);
             BingoConfigurationProvider.Set(translatorAdapter);
             BingoConfigurationProvider.Set(soundPlayer);
+            BingoConfigurationProvider.Set(questionService);
+            BingoConfigurationProvider.Set(gameLanguage);
+            BingoConfigurationProvider.Set(errorPublisher);
         }
     }
 }

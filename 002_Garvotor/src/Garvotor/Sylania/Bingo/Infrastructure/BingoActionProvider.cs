@@ -70,5 +70,11 @@ namespace Garvotor.Sylania.Bingo.Infrastructure
         {
             return new ConsumeQuestion(BingoServiceProvider.ProvideGuessesBufferRepository());
         }
+
+        public static FindQuestion ProvideFindQuestion()
+        {
+            return new FindQuestion(BingoConfigurationProvider.GetQuestionService(),
+                BingoConfigurationProvider.GetErrorPublisher(), BingoConfigurationProvider.GetGameLanguage());
+        }
     }
 }

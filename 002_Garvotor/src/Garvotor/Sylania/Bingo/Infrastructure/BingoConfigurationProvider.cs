@@ -89,5 +89,20 @@ namespace Garvotor.Sylania.Bingo.Infrastructure
         {
             return DependencyProvider.Get<SoundPlayer>();
         }
+
+        public static BingoQuestionServiceGateway GetQuestionService()
+        {
+            return DependencyProvider.Get<BingoQuestionServiceGateway>();
+        }
+
+        public static BingoGameLanguageGateway GetGameLanguage()
+        {
+            return DependencyProvider.Get<BingoGameLanguageGateway>();
+        }
+
+        public static UniRx.IObserver<System.Exception> GetErrorPublisher()
+        {
+            return DependencyProvider.Get<UniRx.IObserver<System.Exception>>();
+        }
     }
 }
