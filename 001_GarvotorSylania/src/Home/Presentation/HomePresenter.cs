@@ -31,7 +31,7 @@ namespace Garvotor.Sylania.Home.Presentation
     /// The home screen: shown with its header and the dock on home, it refreshes the inventory,
     /// the games (for the dock badge) and the Elo, and starts a game from the new game popup when
     /// the player has a life left, or offers lives when not. The other collaborators the start hands
-    /// in (pending game resume, VIP check, settings, app rater, piggy bank, missions, quests, events
+    /// in (pending game resume, VIP check, settings, piggy bank, missions, quests, events
     /// and promo offers) are not used here yet: each module presents its own home widget.
     /// </summary>
     public class HomePresenter : Hideable
@@ -47,6 +47,7 @@ namespace Garvotor.Sylania.Home.Presentation
         private readonly MusicPlayer musicPlayer;
         private readonly NewGamePopupPresenter newGamePopupPresenter;
         private readonly LuckySpinButtonWidgetPresenter luckySpinPresenter;
+        private readonly SylaniaAppRater appRater;
         private readonly Disposer subscriptions = new Disposer();
 
         public HomePresenter(RetrieveGameSummaries retrieveGames, ResumeGameIfPending resumeGameIfPending,
@@ -71,6 +72,7 @@ namespace Garvotor.Sylania.Home.Presentation
             this.findPlayerEloRating = findPlayerEloRating;
             this.musicPlayer = musicPlayer;
             this.newGamePopupPresenter = newGamePopupPresenter;
+            this.appRater = appRater;
             luckySpinPresenter = luckySpinWidgetPresenterFactory.Create(view.GetLuckySpinWidgetView());
             view.Setup();
             view.OnCreateGame += CreateGame;
@@ -84,6 +86,7 @@ namespace Garvotor.Sylania.Home.Presentation
             userHeaderPresenter.Present();
             dockWidgetPresenter.Present(DockLocation.Home);
             luckySpinPresenter.Present();
+            appRater.ShowIfApplies();
             if (!musicPlayer.IsPlaying())
             {
                 musicPlayer.PlayInGameMusic();

@@ -22,6 +22,7 @@ namespace Garvotor.Collections
         Maybe<V> Remove(K key);
         int Size();
         IEnumerable<K> Keys();
+        List<V> Values();
     }
 
 }

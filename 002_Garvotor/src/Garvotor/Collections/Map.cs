@@ -92,5 +92,7 @@ namespace Garvotor.Collections {
         public int Size() { return innerDictionary.Count; }
 
         public IEnumerable<K> Keys() { return innerDictionary.Keys; }
+
+        public List<V> Values() { return new List<V>(innerDictionary.Values); }
     }
 }

@@ -1,4 +1,3 @@
-using Garvotor.Sylania.ABTesting.Core.Actions.Http.Responses;
 using Garvotor.Sylania.ABTesting.Core.Actions.Messages;
 using Garvotor.Sylania.Shared.Core;
 using Functional.Maybe;
