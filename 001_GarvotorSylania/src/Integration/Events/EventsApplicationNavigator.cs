@@ -1,16 +1,17 @@
 using System;
+using Garvotor.Sylania.Bingo.Infrastructure;
 using Garvotor.Sylania.Events.Shared;
 using Garvotor.Sylania.Home.Presentation;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
-using Garvotor.Sylania.Shop.Presentation;
+using Garvotor.Sylania.Shop.Infrastructure.Provider;
 using Garvotor.Sylania.Shop.UnityDelivery;
 using UniRx;
 
 namespace Garvotor.Sylania.Integration.Events
 {
     /// <summary>
-    /// Where the events' screens lead: home, the shop, the ticket shop and the bingo card of a
-    /// challenge.
+    /// Where the events screens lead out of their module: home, the shop, the ticket shop (which
+    /// calls back once tickets are bought) and a new bingo (tictac5) game.
     /// </summary>
     public class EventsApplicationNavigator : EventsNavigatorGateway
     {
@@ -28,12 +29,12 @@ namespace Garvotor.Sylania.Integration.Events
 
         public void OpenShop()
         {
-            new ShopNavigator(navigator).OnShopPopupRequested(ShopLocation.ShopScreen).Subscribe();
+            ShopConfigurationProvider.ProvideShopNavigator().OnEnter();
         }
 
         public void NavigateToTicTac5(int targetScore)
         {
-            global::Garvotor.Sylania.Bingo.Infrastructure.BingoServiceProvider.ProvideBingoNavigator().NavigateToNewGame().Subscribe();
+            BingoServiceProvider.ProvideBingoNavigator().NavigateToNewGame().Subscribe();
         }
 
         public void OpenTicketShop(Action onPurchaseSucceed)
