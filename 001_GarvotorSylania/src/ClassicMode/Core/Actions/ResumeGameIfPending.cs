@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Functional.Maybe;
 using Garvotor.Sylania.ClassicMode.Core.Actions.Messages;
+using Garvotor.Sylania.ClassicMode.Core.Domain;
 using Garvotor.Sylania.ClassicMode.Core.Domain.Services;
 using Garvotor.Sylania.ClassicMode.Shared;
 using Garvotor.Sylania.PowerUps.Core.Domain;
