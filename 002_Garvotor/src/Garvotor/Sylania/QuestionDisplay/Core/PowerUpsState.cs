@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Garvotor.Core.Extentions;
+using Commons.Extensions;
 using Garvotor.Sylania.Shared.Core;
 
 namespace Garvotor.Sylania.QuestionDisplay.Core

@@ -1,4 +1,4 @@
-using Garvotor.Core.Extentions;
+using Commons.Extensions;
 using Garvotor.Sylania.Shared.Core;
 using System.Collections.Generic;
 
