@@ -26,6 +26,7 @@ using Garvotor.Sylania.PowerUps.Actions;
 using Functional.Maybe;
 using UniRx;
 using PowerUpWidget = Garvotor.Sylania.Shared.UnityDelivery.Widgets.PowerUpWidget;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.ClassicMode.Presentation
 {
@@ -522,8 +523,8 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
 
         private void PresentQuestionOrSendTurnFinishedMetrics(Result result, Action presentQuestion)
         {
-            // Any result other than Another or Dismissed does nothing here.
-            if (result == Result.Another)
+            // Any result other than Used or Dismissed does nothing here.
+            if (result == Result.Used)
             {
                 presentQuestion.Invoke();
             }
