@@ -11,6 +11,8 @@ namespace Garvotor.Sylania.Minishop.Core.Domain
 
         [MetricsName("streak_mode")] StreaksMode,
 
-        [MetricsName("battle_mode")] BattleMode
+        [MetricsName("battle_mode")] BattleMode,
+
+        Match
     }
 }

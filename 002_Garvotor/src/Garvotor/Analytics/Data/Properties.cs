@@ -13,6 +13,11 @@ namespace Garvotor.Analytics.Data
             Data = new Dictionary<string, object>();
         }
 
+        public Properties(Dictionary<string, object> data)
+        {
+            Data = new Dictionary<string, object>(data);
+        }
+
         public Dictionary<string, object> Data { get; private set; }
 
         public object this[string key]
