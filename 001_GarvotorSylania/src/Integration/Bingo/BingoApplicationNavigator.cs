@@ -1,0 +1,39 @@
+using Garvotor.Sylania.Bingo.Core;
+using Garvotor.Sylania.Bingo.Shared;
+using Garvotor.Sylania.Events.UnityDelivery;
+using Garvotor.Sylania.Home.Presentation;
+using Garvotor.Sylania.Integration.Bingo.Presentation;
+using Garvotor.Sylania.Shared.Core.Service;
+using Garvotor.Sylania.Shared.Presentation.Navigation;
+using UniRx;
+
+namespace Garvotor.Sylania.Integration.Bingo
+{
+    /// <summary>
+    /// Where bingo leads out of its card: a tile's question on the shared question screen, and back to
+    /// the events lobby it is played from (home when events are off).
+    /// </summary>
+    public class BingoApplicationNavigator : BingoNavigatorGateway
+    {
+        private readonly Navigator navigator;
+        private readonly FeatureChecker featureChecker;
+
+        public BingoApplicationNavigator(Navigator navigator, FeatureChecker featureChecker)
+        {
+            this.navigator = navigator;
+            this.featureChecker = featureChecker;
+        }
+
+        public IObservable<Unit> Exit()
+        {
+            return featureChecker.IsEventsFeatureEnabled()
+                ? navigator.Navigate<UnityEventsLobbyView>(new EventsLobbyIdleBundle())
+                : navigator.Navigate<HomePresenter>(presenter => presenter.Present());
+        }
+
+        public void PresentQuestionOf(BingoCategory bingoCategory)
+        {
+            navigator.Navigate<QuestionPresenter>(presenter => presenter.Present(bingoCategory)).Subscribe();
+        }
+    }
+}
