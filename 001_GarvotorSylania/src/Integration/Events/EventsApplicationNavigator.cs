@@ -4,14 +4,14 @@ using Garvotor.Sylania.Events.Shared;
 using Garvotor.Sylania.Home.Presentation;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
 using Garvotor.Sylania.Shop.Infrastructure.Provider;
+using Garvotor.Sylania.Shop.UnityDelivery;
 using UniRx;
 
 namespace Garvotor.Sylania.Integration.Events
 {
     /// <summary>
-    /// Where the events screens lead out of their module: home, the shop, and a new bingo
-    /// (tictac5) game. Tickets are sold in the shop screen, which reports no purchase back, so the
-    /// ticket shop's callback is not called from here.
+    /// Where the events screens lead out of their module: home, the shop, the ticket shop (which
+    /// calls back once tickets are bought) and a new bingo (tictac5) game.
     /// </summary>
     public class EventsApplicationNavigator : EventsNavigatorGateway
     {
@@ -39,7 +39,7 @@ namespace Garvotor.Sylania.Integration.Events
 
         public void OpenTicketShop(Action onPurchaseSucceed)
         {
-            OpenShop();
+            navigator.NavigatePopUp<UnityTicketShopView>(new TicketShopPopupBundle(onPurchaseSucceed)).Subscribe();
         }
     }
 }
