@@ -1,9 +1,10 @@
 // Stands in for Ubiety's States: what the client does with each stanza while it opens a session
-// (features, SASL PLAIN, resource binding) and once it runs.
+// (features, SASL PLAIN, resource binding) and once it runs, with the chat module's stanza processors
+// (the running state its Factory builds).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Quadevel.Core.Domain.Proccessors;
+using Quadevel.Core.Infrastructure.Factories;
 using Quadevel.Core.Infrastructure.XMPP;
 using Ubiety.Common;
 using Ubiety.Infrastructure;
@@ -98,21 +99,9 @@ namespace Ubiety.States
                 ProtocolState.Error("The server refused to bind the resource.", ErrorType.AuthenticationFailed, ErrorSeverity.Fatal);
                 return;
             }
-            ProtocolState.State = RunningStateOfProgram();
+            ProtocolState.State = Factory.GetRunningState();
             StanzaUtils.Presence();
             ProtocolState.Client.RaiseConnected();
-        }
-
-        /// <summary>
-        /// The program's running state, with its stanza processors, is the one the chat module's
-        /// Factory builds. It is looked up by name, as the Player looks up its Context, so this builds
-        /// before the Factory compiles; without it the session runs with no processors.
-        /// </summary>
-        private static State RunningStateOfProgram()
-        {
-            Type factory = typeof(ProtocolState).Assembly.GetType("Quadevel.Core.Infrastructure.Factories.Factory");
-            MethodInfo get = factory == null ? null : factory.GetMethod("GetRunningState", BindingFlags.Public | BindingFlags.Static);
-            return get != null ? (State)get.Invoke(null, null) : new RunningState(new List<StanzaProccessor>());
         }
     }
 

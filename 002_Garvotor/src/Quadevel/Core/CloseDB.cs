@@ -9,7 +9,7 @@ namespace Quadevel.Core
     {
         private readonly Repository[] repositories;
 
-        public CloseDB(Repository[] repositories)
+        public CloseDB(params Repository[] repositories)
         {
             this.repositories = repositories;
         }

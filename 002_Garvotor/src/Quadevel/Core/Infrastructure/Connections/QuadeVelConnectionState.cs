@@ -11,9 +11,7 @@ using Ubiety.Common;
 using Ubiety.Core.Iq;
 using Ubiety.States;
 using Ubiety.Infrastructure;
-using Quadevel.Core.Utils.Helpers;
 using Quadevel.Core.Events;
-using Quadevel.Core.Domain.Presences;
 using Quadevel.Core.Infrastructure.Utils;
 using Quadevel.Core.Events.Params;
 

@@ -12,7 +12,6 @@ using Ubiety.Common;
 using Ubiety.Core.Iq;
 using Ubiety.States;
 using Ubiety.Infrastructure;
-using Quadevel.Core.Utils.Helpers;
 using Quadevel.Core.Events;
 using Quadevel.Core.Infrastructure.Utils;
 

@@ -8,7 +8,6 @@ using Quadevel.Core.Actions.Events;
 using Quadevel.Core.Actions.Messages;
 using Quadevel.Core.Actions.Connections;
 using Quadevel.Core.Actions.Contacts;
-using Quadevel.Core.Actions.Contacts.xmpp.processors;
 using Quadevel.Core.Domain;
 using Quadevel.Core.Domain.Connections;
 using Quadevel.Core.Domain.Contacts;
@@ -34,15 +33,11 @@ using Quadevel.Presentation.Actions.Conversations;
 using Quadevel.Presentation.Actions.Profiles;
 using Quadevel.Presentation.Chat.Repositories;
 using Quadevel.Presentation.Conversations.Model;
-using Quadevel.Presentation.Conversations.View;
-using Quadevel.Presentation.Factories;
 using Quadevel.Presentation.Helpers;
 using Quadevel.Presentation.Navigators;
 using Quadevel.Presentation.Views;
 using Quadevel.Presentation.Actions.Conversations.GenericDialog;
 using Quadevel.Core.Infrastructure.Conversations;
-using Quadevel.Core.Domain.Conversations.Remove;
-using Quadevel.Core.Domain.Messages.Delete;
 using Quadevel.Core.Infrastructure.XMPP.Ping;
 using Quadevel.Core.Infrastructure.Sync;
 using Quadevel.Core.Domain.Sync;
@@ -54,13 +49,12 @@ using Ubiety.States;
 using Garvotor.I18n;
 using Garvotor.Utils;
 using Functional.Maybe;
-using Quadevel.Core.Infrastructure.Parsers;
-using Quadevel.Core.Infrastructure.Connections.ping;
 using Quadevel.Core.Domain.Ack;
 using Quadevel.Core.Infrastructure.Connections.Reconnection;
 using UniRx;
 using UnityEngine;
 using Event = Quadevel.Core.Domain.Events.Event;
+using MessageEvent = Quadevel.Core.Domain.Messages.MessageEvent;
 
 
 namespace Quadevel.Core.Infrastructure.Factories

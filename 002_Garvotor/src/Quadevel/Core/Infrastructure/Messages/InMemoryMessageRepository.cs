@@ -104,8 +104,8 @@ namespace Quadevel.Core.Infrastructure.Messages
 
         public List<Message> GetUnsentMessages()
         {
-            // Only WAITING_TO_SEND counts as unsent; other statuses are excluded.
-            return GetAll().Where(msg => msg.Status.Equals(MessageStatus.WAITING_TO_SEND)).ToList();
+            // Only Waiting counts as unsent; other statuses are excluded.
+            return GetAll().Where(msg => msg.Status.Equals(MessageStatus.Waiting)).ToList();
         }
 
         public IObservable<long> Size(string conversationId)

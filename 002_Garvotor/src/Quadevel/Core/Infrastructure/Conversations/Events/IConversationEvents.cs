@@ -1,4 +1,3 @@
-using Chat.xmpp;
 using Quadevel.Core.Infrastructure.Conversations.Events.Params;
 using Quadevel.Core.Infrastructure.Events;
 using UnityEngine;

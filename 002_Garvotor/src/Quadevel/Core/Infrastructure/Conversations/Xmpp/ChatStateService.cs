@@ -81,7 +81,7 @@ namespace Quadevel.Core.Infrastructure.Conversations.xmpp
 
         public void ProccessStanza(TagDefinition stanza)
         {
-            string conversationId = stanza.GetConversationId();
+            string conversationId = StanzaUtils.GetConversationId(stanza);
             string senderId = stanza.GetChild("sender").GetChild("id").Text;
 
             // Any incoming state replaces the sender's pending composing entry, so a Paused or

@@ -5,7 +5,6 @@ using Quadevel.Core.Configurations;
 using Quadevel.Core.Domain;
 using System.Collections.Generic;
 using System.Linq;
-using Quadevel.Core.Infrastructure.XMPP.call;
 using Quadevel.Core.Infrastructure.XMPP;
 using Quadevel.Core.Domain.Proccessors;
 using Quadevel.Core.Utils.Collections;
