@@ -13,17 +13,15 @@ namespace Quadevel.Core.Actions.Conversations
         readonly IObserver<ConversationEvent> conversationEventObserver;
         readonly IConversationRepository conversationRepository;
         readonly MessageRepository messageRepository;
-        /// <summary>
-        /// Never assigned in the constructor, so the paging-state delete step uses this field as it
-        /// stands.
-        /// </summary>
         readonly MoreRepository moreRepository;
         
         public DeleteConversation(ConversationService conversationService,
                                   IConversationRepository conversationRepository,
                                   MessageRepository messageRepository,
-                                  IObserver<ConversationEvent> conversationEventObserver)
+                                  IObserver<ConversationEvent> conversationEventObserver,
+                                  MoreRepository moreRepository)
         {
+            this.moreRepository = moreRepository;
             this.conversationEventObserver = conversationEventObserver;
             this.messageRepository = messageRepository;
             this.conversationRepository = conversationRepository;

@@ -429,7 +429,8 @@ namespace Quadevel.Core.Infrastructure.Factories
                 ProvideConversationService(),
                 ProvideConversationRepository(),
                 ProvideMessageRepository(),
-                ProvideConversationPublishSubject()));
+                ProvideConversationPublishSubject(),
+                ProvideMoreRepository()));
         }
 
         private static TryToDeleteConversation ProvideTryToDeleteConversation()

@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using Functional.Maybe;
+using Quadevel.Core.Configurations;
+using Quadevel.Core.Domain.Contacts;
+using Quadevel.Core.Domain.Conversations;
+using Quadevel.Core.Infrastructure.Factories;
+using UniRx;
+using Xunit;
+using static Tests.Chat.MessagesTests;
+
+namespace Tests.Chat
+{
+    public class ConversationsTests
+    {
+        private static readonly XNamespace Client = "jabber:client";
+
+        [Fact]
+        public void AMessageFromAnotherUserCountsUnreadOnTheBadgeUntilTheConversationIsMarkedRead()
+        {
+            Factory.Flush();
+            using (var peer = new ChatPeer(_ => null))
+            {
+                Factory.ProvideStart().Execute();
+                peer.Connect();
+                IConversationRepository conversations = Factory.Get<IConversationRepository>();
+                conversations.Put(SingleWith("alice", "c2"));
+                var badge = new List<int>();
+                Factory.ProvideConversationsUnreadBadgeObservable().Subscribe(count => { lock (badge) { badge.Add(count); } });
+
+                peer.Push("<message type='chat' id='m1' from='c2@127.0.0.1'><sender><id>alice</id></sender><body>hi</body><ack xmlns='com:garvotor:ack' messageId='m1'><delivered time='1700000001000'/></ack></message>");
+
+                Assert.Equal("hi", WaitForMessage("m1").Body);
+                WaitUntil(() => Stored("c2").UnreadMessages == 1 && Last(badge) == 1);
+                Assert.Equal("m1", Stored("c2").LastMessage.Value.MessageId);
+
+                Collect(Factory.ProvideMarkConversationAsRead().Execute("c2"));
+
+                Assert.Equal(0, Stored("c2").UnreadMessages);
+                WaitUntil(() => Last(badge) == 0);
+                Assert.True(WaitForMessage("m1").IsRead());
+                XElement read = peer.WaitFor(s => s.Element(XName.Get("ack", "com:garvotor:ack")) != null);
+                Assert.Equal("c2@127.0.0.1", read.Attribute("to").Value);
+            }
+        }
+
+        [Fact]
+        public void PinningAConversationStoresItPinnedAndAsksTheServerWhatChangedUnpinningDropsIt()
+        {
+            Factory.Flush();
+            using (var peer = new ChatPeer(_ => null))
+            {
+                Factory.ProvideStart().Execute();
+                peer.Connect();
+                Factory.Get<IConversationRepository>().Put(SingleWith("carol", "clan-1"));
+
+                Conversation pinned = Collect(Factory.ProvidePinAndSyncConversation().Execute("clan-1")).Single();
+
+                Assert.True(pinned.IsPinned());
+                Assert.True(Stored("clan-1").IsPinned());
+                Assert.Equal("clan-1", Configuration.PinnedConversationId.Value);
+                peer.WaitFor(s => s.Element(XName.Get("query", "garvotor:iq:sync")) != null);
+
+                var deleted = new List<ConversationEvent>();
+                Factory.ProvideConversationObservable().Where(e => e.IsConversationDeleted()).Subscribe(deleted.Add);
+                Collect(Factory.ProvideUnpinConversation().Execute());
+
+                Assert.Equal("clan-1", deleted.Single().GetConversationId());
+                Assert.Empty(Collect(Factory.Get<IConversationRepository>().FindByRemoteId("clan-1")));
+                Assert.False(Configuration.PinnedConversationId.HasValue);
+            }
+        }
+
+        [Fact]
+        public void ADraftLeftInAConversationComesBackWhenItIsOpenedAgain()
+        {
+            Factory.Flush();
+
+            Collect(Factory.ProvideSaveDraftByConversationId().Execute("c3", "see you at"));
+
+            Assert.Equal(new[] { "see you at" }, Collect(Factory.ProvideGetDraftByConversationId().Execute("c3")));
+            Assert.Empty(Collect(Factory.ProvideGetDraftByConversationId().Execute("c4")));
+        }
+
+        internal static Conversation SingleWith(string userId, string conversationId)
+        {
+            var contact = new Contact(userId, userId, userId, string.Empty, 0, false, false);
+            return new ConversationBuilder().RemoteId(conversationId).Single()
+                .Participant(Participant.FromSingle(contact, conversationId))
+                .Participant(Participant.FromSingle(new Contact("bob", "bob", "bob", string.Empty, 0, false, false), conversationId))
+                .Build();
+        }
+
+        internal static Conversation Stored(string conversationId)
+        {
+            return Collect(Factory.Get<IConversationRepository>().FindByRemoteId(conversationId)).Single();
+        }
+
+        private static int Last(List<int> values)
+        {
+            lock (values)
+            {
+                return values.Count == 0 ? -1 : values[values.Count - 1];
+            }
+        }
+
+        internal static void WaitUntil(System.Func<bool> condition)
+        {
+            for (int i = 0; i < 500 && !condition(); i++)
+            {
+                Thread.Sleep(10);
+            }
+            Assert.True(condition());
+        }
+    }
+}
