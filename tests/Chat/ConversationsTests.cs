@@ -6,7 +6,10 @@ using Functional.Maybe;
 using Quadevel.Core.Configurations;
 using Quadevel.Core.Domain.Contacts;
 using Quadevel.Core.Domain.Conversations;
+using Quadevel.Core.Infrastructure.Conversations.inmemory;
 using Quadevel.Core.Infrastructure.Factories;
+using Quadevel.Presentation.Navigators;
+using UnityEngine;
 using UniRx;
 using Xunit;
 using static Tests.Chat.MessagesTests;
@@ -71,6 +74,22 @@ namespace Tests.Chat
                 Assert.Empty(Collect(Factory.Get<IConversationRepository>().FindByRemoteId("clan-1")));
                 Assert.False(Configuration.PinnedConversationId.HasValue);
             }
+        }
+
+        [Fact]
+        public void OpeningTheChatWithAUserOpensTheSingleConversationAlreadyHeldWithThem()
+        {
+            Factory.Flush();
+            FrameLoop.Reset();
+            Factory.ProvideContactRepository().Put(new Contact("alice", "Alice", "alice", string.Empty, 0, false, false));
+            Factory.GetOrInstanciate<IConversationRepository>(() => new InMemoryConversationRepository()).Put(SingleWith("alice", "c5"));
+
+            Factory.ProvideOpenChatSingle().Execute("alice", "profile").Subscribe();
+            FrameLoop.RunFrames(5);
+
+            var navigator = (Navigator)Factory.ProvideNavigator();
+            Assert.Equal("c5", navigator.OpenConversationId.Value);
+            Assert.Equal("profile", navigator.Referral);
         }
 
         [Fact]

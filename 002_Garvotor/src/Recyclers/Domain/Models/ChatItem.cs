@@ -1,4 +1,3 @@
-using Garvotor.Sylania.Features.Core.APIGateways.Messages.EventMessage;
 
 namespace Recyclers.Domain.Models
 {
