@@ -93,6 +93,18 @@ namespace Tests.Chat
         }
 
         [Fact]
+        public void TheConversationListHoldsEveryConversationAndItsSearchIgnoresAccents()
+        {
+            Factory.Flush();
+            var conversations = Factory.GetOrInstanciate<IConversationRepository>(() => new InMemoryConversationRepository());
+            conversations.Put(new ConversationBuilder().RemoteId("g1").Group().Name("los alvarez").Build());
+            conversations.Put(new ConversationBuilder().RemoteId("g2").Group().Name("trivia club").Build());
+
+            Assert.Equal(new[] { "g1", "g2" }, Collect(Factory.ProvideGetAllConversations().Execute()).Select(c => c.RemoteId).OrderBy(id => id));
+            Assert.Equal(new[] { "g1" }, Factory.ProvideGetConversationsByName().Execute("\u00c1lvarez"));
+        }
+
+        [Fact]
         public void ADraftLeftInAConversationComesBackWhenItIsOpenedAgain()
         {
             Factory.Flush();

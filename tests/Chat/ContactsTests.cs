@@ -1,0 +1,70 @@
+using System.Linq;
+using System.Xml.Linq;
+using Quadevel.Core.Domain.Contacts;
+using Quadevel.Core.Infrastructure.Factories;
+using UniRx;
+using UnityEngine;
+using Xunit;
+using static Tests.Chat.MessagesTests;
+
+namespace Tests.Chat
+{
+    public class ContactsTests
+    {
+        private static readonly XNamespace Users = "garvotor:iq:users";
+
+        [Fact]
+        public void AnUnknownUserIsAskedOfTheServerOnceAndKeptForLaterLookups()
+        {
+            Factory.Flush();
+            FrameLoop.Reset();
+            int asked = 0;
+            var peer = new ChatPeer(stanza =>
+            {
+                XElement query = stanza.Element(Users + "query");
+                if (query == null)
+                {
+                    return null;
+                }
+                asked++;
+                return "<iq type='result' id='" + stanza.Attribute("id").Value + "'><userQuery><user><id>" + query.Element(Users + "id").Value + "</id><userName>Dave</userName></user></userQuery></iq>";
+            });
+            using (peer)
+            {
+                Factory.ProvideStart().Execute();
+                peer.Connect();
+
+                Contact found = WithFrames(Factory.GetContactService().FindLocalOrRemote("dave"));
+                Contact again = WithFrames(Factory.GetContactService().FindLocalOrRemote("dave"));
+
+                Assert.Equal("dave", found.ContactId);
+                Assert.Equal("Dave", found.UserName);
+                Assert.Equal("Dave", again.UserName);
+                Assert.Equal(1, asked);
+            }
+        }
+
+        /// <summary>
+        /// The one value an observable gives while the engine's frames run (stored names are read
+        /// on the main thread).
+        /// </summary>
+        private static T WithFrames<T>(UniRx.IObservable<T> source)
+        {
+            var values = new System.Collections.Generic.List<T>();
+            source.Subscribe(value => { lock (values) { values.Add(value); } });
+            for (int i = 0; i < 300; i++)
+            {
+                FrameLoop.RunFrame();
+                lock (values)
+                {
+                    if (values.Count > 0)
+                    {
+                        return values.Single();
+                    }
+                }
+                System.Threading.Thread.Sleep(10);
+            }
+            throw new System.TimeoutException("nothing came");
+        }
+    }
+}
