@@ -18,6 +18,8 @@ namespace Tests.Chat
         {
             Factory.Flush();
             FrameLoop.Reset();
+            // A new id each run: the names the chat keeps outlive the run (PlayerPrefs).
+            string dave = "dave-" + System.Guid.NewGuid().ToString("N");
             int asked = 0;
             var peer = new ChatPeer(stanza =>
             {
@@ -34,10 +36,10 @@ namespace Tests.Chat
                 Factory.ProvideStart().Execute();
                 peer.Connect();
 
-                Contact found = WithFrames(Factory.GetContactService().FindLocalOrRemote("dave"));
-                Contact again = WithFrames(Factory.GetContactService().FindLocalOrRemote("dave"));
+                Contact found = WithFrames(Factory.GetContactService().FindLocalOrRemote(dave));
+                Contact again = WithFrames(Factory.GetContactService().FindLocalOrRemote(dave));
 
-                Assert.Equal("dave", found.ContactId);
+                Assert.Equal(dave, found.ContactId);
                 Assert.Equal("Dave", found.UserName);
                 Assert.Equal("Dave", again.UserName);
                 Assert.Equal(1, asked);
