@@ -9,6 +9,9 @@ using Quadevel.Core.Domain.Conversations;
 using Quadevel.Core.Infrastructure.Conversations.inmemory;
 using Quadevel.Core.Infrastructure.Factories;
 using Quadevel.Presentation.Navigators;
+using Quadevel.Presentation.Conversations.Model;
+using Quadevel.Presentation.Views;
+using Garvotor.I18n;
 using UnityEngine;
 using UniRx;
 using Xunit;
@@ -102,6 +105,46 @@ namespace Tests.Chat
 
             Assert.Equal(new[] { "g1", "g2" }, Collect(Factory.ProvideGetAllConversations().Execute()).Select(c => c.RemoteId).OrderBy(id => id));
             Assert.Equal(new[] { "g1" }, Factory.ProvideGetConversationsByName().Execute("\u00c1lvarez"));
+        }
+
+        [Fact]
+        public void DeletingAConversationFromItsMenuAsksFirstAndOnOkRemovesItHereAndOnTheServer()
+        {
+            Factory.Flush();
+            FrameLoop.Reset();
+            I18N.Init(new Texts());
+            using (var peer = new ChatPeer(_ => null))
+            {
+                Factory.ProvideStart().Execute();
+                peer.Connect();
+                Conversation conversation = SingleWith("erin", "c6");
+                Factory.Get<IConversationRepository>().Put(conversation);
+                var deleted = new List<ConversationEvent>();
+                Factory.ProvideConversationObservable().Where(e => e.IsConversationDeleted()).Subscribe(e => { lock (deleted) { deleted.Add(e); } });
+
+                Factory.ProvideConversationContextMenuItems().Single(item => item.Id == "CMDelete").OnClickAction(ConversationViewModel.From(conversation));
+                var popup = Object.FindObjectOfType<GenericPopupController>();
+                Assert.Equal("TID_DELETE_CONVERSATION", popup.Description.text);
+                Assert.Single(Collect(Factory.Get<IConversationRepository>().FindByRemoteId("c6")));
+                popup.BtnOk.onClick.Invoke();
+
+                WaitUntil(() => { lock (deleted) { return deleted.Count == 1; } });
+                peer.WaitFor(s => s.Element(XName.Get("delete", "com:garvotor:conversation")) != null);
+                Assert.Empty(Collect(Factory.Get<IConversationRepository>().FindByRemoteId("c6")));
+            }
+        }
+
+        private class Texts : Garvotor.I18n.I18nTexts
+        {
+            public string GetText(string key)
+            {
+                return key;
+            }
+
+            public string GetText(string key, params object[] replaceObj)
+            {
+                return key;
+            }
         }
 
         [Fact]
