@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Xml.Linq;
 using Quadevel.Core.Domain.Contacts;
+using Quadevel.Core.Domain.Messages;
 using Quadevel.Core.Infrastructure.Factories;
 using UniRx;
 using UnityEngine;
@@ -44,6 +45,17 @@ namespace Tests.Chat
                 Assert.Equal("Dave", again.UserName);
                 Assert.Equal(1, asked);
             }
+        }
+
+        [Fact]
+        public void AContactIsLastSeenAtTheLaterOfItsLastActivityAndItsLastMessage()
+        {
+            Factory.Flush();
+            var contact = new Contact("frank", "Frank", "frank", string.Empty, 1700000000000, false, false);
+            Factory.ProvideMessageRepository().Put(new Message("m7", Message.Text, "bye", 1700000060000, 1700000060000, null, null, "c7", "frank", 1));
+
+            Assert.Equal(new System.DateTime(2023, 11, 14, 22, 14, 20, System.DateTimeKind.Utc), Factory.ProvideGetAproximatedLastSeen().Execute("c7", contact));
+            Assert.Equal(new System.DateTime(2023, 11, 14, 22, 13, 20, System.DateTimeKind.Utc), Factory.ProvideGetAproximatedLastSeen().Execute("c8", contact));
         }
 
         /// <summary>
