@@ -73,7 +73,7 @@ namespace Tests.Accounts
             Environment.SetEnvironmentVariable(Application.VersionVariable, null);
         }
 
-        private class FixedClock : Clock
+        private class FixedClock : Garvotor.Sylania.Shared.Core.Clock
         {
             public DateTime NowInUTC()
             {
