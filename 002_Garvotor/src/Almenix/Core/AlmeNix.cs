@@ -15,7 +15,7 @@ using Almenix.Presentation.Clans.Dto;
 using Almenix.Presentation.Navigations;
 using Almenix.Presentation.Services;
 using Almenix.Utils;
-using Garvotor.Utils.Log;
+using static Garvotor.Utils.Log;
 using Functional.Maybe;
 using UniRx;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using Almenix.Core;
-using Garvotor.Utils.Log;
+using static Garvotor.Utils.Log;
 using Functional.Maybe;
 using UnityEngine;
 
