@@ -2,7 +2,6 @@ using AsyncMatchs.Core.Domain.Infrastructure;
 using Almenix.Core;
 using Almenix.Core.Configurations;
 using Almenix.Infrastructure.Factories;
-using Almenix.Presentation.ViewEvents;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

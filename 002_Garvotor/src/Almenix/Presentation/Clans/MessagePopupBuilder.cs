@@ -1,7 +1,6 @@
 using System;
 using Almenix.Core.Exceptions;
 using Almenix.Infrastructure.Factories;
-using Almenix.Ui;
 using Almenix.Utils;
 using UniRx;
 using UnityEngine;

@@ -1,12 +1,10 @@
 using System;
 using Almenix.Infrastructure.Factories;
-using Almenix.Ui;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.UI;
 using ViewNavigator.Infrastructure.Behaviours;
-using ViewNavigator.Infrastructure.Managers;
 using Object = UnityEngine.Object;
 
 namespace Almenix.Presentation.Clans

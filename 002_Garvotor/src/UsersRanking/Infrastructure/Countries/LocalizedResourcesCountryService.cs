@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UniRx;
-using UsersRanking.Utils;
+using SocialModule.Core.Infraestructure.Utils;
 using UnityEngine;
 
 namespace UsersRanking.Infrastructure.Countries

@@ -1,6 +1,5 @@
 using Almenix.Core.Domain.Clans;
 using Almenix.Core.Domain.Clans.Service;
-using Almenix.Core.Domain.EmblemImages;
 using UniRx;
 
 namespace Almenix.Core.Actions.Clans

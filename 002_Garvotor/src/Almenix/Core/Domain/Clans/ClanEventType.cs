@@ -1,4 +1,3 @@
-using Almenix.Core.Domain.Core;
 using Functional.Maybe;
 using UniRx;
 

@@ -1,5 +1,4 @@
 using Almenix.Core.Domain.Clans;
-using Almenix.Core.Infrastructure.Clans.ClanList;
 using UniRx;
 using Functional.Maybe;
 using System.Collections.Generic;

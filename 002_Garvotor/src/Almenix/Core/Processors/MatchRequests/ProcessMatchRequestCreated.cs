@@ -3,7 +3,6 @@ using Almenix.Core.Domain.FeatureToggles;
 using Almenix.Core.Domain.MatchRequests;
 using Almenix.Core.Domain.MatchRequests.Events;
 using Almenix.Presentation.Navigations;
-using Almenix.Presentation.Utils;
 using UniRx;
 
 namespace Almenix.Core.Processors.MatchRequests

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using ItemRequests.Core.Domain;
 using UniRx;
-using Quadevel.Core.Domain.Chat.Service;
 using UnityEngine;
 using ItemRequests.Presentation.Model;
 using ItemRequests.Presentation.Buttons;
 using ItemRequests.Core.Events;
-using ItemRequests.Presentation.Chat.View.Items;
 using SocialModule.Core.Domain.Events;
 
 namespace SocialModule.Core.Domain.ItemRequests

@@ -1,7 +1,4 @@
 using Quadevel.Core.Domain;
-using Quadevel.Presentation.Actions.Confirmation;
-using Quadevel.Presentation.Actions.Notifications;
-using Quadevel.Core.Domain.MatchRequests.Events;
 using SocialModule.Core.Domain.MatchRequests;
 using SocialModule.Core.Domain.Clan;
 
