@@ -19,6 +19,8 @@ namespace UsersRanking.Presentation {
         public Text PrimaryScore;
         public Text SecondaryScore;
 
+        public int Index { get; private set; }
+
         public RectTransform RectTransform {
             get;
             private set;
@@ -40,6 +42,7 @@ namespace UsersRanking.Presentation {
         }
 
         public void Bind(RankingItemViewModel model, int index) {
+            Index = index;
             // Index is 0-based and the shown position is 1-based: index 0 shows "1".
             Position.text = (index + 1).ToString();
             Title.text = model.Title;

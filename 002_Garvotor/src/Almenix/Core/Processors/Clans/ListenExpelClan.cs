@@ -22,11 +22,11 @@ namespace Almenix.Core.Processors.Clans
 			this.clanEventSubject = clanEventSubject;
 		}
 
-		public System.IDisposable Start()
+		public void Start()
 		{
 			// The local clan is removed before the expel event is raised, so subscribers already
 			// see the player without a clan.
-			return messagesService.ObserveEvents<object>(ClanExpelledMessage)
+			messagesService.ObserveEvents<object>(ClanExpelledMessage)
 				.Do(_ => clanRepository.Remove())
 				.Do(_ => clanEventSubject.OnNext(ClanEvent.BuildFromExpelClan()))
 				.Subscribe();

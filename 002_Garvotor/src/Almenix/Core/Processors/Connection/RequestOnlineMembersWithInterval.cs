@@ -33,10 +33,10 @@ namespace Almenix.Core.Processors.Connection
 			this.interval = interval;
 		}
 
-		public System.IDisposable Start()
+		public void Start()
 		{
 			// With the default interval of 2000, this polls every two seconds.
-			return Observable.Interval(TimeSpan.FromMilliseconds(interval), scheduler)
+			Observable.Interval(TimeSpan.FromMilliseconds(interval), scheduler)
 				.Where(_ => membersConnectionStatusSubject.HasObservers)
 				.Where(_ => isConnected.Execute())
 				.SelectMany(_ => getLocalClan.Execute())

@@ -22,11 +22,9 @@ namespace Almenix.Core.Processors.MatchRequests
             this.asyncMatchRequestCreatedObservable = asyncMatchRequestCreatedObservable;
         }
 
-        public IDisposable Start()
+        public void Start()
         {
-            // The caller owns the returned subscription; until it is disposed every created event
-            // is tracked.
-            return asyncMatchRequestCreatedObservable.Subscribe(matchEvent =>
+            asyncMatchRequestCreatedObservable.Subscribe(matchEvent =>
             {
                 analyticsObserver.OnNext(ConversionAsyncMatchResultAnalyticsEvent.Create(matchEvent.ClanId, "succeed"));
             });

@@ -21,6 +21,8 @@ namespace Almenix.Presentation.Clans.Ranking
         public GameObject Laurel;
         public GameObject Highlight;
 
+        public int Index { get; private set; }
+
         public RectTransform RectTransform
         {
             get;
@@ -44,6 +46,7 @@ namespace Almenix.Presentation.Clans.Ranking
 
         public void Bind(RankingItemViewModel model, int index)
         {
+            Index = index;
             // Positions are 1-based: index 0 shows "1".
             Position.text = (index + 1).ToString();
             Name.text = model.Name;

@@ -20,6 +20,8 @@ namespace Almenix.Presentation.Clans.SearchClans
         public Image EmblemImage;
         RectTransform rectTransform;
         
+        public int Index { get; private set; }
+
         public RectTransform RectTransform { get {return rectTransform;} }
 
         public void Initialize()
@@ -38,11 +40,12 @@ namespace Almenix.Presentation.Clans.SearchClans
         }
 
         /// <summary>
-        /// index and isHighlightClan are unused here. The method is virtual, so subclasses can use
-        /// them.
+        /// isHighlightClan is unused here. The method is virtual, so subclasses can use
+        /// it.
         /// </summary>
         public virtual void Bind(ClanViewModel clanViewModel, int index, bool isHighlightClan)
         {
+            Index = index;
             ClanName.text = clanViewModel.Name;
             // The displayed maximum is fixed at 50 members.
             ClanParticipants.text = clanViewModel.MembersAmount + "/" + 50;

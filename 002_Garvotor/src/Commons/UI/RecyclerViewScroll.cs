@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Commons.UI
+{
+    /// <summary>
+    /// A scrolled list that reuses its tiles: the tiles are the children the prefab holds; when the
+    /// list scrolls past one end, the tile leaving is told the index of the item to show at the
+    /// other end (OnCycleNext / OnCyclePrevious).
+    /// </summary>
+    public class RecyclerViewScroll : MonoBehaviour
+    {
+        public event Action<int> OnCycleNext = delegate { };
+        public event Action<int> OnCyclePrevious = delegate { };
+
+        private int size;
+        private int firstShown;
+
+        public List<T> Configure<T>()
+        {
+            var tiles = GetComponentsInChildren<T>(true).ToList();
+            foreach (var tile in tiles.OfType<RecyclerViewItem>())
+            {
+                tile.Initialize();
+            }
+            return tiles;
+        }
+
+        public void SetScrollSize(int size)
+        {
+            this.size = size;
+        }
+
+        public void ResetScrollPosition()
+        {
+            firstShown = 0;
+        }
+    }
+}
