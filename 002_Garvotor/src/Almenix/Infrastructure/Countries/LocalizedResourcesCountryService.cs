@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Almenix.Core.Domain.Countries;
 using Almenix.Utils;
+using static SocialModule.Core.Infraestructure.Utils.StringExtensions;
 using UniRx;
 
 namespace Almenix.Infrastructure.Countries

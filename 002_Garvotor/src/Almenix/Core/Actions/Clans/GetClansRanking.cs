@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Almenix.Core.Domain.Clans;
 using Almenix.Core.Domain.Clans.Service;
 using Almenix.Utils;
+using static SocialModule.Core.Infraestructure.Utils.StringExtensions;
 using Functional.Maybe;
 using UniRx;
 

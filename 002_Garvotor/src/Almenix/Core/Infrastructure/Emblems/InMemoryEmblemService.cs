@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Almenix.Core.Domain.Clans.Emblems;
 using Almenix.Utils;
+using static SocialModule.Core.Infraestructure.Utils.StringExtensions;
 using Functional.Maybe;
 using UniRx;
 
