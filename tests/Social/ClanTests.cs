@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Almenix.Core.Actions.Clans;
+using Almenix.Core.Configurations;
+using Almenix.Core.Exceptions;
+using Almenix.Core.Domain.Clans;
+using Almenix.Core.Infrastructure.Clans;
+using Almenix.Core.Infrastructure.Connection;
+using Almenix.Core.Infrastructure.Emblems;
+using Almenix.Core.Infrastructure.WebSocket;
+using Almenix.Infrastructure.Countries;
+using UniRx;
+using Xunit;
+
+namespace Tests.Social
+{
+    /// <summary>
+    /// Creating, joining and leaving a clan through the clan actions over the module's
+    /// WebSocketClanService; the social server's answers come from an in-memory MessagesService.
+    /// </summary>
+    public class ClanTests
+    {
+        private readonly ServerMessages server = new ServerMessages();
+        private readonly Subject<ClanEvent> clanEvents = new Subject<ClanEvent>();
+        private readonly List<ClanEvent> events = new List<ClanEvent>();
+        private readonly InMemoryUserClanRepository userClan = new InMemoryUserClanRepository();
+        private readonly WebSocketClanService clanService;
+
+        public ClanTests()
+        {
+            UserConfigurations.LoggedUserId = "me";
+            clanService = new WebSocketClanService(server);
+            clanEvents.Subscribe(events.Add);
+        }
+
+        [Fact]
+        public void ACreatedClanIsKeptAsThePlayersClanWithItsCountryAndEmblem()
+        {
+            server.Answer = message => new ClanDTO
+            {
+                id = "c1", code = "OWL", name = "Owls", emblem = "Emblem3", location = "es", type = null,
+                conversation = "conv1", score = 10
+            };
+            var create = new CreateClan(clanService, userClan,
+                new MapClan(new LocalizedResourcesCountryService(), new InMemoryEmblemService()), clanEvents);
+
+            Clan created = null;
+            create.Execute(new CreateClanRequest { Name = "Owls", EmblemId = "Emblem3", LocationId = "es" })
+                .Subscribe(clan => created = clan);
+
+            Assert.Equal(new[] { "createClan" }, server.Types);
+            Assert.Equal("Owls", created.Name);
+            Assert.Equal("es", created.Location.Id);
+            Assert.Equal("Shield03", created.Emblem.ResourceId);
+            Assert.Equal(new[] { ClanEvent.BuildFromNewClan("c1", "conv1") }, events);
+            Clan kept = null;
+            userClan.Get().Subscribe(clan => kept = clan);
+            Assert.Equal("c1", kept.Id);
+        }
+
+        [Fact]
+        public void JoiningAFullClanIsRefusedAndLeavingDropsThePlayersClan()
+        {
+            server.Answer = message => null;
+            var full = new Clan { Id = "full", Members = Enumerable.Range(0, 50)
+                .Select(i => new Member("m" + i, "M", Role.Member, 0)).ToList() };
+            var open = new Clan { Id = "open", ConversationId = "conv2", Members = new List<Member>() };
+            var join = new AddClanUser(clanService, clanEvents);
+
+            Exception refused = null;
+            join.Execute(full).Subscribe(_ => { }, e => refused = e);
+            join.Execute(open).Subscribe();
+
+            Assert.IsType<ClanIsFullException>(refused);
+            Assert.Equal(new[] { "addClanUser" }, server.Types);
+            Assert.Equal(new[] { ClanEvent.BuildFromNewClan("open", "conv2") }, events);
+
+            userClan.Put(open).Subscribe();
+            new LeaveClan(clanService, userClan, clanEvents).Execute("open").Subscribe();
+
+            Assert.Equal(new[] { "addClanUser", "removeClanUser" }, server.Types);
+            Assert.True(userClan.IsEmpty());
+            Assert.True(events.Last().IsLeaveClan());
+        }
+
+        private class ServerMessages : MessagesService
+        {
+            public readonly List<string> Types = new List<string>();
+            public Func<MessageDto, object> Answer;
+
+            public UniRx.IObservable<bool> GetConnectionObservable()
+            {
+                return Observable.Return(true);
+            }
+
+            public UniRx.IObservable<T> Send<T>(MessageDto message)
+            {
+                return Observable.Defer(() =>
+                {
+                    Types.Add(message.GetType());
+                    return Observable.Return((T) Answer(message));
+                });
+            }
+
+            public UniRx.IObservable<T> ObserveEvents<T>(string type)
+            {
+                return Observable.Empty<T>();
+            }
+
+            public bool IsConnected()
+            {
+                return true;
+            }
+        }
+    }
+}
