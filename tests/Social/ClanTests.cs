@@ -6,9 +6,7 @@ using Almenix.Core.Configurations;
 using Almenix.Core.Exceptions;
 using Almenix.Core.Domain.Clans;
 using Almenix.Core.Infrastructure.Clans;
-using Almenix.Core.Infrastructure.Connection;
 using Almenix.Core.Infrastructure.Emblems;
-using Almenix.Core.Infrastructure.WebSocket;
 using Almenix.Infrastructure.Countries;
 using UniRx;
 using Xunit;
@@ -21,7 +19,7 @@ namespace Tests.Social
     /// </summary>
     public class ClanTests
     {
-        private readonly ServerMessages server = new ServerMessages();
+        private readonly AlmenixServerMessages server = new AlmenixServerMessages();
         private readonly Subject<ClanEvent> clanEvents = new Subject<ClanEvent>();
         private readonly List<ClanEvent> events = new List<ClanEvent>();
         private readonly InMemoryUserClanRepository userClan = new InMemoryUserClanRepository();
@@ -62,7 +60,6 @@ namespace Tests.Social
         [Fact]
         public void JoiningAFullClanIsRefusedAndLeavingDropsThePlayersClan()
         {
-            server.Answer = message => null;
             var full = new Clan { Id = "full", Members = Enumerable.Range(0, 50)
                 .Select(i => new Member("m" + i, "M", Role.Member, 0)).ToList() };
             var open = new Clan { Id = "open", ConversationId = "conv2", Members = new List<Member>() };
@@ -82,36 +79,6 @@ namespace Tests.Social
             Assert.Equal(new[] { "addClanUser", "removeClanUser" }, server.Types);
             Assert.True(userClan.IsEmpty());
             Assert.True(events.Last().IsLeaveClan());
-        }
-
-        private class ServerMessages : MessagesService
-        {
-            public readonly List<string> Types = new List<string>();
-            public Func<MessageDto, object> Answer;
-
-            public UniRx.IObservable<bool> GetConnectionObservable()
-            {
-                return Observable.Return(true);
-            }
-
-            public UniRx.IObservable<T> Send<T>(MessageDto message)
-            {
-                return Observable.Defer(() =>
-                {
-                    Types.Add(message.GetType());
-                    return Observable.Return((T) Answer(message));
-                });
-            }
-
-            public UniRx.IObservable<T> ObserveEvents<T>(string type)
-            {
-                return Observable.Empty<T>();
-            }
-
-            public bool IsConnected()
-            {
-                return true;
-            }
         }
     }
 }

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using Almenix.Core.Actions.MatchRequests;
+using Almenix.Core.Domain.Clans;
+using Almenix.Core.Domain.MatchRequests.Events;
+using Almenix.Core.Infrastructure.Clans;
+using Almenix.Core.Infrastructure.MatchRequests;
+using UniRx;
+using Xunit;
+
+namespace Tests.Social
+{
+    /// <summary>
+    /// A player asks the clan for a match, and a clan mate's acceptance reaches the game, through
+    /// the match request actions over the module's MatchRequestWebService.
+    /// </summary>
+    public class MatchRequestTests
+    {
+        [Fact]
+        public void AMatchAskedOfTheClanIsSentAndTheMatesAcceptanceComesBack()
+        {
+            var server = new AlmenixServerMessages();
+            var userClan = new InMemoryUserClanRepository();
+            var accepted = new Subject<MatchRequestAcceptedEvent>();
+            var acceptances = new List<MatchRequestAcceptedEvent>();
+            accepted.Subscribe(acceptances.Add);
+            var create = new CreateRealTimeMatchRequest(new MatchRequestWebService(server), userClan, accepted);
+
+            Exception noClan = null;
+            create.Execute().Subscribe(_ => { }, e => noClan = e);
+            Assert.IsType<InvalidOperationException>(noClan);
+            Assert.Empty(server.Types);
+
+            userClan.Put(new Clan { Id = "c1", Members = new List<Member>() }).Subscribe();
+            create.Execute().Subscribe();
+            Assert.Equal(new[] { "createMatchRequest" }, server.Types);
+
+            server.Emit("matchRequestAccepted",
+                new MatchRequestAcceptedEvent.MatchRequestAcceptedDto { requestBy = "me", acceptBy = "mate", id = "c1" });
+            server.Emit("matchRequestAccepted",
+                new MatchRequestAcceptedEvent.MatchRequestAcceptedDto { requestBy = "me", acceptBy = "other", id = "c1" });
+
+            var acceptance = Assert.Single(acceptances);
+            Assert.Equal("mate", acceptance.AcceptedBy);
+            Assert.Equal("c1", acceptance.ClanId);
+        }
+    }
+}
