@@ -5,6 +5,7 @@ using Almenix.Core.Actions.Clans;
 using Almenix.Core.Configurations;
 using Almenix.Core.Exceptions;
 using Almenix.Core.Domain.Clans;
+using Almenix.Core.Domain.Countries;
 using Almenix.Core.Infrastructure.Clans;
 using Almenix.Core.Infrastructure.Emblems;
 using Almenix.Infrastructure.Countries;
@@ -22,13 +23,17 @@ namespace Tests.Social
         private readonly AlmenixServerMessages server = new AlmenixServerMessages();
         private readonly Subject<ClanEvent> clanEvents = new Subject<ClanEvent>();
         private readonly List<ClanEvent> events = new List<ClanEvent>();
-        private readonly InMemoryUserClanRepository userClan = new InMemoryUserClanRepository();
+        private readonly MapClan mapClan = new MapClan(new LocalizedResourcesCountryService(), new InMemoryEmblemService());
+        private readonly PlayerPrefsUserClanRepository userClan;
         private readonly WebSocketClanService clanService;
 
         public ClanTests()
         {
             UserConfigurations.LoggedUserId = "me";
             clanService = new WebSocketClanService(server);
+            // The player's clan is kept in PlayerPrefs, as ClanProvider has it.
+            userClan = new PlayerPrefsUserClanRepository(mapClan);
+            userClan.Remove();
             clanEvents.Subscribe(events.Add);
         }
 
@@ -40,8 +45,7 @@ namespace Tests.Social
                 id = "c1", code = "OWL", name = "Owls", emblem = "Emblem3", location = "es", type = null,
                 conversation = "conv1", score = 10
             };
-            var create = new CreateClan(clanService, userClan,
-                new MapClan(new LocalizedResourcesCountryService(), new InMemoryEmblemService()), clanEvents);
+            var create = new CreateClan(clanService, userClan, mapClan, clanEvents);
 
             Clan created = null;
             create.Execute(new CreateClanRequest { Name = "Owls", EmblemId = "Emblem3", LocationId = "es" })
@@ -62,7 +66,8 @@ namespace Tests.Social
         {
             var full = new Clan { Id = "full", Members = Enumerable.Range(0, 50)
                 .Select(i => new Member("m" + i, "M", Role.Member, 0)).ToList() };
-            var open = new Clan { Id = "open", ConversationId = "conv2", Members = new List<Member>() };
+            var open = new Clan { Id = "open", ConversationId = "conv2", Members = new List<Member>(),
+                Emblem = new InMemoryEmblemService().First(), Location = new Country("es", "TID_country_es") };
             var join = new AddClanUser(clanService, clanEvents);
 
             Exception refused = null;

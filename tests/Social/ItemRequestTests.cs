@@ -32,6 +32,9 @@ namespace Tests.Social
             FrameLoop.Reset();
             if (module == null)
             {
+                // The module's actions take the async scheduler when they are made; here they run
+                // at once, and the default comes back for everyone else.
+                var asyncConversions = Scheduler.DefaultSchedulers.AsyncConversions;
                 Scheduler.DefaultSchedulers.AsyncConversions = Scheduler.Immediate;
                 I18N.Init(new KeyTexts());
                 module = new ItemRequestModule();
@@ -41,6 +44,7 @@ namespace Tests.Social
                         Observable.Return(new ItemRequestCreationParams("life", new[] { "mate1", "mate2" }, "home")))
                     .MessageService(server)
                     .Init();
+                Scheduler.DefaultSchedulers.AsyncConversions = asyncConversions;
             }
             module.SetLoggedUserId("me");
             module.Logout();

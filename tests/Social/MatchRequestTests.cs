@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using Almenix.Core.Actions.Clans;
 using Almenix.Core.Actions.MatchRequests;
 using Almenix.Core.Domain.Clans;
+using Almenix.Core.Domain.Countries;
+using Almenix.Core.Infrastructure.Emblems;
+using Almenix.Infrastructure.Countries;
 using Almenix.Core.Domain.MatchRequests.Events;
 using Almenix.Core.Infrastructure.Clans;
 using Almenix.Core.Infrastructure.MatchRequests;
@@ -20,7 +24,9 @@ namespace Tests.Social
         public void AMatchAskedOfTheClanIsSentAndTheMatesAcceptanceComesBack()
         {
             var server = new AlmenixServerMessages();
-            var userClan = new InMemoryUserClanRepository();
+            var userClan = new PlayerPrefsUserClanRepository(
+                new MapClan(new LocalizedResourcesCountryService(), new InMemoryEmblemService()));
+            userClan.Remove();
             var accepted = new Subject<MatchRequestAcceptedEvent>();
             var acceptances = new List<MatchRequestAcceptedEvent>();
             accepted.Subscribe(acceptances.Add);
@@ -31,7 +37,8 @@ namespace Tests.Social
             Assert.IsType<InvalidOperationException>(noClan);
             Assert.Empty(server.Types);
 
-            userClan.Put(new Clan { Id = "c1", Members = new List<Member>() }).Subscribe();
+            userClan.Put(new Clan { Id = "c1", Members = new List<Member>(), Emblem = new InMemoryEmblemService().First(),
+                Location = new Country("es", "TID_country_es") }).Subscribe();
             create.Execute().Subscribe();
             Assert.Equal(new[] { "createMatchRequest" }, server.Types);
 
