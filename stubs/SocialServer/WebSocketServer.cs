@@ -1,0 +1,180 @@
+// Stands in for the game's social server (WebSocket): accepts the players' sockets on 127.0.0.1
+// (the user named by the handshake's Basic credentials), reads each JSON request
+// { type, trackingId, body } and answers { type, status, trackingId, body } from the Social
+// state; events go to the named users' open sockets.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.WebSockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace SocialServer
+{
+    public sealed class WebSocketServer : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        private readonly Dictionary<WebSocket, string> sockets = new Dictionary<WebSocket, string>();
+        private readonly Social social;
+
+        public WebSocketServer(int port)
+        {
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            social = new Social(Send);
+        }
+
+        public void Start()
+        {
+            listener.Start();
+            new Thread(Accept) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+
+        private void Accept()
+        {
+            while (true)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                string user = UserOf(context.Request.Headers["Authorization"]);
+                if (!context.Request.IsWebSocketRequest || user == null)
+                {
+                    context.Response.StatusCode = user == null ? 401 : 400;
+                    context.Response.Close();
+                    continue;
+                }
+                WebSocket socket = context.AcceptWebSocketAsync(null).GetAwaiter().GetResult().WebSocket;
+                new Thread(() => Serve(socket, user)) { IsBackground = true }.Start();
+            }
+        }
+
+        private void Serve(WebSocket socket, string user)
+        {
+            lock (sockets)
+            {
+                sockets[socket] = user;
+            }
+            social.LogIn(user);
+            try
+            {
+                string text;
+                while ((text = Receive(socket)) != null)
+                {
+                    JsonNode request;
+                    try
+                    {
+                        request = JsonNode.Parse(text);
+                    }
+                    catch (System.Text.Json.JsonException)
+                    {
+                        continue;
+                    }
+                    Write(socket, social.Answer(user, request).ToJsonString());
+                }
+            }
+            catch (Exception e) when (e is WebSocketException || e is ObjectDisposedException)
+            {
+                // The player went away.
+            }
+            finally
+            {
+                lock (sockets)
+                {
+                    sockets.Remove(socket);
+                }
+                social.LogOut(user);
+            }
+        }
+
+        /// <summary>
+        /// Sends an event to every open socket of the users.
+        /// </summary>
+        private void Send(IEnumerable<string> users, string type, JsonNode body)
+        {
+            var names = new HashSet<string>(users);
+            var message = new JsonObject { ["type"] = type, ["status"] = "SUCCESS", ["trackingId"] = null, ["body"] = body };
+            List<WebSocket> open = new List<WebSocket>();
+            lock (sockets)
+            {
+                foreach (KeyValuePair<WebSocket, string> socket in sockets)
+                {
+                    if (names.Contains(socket.Value))
+                    {
+                        open.Add(socket.Key);
+                    }
+                }
+            }
+            open.ForEach(socket => Write(socket, message.ToJsonString()));
+        }
+
+        private static string Receive(WebSocket socket)
+        {
+            var buffer = new byte[8192];
+            var text = new StringBuilder();
+            while (true)
+            {
+                WebSocketReceiveResult result = socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None).GetAwaiter().GetResult();
+                if (result.MessageType == WebSocketMessageType.Close)
+                {
+                    socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None).GetAwaiter().GetResult();
+                    return null;
+                }
+                text.Append(Encoding.UTF8.GetString(buffer, 0, result.Count));
+                if (result.EndOfMessage)
+                {
+                    return text.ToString();
+                }
+            }
+        }
+
+        private static void Write(WebSocket socket, string text)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            lock (socket)
+            {
+                try
+                {
+                    socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None).GetAwaiter().GetResult();
+                }
+                catch (Exception e) when (e is WebSocketException || e is ObjectDisposedException)
+                {
+                    // Closed meanwhile.
+                }
+            }
+        }
+
+        /// <summary>
+        /// The user of "Basic base64(user:password)".
+        /// </summary>
+        private static string UserOf(string authorization)
+        {
+            const string Basic = "Basic ";
+            if (authorization == null || !authorization.StartsWith(Basic, StringComparison.OrdinalIgnoreCase))
+            {
+                return null;
+            }
+            try
+            {
+                string credentials = Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(Basic.Length).Trim()));
+                int colon = credentials.IndexOf(':');
+                return colon > 0 ? credentials.Substring(0, colon) : null;
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+    }
+}
