@@ -84,7 +84,8 @@ namespace SocialServer
                 case "searchClan":
                     return Page(clans.Where(c => Matches(c, body)).OrderBy(c => c.Name, StringComparer.OrdinalIgnoreCase), body);
                 case "getClansRanking":
-                    return Page(clans.Where(c => Matches(c, body)).OrderByDescending(c => c.Score), body);
+                    // No client request carries a clan's score, so every score is 0 and the largest clans rank first.
+                    return Page(clans.Where(c => Matches(c, body)).OrderByDescending(c => c.Members.Count), body);
                 case "getOnlineUsers":
                     return new JsonObject { ["online"] = Find(Text(body, "id")).Members.Count(m => online.ContainsKey(m.Id)) };
                 case "addClanUser":
@@ -321,7 +322,6 @@ namespace SocialServer
             public string Location;
             public string Type;
             public string Conversation;
-            public long Score;
 
             public JsonObject Info()
             {
@@ -341,7 +341,7 @@ namespace SocialServer
             {
                 return new JsonObject
                 {
-                    ["id"] = Id, ["name"] = Name, ["members"] = Members.Count, ["emblem"] = Emblem, ["score"] = Score, ["location"] = Location
+                    ["id"] = Id, ["name"] = Name, ["members"] = Members.Count, ["emblem"] = Emblem, ["score"] = 0, ["location"] = Location
                 };
             }
         }
