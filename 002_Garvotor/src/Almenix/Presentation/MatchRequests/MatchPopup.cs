@@ -1,7 +1,7 @@
 using Almenix.Presentation.Navigations;
 using UnityEngine;
 using UnityEngine.UI;
-using Garvotor.Tweening;
+using Quadevel.Presentation.Views.Tweening;
 using Almenix.Utils;
 using UniRx;
 using System;

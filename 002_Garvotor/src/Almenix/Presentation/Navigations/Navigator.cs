@@ -3,7 +3,7 @@ using Almenix.Core.Domain.Clans;
 using Almenix.Core.Domain.Countries;
 using Almenix.Presentation.Clans.InfoClan;
 using Almenix.Presentation.MatchRequests;
-using Almenix.Presentation.MatchRequests.MatchPopup;
+using static Almenix.Presentation.MatchRequests.MatchPopup;
 using UniRx;
 
 namespace Almenix.Presentation.Navigations

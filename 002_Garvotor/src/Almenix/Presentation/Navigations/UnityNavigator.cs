@@ -3,25 +3,18 @@ using Functional.Maybe;
 using Almenix.Core.Configurations;
 using Almenix.Core.Domain.Clans;
 using Almenix.Core.Domain.Countries;
-using Almenix.Core.Utils;
 using Almenix.Presentation.Clans;
-using Almenix.Presentation.Clans.ClanList;
 using Almenix.Presentation.Clans.Countries;
 using Almenix.Presentation.Clans.InfoClan;
 using Almenix.Presentation.Clans.MyClan;
 using Almenix.Presentation.Clans.SearchClans;
-using Almenix.Presentation.Clans.SkillSimulation;
-using Almenix.Presentation.LevelRanking;
 using Almenix.Presentation.MatchRequests;
 using Almenix.Utils;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Almenix.Ads.Service;
 
-using Almenix.Presentation.Support;
-using Almenix.Presentation.Badges;
 
 namespace Almenix.Presentation.Navigations
 {

@@ -19,9 +19,9 @@ namespace AsyncMatchs.Core.Processors
             this.asyncMatchRequestCreatedObservable = asyncMatchRequestCreatedObservable;
         }
 
-        public IDisposable Start()
+        public void Start()
         {
-            return asyncMatchRequestCreatedObservable
+            asyncMatchRequestCreatedObservable
                 .Subscribe(matchEvent =>
                 {
                     analyticsObserver.OnNext(

@@ -6,7 +6,7 @@ using Almenix.Presentation.Clans;
 using Almenix.Presentation.Clans.MyClan;
 using Almenix.Presentation.Clans.SearchClans;
 using Almenix.Presentation.Services;
-using Almenix.Ui;
+using Almenix.Core.Domain.Countries;
 using Almenix.Utils;
 using Garvotor.I18n;
 using UniRx;

@@ -1,5 +1,6 @@
 using System;
 using Commons;
+using UsersRanking.Commons;
 using Almenix.Presentation.Clans.ClanInfo;
 using Almenix.Presentation.Clans.MyClan;
 using UnityEngine;
