@@ -16,7 +16,8 @@ namespace Garvotor.Sylania.Inventory.Core.Actions
             [MetricsName("lucky_spin")] LuckySpin,
             [MetricsName("minishop")] Minishop,
             [MetricsName("out_of_lives_video_reward")] OutOfLivesVideoReward,
-            [MetricsName("shop")] Shop
+            [MetricsName("shop")] Shop,
+            [MetricsName("missions")] Mission
         }
 
         private readonly InventoryService inventoryService;
