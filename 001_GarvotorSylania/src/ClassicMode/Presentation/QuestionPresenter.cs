@@ -27,6 +27,7 @@ using Functional.Maybe;
 using UniRx;
 using PowerUpWidget = Garvotor.Sylania.Shared.UnityDelivery.Widgets.PowerUpWidget;
 using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
+using QuestionType = Garvotor.Sylania.Questions.Core.Domain.QuestionType;
 
 namespace Garvotor.Sylania.ClassicMode.Presentation
 {

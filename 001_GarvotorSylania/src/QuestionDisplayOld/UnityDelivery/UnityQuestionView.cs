@@ -28,6 +28,7 @@ using BannerShower = Garvotor.Sylania.Ads.UnityDelivery.BannerShower;
 using QuestionReportQuestion = Garvotor.Sylania.QuestionReports.Core.Domain.Question;
 using AnswerState = Garvotor.Sylania.Questions.Core.Domain.AnswerState;
 using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
+using QuestionType = Garvotor.Sylania.Questions.Core.Domain.QuestionType;
 
 namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
 {

@@ -18,7 +18,7 @@ namespace Garvotor.Sylania.ClassicMode.Core.Infrastructure
         [JsonProperty("question")]
         public QuestionPersitible Question;
         [JsonProperty("category")]
-        public Shared.Core.Domain.Category Category;
+        public global::Garvotor.Sylania.Shared.Core.Domain.Category Category;
         [JsonProperty("answerIndex")]
         public int AnswerIndex;
         [JsonProperty("stepType")]

@@ -4,6 +4,7 @@ using Garvotor.Sylania.Shared.Core.Domain;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
+using QuestionType = Garvotor.Sylania.Questions.Core.Domain.QuestionType;
 
 namespace Garvotor.Sylania.ClassicMode.Core.Infrastructure
 {
@@ -28,7 +29,7 @@ namespace Garvotor.Sylania.ClassicMode.Core.Infrastructure
         {
         }
 
-        private QuestionPersitible(long id, string text, Shared.Core.Domain.Category category, List<string> answers, int correct)
+        private QuestionPersitible(long id, string text, global::Garvotor.Sylania.Shared.Core.Domain.Category category, List<string> answers, int correct)
         {
             Id = id;
             Text = text;
@@ -39,9 +40,9 @@ namespace Garvotor.Sylania.ClassicMode.Core.Infrastructure
 
         public Question ToQuestion()
         {
-            // HISTORY is passed as the fallback category for a stored name that does not match the
+            // History is passed as the fallback category for a stored name that does not match the
             // enum.
-            Shared.Core.Domain.Category category = EnumEx.ToEnum<Shared.Core.Domain.Category>(Category, Shared.Core.Domain.Category.HISTORY);
+            global::Garvotor.Sylania.Shared.Core.Domain.Category category = EnumEx.ToEnum<global::Garvotor.Sylania.Shared.Core.Domain.Category>(Category, global::Garvotor.Sylania.Shared.Core.Domain.Category.History);
             // Question type and the extra dictionary are not stored, so they come back as the
             // default type and an empty dictionary.
             return new Question(Id, Text, Answers, AnswerMethods.ToAnswerOrdinal(Correct), category, default(QuestionType), new Dictionary<string, string>());
