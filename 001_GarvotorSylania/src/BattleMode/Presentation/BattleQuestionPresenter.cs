@@ -19,6 +19,7 @@ using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Utilities.Rx;
 using Functional.Maybe;
 using UnityEngine;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.BattleMode.Presentation
 {

@@ -25,6 +25,8 @@ namespace Garvotor.Sylania.BattleMode.Presentation
     using Garvotor.Sylania.Shared.UnityDelivery.Widgets;
     using Garvotor.Sylania.Shared.Presentation.Widgets;
     using UnityEngine;
+    using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
+    using GuessOutcome = Garvotor.Sylania.Questions.Core.Domain.GuessOutcome;
 
     public class OldQuestionPresenter : Hideable
     {
@@ -223,7 +225,7 @@ namespace Garvotor.Sylania.BattleMode.Presentation
             var guessCount = GetGuessCountForQuestion(currentQuestion.Id);
             // Counts this guess before outcome handling; a second-chance result leaves the count
             // at 1, so the next miss on the same question is Incorrect rather than another
-            // SecondChance.
+            // AnotherGuess.
             guessesPerQuestion.Put(currentQuestion.Id, guessCount + 1);
 
 	        // A second-chance miss is not recorded, helpers stay active and the clock keeps
@@ -243,7 +245,7 @@ namespace Garvotor.Sylania.BattleMode.Presentation
 
         bool CloseDoubleGuessAnimation(GuessOutcome outcome)
         {
-            return hasUsedAnotherGuess && outcome != GuessOutcome.SecondChance;
+            return hasUsedAnotherGuess && outcome != GuessOutcome.AnotherGuess;
         }
 
         void ResetHelps()
@@ -261,7 +263,7 @@ namespace Garvotor.Sylania.BattleMode.Presentation
             {
                 ShowIncorrectFeedbackAndEndStreak(answer);
             }
-            else if (guessOutcome == GuessOutcome.SecondChance)
+            else if (guessOutcome == GuessOutcome.AnotherGuess)
             {
                 RetryAnswer(answer, view);
             }
@@ -277,7 +279,7 @@ namespace Garvotor.Sylania.BattleMode.Presentation
 
         static bool HasToPersistTheGuess(GuessOutcome outcome)
         {
-            return outcome != GuessOutcome.SecondChance;
+            return outcome != GuessOutcome.AnotherGuess;
         }
 
         GuessOutcome GetOutcome(Question question, AnswerOrdinal choosenOption, List<BattlePowerUp> powerUps)
@@ -288,7 +290,7 @@ namespace Garvotor.Sylania.BattleMode.Presentation
             // Double guess grants a retry only on the first miss of a question, judged by the
             // count recorded before this guess.
             if (powerUps.Contains(BattlePowerUp.DoubleGuess) && GetGuessCountForQuestion(question.Id) == 0)
-                return GuessOutcome.SecondChance;
+                return GuessOutcome.AnotherGuess;
 
             return GuessOutcome.Incorrect;
         }

@@ -4,6 +4,7 @@ using Garvotor.Sylania.Questions.Core.Domain;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Functional.Maybe;
 using UniRx;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.Integration.BattleMode
 {

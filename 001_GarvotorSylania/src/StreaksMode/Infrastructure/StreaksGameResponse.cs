@@ -6,6 +6,7 @@ using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.StreaksMode.Core.Domain;
 using Functional.Maybe;
 using Newtonsoft.Json;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.StreaksMode.Infrastructure
 {

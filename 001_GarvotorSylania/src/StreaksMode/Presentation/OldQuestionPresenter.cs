@@ -22,6 +22,7 @@ using Garvotor.Sylania.StreaksMode.Shared;
 using Garvotor.Utilities.Rx;
 using Functional.Maybe;
 using UniRx;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.StreaksMode.Presentation
 {

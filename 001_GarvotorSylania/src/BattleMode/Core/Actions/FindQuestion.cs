@@ -6,6 +6,7 @@ using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Core.Service;
 using Functional.Maybe;
 using UniRx;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.BattleMode.Core.Actions
 {

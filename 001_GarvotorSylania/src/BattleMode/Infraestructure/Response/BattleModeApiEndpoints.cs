@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using UniRx;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.BattleMode.Infraestructure.Response
 {

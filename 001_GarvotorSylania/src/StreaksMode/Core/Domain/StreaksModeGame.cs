@@ -52,10 +52,10 @@ namespace Garvotor.Sylania.StreaksMode.Core.Domain
             var question = currentQuestion.Value;
             var guessOutcome = GetOutcome(question, guessOrdinal, streaksPowerUps, isUsingNewQuestionScreen);
             // The count is raised before deciding whether to persist, so a retry leaves a count of
-            // 1 and the next wrong guess on the same question becomes a MISS.
+            // 1 and the next wrong guess on the same question becomes Incorrect.
             var guessesForQuestion = GetGuessCountForQuestion(question.Id) + 1;
             guessesPerQuestion.Put(question.Id, guessesForQuestion);
-            // A COULD_RETRY outcome keeps the same question and records nothing in the history or
+            // An AnotherGuess outcome keeps the same question and records nothing in the history or
             // streak.
             if (HasToPersistTheGuess(guessOutcome))
             {
@@ -70,17 +70,17 @@ namespace Garvotor.Sylania.StreaksMode.Core.Domain
 
         private static bool HasToPersistTheGuess(GuessOutcome outcome)
         {
-            return outcome != GuessOutcome.COULD_RETRY;
+            return outcome != GuessOutcome.AnotherGuess;
         }
 
         private GuessOutcome GetOutcome(Question question, AnswerOrdinal chosenOption, StreaksPowerUpsGateway streaksPowerUps, bool isUsingNewQuestionScreen)
         {
-            if (question.CorrectAnswer == chosenOption) return GuessOutcome.SUCCESS;
+            if (question.CorrectAnswer == chosenOption) return GuessOutcome.Correct;
             // A retry is offered only on the old question screen, only when double guess was used,
             // and only for the first wrong guess on this question.
             if (!isUsingNewQuestionScreen && streaksPowerUps.HasUsedDoubleGuess() && GetGuessCountForQuestion(question.Id) == 0)
-                return GuessOutcome.COULD_RETRY;
-            return GuessOutcome.MISS;
+                return GuessOutcome.AnotherGuess;
+            return GuessOutcome.Incorrect;
         }
 
         private int GetGuessCountForQuestion(long questionId)
