@@ -5,7 +5,6 @@ using Garvotor.Sylania.BattleMode.Core.Actions.AntiCheat;
 using Garvotor.Sylania.BattleMode.Core.Domain;
 using Garvotor.Sylania.BattleMode.Infraestructure.AntiCheat;
 using Garvotor.Sylania.Shared.Core.Domain;
-using Garvotor.Sylania.Shared.Core.Service;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -28,7 +27,7 @@ namespace Tests.Battle
         [Fact]
         public void QuestionShownStaysPendingAfterARestartUntilItIsAnswered()
         {
-            new SavePendingGuess(new UnityPendingGuessRepository(), new Language("es"))
+            new SavePendingGuess(new UnityPendingGuessRepository(), new GameLanguage("es"))
                 .Execute(77, BattleMatchMode.DUEL, Category.Sports, 1234).Subscribe();
 
             var afterRestart = new UnityPendingGuessRepository();
@@ -55,23 +54,6 @@ namespace Tests.Battle
             {
                 Directory.Delete(folder, true);
             }
-        }
-
-        private class Language : GameLanguageService
-        {
-            private readonly string code;
-
-            public Language(string code)
-            {
-                this.code = code;
-            }
-
-            public string GetGameLanguage() => code;
-            public bool HasGameLanguage() => true;
-            public void SetGameLanguage(string languageCode) { }
-            public Dictionary<string, string> SupportedLanguagesByCode() => new Dictionary<string, string>();
-            public bool IsSupportedLanguage(string language) => language == code;
-            public string GetDefaultLanguage() => code;
         }
     }
 }
