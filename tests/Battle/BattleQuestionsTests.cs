@@ -12,6 +12,7 @@ using Functional.Maybe;
 using UniRx;
 using Xunit;
 using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
+using QuestionType = Garvotor.Sylania.Questions.Core.Domain.QuestionType;
 
 namespace Tests.Battle
 {

@@ -1,4 +1,5 @@
-using Garvotor.Sylania.AnotherChance.Presentation;
+using Garvotor.Sylania.Integration.AnotherChance;
+using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Sylania.StreaksMode.Core;
 using Garvotor.Sylania.StreaksMode.Shared;
@@ -8,7 +9,7 @@ namespace Garvotor.Sylania.Integration.StreaksMode
 {
     /// <summary>
     /// Another chance in a lost streak, offered through the shared another chance adapter with the
-    /// streaks placement. Context also hands in the streaks game repository and the metrics;
+    /// streaks placement, shop location and payment place. Context also hands in the streaks game repository and the metrics;
     /// nothing here reads them.
     /// </summary>
     public class StreaksAnotherChanceAdapter : StreaksAnotherChanceGateway
@@ -23,7 +24,8 @@ namespace Garvotor.Sylania.Integration.StreaksMode
 
         public IObservable<bool> PresentAnotherChance(int currentStage, int currentStreak)
         {
-            return anotherChanceAdapter.Present(Metrics.Placement.StreaksMode);
+            return anotherChanceAdapter.Present(Metrics.Placement.StreaksMode, ShopLocation.StreaksMode,
+                SubstractedAt.StreaksMode);
         }
 
         public void Prepare()

@@ -7,6 +7,7 @@ using Garvotor.Sylania.StreaksMode.Core.Domain;
 using Functional.Maybe;
 using Newtonsoft.Json;
 using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
+using QuestionType = Garvotor.Sylania.Questions.Core.Domain.QuestionType;
 
 namespace Garvotor.Sylania.StreaksMode.Infrastructure
 {

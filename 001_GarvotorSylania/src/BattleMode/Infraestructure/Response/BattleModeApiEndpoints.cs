@@ -15,6 +15,7 @@ using System.ComponentModel;
 using System.Linq;
 using UniRx;
 using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
+using QuestionType = Garvotor.Sylania.Questions.Core.Domain.QuestionType;
 
 namespace Garvotor.Sylania.BattleMode.Infraestructure.Response
 {
