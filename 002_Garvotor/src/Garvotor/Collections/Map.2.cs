@@ -6,7 +6,7 @@ namespace Garvotor.Collections
     /// <summary>
     /// Key-value map whose lookups and removals return Maybe instead of throwing or returning null.
     /// </summary>
-    public interface Map<K, V>
+    public partial interface Map<K, V>
     {
         bool IsEmpty();
         bool ContainsKey(K key);
@@ -22,6 +22,7 @@ namespace Garvotor.Collections
         Maybe<V> Remove(K key);
         int Size();
         IEnumerable<K> Keys();
+        List<V> Values();
     }
 
 }

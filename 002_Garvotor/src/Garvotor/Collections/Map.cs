@@ -4,7 +4,7 @@ using Functional.Maybe;
 using JetBrains.Annotations;
 
 namespace Garvotor.Collections {
-    public static class Map {
+    public static partial class Map {
         /// <summary>
         /// Entries are put in order, so a repeated key keeps the last value given.
         /// </summary>
@@ -92,5 +92,7 @@ namespace Garvotor.Collections {
         public int Size() { return innerDictionary.Count; }
 
         public IEnumerable<K> Keys() { return innerDictionary.Keys; }
+
+        public List<V> Values() { return new List<V>(innerDictionary.Values); }
     }
 }
