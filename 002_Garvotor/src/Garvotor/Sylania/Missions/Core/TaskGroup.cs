@@ -18,6 +18,7 @@ namespace Garvotor.Sylania.Missions.Core
             Reward = reward;
             Type = type;
             Targets = targets;
+            SpecialParameter = string.Empty;
         }
 
         public TaskStatus Status { get; private set; }
@@ -26,6 +27,7 @@ namespace Garvotor.Sylania.Missions.Core
         public int Reward { get; private set; }
         public TaskType Type { get; private set; }
         public List<TaskTarget> Targets { get; private set; }
+        public string SpecialParameter { get; protected set; }
 
         /// <summary>
         /// Visitor dispatch: each subclass overrides this so the visitor gets the concrete type.
@@ -58,6 +60,7 @@ namespace Garvotor.Sylania.Missions.Core
             List<TaskTarget> targets) : base(status, progress, goal, reward, type, targets)
         {
             Category = category;
+            SpecialParameter = category.ToString();
         }
 
         public Category Category { get; private set; }
@@ -77,6 +80,7 @@ namespace Garvotor.Sylania.Missions.Core
             int questionsQuantity, List<TaskTarget> targets) : base(status, progress, goal, reward, type, targets)
         {
             QuestionsQuantity = questionsQuantity;
+            SpecialParameter = questionsQuantity.ToString();
         }
 
         public int QuestionsQuantity { get; private set; }

@@ -5,6 +5,6 @@ namespace Garvotor.Sylania.Missions.Core
     /// </summary>
     public enum TaskStatus
     {
-        Blocked, InProgress, Collectable, Finished
+        Blocked, InProgress, Collectable, Finished, AvailableToStart
     }
 }
