@@ -19,7 +19,7 @@ namespace Garvotor.Sylania.Bingo.Infrastructure
         {
             // Registers under the generic type T, not the runtime type, so callers must Set with
             // the same type they later Get.
-            DependencyProvider.Set<T>((object) singletonObj);
+            DependencyProvider.Set<T>(singletonObj);
         }
 
         public static Navigator GetNavigator()
@@ -88,6 +88,21 @@ namespace Garvotor.Sylania.Bingo.Infrastructure
         public static SoundPlayer GetSoundPlayer()
         {
             return DependencyProvider.Get<SoundPlayer>();
+        }
+
+        public static BingoQuestionServiceGateway GetQuestionService()
+        {
+            return DependencyProvider.Get<BingoQuestionServiceGateway>();
+        }
+
+        public static BingoGameLanguageGateway GetGameLanguage()
+        {
+            return DependencyProvider.Get<BingoGameLanguageGateway>();
+        }
+
+        public static UniRx.IObserver<System.Exception> GetErrorPublisher()
+        {
+            return DependencyProvider.Get<UniRx.IObserver<System.Exception>>();
         }
     }
 }
