@@ -6,7 +6,6 @@ using Garvotor.Sylania.BattleMode.Core;
 using Garvotor.Sylania.BattleMode.Core.Actions;
 using Garvotor.Sylania.BattleMode.Core.Actions.AntiCheat;
 using Garvotor.Sylania.BattleMode.Core.Domain;
-using Garvotor.Sylania.BattleMode.Core.Domain.Repositories;
 using Garvotor.Sylania.BattleMode.Core.Domain.Services;
 using Garvotor.Sylania.BattleMode.Presentation.Navigators;
 using Garvotor.Sylania.BattleMode.Shared;
@@ -20,6 +19,7 @@ using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Utilities.Rx;
 using Functional.Maybe;
 using UnityEngine;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.BattleMode.Presentation
 {

@@ -26,6 +26,9 @@ using Object = UnityEngine.Object;
 using BannerPlacementId = Garvotor.Sylania.Ads.Core.Domain.BannerPlacementId;
 using BannerShower = Garvotor.Sylania.Ads.UnityDelivery.BannerShower;
 using QuestionReportQuestion = Garvotor.Sylania.QuestionReports.Core.Domain.Question;
+using AnswerState = Garvotor.Sylania.Questions.Core.Domain.AnswerState;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
+using QuestionType = Garvotor.Sylania.Questions.Core.Domain.QuestionType;
 
 namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
 {
@@ -262,7 +265,7 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
 
             // Streaks mode always shows the streaks character, whatever the category. Other modes
             // map the category to its character, and show nothing if the category has none.
-            var character = gameMode == GameMode.Streaks
+            var character = gameMode == GameMode.STREAKS
                 ? characters.GetForStreaksMode()
                 : characters.GetByCategory(category);
 

@@ -23,13 +23,14 @@ using Garvotor.Sylania.QuestionReports.Core.Domain;
 using Garvotor.Sylania.Questions.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
-using Garvotor.Sylania.Shared.Game.Domain;
 using Garvotor.Sylania.Shop.Domain;
 using Garvotor.Sylania.Tutorial.Presentation;
 using Garvotor.Sylania.VideoReward.Core.Domain;
 using Garvotor.Sylania.VideoReward.Core.Presentation;
 using Functional.Maybe;
 using UnityEngine;
+using Currency = Garvotor.Sylania.Inventory.Core.Domain.Currency;
+using QuestionType = Garvotor.Sylania.Questions.Core.Domain.QuestionType;
 
 namespace Garvotor.Sylania.Shared.Infrastructure
 {
@@ -911,13 +912,13 @@ namespace Garvotor.Sylania.Shared.Infrastructure
 					{ "elo_earned", eloEarned},
 					{ "result_history", playerScores[Category.History]},
 					{ "result_geography", playerScores[Category.Geography]},
-					{ "result_arts", playerScores[Category.Art]},
+					{ "result_arts", playerScores[Category.Arts]},
 					{ "result_sports", playerScores[Category.Sports]},
 					{ "result_entertainment", playerScores[Category.Entertainment]},
 					{ "result_science", playerScores[Category.Science]},
 					{ "result_history_opponent", opponentScores[Category.History]},
 					{ "result_geography_opponent", opponentScores[Category.Geography]},
-					{ "result_arts_opponent", opponentScores[Category.Art]},
+					{ "result_arts_opponent", opponentScores[Category.Arts]},
 					{ "result_sports_opponent", opponentScores[Category.Sports]},
 					{ "result_entertainment_opponent", opponentScores[Category.Entertainment]},
 					{ "result_science_opponent", opponentScores[Category.Science]}
