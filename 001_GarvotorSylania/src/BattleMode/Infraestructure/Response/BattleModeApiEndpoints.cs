@@ -2,9 +2,6 @@ using Garvotor.Sylania.BattleMode.Infraestructure.Response;
 using Garvotor.Sylania.Questions.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
-using Garvotor.Sylania.Shared.Core.JSON;
-using Garvotor.Sylania.Shared.Core.Network;
-using Garvotor.Sylania.Shared.Core.Utils;
 using Garvotor.Sylania.Shared.Infrastructure.Response;
 using Garvotor.Utilities;
 using Functional.Maybe;
@@ -14,6 +11,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using UniRx;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
+using QuestionType = Garvotor.Sylania.Questions.Core.Domain.QuestionType;
 
 namespace Garvotor.Sylania.BattleMode.Infraestructure.Response
 {
