@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Garvotor.Sylania.BattleMode.Core.Actions.AntiCheat;
 using Garvotor.Sylania.BattleMode.Core.Domain;
 using Garvotor.Sylania.BattleMode.Infraestructure.AntiCheat;
+using Garvotor.Sylania.BattleMode.Shared;
+using Garvotor.Sylania.Inventory.Core.Domain;
 using Garvotor.Sylania.Shared.Core.Domain;
+using Functional.Maybe;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -13,7 +17,7 @@ namespace Tests.Battle
 {
     /// <summary>
     /// A duel question on screen is saved as pending before it is answered, so leaving the app
-    /// cannot dodge a wrong answer; answering deletes it.
+    /// cannot dodge a wrong answer: answering deletes it, resuming the duel sends it as wrong.
     /// </summary>
     public class BattleAntiCheatTests : IDisposable
     {
@@ -47,6 +51,23 @@ namespace Tests.Battle
             Assert.Empty(left);
         }
 
+        [Fact]
+        public void PendingGuessOfTheResumedBattleIsSentAsAWrongAnswerOnce()
+        {
+            new SavePendingGuess(new UnityPendingGuessRepository(), new GameLanguage("es"))
+                .Execute(77, BattleMatchMode.DUEL, Category.Sports, 1234).Subscribe();
+            var server = new BattleServer();
+            var battles = new InMemoryBattleRepository();
+            var sendPendingGuess = new SendPendingGuess(server, new UnityPendingGuessRepository(), battles);
+
+            sendPendingGuess.Execute(77, BattleState.ACTIVE).Subscribe();
+            sendPendingGuess.Execute(77, BattleState.ACTIVE).Subscribe();
+
+            var sent = Assert.Single(server.Sent);
+            Assert.Equal("DUEL Sports es 1234:-1:False", sent);
+            Assert.Equal(77, battles.Get(BattleMatchMode.DUEL).Value.Id);
+        }
+
         public void Dispose()
         {
             Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
@@ -54,6 +75,29 @@ namespace Tests.Battle
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        private class BattleServer : BattleGateway
+        {
+            public readonly List<string> Sent = new List<string>();
+
+            public UniRx.IObservable<BattleGame> UpdateGame(BattleMatchMode battleMode, Category category, string language,
+                List<BattleAnswer> answers, List<ConsumableUsed> consumables)
+            {
+                var answer = answers.Single();
+                Sent.Add(battleMode + " " + category + " " + language + " " + answer.QuestionId + ":" +
+                         answer.AnswerIndex + ":" + answer.IsCorrect);
+                return Observable.Return(new BattleGame(77, BattleState.ACTIVE, TeamStatus.NO_RESULT,
+                    new TeamProgress("a", new List<PlayerProgress>(), 0, 0),
+                    new TeamProgress("b", new List<PlayerProgress>(), 0, 0), DateTime.UtcNow.AddHours(1),
+                    BattleScoreMode.STREAK, battleMode, new List<BattleReward>(), 3,
+                    Maybe<BattlePlayerEloRating>.Nothing, 0));
+            }
+
+            public UniRx.IObservable<BattleGame> StartGame(string languageCode, string battleMode) => Observable.Empty<BattleGame>();
+            public UniRx.IObservable<Unit> StartStreak(BattleMatchMode battleMode, Category category) => Observable.ReturnUnit();
+            public UniRx.IObservable<Maybe<BattleGame>> RetrieveGame(BattleMatchMode battleMatchMode) => Observable.Empty<Maybe<BattleGame>>();
+            public UniRx.IObservable<Unit> FinishReward(BattleMatchMode battleMode) => Observable.ReturnUnit();
         }
     }
 }
