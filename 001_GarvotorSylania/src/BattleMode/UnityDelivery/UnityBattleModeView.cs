@@ -13,7 +13,6 @@ using Garvotor.Sylania.Shared.Presentation.Widgets;
 using Garvotor.Sylania.Shared.UnityDelivery.Widgets;
 using Garvotor.Sylania.Tutorial.UnityDelivery.Views;
 using Garvotor.Sylania.Utils;
-using Garvotor.Sylania.Utils.Rx;
 using Garvotor.Translation;
 using Garvotor.Utilities.Rx;
 using Functional.Maybe;

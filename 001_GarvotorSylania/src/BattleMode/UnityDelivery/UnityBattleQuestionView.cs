@@ -7,7 +7,6 @@ using Garvotor.Sylania.QuestionDisplay.UnityDelivery.Widgets;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Presentation;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
-using Garvotor.Sylania.Utils.Rx;
 using UniRx;
 using UnityEngine;
 

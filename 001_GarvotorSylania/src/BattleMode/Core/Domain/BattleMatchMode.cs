@@ -1,5 +1,4 @@
 using Garvotor.Sylania.Shared.Core.Domain;
-using Garvotor.Sylania.Shared.Infrastructure;
 
 namespace Garvotor.Sylania.BattleMode.Core.Domain
 {

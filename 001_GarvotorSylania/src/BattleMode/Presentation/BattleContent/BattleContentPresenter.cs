@@ -5,7 +5,6 @@ using Garvotor.Sylania.BattleMode.Shared;
 using Garvotor.Sylania.BattleMode.UnityDelivery;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
-using Garvotor.Sylania.Shared.Extensions;
 using Garvotor.Translation;
 using Garvotor.Utilities.Rx;
 using Functional;

@@ -1,6 +1,5 @@
 using System;
 using Garvotor.Sylania.Shared.UnityDelivery.Modals;
-using Garvotor.Sylania.UIWidgets.UnityDelivery;
 using Garvotor.Translation;
 using UnityEngine;
 

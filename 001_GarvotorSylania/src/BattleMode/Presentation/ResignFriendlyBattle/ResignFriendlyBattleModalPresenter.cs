@@ -3,7 +3,6 @@ using Garvotor.Sylania.BattleMode.Core.Actions;
 using Garvotor.Sylania.BattleMode.Presentation.Navigators;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.UnityDelivery.Modals;
-using Garvotor.Sylania.UIWidgets.UnityDelivery;
 
 namespace Garvotor.Sylania.BattleMode.Presentation.ResignFriendlyBattle
 {

@@ -10,7 +10,6 @@ using Garvotor.Sylania.Minishop.UnityDelivery;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Presentation;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
-using Garvotor.Sylania.Shared.UnityDelivery.Translation;
 using Garvotor.Translation;
 using Garvotor.UnityTranslationClient;
 using Functional;
