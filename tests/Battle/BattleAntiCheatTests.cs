@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Garvotor.Sylania.BattleMode.Core.Actions.AntiCheat;
 using Garvotor.Sylania.BattleMode.Core.Domain;
 using Garvotor.Sylania.BattleMode.Infraestructure.AntiCheat;
-using Garvotor.Sylania.BattleMode.Shared;
-using Garvotor.Sylania.Inventory.Core.Domain;
 using Garvotor.Sylania.Shared.Core.Domain;
-using Functional.Maybe;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -75,29 +71,6 @@ namespace Tests.Battle
             {
                 Directory.Delete(folder, true);
             }
-        }
-
-        private class BattleServer : BattleGateway
-        {
-            public readonly List<string> Sent = new List<string>();
-
-            public UniRx.IObservable<BattleGame> UpdateGame(BattleMatchMode battleMode, Category category, string language,
-                List<BattleAnswer> answers, List<ConsumableUsed> consumables)
-            {
-                var answer = answers.Single();
-                Sent.Add(battleMode + " " + category + " " + language + " " + answer.QuestionId + ":" +
-                         answer.AnswerIndex + ":" + answer.IsCorrect);
-                return Observable.Return(new BattleGame(77, BattleState.ACTIVE, TeamStatus.NO_RESULT,
-                    new TeamProgress("a", new List<PlayerProgress>(), 0, 0),
-                    new TeamProgress("b", new List<PlayerProgress>(), 0, 0), DateTime.UtcNow.AddHours(1),
-                    BattleScoreMode.STREAK, battleMode, new List<BattleReward>(), 3,
-                    Maybe<BattlePlayerEloRating>.Nothing, 0));
-            }
-
-            public UniRx.IObservable<BattleGame> StartGame(string languageCode, string battleMode) => Observable.Empty<BattleGame>();
-            public UniRx.IObservable<Unit> StartStreak(BattleMatchMode battleMode, Category category) => Observable.ReturnUnit();
-            public UniRx.IObservable<Maybe<BattleGame>> RetrieveGame(BattleMatchMode battleMatchMode) => Observable.Empty<Maybe<BattleGame>>();
-            public UniRx.IObservable<Unit> FinishReward(BattleMatchMode battleMode) => Observable.ReturnUnit();
         }
     }
 }

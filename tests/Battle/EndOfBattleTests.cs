@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Garvotor.Sylania.BattleMode.Core.Actions;
 using Garvotor.Sylania.BattleMode.Core.Domain;
 using Garvotor.Sylania.BattleMode.Presentation;
 using Garvotor.Sylania.BattleMode.Shared;
@@ -13,7 +14,8 @@ namespace Tests.Battle
 {
     /// <summary>
     /// The end of battle modal shows the crowns of a won duel and the rating change; a friendly
-    /// team duel changes no rating and offers no rematch.
+    /// team duel changes no rating and offers no rematch. Before it opens, the finished duel's
+    /// reward is claimed from the server and the local duel forgotten.
     /// </summary>
     public class EndOfBattleTests
     {
@@ -39,6 +41,19 @@ namespace Tests.Battle
             modal.Open(Battle(BattleMatchMode.FRIENDLY_TEAM_DUEL, TeamStatus.LOSE, eloDelta: -12));
 
             Assert.Equal(new List<string> { "Load", "HidePlayAgain" }, modal.Shown);
+        }
+
+        [Fact]
+        public void FinishedDuelClaimsItsRewardFromTheServerAndIsForgotten()
+        {
+            var server = new BattleServer();
+            var battles = new InMemoryBattleRepository();
+            battles.Put(Battle(BattleMatchMode.DUEL, TeamStatus.WIN, eloDelta: 18));
+
+            new FinishBattle(server, battles, new Subject<Exception>()).Execute(BattleMatchMode.DUEL).Subscribe();
+
+            Assert.Equal(new List<BattleMatchMode> { BattleMatchMode.DUEL }, server.Finished);
+            Assert.True(battles.Get(BattleMatchMode.DUEL).IsNothing());
         }
 
         private static BattleGame Battle(BattleMatchMode mode, TeamStatus status, int eloDelta)

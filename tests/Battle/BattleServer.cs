@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Garvotor.Sylania.BattleMode.Core.Domain;
+using Garvotor.Sylania.BattleMode.Shared;
+using Garvotor.Sylania.Inventory.Core.Domain;
+using Garvotor.Sylania.Shared.Core.Domain;
+using Functional.Maybe;
+using UniRx;
+
+namespace Tests.Battle
+{
+    /// <summary>
+    /// The battle server, held in memory: it records the answers sent and the rewards claimed.
+    /// </summary>
+    internal class BattleServer : BattleGateway
+    {
+        public readonly List<string> Sent = new List<string>();
+        public readonly List<BattleMatchMode> Finished = new List<BattleMatchMode>();
+
+        public UniRx.IObservable<BattleGame> UpdateGame(BattleMatchMode battleMode, Category category, string language,
+            List<BattleAnswer> answers, List<ConsumableUsed> consumables)
+        {
+            var answer = answers.Single();
+            Sent.Add(battleMode + " " + category + " " + language + " " + answer.QuestionId + ":" +
+                     answer.AnswerIndex + ":" + answer.IsCorrect);
+            return Observable.Return(new BattleGame(77, BattleState.ACTIVE, TeamStatus.NO_RESULT,
+                new TeamProgress("a", new List<PlayerProgress>(), 0, 0),
+                new TeamProgress("b", new List<PlayerProgress>(), 0, 0), DateTime.UtcNow.AddHours(1),
+                BattleScoreMode.STREAK, battleMode, new List<BattleReward>(), 3,
+                Maybe<BattlePlayerEloRating>.Nothing, 0));
+        }
+
+        public UniRx.IObservable<Unit> FinishReward(BattleMatchMode battleMode)
+        {
+            Finished.Add(battleMode);
+            return Observable.ReturnUnit();
+        }
+
+        public UniRx.IObservable<BattleGame> StartGame(string languageCode, string battleMode) => Observable.Empty<BattleGame>();
+        public UniRx.IObservable<Unit> StartStreak(BattleMatchMode battleMode, Category category) => Observable.ReturnUnit();
+        public UniRx.IObservable<Maybe<BattleGame>> RetrieveGame(BattleMatchMode battleMatchMode) => Observable.Empty<Maybe<BattleGame>>();
+    }
+}
