@@ -1,7 +1,5 @@
 using System;
 using Garvotor.Sylania.ClassicMode.UnityDelivery.Views;
-using Garvotor.Sylania.ClassicMode.UnityDelivery.Views.Controllers;
-using Garvotor.Sylania.ClassicMode.UnityDelivery.Views.Widgets;
 using Garvotor.Sylania.Home.Presentation;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Presentation.CollapsableLayout;

@@ -29,7 +29,6 @@ using Garvotor.Sylania.Progress.UnityDelivery.Screen;
 using Garvotor.Sylania.QuestionDisplayOld.UnityDelivery;
 using Garvotor.Sylania.QuestionReports.UnityDelivery;
 using Garvotor.Sylania.Shared.UnityDelivery.Modals;
-using Garvotor.Sylania.Shared.UnityDelivery.Views;
 using Garvotor.Sylania.Shared.UnityDelivery.Widgets.Tooltip;
 using Garvotor.Sylania.Shop.Promo.UnityDelivery;
 using Garvotor.Sylania.Shop.UnityDelivery;

@@ -112,7 +112,7 @@ namespace Garvotor.Sylania.Shared.Core.Factories
         private static ResetAnotherChance resetAnotherChance;
         private static GameLanguageService gameLanguageService;
         private static MinishopService minishopService;
-        private static QuestionRepository questionRepository;
+        private static QuestionWarehouse.Core.Domain.QuestionRepository questionRepository;
         private static QuestionService questionService;
         private static BattleRulesService battleRulesService;
         private static Garvotor.Sylania.BattleMode.Core.Domain.Services.BattleAdsService battleAdsService;
