@@ -4,7 +4,6 @@ using Garvotor.Sylania.Events.Core.Domain;
 using Garvotor.Sylania.Events.Core.Domain.Mechanics;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
-using Garvotor.Sylania.Shared.Infrastructure;
 
 namespace Garvotor.Sylania.Events.Infrastructure
 {
