@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using Garvotor.Sylania.BattleMode.Core.Actions;
 using Garvotor.Sylania.BattleMode.Infraestructure;
 using Garvotor.Sylania.Integration.BattleMode;
-using Garvotor.Sylania.QuestionWarehouse.Core.Domain;
 using Garvotor.Sylania.QuestionWarehouse.Core.Domain.Services;
-using Garvotor.Sylania.Questions.Core.Domain;
-using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Functional.Maybe;
 using UniRx;
 using Xunit;
 using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
-using QuestionType = Garvotor.Sylania.Questions.Core.Domain.QuestionType;
 
 namespace Tests.Battle
 {
@@ -36,27 +32,6 @@ namespace Tests.Battle
             Assert.Equal(new List<string> { "es" }, server.Languages);
             Assert.Equal(Category.Sports, found.Value.Category);
             Assert.Equal("¿Quién ganó?", found.Value.Statement);
-        }
-
-        private class QuestionServer : QuestionGateway
-        {
-            public readonly List<string> Languages = new List<string>();
-
-            public UniRx.IObservable<List<Question>> FindQuestions(string language, List<Category> categories)
-            {
-                Languages.Add(language);
-                return Observable.Return(new List<Question>
-                {
-                    Text(1, "¿Qué río?", Category.Geography),
-                    Text(2, "¿Quién ganó?", Category.Sports),
-                });
-            }
-
-            private static Question Text(long id, string statement, Category category)
-            {
-                return new Question(id, statement, new List<string> { "a", "b", "c", "d" }, AnswerOrdinal.Second,
-                    category, QuestionType.Normal, new Dictionary<string, string>());
-            }
         }
     }
 }

@@ -11,10 +11,11 @@ using UniRx;
 namespace Tests.Battle
 {
     /// <summary>
-    /// The battle server, held in memory: it records the answers sent and the rewards claimed.
+    /// The battle server, held in memory: it records the duels started, the answers sent and the rewards claimed.
     /// </summary>
     internal class BattleServer : BattleGateway
     {
+        public readonly List<string> Started = new List<string>();
         public readonly List<string> Sent = new List<string>();
         public readonly List<BattleMatchMode> Finished = new List<BattleMatchMode>();
 
@@ -24,11 +25,13 @@ namespace Tests.Battle
             var answer = answers.Single();
             Sent.Add(battleMode + " " + category + " " + language + " " + answer.QuestionId + ":" +
                      answer.AnswerIndex + ":" + answer.IsCorrect);
-            return Observable.Return(new BattleGame(77, BattleState.ACTIVE, TeamStatus.NO_RESULT,
-                new TeamProgress("a", new List<PlayerProgress>(), 0, 0),
-                new TeamProgress("b", new List<PlayerProgress>(), 0, 0), DateTime.UtcNow.AddHours(1),
-                BattleScoreMode.STREAK, battleMode, new List<BattleReward>(), 3,
-                Maybe<BattlePlayerEloRating>.Nothing, 0));
+            return Observable.Return(Battle(battleMode));
+        }
+
+        public UniRx.IObservable<BattleGame> StartGame(string languageCode, string battleMode)
+        {
+            Started.Add(languageCode + " " + battleMode);
+            return Observable.Return(Battle(BattleMatchMode.DUEL));
         }
 
         public UniRx.IObservable<Unit> FinishReward(BattleMatchMode battleMode)
@@ -37,8 +40,16 @@ namespace Tests.Battle
             return Observable.ReturnUnit();
         }
 
-        public UniRx.IObservable<BattleGame> StartGame(string languageCode, string battleMode) => Observable.Empty<BattleGame>();
         public UniRx.IObservable<Unit> StartStreak(BattleMatchMode battleMode, Category category) => Observable.ReturnUnit();
         public UniRx.IObservable<Maybe<BattleGame>> RetrieveGame(BattleMatchMode battleMatchMode) => Observable.Empty<Maybe<BattleGame>>();
+
+        private static BattleGame Battle(BattleMatchMode battleMode)
+        {
+            return new BattleGame(77, BattleState.ACTIVE, TeamStatus.NO_RESULT,
+                new TeamProgress("a", new List<PlayerProgress>(), 0, 0),
+                new TeamProgress("b", new List<PlayerProgress>(), 0, 0), DateTime.UtcNow.AddHours(1),
+                BattleScoreMode.STREAK, battleMode, new List<BattleReward>(), 3,
+                Maybe<BattlePlayerEloRating>.Nothing, 0);
+        }
     }
 }
