@@ -18,13 +18,13 @@ namespace Tests.Battle
         public readonly List<string> Started = new List<string>();
         public readonly List<string> Sent = new List<string>();
         public readonly List<BattleMatchMode> Finished = new List<BattleMatchMode>();
+        public Maybe<BattlePlayerEloRating> NewRating = Maybe<BattlePlayerEloRating>.Nothing;
 
         public UniRx.IObservable<BattleGame> UpdateGame(BattleMatchMode battleMode, Category category, string language,
             List<BattleAnswer> answers, List<ConsumableUsed> consumables)
         {
-            var answer = answers.Single();
-            Sent.Add(battleMode + " " + category + " " + language + " " + answer.QuestionId + ":" +
-                     answer.AnswerIndex + ":" + answer.IsCorrect);
+            Sent.Add(battleMode + " " + category + " " + language + " " + string.Join(" ", answers.Select(answer =>
+                answer.QuestionId + ":" + answer.AnswerIndex + ":" + answer.IsCorrect).ToArray()));
             return Observable.Return(Battle(battleMode));
         }
 
@@ -43,13 +43,13 @@ namespace Tests.Battle
         public UniRx.IObservable<Unit> StartStreak(BattleMatchMode battleMode, Category category) => Observable.ReturnUnit();
         public UniRx.IObservable<Maybe<BattleGame>> RetrieveGame(BattleMatchMode battleMatchMode) => Observable.Empty<Maybe<BattleGame>>();
 
-        private static BattleGame Battle(BattleMatchMode battleMode)
+        private BattleGame Battle(BattleMatchMode battleMode)
         {
             return new BattleGame(77, BattleState.ACTIVE, TeamStatus.NO_RESULT,
                 new TeamProgress("a", new List<PlayerProgress>(), 0, 0),
                 new TeamProgress("b", new List<PlayerProgress>(), 0, 0), DateTime.UtcNow.AddHours(1),
                 BattleScoreMode.STREAK, battleMode, new List<BattleReward>(), 3,
-                Maybe<BattlePlayerEloRating>.Nothing, 0);
+                NewRating, 0);
         }
     }
 }
