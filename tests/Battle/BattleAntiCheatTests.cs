@@ -13,7 +13,7 @@ namespace Tests.Battle
 {
     /// <summary>
     /// A duel question on screen is saved as pending before it is answered, so leaving the app
-    /// cannot dodge a wrong answer; answering deletes it.
+    /// cannot dodge a wrong answer: answering deletes it, resuming the duel sends it as wrong.
     /// </summary>
     public class BattleAntiCheatTests : IDisposable
     {
@@ -45,6 +45,23 @@ namespace Tests.Battle
             var left = new List<PendingGuess>();
             new UnityPendingGuessRepository().Find().Subscribe(left.Add);
             Assert.Empty(left);
+        }
+
+        [Fact]
+        public void PendingGuessOfTheResumedBattleIsSentAsAWrongAnswerOnce()
+        {
+            new SavePendingGuess(new UnityPendingGuessRepository(), new GameLanguage("es"))
+                .Execute(77, BattleMatchMode.DUEL, Category.Sports, 1234).Subscribe();
+            var server = new BattleServer();
+            var battles = new InMemoryBattleRepository();
+            var sendPendingGuess = new SendPendingGuess(server, new UnityPendingGuessRepository(), battles);
+
+            sendPendingGuess.Execute(77, BattleState.ACTIVE).Subscribe();
+            sendPendingGuess.Execute(77, BattleState.ACTIVE).Subscribe();
+
+            var sent = Assert.Single(server.Sent);
+            Assert.Equal("DUEL Sports es 1234:-1:False", sent);
+            Assert.Equal(77, battles.Get(BattleMatchMode.DUEL).Value.Id);
         }
 
         public void Dispose()
