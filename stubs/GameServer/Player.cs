@@ -1,0 +1,28 @@
+// Stands in for the game's HTTP API server: one player the server keeps in memory while it runs.
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public sealed class Player
+    {
+        public Player(long id, string email, string username)
+        {
+            Id = id;
+            Email = email;
+            Username = username;
+        }
+
+        public long Id { get; }
+        public string Email { get; }
+        public string Username { get; set; }
+        public string Password { get; set; }
+        public string Country { get; set; }
+
+        /// <summary>Amounts by consumable name as the inventory resource names them (gold, live, bomb, ...).</summary>
+        public Dictionary<string, int> Inventory { get; } = new Dictionary<string, int>();
+
+        /// <summary>The settings the player last posted, as sent.</summary>
+        public JsonObject Settings { get; set; } = new JsonObject();
+    }
+}

@@ -1,0 +1,203 @@
+// Stands in for the game's HTTP API server: the routes the game's Http*Gateway classes call, each
+// answered from the request and the players kept in memory. Paths are taken under the API address,
+// e.g. "users/login" or "users/7/inventory".
+using System.Collections.Specialized;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+
+namespace GameServer
+{
+    public sealed class Routes
+    {
+        private const int BadRequest = 400;
+        private const int InvalidSession = 403;
+        private const int NotFound = 404;
+        private const int UserNotFoundCode = 301;
+        private const int InvalidPasswordCode = 604;
+        private const int SecondsBetweenLivesRefills = 1800;
+        private const int QuestionsPerCategory = 1;
+
+        private static readonly Regex UserPath = new Regex("^users/(\\d+)(?:/(.*))?$");
+
+        private readonly Store store;
+
+        public Routes(Store store)
+        {
+            this.store = store;
+        }
+
+        public Reply Answer(string method, string path, NameValueCollection query, JsonObject body, string session)
+        {
+            switch (method + " " + path)
+            {
+                case "POST users":
+                    return SignUp(body);
+                case "POST users/login":
+                    return LogIn(body);
+                case "POST users/refresh":
+                    return Refresh(body);
+                case "POST users/password-reset":
+                    return Reply.Ok();
+            }
+
+            var match = UserPath.Match(path);
+            if (!match.Success)
+            {
+                return Reply.Error(NotFound, "no route " + method + " " + path);
+            }
+            var player = store.Authorised(session, long.Parse(match.Groups[1].Value));
+            if (player == null)
+            {
+                return Reply.Error(InvalidSession, "invalid session");
+            }
+            return UserRoute(method, match.Groups[2].Value, body, session, player);
+        }
+
+        private Reply UserRoute(string method, string resource, JsonObject body, string session, Player player)
+        {
+            switch (method + " " + resource)
+            {
+                case "GET ":
+                    return Reply.Ok(User(player));
+                case "PUT ":
+                    return SaveAccount(player, body);
+                case "PUT device":
+                    return Reply.Ok();
+                case "POST logout":
+                    store.CloseSession(session);
+                    return Reply.Ok();
+                case "GET settings":
+                    return Reply.Ok(Settings(player));
+                case "POST settings":
+                    player.Settings = body;
+                    return Reply.Ok();
+                case "GET app-settings":
+                    return Reply.Ok(store.AppSettings());
+                case "GET inventory":
+                case "GET v2/inventory":
+                    return Reply.Ok(Inventory(player));
+                case "POST inventory/refill-lives":
+                    player.Inventory["live"] = Store.LivesLimit;
+                    return Reply.Ok();
+                case "POST v1/questions":
+                    return Reply.Ok(new JsonObject { ["questions"] = Questions(body) });
+                case "POST purchases":
+                    // The stand-in store's receipts are never valid here: a purchase never ends paid.
+                    return Reply.Ok(new JsonObject { ["result"] = "invalid_receipt" });
+            }
+            return Reply.Error(NotFound, "no route " + method + " users/" + player.Id + "/" + resource);
+        }
+
+        private Reply SignUp(JsonObject body)
+        {
+            var email = (string) body["email"];
+            if (string.IsNullOrEmpty(email) || store.FindByEmail(email) != null)
+            {
+                return Reply.Error(BadRequest, "email taken");
+            }
+            var player = store.SignUp(email);
+            return Reply.Ok(UserDetail(player, true), store.OpenSession(player));
+        }
+
+        private Reply LogIn(JsonObject body)
+        {
+            var player = store.FindByEmail((string) body["email"]);
+            if (player == null)
+            {
+                return Reply.Code(BadRequest, UserNotFoundCode);
+            }
+            var password = (string) body["password"];
+            if (player.Password != null && player.Password != password)
+            {
+                return Reply.Code(BadRequest, InvalidPasswordCode);
+            }
+            return Reply.Ok(UserDetail(player, false), store.OpenSession(player));
+        }
+
+        private Reply Refresh(JsonObject body)
+        {
+            var player = store.FindByUsername((string) body["username"]);
+            return player == null
+                ? Reply.Code(BadRequest, UserNotFoundCode)
+                : Reply.Ok(UserDetail(player, false), store.OpenSession(player));
+        }
+
+        private static Reply SaveAccount(Player player, JsonObject body)
+        {
+            player.Username = (string) body["username"] ?? player.Username;
+            player.Country = (string) body["country"] ?? player.Country;
+            player.Password = (string) body["new_password"] ?? player.Password;
+            return Reply.Ok();
+        }
+
+        private static JsonObject UserDetail(Player player, bool isNew)
+        {
+            return new JsonObject
+            {
+                ["id"] = player.Id,
+                ["email"] = player.Email,
+                ["username"] = player.Username,
+                ["has_pass"] = player.Password != null,
+                ["is_new_user"] = isNew
+            };
+        }
+
+        private static JsonObject User(Player player)
+        {
+            return new JsonObject
+            {
+                ["id"] = player.Id,
+                ["email"] = player.Email,
+                ["username"] = player.Username,
+                ["country"] = player.Country
+            };
+        }
+
+        /// <summary>The settings as posted, their "true"/"false" texts read back as booleans.</summary>
+        private static JsonObject Settings(Player player)
+        {
+            var settings = new JsonObject();
+            foreach (var entry in player.Settings)
+            {
+                settings[entry.Key] = entry.Value?.ToString() == "true";
+            }
+            return settings;
+        }
+
+        private static JsonObject Inventory(Player player)
+        {
+            var inventory = new JsonObject();
+            foreach (var item in player.Inventory)
+            {
+                inventory[item.Key] = new JsonObject { ["amount"] = item.Value };
+            }
+            return new JsonObject
+            {
+                ["inventory"] = inventory,
+                ["refill"] = new JsonObject
+                {
+                    ["live"] = new JsonObject
+                    {
+                        ["limit"] = Store.LivesLimit,
+                        ["seconds_between_refills"] = SecondsBetweenLivesRefills,
+                        ["seconds_until_refill"] = -1
+                    }
+                }
+            };
+        }
+
+        /// <summary>Questions of the data file in the asked language, one per asked category.</summary>
+        private JsonArray Questions(JsonObject body)
+        {
+            var language = (string) body["language"];
+            var categories = (body["categories_id"] as JsonArray ?? new JsonArray()).Select(category => (string) category);
+            var all = store.Questions().Select(question => question.DeepClone()).ToList();
+            var inLanguage = all.Where(question => (string) question["language"] == language).ToList();
+            var pool = inLanguage.Count > 0 ? inLanguage : all;
+            var chosen = categories
+                .SelectMany(category => pool.Where(question => (string) question["category"] == category).Take(QuestionsPerCategory));
+            return new JsonArray(chosen.ToArray());
+        }
+    }
+}

@@ -1,0 +1,108 @@
+// Stands in for the game's HTTP API server: the players and sessions kept in memory, and the data
+// files beside the program (app settings and the made-up questions).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public sealed class Store
+    {
+        public const int LivesLimit = 5;
+
+        private readonly object gate = new object();
+        private readonly List<Player> players = new List<Player>();
+        private readonly Dictionary<string, long> sessions = new Dictionary<string, long>();
+        private readonly string dataFolder;
+
+        public Store(string dataFolder)
+        {
+            this.dataFolder = dataFolder;
+        }
+
+        public JsonObject AppSettings()
+        {
+            return (JsonObject) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "app-settings.json")));
+        }
+
+        public JsonArray Questions()
+        {
+            return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "questions.json")));
+        }
+
+        /// <summary>A new player with the first free username taken from the email, and the initial bundle.</summary>
+        public Player SignUp(string email)
+        {
+            lock (gate)
+            {
+                var name = email.Split('@')[0];
+                var username = name;
+                for (var suffix = 2; players.Any(player => player.Username == username); suffix++)
+                {
+                    username = name + suffix;
+                }
+                var created = new Player(players.Count + 1, email, username);
+                var settings = AppSettings();
+                created.Inventory["gold"] = (int) settings["initial_bundle"]["gold"];
+                created.Inventory["live"] = LivesLimit;
+                created.Inventory["bomb"] = 1;
+                created.Inventory["skip"] = 1;
+                created.Inventory["double_guess"] = 1;
+                created.Inventory["extra_time"] = 1;
+                created.Inventory["ticket"] = 0;
+                players.Add(created);
+                return created;
+            }
+        }
+
+        public Player FindByEmail(string email)
+        {
+            lock (gate)
+            {
+                return players.FirstOrDefault(player => string.Equals(player.Email, email, StringComparison.OrdinalIgnoreCase));
+            }
+        }
+
+        public Player FindByUsername(string username)
+        {
+            lock (gate)
+            {
+                return players.FirstOrDefault(player => player.Username == username);
+            }
+        }
+
+        public string OpenSession(Player player)
+        {
+            lock (gate)
+            {
+                var session = Guid.NewGuid().ToString("N");
+                sessions[session] = player.Id;
+                return session;
+            }
+        }
+
+        public void CloseSession(string session)
+        {
+            lock (gate)
+            {
+                sessions.Remove(session);
+            }
+        }
+
+        /// <summary>The player whose id the path names, if the session is that player's.</summary>
+        public Player Authorised(string session, long id)
+        {
+            lock (gate)
+            {
+                long owner;
+                if (session == null || !sessions.TryGetValue(session, out owner) || owner != id)
+                {
+                    return null;
+                }
+                return players.First(player => player.Id == id);
+            }
+        }
+    }
+}
