@@ -22,6 +22,11 @@ namespace GameServer
         /// <summary>Amounts by consumable name as the inventory resource names them (gold, live, bomb, ...).</summary>
         public Dictionary<string, int> Inventory { get; } = new Dictionary<string, int>();
 
+        public int EloRating { get; set; }
+
+        /// <summary>The ids of the players this one marked as favorites.</summary>
+        public List<long> Favorites { get; } = new List<long>();
+
         /// <summary>The settings the player last posted, as sent.</summary>
         public JsonObject Settings { get; set; } = new JsonObject();
     }

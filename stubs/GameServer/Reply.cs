@@ -28,6 +28,12 @@ namespace GameServer
             return Ok(new JsonObject());
         }
 
+        /// <summary>204: the resource asked for does not exist now (no mission, no active invitation).</summary>
+        public static Reply NoContent()
+        {
+            return new Reply(204, string.Empty, null);
+        }
+
         public static Reply Code(int status, int code)
         {
             return new Reply(status, new JsonObject { ["code"] = code }.ToJsonString(), null);

@@ -1,6 +1,7 @@
 // Stands in for the game's HTTP API server: the routes the game's Http*Gateway classes call, each
 // answered from the request and the players kept in memory. Paths are taken under the API address,
 // e.g. "users/login" or "users/7/inventory".
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -17,6 +18,7 @@ namespace GameServer
         private const int InvalidPasswordCode = 604;
         private const int SecondsBetweenLivesRefills = 1800;
         private const int QuestionsPerCategory = 1;
+        private const int PiggyBankCapacity = 1000;
 
         private static readonly Regex UserPath = new Regex("^users/(\\d+)(?:/(.*))?$");
 
@@ -51,10 +53,11 @@ namespace GameServer
             {
                 return Reply.Error(InvalidSession, "invalid session");
             }
-            return UserRoute(method, match.Groups[2].Value, body, session, player);
+            return UserRoute(method, match.Groups[2].Value, query, body, session, player);
         }
 
-        private Reply UserRoute(string method, string resource, JsonObject body, string session, Player player)
+        private Reply UserRoute(string method, string resource, NameValueCollection query, JsonObject body,
+            string session, Player player)
         {
             switch (method + " " + resource)
             {
@@ -82,11 +85,50 @@ namespace GameServer
                     return Reply.Ok();
                 case "POST v1/questions":
                     return Reply.Ok(new JsonObject { ["questions"] = Questions(body) });
+                case "GET v2/products":
+                case "GET v3/products":
+                    return Reply.Ok(store.Products());
                 case "POST purchases":
                     // The stand-in store's receipts are never valid here: a purchase never ends paid.
                     return Reply.Ok(new JsonObject { ["result"] = "invalid_receipt" });
+                case "GET v2/subscriptions":
+                case "POST v2/subscriptions":
+                    return Reply.Ok(new JsonObject { ["is_subscribed"] = false });
+                case "GET v1/elo-rating":
+                    return Reply.Ok(new JsonObject { ["rating"] = new JsonObject { ["score"] = player.EloRating } });
+                case "GET piggy-bank":
+                    return Reply.Ok(PiggyBank());
+                case "GET quests":
+                    return Reply.Ok(new JsonObject { ["quests"] = new JsonArray() });
+                case "GET events":
+                    return Reply.Ok(new JsonObject { ["active_events"] = new JsonArray(), ["scheduled_next_events"] = new JsonArray() });
+                case "GET missions/v2/progress":
+                case "GET v1/invitation/active":
+                    return Reply.NoContent();
+                case "POST ab-testing/postulation":
+                    return Reply.Ok(new JsonObject { ["success"] = false });
+                case "GET sylania/favorites":
+                    return Reply.Ok(Profiles(player.Favorites.Select(store.FindById).Where(found => found != null)));
+                case "POST sylania/favorites":
+                    return AddFavorite(player, body);
+                case "GET search":
+                    return Reply.Ok(Profiles(store.Search(query["username"] ?? query["email"], player.Id)));
             }
             return Reply.Error(NotFound, "no route " + method + " users/" + player.Id + "/" + resource);
+        }
+
+        private Reply AddFavorite(Player player, JsonObject body)
+        {
+            var friend = store.FindById((long) body["id"]);
+            if (friend == null)
+            {
+                return Reply.Error(NotFound, "no such player");
+            }
+            if (!player.Favorites.Contains(friend.Id))
+            {
+                player.Favorites.Add(friend.Id);
+            }
+            return Reply.Ok();
         }
 
         private Reply SignUp(JsonObject body)
@@ -152,6 +194,35 @@ namespace GameServer
                 ["username"] = player.Username,
                 ["country"] = player.Country
             };
+        }
+
+        private static JsonObject PiggyBank()
+        {
+            return new JsonObject
+            {
+                ["gold_reward"] = 0,
+                ["gold_capacity"] = PiggyBankCapacity,
+                ["percentage"] = 0,
+                ["milestone"] = 0,
+                ["product_id"] = "piggy_bank"
+            };
+        }
+
+        private static JsonObject Profiles(IEnumerable<Player> players)
+        {
+            var list = new JsonArray();
+            foreach (var each in players)
+            {
+                list.Add(new JsonObject
+                {
+                    ["id"] = each.Id,
+                    ["username"] = each.Username,
+                    ["fb_show_name"] = false,
+                    ["fb_show_picture"] = false,
+                    ["seconds_since_last_activity"] = 0
+                });
+            }
+            return new JsonObject { ["list"] = list };
         }
 
         /// <summary>The settings as posted, their "true"/"false" texts read back as booleans.</summary>

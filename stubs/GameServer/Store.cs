@@ -27,6 +27,11 @@ namespace GameServer
             return (JsonObject) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "app-settings.json")));
         }
 
+        public JsonObject Products()
+        {
+            return (JsonObject) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "products.json")));
+        }
+
         public JsonArray Questions()
         {
             return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "questions.json")));
@@ -52,6 +57,7 @@ namespace GameServer
                 created.Inventory["double_guess"] = 1;
                 created.Inventory["extra_time"] = 1;
                 created.Inventory["ticket"] = 0;
+                created.EloRating = (int) settings["elo_settings"]["initial"];
                 players.Add(created);
                 return created;
             }
@@ -70,6 +76,26 @@ namespace GameServer
             lock (gate)
             {
                 return players.FirstOrDefault(player => player.Username == username);
+            }
+        }
+
+        public Player FindById(long id)
+        {
+            lock (gate)
+            {
+                return players.FirstOrDefault(player => player.Id == id);
+            }
+        }
+
+        /// <summary>The players whose username or email starts with the text, the searching one left out.</summary>
+        public List<Player> Search(string text, long searcher)
+        {
+            lock (gate)
+            {
+                return players.Where(player => player.Id != searcher && !string.IsNullOrEmpty(text) &&
+                        (player.Username.StartsWith(text, StringComparison.OrdinalIgnoreCase) ||
+                         player.Email.StartsWith(text, StringComparison.OrdinalIgnoreCase)))
+                    .ToList();
             }
         }
 
