@@ -65,8 +65,12 @@ namespace GameServer
             Reply reply;
             try
             {
-                reply = routes.Answer(request.HttpMethod, RoutePath(request.Url.AbsolutePath),
-                    request.QueryString, Parse(body), request.Cookies["sid"]?.Value);
+                // One request at a time: the players' data is plain memory.
+                lock (routes)
+                {
+                    reply = routes.Answer(request.HttpMethod, RoutePath(request.Url.AbsolutePath),
+                        request.QueryString, Parse(body), request.Cookies["sid"]?.Value);
+                }
             }
             catch (Exception error)
             {

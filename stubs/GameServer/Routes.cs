@@ -19,6 +19,7 @@ namespace GameServer
         private const int SecondsBetweenLivesRefills = 1800;
         private const int QuestionsPerCategory = 1;
         private const int PiggyBankCapacity = 1000;
+        private const int BoardVideoGold = 20;
 
         private static readonly Regex UserPath = new Regex("^users/(\\d+)(?:/(.*))?$");
 
@@ -81,8 +82,11 @@ namespace GameServer
                 case "GET v2/inventory":
                     return Reply.Ok(Inventory(player));
                 case "POST inventory/refill-lives":
-                    player.Inventory["live"] = Store.LivesLimit;
-                    return Reply.Ok();
+                    return RefillLives(player, body);
+                case "POST trade-consumables":
+                    return Trade(player, (string) body["consumable"]);
+                case "POST reward":
+                    return VideoReward(player, (string) body["referral"]);
                 case "POST v1/questions":
                     return Reply.Ok(new JsonObject { ["questions"] = Questions(body) });
                 case "GET v2/products":
@@ -115,6 +119,50 @@ namespace GameServer
                     return Reply.Ok(Profiles(store.Search(query["username"] ?? query["email"], player.Id)));
             }
             return Reply.Error(NotFound, "no route " + method + " users/" + player.Id + "/" + resource);
+        }
+
+        /// <summary>Lives back to their limit, paid with the amount of the item the request names.</summary>
+        private static Reply RefillLives(Player player, JsonObject body)
+        {
+            var item = (string) body["item"] ?? "gold";
+            var cost = (int?) body["amount"] ?? 1;
+            if (Amount(player, item) < cost)
+            {
+                return Reply.Error(BadRequest, "not enough " + item);
+            }
+            player.Inventory[item] = Amount(player, item) - cost;
+            player.Inventory["live"] = Store.LivesLimit;
+            return Reply.Ok();
+        }
+
+        /// <summary>One consumable bought at the price the app settings give it.</summary>
+        private Reply Trade(Player player, string consumable)
+        {
+            var price = store.AppSettings()["tradeable_consumables"][consumable];
+            var currency = (string) price["currency"];
+            var cost = (int) price["cost"];
+            var success = Amount(player, currency) >= cost;
+            if (success)
+            {
+                player.Inventory[currency] = Amount(player, currency) - cost;
+                player.Inventory[consumable] = Amount(player, consumable) + (int) price["quantity"];
+            }
+            return Reply.Ok(new JsonObject { ["success"] = success, ["inventory"] = Inventory(player) });
+        }
+
+        /// <summary>What watching a video gives: gold on the board, a life when out of lives.</summary>
+        private static Reply VideoReward(Player player, string referral)
+        {
+            var item = referral == "out_of_lives" ? "live" : "gold";
+            var quantity = item == "live" ? 1 : BoardVideoGold;
+            player.Inventory[item] = Amount(player, item) + quantity;
+            return Reply.Ok(new JsonObject { ["rewards"] = new JsonObject { [item] = quantity }, ["applied"] = true });
+        }
+
+        private static int Amount(Player player, string item)
+        {
+            int amount;
+            return player.Inventory.TryGetValue(item, out amount) ? amount : 0;
         }
 
         private Reply AddFavorite(Player player, JsonObject body)
