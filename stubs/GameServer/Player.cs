@@ -1,4 +1,5 @@
 // Stands in for the game's HTTP API server: one player the server keeps in memory while it runs.
+using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -23,6 +24,9 @@ namespace GameServer
         public Dictionary<string, int> Inventory { get; } = new Dictionary<string, int>();
 
         public int EloRating { get; set; }
+
+        /// <summary>When the player last spun the lucky spin (UTC), or null.</summary>
+        public DateTime? LastLuckySpin { get; set; }
 
         /// <summary>The ids of the players this one marked as favorites.</summary>
         public List<long> Favorites { get; } = new List<long>();

@@ -1,6 +1,7 @@
 // Stands in for the game's HTTP API server: the routes the game's Http*Gateway classes call, each
 // answered from the request and the players kept in memory. Paths are taken under the API address,
 // e.g. "users/login" or "users/7/inventory".
+using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
@@ -24,6 +25,7 @@ namespace GameServer
         private static readonly Regex UserPath = new Regex("^users/(\\d+)(?:/(.*))?$");
 
         private readonly Store store;
+        private readonly Random random = new Random();
 
         public Routes(Store store)
         {
@@ -111,6 +113,13 @@ namespace GameServer
                     return Reply.NoContent();
                 case "POST ab-testing/postulation":
                     return Reply.Ok(new JsonObject { ["success"] = false });
+                case "GET luckyspin":
+                    return Reply.Ok(new JsonObject
+                    {
+                        ["prizes"] = store.LuckySpinPrizes(), ["remaining_seconds"] = SecondsUntilNextSpin(player)
+                    });
+                case "POST luckyspin":
+                    return SpinLuckySpin(player);
                 case "GET sylania/favorites":
                     return Reply.Ok(Profiles(player.Favorites.Select(store.FindById).Where(found => found != null)));
                 case "POST sylania/favorites":
@@ -157,6 +166,38 @@ namespace GameServer
             var quantity = item == "live" ? 1 : BoardVideoGold;
             player.Inventory[item] = Amount(player, item) + quantity;
             return Reply.Ok(new JsonObject { ["rewards"] = new JsonObject { [item] = quantity }, ["applied"] = true });
+        }
+
+        /// <summary>One spin a day: the seconds until the next UTC day once the player has spun today.</summary>
+        private static int SecondsUntilNextSpin(Player player)
+        {
+            var now = DateTime.UtcNow;
+            if (player.LastLuckySpin == null || player.LastLuckySpin.Value.Date < now.Date)
+            {
+                return 0;
+            }
+            return (int) (now.Date.AddDays(1) - now).TotalSeconds;
+        }
+
+        private Reply SpinLuckySpin(Player player)
+        {
+            if (SecondsUntilNextSpin(player) > 0)
+            {
+                return Reply.Error(BadRequest, "already spun today");
+            }
+            var prizes = store.LuckySpinPrizes();
+            var prize = prizes[random.Next(prizes.Count)];
+            var type = (string) prize["type"];
+            var amount = (int) prize["amount"];
+            player.Inventory[type] = Amount(player, type) + amount;
+            player.LastLuckySpin = DateTime.UtcNow;
+            return Reply.Ok(new JsonObject
+            {
+                ["id"] = (int) prize["id"],
+                ["can_spin_again"] = false,
+                ["reward"] = new JsonArray(new JsonObject { ["amount"] = amount, ["type"] = type }),
+                ["next_rewards"] = store.LuckySpinPrizes()
+            });
         }
 
         private static int Amount(Player player, string item)

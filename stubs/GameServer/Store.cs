@@ -32,6 +32,11 @@ namespace GameServer
             return (JsonObject) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "products.json")));
         }
 
+        public JsonArray LuckySpinPrizes()
+        {
+            return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "lucky-spin.json")));
+        }
+
         public JsonArray Questions()
         {
             return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "questions.json")));
