@@ -20,6 +20,9 @@ namespace GameServer
         public string Password { get; set; }
         public string Country { get; set; }
 
+        /// <summary>The Facebook account linked to the player, or null.</summary>
+        public string FacebookId { get; set; }
+
         /// <summary>Amounts by consumable name as the inventory resource names them (gold, live, bomb, ...).</summary>
         public Dictionary<string, int> Inventory { get; } = new Dictionary<string, int>();
 

@@ -44,6 +44,10 @@ namespace GameServer
                     return Refresh(body);
                 case "POST users/password-reset":
                     return Reply.Ok();
+                case "POST users/social-login":
+                    return SocialLogIn(body);
+                case "POST users/social-account":
+                    return Reply.Ok(new JsonObject { ["email"] = store.FindByFacebookId((string) body["id"])?.Email });
             }
 
             var match = UserPath.Match(path);
@@ -68,6 +72,12 @@ namespace GameServer
                     return Reply.Ok(User(player));
                 case "PUT ":
                     return SaveAccount(player, body);
+                case "PUT social":
+                    player.FacebookId = (string) body["id"];
+                    return Reply.Ok(new JsonObject { ["id"] = player.Id, ["username"] = player.Username, ["email"] = player.Email });
+                case "DELETE social":
+                    player.FacebookId = null;
+                    return Reply.Ok();
                 case "PUT device":
                     return Reply.Ok();
                 case "POST logout":
@@ -229,6 +239,21 @@ namespace GameServer
             }
             var player = store.SignUp(email);
             return Reply.Ok(UserDetail(player, true), store.OpenSession(player));
+        }
+
+        /// <summary>The player the Facebook account (else the email) belongs to, or a new one linked to it.</summary>
+        private Reply SocialLogIn(JsonObject body)
+        {
+            var facebookId = (string) body["id"];
+            var email = (string) body["email"];
+            var player = store.FindByFacebookId(facebookId) ?? (string.IsNullOrEmpty(email) ? null : store.FindByEmail(email));
+            var isNew = player == null;
+            if (isNew)
+            {
+                player = store.SignUp(email);
+            }
+            player.FacebookId = facebookId;
+            return Reply.Ok(UserDetail(player, isNew), store.OpenSession(player));
         }
 
         private Reply LogIn(JsonObject body)

@@ -42,12 +42,12 @@ namespace GameServer
             return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "questions.json")));
         }
 
-        /// <summary>A new player with the first free username taken from the email, and the initial bundle.</summary>
-        public Player SignUp(string email)
+        /// <summary>A new player with the first free username taken from the email (else the name given), and the initial bundle.</summary>
+        public Player SignUp(string email, string nameWithoutEmail = "player")
         {
             lock (gate)
             {
-                var name = email.Split('@')[0];
+                var name = string.IsNullOrEmpty(email) ? nameWithoutEmail : email.Split('@')[0];
                 var username = name;
                 for (var suffix = 2; players.Any(player => player.Username == username); suffix++)
                 {
@@ -76,6 +76,14 @@ namespace GameServer
             }
         }
 
+        public Player FindByFacebookId(string facebookId)
+        {
+            lock (gate)
+            {
+                return players.FirstOrDefault(player => facebookId != null && player.FacebookId == facebookId);
+            }
+        }
+
         public Player FindByUsername(string username)
         {
             lock (gate)
@@ -99,7 +107,7 @@ namespace GameServer
             {
                 return players.Where(player => player.Id != searcher && !string.IsNullOrEmpty(text) &&
                         (player.Username.StartsWith(text, StringComparison.OrdinalIgnoreCase) ||
-                         player.Email.StartsWith(text, StringComparison.OrdinalIgnoreCase)))
+                         (player.Email ?? string.Empty).StartsWith(text, StringComparison.OrdinalIgnoreCase)))
                     .ToList();
             }
         }
