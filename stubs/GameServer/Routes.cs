@@ -21,6 +21,7 @@ namespace GameServer
         private const int QuestionsPerCategory = 1;
         private const int PiggyBankCapacity = 1000;
         private const int BoardVideoGold = 20;
+        private const int NoSuchGuestCode = 1010;
 
         private static readonly Regex UserPath = new Regex("^users/(\\d+)(?:/(.*))?$");
 
@@ -119,8 +120,17 @@ namespace GameServer
                 case "GET events":
                     return Reply.Ok(new JsonObject { ["active_events"] = new JsonArray(), ["scheduled_next_events"] = new JsonArray() });
                 case "GET missions/v2/progress":
-                case "GET v1/invitation/active":
                     return Reply.NoContent();
+                case "GET v1/invitation/active":
+                    return InvitationReply(store.ActiveInvitation(player));
+                case "POST v1/invitation/start":
+                    return StartInvitation(player, (long) body["guest_id"]);
+                case "POST v1/invitation/cancel":
+                    return EndInvitation(store.FindInvitation((long) body["invitation_id"], player), "CANCELED");
+                case "POST v1/invitation/accept":
+                    return EndInvitation(store.FindInvitation((long) body["invitation_id"], player), "ACCEPTED");
+                case "POST v1/invitation/reject":
+                    return EndInvitation(store.FindInvitation((long) body["invitation_id"], player), "REJECTED");
                 case "POST ab-testing/postulation":
                     return Reply.Ok(new JsonObject { ["success"] = false });
                 case "GET luckyspin":
@@ -136,6 +146,11 @@ namespace GameServer
                     return AddFavorite(player, body);
                 case "GET search":
                     return Reply.Ok(Profiles(store.Search(query["username"] ?? query["email"], player.Id)));
+            }
+            var invitation = Regex.Match(resource, "^v1/invitation/(\\d+)$");
+            if (method == "GET" && invitation.Success)
+            {
+                return InvitationReply(store.FindInvitation(long.Parse(invitation.Groups[1].Value), player));
             }
             return Reply.Error(NotFound, "no route " + method + " users/" + player.Id + "/" + resource);
         }
@@ -214,6 +229,57 @@ namespace GameServer
         {
             int amount;
             return player.Inventory.TryGetValue(item, out amount) ? amount : 0;
+        }
+
+        private Reply StartInvitation(Player player, long guestId)
+        {
+            var guest = store.FindById(guestId);
+            if (guest == null || guest.Id == player.Id)
+            {
+                return Reply.Ok(new JsonObject { ["success"] = false, ["error"] = new JsonObject { ["code"] = NoSuchGuestCode } });
+            }
+            return InvitationReply(store.Invite(player, guest));
+        }
+
+        /// <summary>
+        /// Ends a pending invitation in the state asked; one already ended answers the code of the
+        /// state it ended in (1021 accepted, 1022 rejected, else 1020).
+        /// </summary>
+        private static Reply EndInvitation(Invitation invitation, string state)
+        {
+            if (invitation == null)
+            {
+                return Reply.Error(NotFound, "no such invitation");
+            }
+            if (!invitation.IsActive)
+            {
+                var code = invitation.State == "ACCEPTED" ? 1021 : invitation.State == "REJECTED" ? 1022 : 1020;
+                return Reply.Ok(new JsonObject { ["success"] = false, ["error"] = new JsonObject { ["code"] = code, ["reason"] = invitation.State } });
+            }
+            invitation.State = state;
+            return Reply.Ok(new JsonObject { ["success"] = true, ["result"] = Summary(invitation) });
+        }
+
+        private static Reply InvitationReply(Invitation invitation)
+        {
+            if (invitation == null)
+            {
+                return Reply.NoContent();
+            }
+            return Reply.Ok(new JsonObject { ["success"] = true, ["result"] = Summary(invitation) });
+        }
+
+        private static JsonObject Summary(Invitation invitation)
+        {
+            return new JsonObject
+            {
+                ["id"] = invitation.Id,
+                ["type"] = "FRIENDLY_TEAM_DUEL",
+                ["is_active"] = invitation.IsActive,
+                ["state"] = invitation.State,
+                ["creator"] = Profile(invitation.Creator),
+                ["guest"] = Profile(invitation.Guest)
+            };
         }
 
         private Reply AddFavorite(Player player, JsonObject body)
@@ -327,16 +393,21 @@ namespace GameServer
             var list = new JsonArray();
             foreach (var each in players)
             {
-                list.Add(new JsonObject
-                {
-                    ["id"] = each.Id,
-                    ["username"] = each.Username,
-                    ["fb_show_name"] = false,
-                    ["fb_show_picture"] = false,
-                    ["seconds_since_last_activity"] = 0
-                });
+                list.Add(Profile(each));
             }
             return new JsonObject { ["list"] = list };
+        }
+
+        private static JsonObject Profile(Player player)
+        {
+            return new JsonObject
+            {
+                ["id"] = player.Id,
+                ["username"] = player.Username,
+                ["fb_show_name"] = false,
+                ["fb_show_picture"] = false,
+                ["seconds_since_last_activity"] = 0
+            };
         }
 
         /// <summary>The settings as posted, their "true"/"false" texts read back as booleans.</summary>

@@ -14,6 +14,7 @@ namespace GameServer
 
         private readonly object gate = new object();
         private readonly List<Player> players = new List<Player>();
+        private readonly List<Invitation> invitations = new List<Invitation>();
         private readonly Dictionary<string, long> sessions = new Dictionary<string, long>();
         private readonly string dataFolder;
 
@@ -109,6 +110,33 @@ namespace GameServer
                         (player.Username.StartsWith(text, StringComparison.OrdinalIgnoreCase) ||
                          (player.Email ?? string.Empty).StartsWith(text, StringComparison.OrdinalIgnoreCase)))
                     .ToList();
+            }
+        }
+
+        public Invitation Invite(Player creator, Player guest)
+        {
+            lock (gate)
+            {
+                var invitation = new Invitation(invitations.Count + 1, creator, guest);
+                invitations.Add(invitation);
+                return invitation;
+            }
+        }
+
+        /// <summary>The invitation with that id if the player is its creator or its guest.</summary>
+        public Invitation FindInvitation(long id, Player player)
+        {
+            lock (gate)
+            {
+                return invitations.FirstOrDefault(invitation => invitation.Id == id && invitation.Concerns(player));
+            }
+        }
+
+        public Invitation ActiveInvitation(Player player)
+        {
+            lock (gate)
+            {
+                return invitations.LastOrDefault(invitation => invitation.IsActive && invitation.Concerns(player));
             }
         }
 
