@@ -31,6 +31,8 @@ namespace GameServer
         /// <summary>When the player last spun the lucky spin (UTC), or null.</summary>
         public DateTime? LastLuckySpin { get; set; }
 
+        public Streak Streak { get; } = new Streak();
+
         /// <summary>The ids of the players this one marked as favorites.</summary>
         public List<long> Favorites { get; } = new List<long>();
 

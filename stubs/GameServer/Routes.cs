@@ -140,6 +140,12 @@ namespace GameServer
                     });
                 case "POST luckyspin":
                     return SpinLuckySpin(player);
+                case "GET v1/streaks/challenge":
+                    return Reply.Ok(Challenge(player));
+                case "POST v1/streaks/game":
+                    return StartStreak(player, (string) body["language"]);
+                case "PUT v1/streaks/game":
+                    return SendStreakGuesses(player, body);
                 case "GET sylania/favorites":
                     return Reply.Ok(Profiles(player.Favorites.Select(store.FindById).Where(found => found != null)));
                 case "POST sylania/favorites":
@@ -279,6 +285,80 @@ namespace GameServer
                 ["state"] = invitation.State,
                 ["creator"] = Profile(invitation.Creator),
                 ["guest"] = Profile(invitation.Guest)
+            };
+        }
+
+        private JsonObject Challenge(Player player)
+        {
+            var stages = store.StreakStages();
+            var completed = player.Streak.Stage >= stages.Count;
+            return new JsonObject
+            {
+                ["current_stage_index"] = completed ? stages.Count - 1 : player.Streak.Stage,
+                ["completed"] = completed,
+                ["seconds_left"] = (int) (DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds,
+                ["stages"] = stages
+            };
+        }
+
+        private Reply StartStreak(Player player, string language)
+        {
+            var stages = store.StreakStages();
+            if (player.Streak.Stage >= stages.Count)
+            {
+                return Reply.Error(BadRequest, "challenge completed");
+            }
+            player.Streak.Playing = true;
+            player.Streak.Count = 0;
+            return Reply.Ok(StreakGame(player, language));
+        }
+
+        /// <summary>
+        /// A wrong guess loses the game; reaching the stage's goal wins it, gives the stage's crowns
+        /// and unlocks the next stage; else the game goes on with more questions.
+        /// </summary>
+        private Reply SendStreakGuesses(Player player, JsonObject body)
+        {
+            if (!player.Streak.Playing)
+            {
+                return Reply.Error(BadRequest, "no streak game");
+            }
+            var language = (string) body["language"];
+            var questions = store.Questions();
+            foreach (var guess in body["guesses"] as JsonArray ?? new JsonArray())
+            {
+                var question = questions.FirstOrDefault(each => (long) each["id"] == (long) guess["question_id"]);
+                if (question == null || (int) question["correct"] != (int) guess["guess_index"])
+                {
+                    player.Streak.Playing = false;
+                    return Reply.Ok(new JsonObject { ["status"] = "Lost", ["challenge"] = Challenge(player), ["stage_unlocked"] = false });
+                }
+                player.Streak.Count++;
+            }
+            var stage = store.StreakStages()[player.Streak.Stage];
+            if (player.Streak.Count < (int) stage["goal"])
+            {
+                return Reply.Ok(new JsonObject
+                {
+                    ["status"] = "InProgress", ["challenge"] = Challenge(player), ["game"] = StreakGame(player, language),
+                    ["stage_unlocked"] = false
+                });
+            }
+            player.Streak.Playing = false;
+            player.Streak.Stage++;
+            player.Inventory["crown"] = Amount(player, "crown") + (int) stage["rewards"]["crowns"]["amount"];
+            return Reply.Ok(new JsonObject { ["status"] = "Won", ["challenge"] = Challenge(player), ["stage_unlocked"] = true });
+        }
+
+        private JsonObject StreakGame(Player player, string language)
+        {
+            var goal = (int) store.StreakStages()[player.Streak.Stage]["goal"];
+            var pool = QuestionsIn(language).OrderBy(_ => random.Next()).Take(goal - player.Streak.Count);
+            return new JsonObject
+            {
+                ["goal"] = goal,
+                ["streak"] = player.Streak.Count,
+                ["questions"] = new JsonArray(pool.ToArray())
             };
         }
 
@@ -448,12 +528,18 @@ namespace GameServer
         {
             var language = (string) body["language"];
             var categories = (body["categories_id"] as JsonArray ?? new JsonArray()).Select(category => (string) category);
-            var all = store.Questions().Select(question => question.DeepClone()).ToList();
-            var inLanguage = all.Where(question => (string) question["language"] == language).ToList();
-            var pool = inLanguage.Count > 0 ? inLanguage : all;
+            var pool = QuestionsIn(language);
             var chosen = categories
                 .SelectMany(category => pool.Where(question => (string) question["category"] == category).Take(QuestionsPerCategory));
             return new JsonArray(chosen.ToArray());
+        }
+
+        /// <summary>The data file's questions in the language, or all of them when none is in it.</summary>
+        private List<JsonNode> QuestionsIn(string language)
+        {
+            var all = store.Questions().Select(question => question.DeepClone()).ToList();
+            var inLanguage = all.Where(question => (string) question["language"] == language).ToList();
+            return inLanguage.Count > 0 ? inLanguage : all;
         }
     }
 }

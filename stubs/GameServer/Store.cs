@@ -38,6 +38,11 @@ namespace GameServer
             return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "lucky-spin.json")));
         }
 
+        public JsonArray StreakStages()
+        {
+            return JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "streaks.json")))["stages"].DeepClone().AsArray();
+        }
+
         public JsonArray Questions()
         {
             return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "questions.json")));
