@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -22,6 +23,8 @@ namespace GameServer
         private const int PiggyBankCapacity = 1000;
         private const int BoardVideoGold = 20;
         private const int NoSuchGuestCode = 1010;
+        private const int BattleHours = 24;
+        private const int BattleCrowns = 1;
 
         private static readonly Regex UserPath = new Regex("^users/(\\d+)(?:/(.*))?$");
 
@@ -146,6 +149,16 @@ namespace GameServer
                     return StartStreak(player, (string) body["language"]);
                 case "PUT v1/streaks/game":
                     return SendStreakGuesses(player, body);
+                case "GET v1/battle/game":
+                    return BattleReply(store.CurrentBattle(player, query["battle_mode"]), player);
+                case "POST v1/battle/game":
+                    return StartBattle(player, (string) body["battle_mode"]);
+                case "POST v1/battle/start_streak":
+                    return StartBattleStreak(player, body);
+                case "PUT v1/battle/game":
+                    return SendBattleAnswers(player, body);
+                case "POST v1/battle/finish":
+                    return FinishBattle(player, (string) body["battle_mode"]);
                 case "GET sylania/favorites":
                     return Reply.Ok(Profiles(player.Favorites.Select(store.FindById).Where(found => found != null)));
                 case "POST sylania/favorites":
@@ -248,10 +261,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Ends a pending invitation in the state asked; one already ended answers the code of the
+        /// Ends a pending invitation in the state asked (an accepted one opens the friendly battle
+        /// between its two players); one already ended answers the code of the
         /// state it ended in (1021 accepted, 1022 rejected, else 1020).
         /// </summary>
-        private static Reply EndInvitation(Invitation invitation, string state)
+        private Reply EndInvitation(Invitation invitation, string state)
         {
             if (invitation == null)
             {
@@ -263,6 +277,10 @@ namespace GameServer
                 return Reply.Ok(new JsonObject { ["success"] = false, ["error"] = new JsonObject { ["code"] = code, ["reason"] = invitation.State } });
             }
             invitation.State = state;
+            if (state == "ACCEPTED")
+            {
+                store.OpenFriendlyBattle(invitation, DateTime.UtcNow.AddHours(BattleHours));
+            }
             return Reply.Ok(new JsonObject { ["success"] = true, ["result"] = Summary(invitation) });
         }
 
@@ -359,6 +377,129 @@ namespace GameServer
                 ["goal"] = goal,
                 ["streak"] = player.Streak.Count,
                 ["questions"] = new JsonArray(pool.ToArray())
+            };
+        }
+
+        private Reply StartBattle(Player player, string mode)
+        {
+            var battle = store.CurrentBattle(player, mode) ?? store.JoinBattle(player, mode, DateTime.UtcNow.AddHours(BattleHours));
+            return BattleReply(battle, player);
+        }
+
+        private Reply StartBattleStreak(Player player, JsonObject body)
+        {
+            var fighter = store.CurrentBattle(player, (string) body["battle_mode"])?.Find(player.Id);
+            if (fighter == null)
+            {
+                return Reply.Error(NotFound, "no battle");
+            }
+            fighter.CurrentCategory = (string) body["category_id"];
+            return Reply.Ok();
+        }
+
+        /// <summary>Right answers score in the category; a wrong one costs a chance and ends the streak.</summary>
+        private Reply SendBattleAnswers(Player player, JsonObject body)
+        {
+            var battle = store.CurrentBattle(player, (string) body["battle_mode"]);
+            var fighter = battle?.Find(player.Id);
+            if (fighter == null || battle.State != "ACTIVE" || fighter.Chances == 0)
+            {
+                return Reply.Error(BadRequest, "not playing a battle");
+            }
+            var category = (string) body["category_id"];
+            var questions = store.Questions();
+            foreach (var answer in body["answers"] as JsonArray ?? new JsonArray())
+            {
+                var question = questions.FirstOrDefault(each => (long) each["id"] == (long) answer["question_id"]);
+                if (question != null && (int) question["correct"] == (int) answer["answer_index"])
+                {
+                    fighter.ScoreByCategory[category] = (fighter.ScoreByCategory.TryGetValue(category, out var score) ? score : 0) + 1;
+                    continue;
+                }
+                fighter.Chances--;
+                fighter.CurrentCategory = string.Empty;
+                break;
+            }
+            return BattleReply(battle, player);
+        }
+
+        /// <summary>The end of a finished battle collected: the winners' crowns, and the battle leaves the player's view.</summary>
+        private Reply FinishBattle(Player player, string mode)
+        {
+            var battle = store.CurrentBattle(player, mode);
+            if (battle == null || battle.State != "FINISHED")
+            {
+                return Reply.Error(BadRequest, "no finished battle");
+            }
+            if (TeamStatus(battle, player) == "WIN")
+            {
+                player.Inventory["crown"] = Amount(player, "crown") + BattleCrowns;
+            }
+            battle.Collected.Add(player.Id);
+            return Reply.Ok();
+        }
+
+        private static string TeamStatus(Battle battle, Player player)
+        {
+            if (battle.State != "FINISHED")
+            {
+                return "NO_RESULT";
+            }
+            var ours = Battle.Guessed(battle.InTeamA(player.Id) ? battle.TeamA : battle.TeamB);
+            var theirs = Battle.Guessed(battle.InTeamA(player.Id) ? battle.TeamB : battle.TeamA);
+            return ours > theirs ? "WIN" : ours < theirs ? "LOSE" : "TIE";
+        }
+
+        private static Reply BattleReply(Battle battle, Player player)
+        {
+            if (battle == null)
+            {
+                return Reply.NoContent();
+            }
+            var status = TeamStatus(battle, player);
+            return Reply.Ok(new JsonObject
+            {
+                ["id"] = battle.Id,
+                ["state"] = battle.State,
+                ["team_status"] = status,
+                ["team_a"] = Team("A", battle.TeamA, battle.TeamB),
+                ["team_b"] = Team("B", battle.TeamB, battle.TeamA),
+                ["finish_time"] = battle.FinishTime.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + " +0",
+                ["score_mode"] = "STREAK",
+                ["battle_mode"] = battle.Mode,
+                ["rewards"] = status == "WIN"
+                    ? new JsonArray(new JsonObject { ["type"] = "Crowns", ["quantity"] = BattleCrowns })
+                    : new JsonArray(),
+                ["chances_by_player"] = Battle.ChancesByPlayer,
+                ["elo_delta"] = 0
+            });
+        }
+
+        private static JsonObject Team(string id, List<Battle.Fighter> team, List<Battle.Fighter> other)
+        {
+            var progress = new JsonArray();
+            foreach (var fighter in team)
+            {
+                var scores = new JsonArray();
+                foreach (var score in fighter.ScoreByCategory)
+                {
+                    scores.Add(new JsonObject { ["category_id"] = score.Key, ["score"] = score.Value });
+                }
+                progress.Add(new JsonObject
+                {
+                    ["player"] = Profile(fighter.Player),
+                    ["chances"] = fighter.Chances,
+                    ["elo_rating"] = fighter.Player.EloRating,
+                    ["score_by_categories"] = scores,
+                    ["current_streak_category"] = fighter.CurrentCategory
+                });
+            }
+            return new JsonObject
+            {
+                ["team_id"] = id,
+                ["players_progress"] = progress,
+                ["categories_won"] = Battle.CategoriesWon(team, other),
+                ["questions_guessed"] = Battle.Guessed(team)
             };
         }
 

@@ -14,6 +14,7 @@ namespace GameServer
 
         private readonly object gate = new object();
         private readonly List<Player> players = new List<Player>();
+        private readonly List<Battle> battles = new List<Battle>();
         private readonly List<Invitation> invitations = new List<Invitation>();
         private readonly Dictionary<string, long> sessions = new Dictionary<string, long>();
         private readonly string dataFolder;
@@ -115,6 +116,45 @@ namespace GameServer
                         (player.Username.StartsWith(text, StringComparison.OrdinalIgnoreCase) ||
                          (player.Email ?? string.Empty).StartsWith(text, StringComparison.OrdinalIgnoreCase)))
                     .ToList();
+            }
+        }
+
+        /// <summary>The player's battle in the mode that the player has not collected yet, or null.</summary>
+        public Battle CurrentBattle(Player player, string mode)
+        {
+            lock (gate)
+            {
+                return battles.LastOrDefault(battle => battle.Mode == mode && battle.Find(player.Id) != null &&
+                                                       !battle.Collected.Contains(player.Id));
+            }
+        }
+
+        /// <summary>Joins another player's battle waiting for an opponent in the mode, else opens one.</summary>
+        public Battle JoinBattle(Player player, string mode, DateTime finishTime)
+        {
+            lock (gate)
+            {
+                var waiting = battles.FirstOrDefault(battle => battle.Mode == mode && battle.State == "WAITING_OPPONENTS" &&
+                                                               battle.Find(player.Id) == null);
+                if (waiting != null)
+                {
+                    waiting.TeamB.Add(new Battle.Fighter(player));
+                    return waiting;
+                }
+                var opened = new Battle(battles.Count + 1, mode, player, finishTime);
+                battles.Add(opened);
+                return opened;
+            }
+        }
+
+        /// <summary>A friendly battle between an accepted invitation's creator and guest.</summary>
+        public void OpenFriendlyBattle(Invitation invitation, DateTime finishTime)
+        {
+            lock (gate)
+            {
+                var opened = new Battle(battles.Count + 1, "FRIENDLY_TEAM_DUEL", invitation.Creator, finishTime);
+                opened.TeamB.Add(new Battle.Fighter(invitation.Guest));
+                battles.Add(opened);
             }
         }
 
