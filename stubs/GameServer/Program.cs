@@ -20,6 +20,9 @@ namespace GameServer
             {
                 server.Start();
                 Console.WriteLine("Game server stand-in on " + server.Root + " (API address " + server.ApiAddress + ")");
+                Console.WriteLine("Point an RC build (UNITY_APP_VERSION with RC) at it with these keys in the playerprefs.json of " +
+                                  "the folder UNITY_PLAYERPREFS_PATH names: {\"api_environment\":\"" + server.ApiAddress +
+                                  "\",\"rc_microservices_first_app_start\":\"1\"}");
                 var stop = new ManualResetEvent(false);
                 Console.CancelKeyPress += (sender, e) =>
                 {
