@@ -38,5 +38,24 @@ namespace GameServer
 
         /// <summary>The settings the player last posted, as sent.</summary>
         public JsonObject Settings { get; set; } = new JsonObject();
+
+        public int Amount(string item)
+        {
+            int amount;
+            return Inventory.TryGetValue(item, out amount) ? amount : 0;
+        }
+
+        /// <summary>The player as others see it (a friend, an opponent).</summary>
+        public JsonObject Profile()
+        {
+            return new JsonObject
+            {
+                ["id"] = Id,
+                ["username"] = Username,
+                ["fb_show_name"] = false,
+                ["fb_show_picture"] = false,
+                ["seconds_since_last_activity"] = 0
+            };
+        }
     }
 }

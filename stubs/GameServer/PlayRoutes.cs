@@ -1,0 +1,278 @@
+// Stands in for the game's HTTP API server: the questions, the streaks challenge, battles, the Elo rating, and the (empty) quests, events and missions.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public sealed class PlayRoutes
+    {
+        public const int BattleHours = 24;
+        private const int BadRequest = 400;
+        private const int NotFound = 404;
+        private const int QuestionsPerCategory = 1;
+        private const int BattleCrowns = 1;
+
+        private readonly Store store;
+        private readonly Random random = new Random();
+
+        public PlayRoutes(Store store)
+        {
+            this.store = store;
+        }
+
+        /// <summary>The answer to a route under the logged player's resource, or null when the route is not one of these.</summary>
+        public Reply Answer(string route, Player player, NameValueCollection query, JsonObject body)
+        {
+            switch (route)
+            {
+                case "POST v1/questions":
+                    return Reply.Ok(new JsonObject { ["questions"] = Questions(body) });
+                case "GET v1/elo-rating":
+                    return Reply.Ok(new JsonObject { ["rating"] = new JsonObject { ["score"] = player.EloRating } });
+                case "GET quests":
+                    return Reply.Ok(new JsonObject { ["quests"] = new JsonArray() });
+                case "GET events":
+                    return Reply.Ok(new JsonObject { ["active_events"] = new JsonArray(), ["scheduled_next_events"] = new JsonArray() });
+                case "GET missions/v2/progress":
+                    return Reply.NoContent();
+                case "GET v1/streaks/challenge":
+                    return Reply.Ok(Challenge(player));
+                case "POST v1/streaks/game":
+                    return StartStreak(player, (string) body["language"]);
+                case "PUT v1/streaks/game":
+                    return SendStreakGuesses(player, body);
+                case "GET v1/battle/game":
+                    return BattleReply(store.CurrentBattle(player, query["battle_mode"]), player);
+                case "POST v1/battle/game":
+                    return StartBattle(player, (string) body["battle_mode"]);
+                case "POST v1/battle/start_streak":
+                    return StartBattleStreak(player, body);
+                case "PUT v1/battle/game":
+                    return SendBattleAnswers(player, body);
+                case "POST v1/battle/finish":
+                    return FinishBattle(player, (string) body["battle_mode"]);
+            }
+            return null;
+        }
+
+        /// <summary>Questions of the data file in the asked language, one per asked category.</summary>
+        private JsonArray Questions(JsonObject body)
+        {
+            var language = (string) body["language"];
+            var categories = (body["categories_id"] as JsonArray ?? new JsonArray()).Select(category => (string) category);
+            var pool = QuestionsIn(language);
+            var chosen = categories
+                .SelectMany(category => pool.Where(question => (string) question["category"] == category).Take(QuestionsPerCategory));
+            return new JsonArray(chosen.ToArray());
+        }
+
+        /// <summary>The data file's questions in the language, or all of them when none is in it.</summary>
+        private List<JsonNode> QuestionsIn(string language)
+        {
+            var all = store.Questions().Select(question => question.DeepClone()).ToList();
+            var inLanguage = all.Where(question => (string) question["language"] == language).ToList();
+            return inLanguage.Count > 0 ? inLanguage : all;
+        }
+
+        private JsonObject Challenge(Player player)
+        {
+            var stages = store.StreakStages();
+            var completed = player.Streak.Stage >= stages.Count;
+            return new JsonObject
+            {
+                ["current_stage_index"] = completed ? stages.Count - 1 : player.Streak.Stage,
+                ["completed"] = completed,
+                ["seconds_left"] = (int) (DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds,
+                ["stages"] = stages
+            };
+        }
+
+        private Reply StartStreak(Player player, string language)
+        {
+            var stages = store.StreakStages();
+            if (player.Streak.Stage >= stages.Count)
+            {
+                return Reply.Error(BadRequest, "challenge completed");
+            }
+            player.Streak.Playing = true;
+            player.Streak.Count = 0;
+            return Reply.Ok(StreakGame(player, language));
+        }
+
+        /// <summary>
+        /// A wrong guess loses the game; reaching the stage's goal wins it, gives the stage's crowns
+        /// and unlocks the next stage; else the game goes on with more questions.
+        /// </summary>
+        private Reply SendStreakGuesses(Player player, JsonObject body)
+        {
+            if (!player.Streak.Playing)
+            {
+                return Reply.Error(BadRequest, "no streak game");
+            }
+            var language = (string) body["language"];
+            var questions = store.Questions();
+            foreach (var guess in body["guesses"] as JsonArray ?? new JsonArray())
+            {
+                var question = questions.FirstOrDefault(each => (long) each["id"] == (long) guess["question_id"]);
+                if (question == null || (int) question["correct"] != (int) guess["guess_index"])
+                {
+                    player.Streak.Playing = false;
+                    return Reply.Ok(new JsonObject { ["status"] = "Lost", ["challenge"] = Challenge(player), ["stage_unlocked"] = false });
+                }
+                player.Streak.Count++;
+            }
+            var stage = store.StreakStages()[player.Streak.Stage];
+            if (player.Streak.Count < (int) stage["goal"])
+            {
+                return Reply.Ok(new JsonObject
+                {
+                    ["status"] = "InProgress", ["challenge"] = Challenge(player), ["game"] = StreakGame(player, language),
+                    ["stage_unlocked"] = false
+                });
+            }
+            player.Streak.Playing = false;
+            player.Streak.Stage++;
+            player.Inventory["crown"] = player.Amount("crown") + (int) stage["rewards"]["crowns"]["amount"];
+            return Reply.Ok(new JsonObject { ["status"] = "Won", ["challenge"] = Challenge(player), ["stage_unlocked"] = true });
+        }
+
+        private JsonObject StreakGame(Player player, string language)
+        {
+            var goal = (int) store.StreakStages()[player.Streak.Stage]["goal"];
+            var pool = QuestionsIn(language).OrderBy(_ => random.Next()).Take(goal - player.Streak.Count);
+            return new JsonObject
+            {
+                ["goal"] = goal,
+                ["streak"] = player.Streak.Count,
+                ["questions"] = new JsonArray(pool.ToArray())
+            };
+        }
+
+        private Reply StartBattle(Player player, string mode)
+        {
+            var battle = store.CurrentBattle(player, mode) ?? store.JoinBattle(player, mode, DateTime.UtcNow.AddHours(BattleHours));
+            return BattleReply(battle, player);
+        }
+
+        private Reply StartBattleStreak(Player player, JsonObject body)
+        {
+            var fighter = store.CurrentBattle(player, (string) body["battle_mode"])?.Find(player.Id);
+            if (fighter == null)
+            {
+                return Reply.Error(NotFound, "no battle");
+            }
+            fighter.CurrentCategory = (string) body["category_id"];
+            return Reply.Ok();
+        }
+
+        /// <summary>Right answers score in the category; a wrong one costs a chance and ends the streak.</summary>
+        private Reply SendBattleAnswers(Player player, JsonObject body)
+        {
+            var battle = store.CurrentBattle(player, (string) body["battle_mode"]);
+            var fighter = battle?.Find(player.Id);
+            if (fighter == null || battle.State != "ACTIVE" || fighter.Chances == 0)
+            {
+                return Reply.Error(BadRequest, "not playing a battle");
+            }
+            var category = (string) body["category_id"];
+            var questions = store.Questions();
+            foreach (var answer in body["answers"] as JsonArray ?? new JsonArray())
+            {
+                var question = questions.FirstOrDefault(each => (long) each["id"] == (long) answer["question_id"]);
+                if (question != null && (int) question["correct"] == (int) answer["answer_index"])
+                {
+                    fighter.ScoreByCategory[category] = (fighter.ScoreByCategory.TryGetValue(category, out var score) ? score : 0) + 1;
+                    continue;
+                }
+                fighter.Chances--;
+                fighter.CurrentCategory = string.Empty;
+                break;
+            }
+            return BattleReply(battle, player);
+        }
+
+        /// <summary>The end of a finished battle collected: the winners' crowns, and the battle leaves the player's view.</summary>
+        private Reply FinishBattle(Player player, string mode)
+        {
+            var battle = store.CurrentBattle(player, mode);
+            if (battle == null || battle.State != "FINISHED")
+            {
+                return Reply.Error(BadRequest, "no finished battle");
+            }
+            if (TeamStatus(battle, player) == "WIN")
+            {
+                player.Inventory["crown"] = player.Amount("crown") + BattleCrowns;
+            }
+            battle.Collected.Add(player.Id);
+            return Reply.Ok();
+        }
+
+        private static string TeamStatus(Battle battle, Player player)
+        {
+            if (battle.State != "FINISHED")
+            {
+                return "NO_RESULT";
+            }
+            var ours = Battle.Guessed(battle.InTeamA(player.Id) ? battle.TeamA : battle.TeamB);
+            var theirs = Battle.Guessed(battle.InTeamA(player.Id) ? battle.TeamB : battle.TeamA);
+            return ours > theirs ? "WIN" : ours < theirs ? "LOSE" : "TIE";
+        }
+
+        private static Reply BattleReply(Battle battle, Player player)
+        {
+            if (battle == null)
+            {
+                return Reply.NoContent();
+            }
+            var status = TeamStatus(battle, player);
+            return Reply.Ok(new JsonObject
+            {
+                ["id"] = battle.Id,
+                ["state"] = battle.State,
+                ["team_status"] = status,
+                ["team_a"] = Team("A", battle.TeamA, battle.TeamB),
+                ["team_b"] = Team("B", battle.TeamB, battle.TeamA),
+                ["finish_time"] = battle.FinishTime.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + " +0",
+                ["score_mode"] = "STREAK",
+                ["battle_mode"] = battle.Mode,
+                ["rewards"] = status == "WIN"
+                    ? new JsonArray(new JsonObject { ["type"] = "Crowns", ["quantity"] = BattleCrowns })
+                    : new JsonArray(),
+                ["chances_by_player"] = Battle.ChancesByPlayer,
+                ["elo_delta"] = 0
+            });
+        }
+
+        private static JsonObject Team(string id, List<Battle.Fighter> team, List<Battle.Fighter> other)
+        {
+            var progress = new JsonArray();
+            foreach (var fighter in team)
+            {
+                var scores = new JsonArray();
+                foreach (var score in fighter.ScoreByCategory)
+                {
+                    scores.Add(new JsonObject { ["category_id"] = score.Key, ["score"] = score.Value });
+                }
+                progress.Add(new JsonObject
+                {
+                    ["player"] = fighter.Player.Profile(),
+                    ["chances"] = fighter.Chances,
+                    ["elo_rating"] = fighter.Player.EloRating,
+                    ["score_by_categories"] = scores,
+                    ["current_streak_category"] = fighter.CurrentCategory
+                });
+            }
+            return new JsonObject
+            {
+                ["team_id"] = id,
+                ["players_progress"] = progress,
+                ["categories_won"] = Battle.CategoriesWon(team, other),
+                ["questions_guessed"] = Battle.Guessed(team)
+            };
+        }
+    }
+}

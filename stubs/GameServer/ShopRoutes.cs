@@ -1,0 +1,162 @@
+// Stands in for the game's HTTP API server: the inventory, what is bought and won with it, the shop (never paid) and the lucky spin.
+using System;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public sealed class ShopRoutes
+    {
+        private const int BadRequest = 400;
+        private const int SecondsBetweenLivesRefills = 1800;
+        private const int PiggyBankCapacity = 1000;
+        private const int BoardVideoGold = 20;
+
+        private readonly Store store;
+        private readonly Random random = new Random();
+
+        public ShopRoutes(Store store)
+        {
+            this.store = store;
+        }
+
+        /// <summary>The answer to a route under the logged player's resource, or null when the route is not one of these.</summary>
+        public Reply Answer(string route, Player player, JsonObject body)
+        {
+            switch (route)
+            {
+                case "GET inventory":
+                case "GET v2/inventory":
+                    return Reply.Ok(Inventory(player));
+                case "POST inventory/refill-lives":
+                    return RefillLives(player, body);
+                case "POST trade-consumables":
+                    return Trade(player, (string) body["consumable"]);
+                case "POST reward":
+                    return VideoReward(player, (string) body["referral"]);
+                case "GET v2/products":
+                case "GET v3/products":
+                    return Reply.Ok(store.Products());
+                case "POST purchases":
+                    // The stand-in store's receipts are never valid here: a purchase never ends paid.
+                    return Reply.Ok(new JsonObject { ["result"] = "invalid_receipt" });
+                case "GET v2/subscriptions":
+                case "POST v2/subscriptions":
+                    return Reply.Ok(new JsonObject { ["is_subscribed"] = false });
+                case "GET piggy-bank":
+                    return Reply.Ok(PiggyBank());
+                case "GET luckyspin":
+                    return Reply.Ok(new JsonObject
+                    {
+                        ["prizes"] = store.LuckySpinPrizes(), ["remaining_seconds"] = SecondsUntilNextSpin(player)
+                    });
+                case "POST luckyspin":
+                    return SpinLuckySpin(player);
+            }
+            return null;
+        }
+
+        /// <summary>Lives back to their limit, paid with the amount of the item the request names.</summary>
+        private static Reply RefillLives(Player player, JsonObject body)
+        {
+            var item = (string) body["item"] ?? "gold";
+            var cost = (int?) body["amount"] ?? 1;
+            if (player.Amount(item) < cost)
+            {
+                return Reply.Error(BadRequest, "not enough " + item);
+            }
+            player.Inventory[item] = player.Amount(item) - cost;
+            player.Inventory["live"] = Store.LivesLimit;
+            return Reply.Ok();
+        }
+
+        /// <summary>One consumable bought at the price the app settings give it.</summary>
+        private Reply Trade(Player player, string consumable)
+        {
+            var price = store.AppSettings()["tradeable_consumables"][consumable];
+            var currency = (string) price["currency"];
+            var cost = (int) price["cost"];
+            var success = player.Amount(currency) >= cost;
+            if (success)
+            {
+                player.Inventory[currency] = player.Amount(currency) - cost;
+                player.Inventory[consumable] = player.Amount(consumable) + (int) price["quantity"];
+            }
+            return Reply.Ok(new JsonObject { ["success"] = success, ["inventory"] = Inventory(player) });
+        }
+
+        /// <summary>What watching a video gives: gold on the board, a life when out of lives.</summary>
+        private static Reply VideoReward(Player player, string referral)
+        {
+            var item = referral == "out_of_lives" ? "live" : "gold";
+            var quantity = item == "live" ? 1 : BoardVideoGold;
+            player.Inventory[item] = player.Amount(item) + quantity;
+            return Reply.Ok(new JsonObject { ["rewards"] = new JsonObject { [item] = quantity }, ["applied"] = true });
+        }
+
+        /// <summary>One spin a day: the seconds until the next UTC day once the player has spun today.</summary>
+        private static int SecondsUntilNextSpin(Player player)
+        {
+            var now = DateTime.UtcNow;
+            if (player.LastLuckySpin == null || player.LastLuckySpin.Value.Date < now.Date)
+            {
+                return 0;
+            }
+            return (int) (now.Date.AddDays(1) - now).TotalSeconds;
+        }
+
+        private Reply SpinLuckySpin(Player player)
+        {
+            if (SecondsUntilNextSpin(player) > 0)
+            {
+                return Reply.Error(BadRequest, "already spun today");
+            }
+            var prizes = store.LuckySpinPrizes();
+            var prize = prizes[random.Next(prizes.Count)];
+            var type = (string) prize["type"];
+            var amount = (int) prize["amount"];
+            player.Inventory[type] = player.Amount(type) + amount;
+            player.LastLuckySpin = DateTime.UtcNow;
+            return Reply.Ok(new JsonObject
+            {
+                ["id"] = (int) prize["id"],
+                ["can_spin_again"] = false,
+                ["reward"] = new JsonArray(new JsonObject { ["amount"] = amount, ["type"] = type }),
+                ["next_rewards"] = store.LuckySpinPrizes()
+            });
+        }
+
+        private static JsonObject PiggyBank()
+        {
+            return new JsonObject
+            {
+                ["gold_reward"] = 0,
+                ["gold_capacity"] = PiggyBankCapacity,
+                ["percentage"] = 0,
+                ["milestone"] = 0,
+                ["product_id"] = "piggy_bank"
+            };
+        }
+
+        private static JsonObject Inventory(Player player)
+        {
+            var inventory = new JsonObject();
+            foreach (var item in player.Inventory)
+            {
+                inventory[item.Key] = new JsonObject { ["amount"] = item.Value };
+            }
+            return new JsonObject
+            {
+                ["inventory"] = inventory,
+                ["refill"] = new JsonObject
+                {
+                    ["live"] = new JsonObject
+                    {
+                        ["limit"] = Store.LivesLimit,
+                        ["seconds_between_refills"] = SecondsBetweenLivesRefills,
+                        ["seconds_until_refill"] = -1
+                    }
+                }
+            };
+        }
+    }
+}
