@@ -1,0 +1,61 @@
+// Stands in for the game's HTTP API server: one player the server keeps in memory while it runs.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public sealed class Player
+    {
+        public Player(long id, string email, string username)
+        {
+            Id = id;
+            Email = email;
+            Username = username;
+        }
+
+        public long Id { get; }
+        public string Email { get; }
+        public string Username { get; set; }
+        public string Password { get; set; }
+        public string Country { get; set; }
+
+        /// <summary>The Facebook account linked to the player, or null.</summary>
+        public string FacebookId { get; set; }
+
+        /// <summary>Amounts by consumable name as the inventory resource names them (gold, live, bomb, ...).</summary>
+        public Dictionary<string, int> Inventory { get; } = new Dictionary<string, int>();
+
+        public int EloRating { get; set; }
+
+        /// <summary>When the player last spun the lucky spin (UTC), or null.</summary>
+        public DateTime? LastLuckySpin { get; set; }
+
+        public Streak Streak { get; } = new Streak();
+
+        /// <summary>The ids of the players this one marked as favorites.</summary>
+        public List<long> Favorites { get; } = new List<long>();
+
+        /// <summary>The settings the player last posted, as sent.</summary>
+        public JsonObject Settings { get; set; } = new JsonObject();
+
+        public int Amount(string item)
+        {
+            int amount;
+            return Inventory.TryGetValue(item, out amount) ? amount : 0;
+        }
+
+        /// <summary>The player as others see it (a friend, an opponent).</summary>
+        public JsonObject Profile()
+        {
+            return new JsonObject
+            {
+                ["id"] = Id,
+                ["username"] = Username,
+                ["fb_show_name"] = false,
+                ["fb_show_picture"] = false,
+                ["seconds_since_last_activity"] = 0
+            };
+        }
+    }
+}
