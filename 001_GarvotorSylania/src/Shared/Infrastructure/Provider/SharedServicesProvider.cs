@@ -1,23 +1,17 @@
 using System;
 using Garvotor.Sylania.AppConfiguration.Infraestructure.Provider;
 using Garvotor.Sylania.AppConfiguration.Service;
-using Garvotor.Sylania.AppLinks.Domain;
 using Garvotor.Sylania.Authentication.Core;
 using Garvotor.Sylania.Authentication.Core.Domain;
 using Garvotor.Sylania.Authentication.Core.Infrastructure;
-using Garvotor.Sylania.Authentication.Core.Service;
-using Garvotor.Sylania.Authentication.Core.Shared;
 using Garvotor.Sylania.Friends.Core.Domain;
-using Garvotor.Sylania.Friends.Infrastructure;
 using Garvotor.Sylania.Notifications.Core;
 using Garvotor.Sylania.Notifications.Infrastructure;
 using Garvotor.Sylania.PlayerSettings.Core;
 using Garvotor.Sylania.PlayerSettings.Infrastructure;
 using Garvotor.Sylania.Shared.Core;
-using Garvotor.Sylania.Shared.Core.Factories;
 using Garvotor.Sylania.Shared.Core.Service;
 using Garvotor.Sylania.Shared.UnityDelivery;
-using Garvotor.Sylania.Social.Core.Domain;
 using Garvotor.Utils.UniqueId;
 using UniRx;
 
@@ -27,7 +21,7 @@ namespace Garvotor.Sylania.Shared.Infrastructure.Provider
     /// The services every module shares, each built on its first call and kept in
     /// DependencyProvider under the type it is returned as, so every caller gets the same one.
     /// </summary>
-    public static class SharedServicesProvider
+    public static partial class SharedServicesProvider
     {
         private const string AmplitudeKey = "AMPLITUDE_KEY";
 
@@ -121,25 +115,6 @@ namespace Garvotor.Sylania.Shared.Infrastructure.Provider
         {
             return DependencyProvider.GetOrInstanciate(
                 () => new FriendService(new FriendsRepository(clock), ProvidePlayerDetails(), friendsGateway));
-        }
-
-        /// <summary>
-        /// Friend invitations opened through dynamic links are confirmed by the authentication
-        /// service once the player is logged in.
-        /// </summary>
-        public static AuthenticationService ProvideAuthenticationService(FriendsGateway friendsGateway,
-            TeamsAuthenticationService teamsAuthenticationService, Clock clock,
-            DynamicLinksService dynamicLinksService,
-            AuthenticationFeatureCheckerGateway authenticationFeatureCheckerGateway)
-        {
-            return DependencyProvider.GetOrInstanciate(() =>
-            {
-                var friendInvitationService = new FriendInvitationService(
-                    ProvideFriendsService(clock, friendsGateway), dynamicLinksService,
-                    new UnityFriendInvitationRepository(), ProvideMetrics());
-                return InfrastructureFactory.AuthenticationService(new AppboyLogin(), teamsAuthenticationService,
-                    friendInvitationService, authenticationFeatureCheckerGateway);
-            });
         }
     }
 }
