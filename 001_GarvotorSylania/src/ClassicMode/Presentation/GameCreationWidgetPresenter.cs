@@ -13,7 +13,7 @@ using Garvotor.Sylania.Shared.Infrastructure.Utils;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Loader.Presentation;
 using Garvotor.Sylania.Loader.UnityDelivery;
-using Garvotor.Sylania.Shared.Infrastructure.Metrics;
+using static Garvotor.Sylania.Shared.Infrastructure.Metrics;
 
 namespace Garvotor.Sylania.ClassicMode.Presentation{
 

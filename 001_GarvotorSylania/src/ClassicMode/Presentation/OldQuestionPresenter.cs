@@ -15,7 +15,7 @@ using Garvotor.Sylania.QuestionDisplayOld.UnityDelivery;
 using Garvotor.Sylania.Questions.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Service;
-using Garvotor.Sylania.Shared.Infrastructure.Metrics;
+using static Garvotor.Sylania.Shared.Infrastructure.Metrics;
 using Garvotor.Sylania.Shared.Presentation;
 using Garvotor.Sylania.Shared.Presentation.Widgets;
 using Garvotor.Sylania.Shared.UnityDelivery.Widgets;

@@ -1,4 +1,5 @@
 using Garvotor.Sylania.AnotherChance.Core.Domain;
+using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.Inventory.Core.Domain;
 using Garvotor.Sylania.Shared.Infrastructure;
