@@ -1,5 +1,5 @@
 using Garvotor.Collections;
-using Garvotor.Sylania.PowerUps;
+using Garvotor.Sylania.Shared.Core;
 using Functional.Maybe;
 
 namespace Garvotor.Sylania.Inventory.Core.Actions.Messages
