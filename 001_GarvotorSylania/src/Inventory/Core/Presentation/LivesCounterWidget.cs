@@ -1,9 +1,7 @@
 using System;
-using Garvotor.Sylania.AppSettings.Core.Infrastructure.Provider;
 using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.Inventory.Core.Actions.Messages;
 using Garvotor.Sylania.Inventory.Core.Domain;
-using Garvotor.Sylania.PowerUp.Presentation.Notifications;
 using Garvotor.Translation;
 using Functional.Maybe;
 using UniRx;
