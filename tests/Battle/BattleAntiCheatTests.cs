@@ -5,7 +5,6 @@ using Garvotor.Sylania.BattleMode.Core.Actions.AntiCheat;
 using Garvotor.Sylania.BattleMode.Core.Domain;
 using Garvotor.Sylania.BattleMode.Infraestructure.AntiCheat;
 using Garvotor.Sylania.Shared.Core.Domain;
-using Garvotor.Sylania.Shared.Core.Service;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -14,7 +13,7 @@ namespace Tests.Battle
 {
     /// <summary>
     /// A duel question on screen is saved as pending before it is answered, so leaving the app
-    /// cannot dodge a wrong answer; answering deletes it.
+    /// cannot dodge a wrong answer: answering deletes it, resuming the duel sends it as wrong.
     /// </summary>
     public class BattleAntiCheatTests : IDisposable
     {
@@ -28,7 +27,7 @@ namespace Tests.Battle
         [Fact]
         public void QuestionShownStaysPendingAfterARestartUntilItIsAnswered()
         {
-            new SavePendingGuess(new UnityPendingGuessRepository(), new Language("es"))
+            new SavePendingGuess(new UnityPendingGuessRepository(), new GameLanguage("es"))
                 .Execute(77, BattleMatchMode.DUEL, Category.Sports, 1234).Subscribe();
 
             var afterRestart = new UnityPendingGuessRepository();
@@ -48,6 +47,23 @@ namespace Tests.Battle
             Assert.Empty(left);
         }
 
+        [Fact]
+        public void PendingGuessOfTheResumedBattleIsSentAsAWrongAnswerOnce()
+        {
+            new SavePendingGuess(new UnityPendingGuessRepository(), new GameLanguage("es"))
+                .Execute(77, BattleMatchMode.DUEL, Category.Sports, 1234).Subscribe();
+            var server = new BattleServer();
+            var battles = new InMemoryBattleRepository();
+            var sendPendingGuess = new SendPendingGuess(server, new UnityPendingGuessRepository(), battles);
+
+            sendPendingGuess.Execute(77, BattleState.ACTIVE).Subscribe();
+            sendPendingGuess.Execute(77, BattleState.ACTIVE).Subscribe();
+
+            var sent = Assert.Single(server.Sent);
+            Assert.Equal("DUEL Sports es 1234:-1:False", sent);
+            Assert.Equal(77, battles.Get(BattleMatchMode.DUEL).Value.Id);
+        }
+
         public void Dispose()
         {
             Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
@@ -55,23 +71,6 @@ namespace Tests.Battle
             {
                 Directory.Delete(folder, true);
             }
-        }
-
-        private class Language : GameLanguageService
-        {
-            private readonly string code;
-
-            public Language(string code)
-            {
-                this.code = code;
-            }
-
-            public string GetGameLanguage() => code;
-            public bool HasGameLanguage() => true;
-            public void SetGameLanguage(string languageCode) { }
-            public Dictionary<string, string> SupportedLanguagesByCode() => new Dictionary<string, string>();
-            public bool IsSupportedLanguage(string language) => language == code;
-            public string GetDefaultLanguage() => code;
         }
     }
 }

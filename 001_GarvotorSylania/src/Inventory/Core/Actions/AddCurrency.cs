@@ -17,7 +17,8 @@ namespace Garvotor.Sylania.Inventory.Core.Actions
             [MetricsName("minishop")] Minishop,
             [MetricsName("out_of_lives_video_reward")] OutOfLivesVideoReward,
             [MetricsName("shop")] Shop,
-            [MetricsName("missions")] Mission
+            [MetricsName("missions")] Mission,
+            [MetricsName("events")] Events
         }
 
         private readonly InventoryService inventoryService;
