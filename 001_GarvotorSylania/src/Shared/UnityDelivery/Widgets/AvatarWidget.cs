@@ -67,9 +67,9 @@ namespace Garvotor.Sylania.Shared.UnityDelivery.Widgets
             {
                 case GameMode.CLASSIC:
                     return Observable.Return(UnassignedClassic);
-                case GameMode.BATTLE_MODE:
+                case GameMode.BATTLE:
                     return Observable.Return(UnassignedBattle);
-                case GameMode.LIVE_BATTLE_MODE:
+                case GameMode.BATTLE_FRIENDLY:
                     return Observable.Return(UnassignedBattle);
                 default:
                     return Observable.Return(UnassignedClassic);
