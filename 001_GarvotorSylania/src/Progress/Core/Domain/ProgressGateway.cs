@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Garvotor.Sylania.AppSettings.Core.Domain;
 using UniRx;
 
 namespace Garvotor.Sylania.Progress.Core.Domain
@@ -9,5 +11,9 @@ namespace Garvotor.Sylania.Progress.Core.Domain
         /// Advances to the next stage and emits the updated progress.
         /// </summary>
         IObservable<UserProgress> AdvanceStage();
+        /// <summary>
+        /// The stages with their rewards.
+        /// </summary>
+        List<StageConfig> RetrieveStages();
     }
 }
