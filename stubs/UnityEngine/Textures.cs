@@ -167,6 +167,7 @@ namespace UnityEngine
         RGB24 = 3,
         RGBA32 = 4,
         ARGB32 = 5,
+        RGBA4444 = 13,
         BGRA32 = 14
     }
 }
