@@ -78,12 +78,12 @@ namespace Garvotor.Sylania.ClassicMode.Core.Infrastructure.Request
         {
             switch (category)
             {
-                case Category.HISTORY: return "HISTORY";
-                case Category.GEOGRAPHY: return "GEOGRAPHY";
-                case Category.ARTS: return "ARTS";
-                case Category.SPORTS: return "SPORTS";
-                case Category.ENTERTAINMENT: return "ENTERTAINMENT";
-                case Category.SCIENCE: return "SCIENCE";
+                case Category.History: return "HISTORY";
+                case Category.Geography: return "GEOGRAPHY";
+                case Category.Arts: return "ARTS";
+                case Category.Sports: return "SPORTS";
+                case Category.Entertainment: return "ENTERTAINMENT";
+                case Category.Science: return "SCIENCE";
                 default: { throw new ArgumentException("Unhandled category: " + category); }
             }
         }

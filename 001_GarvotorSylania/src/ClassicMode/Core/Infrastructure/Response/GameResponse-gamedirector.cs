@@ -233,10 +233,10 @@ namespace Garvotor.Sylania.ClassicMode.Core.Infrastructure.Response
 
         private static Question CreateQuestionFrom(QuestionResponse questionResponse)
         {
-            // Unrecognised category or media type strings fall back to TRIVIA and TEXT instead of
-            // failing.
-            var category = questionResponse.Category.ToEnum(Category.TRIVIA);
-            var questionType = questionResponse.MediaType.ToEnum(QuestionType.TEXT);
+            // Unrecognised category or media type strings fall back to the first category and
+            // Normal (text) instead of failing.
+            var category = questionResponse.Category.ToEnum<Category>();
+            var questionType = questionResponse.MediaType.ToEnum(QuestionType.Normal);
             var correctAnswer = questionResponse.CorrectAnswer.ToAnswerOrdinal();
             var media = questionResponse.Media.ToMaybe();
             // Each available resolution maps to its own URL. For example, a base URL of "img/q42",
@@ -317,7 +317,7 @@ namespace Garvotor.Sylania.ClassicMode.Core.Infrastructure.Response
 
         private static List<Category> GetCharactersFrom(PlayerResponse player)
         {
-            return player.Crowns.Select(category => category.ToEnum(Category.TRIVIA)).ToList();
+            return player.Crowns.Select(category => category.ToEnum<Category>()).ToList();
         }
 
         private static OpponentDetails DeserializeOpponentDetails(OpponentResponse opponent)
