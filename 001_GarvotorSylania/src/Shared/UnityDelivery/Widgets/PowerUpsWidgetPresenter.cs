@@ -60,9 +60,9 @@ namespace Garvotor.Sylania.Shared.UnityDelivery.Widgets
             // AddListeners unsubscribes first, so repeated Refresh calls never stack duplicate
             // handlers.
             AddListeners();
-            PrepareBomb(GetPowerUpStateInGame(PowerUp.BOMB, powerUps));
-            PrepareDoubleGuess(GetPowerUpStateInGame(PowerUp.DOUBLE_GUESS, powerUps));
-            PrepareSkip(GetPowerUpStateInGame(PowerUp.SKIP_QUESTION, powerUps));
+            PrepareBomb(GetPowerUpStateInGame(PowerUp.Bomb, powerUps));
+            PrepareDoubleGuess(GetPowerUpStateInGame(PowerUp.DoubleGuess, powerUps));
+            PrepareSkip(GetPowerUpStateInGame(PowerUp.Skip, powerUps));
             view.Show();
         }
 
@@ -77,10 +77,10 @@ namespace Garvotor.Sylania.Shared.UnityDelivery.Widgets
         
         private void PrepareBomb(PowerUpWidget.State state = PowerUpWidget.State.Active)
         {
-            int bombCost = powerUpService.GetCost(PowerUp.BOMB, Currency.Gold);
+            int bombCost = powerUpService.GetCost(PowerUp.Bomb, Currency.Gold);
             view.SetBombGoldCost(bombCost);
             view.SetBombState(state);
-            CurrencyPowerUp bombPowerUp = getCurrencyPowerUp(PowerUp.BOMB);
+            CurrencyPowerUp bombPowerUp = getCurrencyPowerUp(PowerUp.Bomb);
             // Lock, stock and infinite are applied independently, so one power-up can receive more
             // than one of these view calls.
             if (bombPowerUp.Locked)
@@ -103,10 +103,10 @@ namespace Garvotor.Sylania.Shared.UnityDelivery.Widgets
 
         private void PrepareDoubleGuess(PowerUpWidget.State state = PowerUpWidget.State.Active)
         {
-            int doubleGuessCost = powerUpService.GetCost(PowerUp.DOUBLE_GUESS, Currency.Gold);
+            int doubleGuessCost = powerUpService.GetCost(PowerUp.DoubleGuess, Currency.Gold);
             view.SetDoubleGuessGoldCost(doubleGuessCost);
             view.SetDoubleGuessState(state);
-            CurrencyPowerUp doubleGuessPowerUp = getCurrencyPowerUp(PowerUp.DOUBLE_GUESS);
+            CurrencyPowerUp doubleGuessPowerUp = getCurrencyPowerUp(PowerUp.DoubleGuess);
             if (doubleGuessPowerUp.Locked)
             {
                 view.LockDoubleGuessFeature();
@@ -125,10 +125,10 @@ namespace Garvotor.Sylania.Shared.UnityDelivery.Widgets
 
         private void PrepareSkip(PowerUpWidget.State state = PowerUpWidget.State.Active)
         {
-            int skipCost = powerUpService.GetCost(PowerUp.SKIP_QUESTION, Currency.Gold);
+            int skipCost = powerUpService.GetCost(PowerUp.Skip, Currency.Gold);
             view.SetSkipGoldCost(skipCost);
             view.SetSkipState(state);
-            CurrencyPowerUp skipPowerUp = getCurrencyPowerUp(PowerUp.SKIP_QUESTION);
+            CurrencyPowerUp skipPowerUp = getCurrencyPowerUp(PowerUp.Skip);
             if (skipPowerUp.Locked)
             {
                 view.LockSkipFeature();
@@ -163,7 +163,7 @@ namespace Garvotor.Sylania.Shared.UnityDelivery.Widgets
         /// </summary>
         public virtual bool IsExtraTimePopUpEnabled()
         {
-            return !getCurrencyPowerUp(PowerUp.EXTRA_TIME_POP_UP).Locked;
+            return !getCurrencyPowerUp(PowerUp.ExtraTime).Locked;
         }
 
         private void OnBomb()

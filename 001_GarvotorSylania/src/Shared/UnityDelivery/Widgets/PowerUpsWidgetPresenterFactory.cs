@@ -1,7 +1,8 @@
 using Garvotor.Sylania.PowerUps;
 using Garvotor.Sylania.PowerUps.Shared;
+using Garvotor.Sylania.Shared.UnityDelivery.Widgets;
 
-namespace Garvotor.Sylania.Shared.UnityDelivery.Widgets
+namespace Garvotor.Sylania.Shared.Presentation.Widgets
 {
     /// <summary>
     /// Carries the gateway and service so each view gets its own presenter with shared
