@@ -1,9 +1,9 @@
 namespace Garvotor.Sylania.Shared.UnityDelivery.Widgets
 {
     /// <summary>
-    /// One power-up button of the power-ups bar: its State says whether it can be pressed.
+    /// The states a power-up button of the question screen is put in: Active lets it be pressed.
     /// </summary>
-    public class PowerUpWidget
+    public static class PowerUpWidget
     {
         public enum State
         {
