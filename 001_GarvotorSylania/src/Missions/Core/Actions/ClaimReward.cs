@@ -1,7 +1,7 @@
-using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Service;
 using Garvotor.Sylania.Shared.Infrastructure;
+using Garvotor.Sylania.Missions.Shared;
 using UniRx;
 
 namespace Garvotor.Sylania.Missions.Core.Actions
@@ -9,21 +9,19 @@ namespace Garvotor.Sylania.Missions.Core.Actions
     public class ClaimReward
     {
         private readonly MissionsGateway missionsGateway;
-        private readonly Metrics metrics;
+        private readonly MissionMetrics metrics;
         private readonly IObserver<System.Exception> errorPublisher;
-        private readonly AddCurrency addCurrency;
-        private readonly AddCrowns addCrowns;
+        private readonly MissionInventoryGateway inventoryGateway;
 
         protected ClaimReward()
         { }
         
-        public ClaimReward(MissionsGateway missionsGateway, AddCurrency addCurrency, AddCrowns addCrowns, FeatureChecker featureChecker, Metrics metrics, IObserver<System.Exception> errorPublisher)
+        public ClaimReward(MissionsGateway missionsGateway, MissionInventoryGateway inventoryGateway, MissionMetrics metrics, IObserver<System.Exception> errorPublisher)
         {
             this.missionsGateway = missionsGateway;
             this.metrics = metrics;
             this.errorPublisher = errorPublisher;
-            this.addCurrency = addCurrency;
-            this.addCrowns = addCrowns;
+            this.inventoryGateway = inventoryGateway;
         }
         
         /// <summary>
@@ -40,8 +38,8 @@ namespace Garvotor.Sylania.Missions.Core.Actions
 
         private void UpdateRewards(int reward)
         {
-            // The reward goes only to crowns; addCurrency is held but not called here.
-            addCrowns.Execute(reward);
+            // The reward goes only to crowns.
+            inventoryGateway.AddCrowns(reward);
         }
     }
 }

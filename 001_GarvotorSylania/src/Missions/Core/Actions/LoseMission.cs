@@ -9,7 +9,7 @@ namespace Garvotor.Sylania.Missions.Core.Actions
     {
         private readonly MissionsGateway missionsGateway;
         private readonly MissionProgressRepository missionProgressRepository;
-        private readonly Metrics metrics;
+        private readonly MissionMetrics metrics;
         private readonly IObserver<System.Exception> errorPublisher;
 
         protected LoseMission()
@@ -18,7 +18,7 @@ namespace Garvotor.Sylania.Missions.Core.Actions
 
         public LoseMission(MissionsGateway missionsGateway,
             MissionProgressRepository missionProgressRepository,
-            Metrics metrics,
+            MissionMetrics metrics,
             IObserver<System.Exception> errorPublisher)
         {
             this.missionsGateway = missionsGateway;

@@ -7,14 +7,14 @@ namespace Garvotor.Sylania.Missions.Core.Actions
     public class StartMission
     {
         private readonly MissionsGateway missionsGateway;
-        private readonly Metrics metrics;
+        private readonly MissionMetrics metrics;
         private readonly IObserver<System.Exception> errorPublisher;
 
         protected StartMission()
         {
         }
 
-        public StartMission(MissionsGateway missionsGateway, Metrics metrics, IObserver<System.Exception> errorPublisher)
+        public StartMission(MissionsGateway missionsGateway, MissionMetrics metrics, IObserver<System.Exception> errorPublisher)
         {
             this.missionsGateway = missionsGateway;
             this.metrics = metrics;

@@ -8,7 +8,7 @@ namespace Garvotor.Sylania.Shop.UnityDelivery
     /// <summary>
     /// Shows owned power-ups and gold; each power-up slot takes a count plus an infinite flag.
     /// </summary>
-    public class UnityShopStockBarWidget : UnityEngine.MonoBehaviour, StockBarWidget
+    public class UnityShopStockBarWidget : UnityEngine.MonoBehaviour, Presentation.StockBarWidget
     {
         [UnityEngine.SerializeField] ShopPowerUpWidget extraTimesAmountText;
         [UnityEngine.SerializeField] ShopPowerUpWidget bombsAmountText;
