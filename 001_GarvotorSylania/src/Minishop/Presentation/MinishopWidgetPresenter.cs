@@ -101,10 +101,10 @@ namespace Garvotor.Sylania.Minishop.Presentation
         {
             metrics.AttemptToTradeMinishopItem(categoryFromWhichIsPresented, presentedFromCrownQuestion, item.Currency, referral);
             
-            // Gold cannot be traded. Tapping it opens the shop without the gold tab.
+            // Gold cannot be traded. Tapping it opens the shop without the not-enough-gold title.
             if (item.Currency.Equals(Currency.Gold))
             {
-                minishopShopPopupGateway.ShowShopPopup(shopReferral, displayGoldTab: false);
+                minishopShopPopupGateway.ShowShopPopup(shopReferral, showNotEnoughGoldTitle: false);
             }
             else
             {
@@ -139,7 +139,7 @@ namespace Garvotor.Sylania.Minishop.Presentation
             }
             else
             {
-                minishopShopPopupGateway.ShowShopPopup(shopReferral, displayGoldTab: true);
+                minishopShopPopupGateway.ShowShopPopup(shopReferral, showNotEnoughGoldTitle: true);
                 metrics.NotEnoughGold();
             }
         }
