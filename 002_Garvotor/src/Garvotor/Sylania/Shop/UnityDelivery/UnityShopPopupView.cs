@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Garvotor.Sylania.Shared.Infrastructure.Events;
 using Garvotor.Sylania.Shared.Presentation;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
 using Garvotor.Sylania.Shared.UnityDelivery.Modals;
