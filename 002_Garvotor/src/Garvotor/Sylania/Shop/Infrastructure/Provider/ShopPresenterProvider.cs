@@ -48,6 +48,25 @@ namespace Garvotor.Sylania.Shop.Infrastructure.Provider
                 ShopConfigurationProvider.ProvideIsFeatureEnabledGateway());
         }
 
+        internal static ShopStockBarWidgetPresenter ProvideShopStockBarWidgetPresenter(UnityShopStockBarWidget stockBar)
+        {
+            return new ShopStockBarWidgetPresenter(stockBar, ShopServicesProvider.ProvideShopInventoryGateway());
+        }
+
+        /// <summary>
+        /// A popup, so it takes the foreground loader like the pack promo popup.
+        /// </summary>
+        internal static TicketShopPresenter ProvideTicketShopPresenter(UnityTicketShopView ticketShop)
+        {
+            return new TicketShopPresenter(
+                ticketShop,
+                ShopActionProvider.ProvideRetrieveProduct(),
+                ShopConfigurationProvider.ProvideForegroundLoaderView(),
+                ShopConfigurationProvider.ProvideShopMetrics(),
+                ShopConfigurationProvider.ProvideShopNavigator(),
+                ShopActionProvider.ProvideBuyProduct());
+        }
+
         public static PurchaseModalPresenter ProvidePurchaseModalWidgetPresenter(PurchaseModalWidget purchaseModal)
         {
             return new PurchaseModalPresenter(purchaseModal,
