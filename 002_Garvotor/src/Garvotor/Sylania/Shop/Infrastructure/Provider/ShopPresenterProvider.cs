@@ -53,6 +53,18 @@ namespace Garvotor.Sylania.Shop.Infrastructure.Provider
             return new ShopStockBarWidgetPresenter(stockBar, ShopServicesProvider.ProvideShopInventoryGateway());
         }
 
+        internal static ShopDealsWidgetPresenter ProvideDealsWidgetPresenter(UnityShopDealsWidget dealsWidget)
+        {
+            return new ShopDealsWidgetPresenter(
+                dealsWidget,
+                ShopServicesProvider.ProvideShopService(),
+                ShopConfigurationProvider.ProvideTranslator(),
+                ShopConfigurationProvider.ProvideFeatureChecker(),
+                ShopServicesProvider.ProvideDealService(),
+                ShopConfigurationProvider.ProvideHasEnoughCurrencyInInventoryGateway(),
+                ShopConfigurationProvider.ProvideIsFeatureEnabledGateway());
+        }
+
         /// <summary>
         /// A popup, so it takes the foreground loader like the pack promo popup.
         /// </summary>
