@@ -30,5 +30,10 @@ namespace Garvotor.Sylania.Integration.Shop
         {
             return featureChecker.IsPackPromoPopupEnabled();
         }
+
+        public bool IsStarterPackAvailableInShopPopup()
+        {
+            return featureChecker.IsStarterPackAvailableInShopPopUp();
+        }
     }
 }

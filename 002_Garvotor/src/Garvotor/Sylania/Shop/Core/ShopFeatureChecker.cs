@@ -8,5 +8,6 @@ namespace Garvotor.Sylania.Shop.Core
 		bool AreVipSubscriptionsEnabled();
         bool AreDailyDealsEnabled();
         bool IsPackPromoPopupEnabled();
+        bool IsStarterPackAvailableInShopPopup();
 	}
 }

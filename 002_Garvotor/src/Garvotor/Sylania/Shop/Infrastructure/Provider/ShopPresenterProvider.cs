@@ -53,6 +53,35 @@ namespace Garvotor.Sylania.Shop.Infrastructure.Provider
             return new ShopStockBarWidgetPresenter(stockBar, ShopServicesProvider.ProvideShopInventoryGateway());
         }
 
+        internal static ShopGoldProductsWidgetPresenter ProvideShopGoldProductsWidgetPresenter(UnityShop shop,
+            UnityShopGoldProductsWidget goldProductsWidget)
+        {
+            return new ShopGoldProductsWidgetPresenter(shop, ProvideRetrieveLocalProducts(), goldProductsWidget,
+                ShopConfigurationProvider.ProvideFeatureChecker());
+        }
+
+        internal static ShopBundleProductsWidgetPresenter ProvideShopProductsWidgetPresenter(
+            UnityShopBundlePackProductsWidget bundleProductsWidget, UnityShop shop)
+        {
+            return new ShopBundleProductsWidgetPresenter(bundleProductsWidget,
+                ShopConfigurationProvider.ProvideTranslator(), ShopConfigurationProvider.ProvideFeatureChecker(),
+                ProvideRetrieveLocalProducts(), shop);
+        }
+
+        internal static ShopSubscriptionsWidgetPresenter ProvideShopSubscriptionsWidgetPresenter(
+            UnityShopSubscriptionsWidget subscriptionsWidget, UnityShop shop)
+        {
+            return new ShopSubscriptionsWidgetPresenter(subscriptionsWidget,
+                ShopConfigurationProvider.ProvideTranslator(),
+                ShopSubscriptionsServiceProvider.ProvideVipSubscriptionsChecker(),
+                ShopConfigurationProvider.ProvideFeatureChecker(), shop, ProvideRetrieveLocalProducts());
+        }
+
+        private static Core.Actions.RetrieveLocalProducts ProvideRetrieveLocalProducts()
+        {
+            return new Core.Actions.RetrieveLocalProducts(ShopServicesProvider.ProvideShopService());
+        }
+
         internal static ShopDealsWidgetPresenter ProvideDealsWidgetPresenter(UnityShopDealsWidget dealsWidget)
         {
             return new ShopDealsWidgetPresenter(
