@@ -48,6 +48,66 @@ namespace Garvotor.Sylania.Shop.Infrastructure.Provider
                 ShopConfigurationProvider.ProvideIsFeatureEnabledGateway());
         }
 
+        internal static ShopStockBarWidgetPresenter ProvideShopStockBarWidgetPresenter(UnityShopStockBarWidget stockBar)
+        {
+            return new ShopStockBarWidgetPresenter(stockBar, ShopServicesProvider.ProvideShopInventoryGateway());
+        }
+
+        internal static ShopGoldProductsWidgetPresenter ProvideShopGoldProductsWidgetPresenter(UnityShop shop,
+            UnityShopGoldProductsWidget goldProductsWidget)
+        {
+            return new ShopGoldProductsWidgetPresenter(shop, ProvideRetrieveLocalProducts(), goldProductsWidget,
+                ShopConfigurationProvider.ProvideFeatureChecker());
+        }
+
+        internal static ShopBundleProductsWidgetPresenter ProvideShopProductsWidgetPresenter(
+            UnityShopBundlePackProductsWidget bundleProductsWidget, UnityShop shop)
+        {
+            return new ShopBundleProductsWidgetPresenter(bundleProductsWidget,
+                ShopConfigurationProvider.ProvideTranslator(), ShopConfigurationProvider.ProvideFeatureChecker(),
+                ProvideRetrieveLocalProducts(), shop);
+        }
+
+        internal static ShopSubscriptionsWidgetPresenter ProvideShopSubscriptionsWidgetPresenter(
+            UnityShopSubscriptionsWidget subscriptionsWidget, UnityShop shop)
+        {
+            return new ShopSubscriptionsWidgetPresenter(subscriptionsWidget,
+                ShopConfigurationProvider.ProvideTranslator(),
+                ShopSubscriptionsServiceProvider.ProvideVipSubscriptionsChecker(),
+                ShopConfigurationProvider.ProvideFeatureChecker(), shop, ProvideRetrieveLocalProducts());
+        }
+
+        private static Core.Actions.RetrieveLocalProducts ProvideRetrieveLocalProducts()
+        {
+            return new Core.Actions.RetrieveLocalProducts(ShopServicesProvider.ProvideShopService());
+        }
+
+        internal static ShopDealsWidgetPresenter ProvideDealsWidgetPresenter(UnityShopDealsWidget dealsWidget)
+        {
+            return new ShopDealsWidgetPresenter(
+                dealsWidget,
+                ShopServicesProvider.ProvideShopService(),
+                ShopConfigurationProvider.ProvideTranslator(),
+                ShopConfigurationProvider.ProvideFeatureChecker(),
+                ShopServicesProvider.ProvideDealService(),
+                ShopConfigurationProvider.ProvideHasEnoughCurrencyInInventoryGateway(),
+                ShopConfigurationProvider.ProvideIsFeatureEnabledGateway());
+        }
+
+        /// <summary>
+        /// A popup, so it takes the foreground loader like the pack promo popup.
+        /// </summary>
+        internal static TicketShopPresenter ProvideTicketShopPresenter(UnityTicketShopView ticketShop)
+        {
+            return new TicketShopPresenter(
+                ticketShop,
+                ShopActionProvider.ProvideRetrieveProduct(),
+                ShopConfigurationProvider.ProvideForegroundLoaderView(),
+                ShopConfigurationProvider.ProvideShopMetrics(),
+                ShopConfigurationProvider.ProvideShopNavigator(),
+                ShopActionProvider.ProvideBuyProduct());
+        }
+
         public static PurchaseModalPresenter ProvidePurchaseModalWidgetPresenter(PurchaseModalWidget purchaseModal)
         {
             return new PurchaseModalPresenter(purchaseModal,
