@@ -1,31 +1,12 @@
-using Garvotor.Sylania.Shared.Core;
-using UnityEngine;
-
 namespace Garvotor.Sylania.AnotherChance.Infrastructure
 {
     /// <summary>
-    /// Counts the another chances used by gold in PlayerPrefs, so the count outlives a restart. The
-    /// count starts at 1, the number of the next another chance: RetrieveAnotherChanceType reads 1 as
-    /// the first use.
+    /// Counts the another chances used by gold in PlayerPrefs.
     /// </summary>
-    public class UnityAnotherChanceUsesByGoldRepository : AnotherChanceUsesRepository
+    public class UnityAnotherChanceUsesByGoldRepository : PlayerPrefsAnotherChanceUsesRepository
     {
-        private const int FirstUse = 1;
-        private const string Key = "another_chance_uses_by_gold";
-
-        public int Get()
+        public UnityAnotherChanceUsesByGoldRepository() : base("another_chance_uses_by_gold")
         {
-            return PlayerPrefs.GetInt(Key, FirstUse);
-        }
-
-        public void Use()
-        {
-            PlayerPrefs.SetInt(Key, Get() + 1);
-        }
-
-        public void Reset()
-        {
-            PlayerPrefs.DeleteKey(Key);
         }
     }
 }
