@@ -19,6 +19,7 @@ namespace GameServer
         private readonly ShopRoutes shop;
         private readonly PlayRoutes play;
         private readonly FriendsRoutes friends;
+        private readonly ClassicRoutes classic;
 
         public Routes(Store store)
         {
@@ -27,6 +28,7 @@ namespace GameServer
             shop = new ShopRoutes(store);
             play = new PlayRoutes(store);
             friends = new FriendsRoutes(store);
+            classic = new ClassicRoutes(store);
         }
 
         public Reply Answer(string method, string path, NameValueCollection query, JsonObject body, string session)
@@ -46,6 +48,7 @@ namespace GameServer
                    ?? shop.Answer(route, player, body)
                    ?? play.Answer(route, player, query, body)
                    ?? friends.Answer(route, player, query, body)
+                   ?? classic.Answer(method, match.Groups[2].Value, player, body)
                    ?? Reply.Error(NotFound, "no route " + method + " " + path);
         }
     }

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Functional.Maybe;
+using Garvotor.Sylania.Authentication.Core.Actions.Messages;
+using Garvotor.Sylania.Authentication.Core.Infrastructure;
+using Garvotor.Sylania.ClassicMode.Core;
+using Garvotor.Sylania.ClassicMode.Core.Actions.Messages;
+using Garvotor.Sylania.ClassicMode.Core.Infrastructure;
+using Garvotor.Sylania.Inventory.Core.Domain;
+using Garvotor.Sylania.PowerUps.Core.Domain;
+using Garvotor.Sylania.Questions.Core.Domain;
+using Garvotor.Sylania.Shared.Core;
+using Garvotor.Sylania.Shared.Infrastructure;
+using Tests.Accounts;
+using UniRx;
+using UnityEngine;
+using Xunit;
+using ApiServer = GameServer.ApiServer;
+
+namespace Tests.GameServer
+{
+    /// <summary>
+    /// The game's classic mode gateway against the game server stand-in: a new game deals a question,
+    /// a right answer keeps the turn and a wrong one loses it.
+    /// </summary>
+    public class ClassicGameTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
+        private readonly string version = Environment.GetEnvironmentVariable(Application.VersionVariable);
+        private readonly ApiServer server;
+
+        public ClassicGameTests()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            server = new ApiServer(((IPEndPoint) probe.LocalEndpoint).Port);
+            probe.Stop();
+            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
+            Environment.SetEnvironmentVariable(Application.VersionVariable, "1.0.0-RC1");
+            FrameLoop.Reset();
+            server.Start();
+            new ApiEnvironments().UseCustom(server.ApiAddress);
+        }
+
+        [Fact]
+        public void ARightAnswerKeepsTheTurnAndAWrongOneEndsIt()
+        {
+            var http = new UnityHttpGateway(new UnitySessionStore());
+            RegisteredUserDetail player = null;
+            new HttpAuthenticationGateway(new LocalUrlResolver(new ApiEnvironments(), new LoggedPlayer(0, "nobody")), http)
+                .RegisterEmailUser("bea@example.com", "UTC", Maybe<string>.Nothing).Subscribe(result => player = result);
+            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
+            var gateway = new HttpClassicModeGateway(new LocalUrlResolver(new ApiEnvironments(), new LoggedPlayer(player.Id, "bea")), http, null);
+            GameState game = null;
+            Question question = null;
+            var outcomes = new List<string>();
+
+            gateway.CreateGame("en", false).Subscribe(turn => turn.IfPlayable((state, step) =>
+            {
+                game = state;
+                step.IfNormal(group => question = group.DefaultQuestion);
+            }));
+            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
+            Answer(gateway, game.Id, question, question.CorrectAnswer.ToIndex())
+                .Subscribe(next => next.IfMyselfAdvances((state, step) => step.IfNormal(group =>
+                {
+                    outcomes.Add("advanced");
+                    Answer(gateway, game.Id, group.DefaultQuestion, (group.DefaultQuestion.CorrectAnswer.ToIndex() + 1) % 4)
+                        .Subscribe(last => last.IfMyselfGuessedUnsuccessfully(() => outcomes.Add("lost the turn")));
+                })));
+            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
+
+            Assert.Equal(new[] { "advanced", "lost the turn" }, outcomes);
+        }
+
+        private static UniRx.IObservable<GameAdvanced> Answer(HttpClassicModeGateway gateway, long gameId, Question question, int answer)
+        {
+            var guess = PlayerGuess.Guess(gameId, question.Id, question, question.Category, answer, new PowerUpsCollection(), "NORMAL");
+            return gateway.GuessAndGetNextStep(gameId, new List<PlayerGuess> { guess }, new List<ConsumableUsed>(), QuestionRate.Neutral, "NORMAL", false);
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            Environment.SetEnvironmentVariable(Application.VersionVariable, version);
+        }
+    }
+}
