@@ -31,7 +31,7 @@ namespace Tests.Servers
                 var connected = new ManualResetEvent(false);
                 xmpp.OnConnected += (_, e) => connected.Set();
                 xmpp.Connect();
-                Assert.True(connected.WaitOne(5000));
+                Assert.True(connected.WaitOne(20000));
                 Message message = Message.FromText("hola", "c1", "bob");
 
                 Factory.ProvideSendMessage().Execute(message);

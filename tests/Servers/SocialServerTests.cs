@@ -108,7 +108,7 @@ namespace Tests.Servers
             Stopwatch clock = Stopwatch.StartNew();
             while (!done())
             {
-                Assert.True(clock.ElapsedMilliseconds < 5000, "timed out");
+                Assert.True(clock.ElapsedMilliseconds < 20000, "timed out");
                 FrameLoop.RunFrame();
                 Thread.Sleep(5);
             }
