@@ -33,7 +33,7 @@ namespace Ubiety.Infrastructure
         internal void Connect(string host, int port)
         {
             client = new TcpClient();
-            client.Connect(host, port);
+            client.Connect(UnityEngine.Networking.DeviceHosts.Resolve(host), port);
             Stream = client.GetStream();
         }
 

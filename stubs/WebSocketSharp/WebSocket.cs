@@ -182,7 +182,7 @@ namespace WebSocketSharp
             bool secure = uri.Scheme == "wss";
             int port = uri.Port > 0 ? uri.Port : (secure ? 443 : 80);
             client = new TcpClient();
-            client.Connect(uri.Host, port);
+            client.Connect(UnityEngine.Networking.DeviceHosts.Resolve(uri.Host), port);
             Stream stream = client.GetStream();
             if (secure)
             {
