@@ -11,7 +11,6 @@ using Garvotor.Utilities.Rx;
 using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.AnotherChance.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
-using Garvotor.Sylania.Tutorial.Presentation.Events.Observers;
 
 namespace Garvotor.Sylania.AnotherChance.Presentation
 {

@@ -9,7 +9,6 @@ using Garvotor.Sylania.Tutorial.Presentation.Events;
 using UniRx;
 using Garvotor.Utilities.Rx;
 using Garvotor.Sylania.Inventory.Core.Actions;
-using Garvotor.Sylania.Tutorial.Presentation.Events.Observers;
 
 namespace Garvotor.Sylania.AnotherChance.Presentation
 {

@@ -27,6 +27,7 @@ using Functional.Maybe;
 using UniRx;
 using UnityEngine;
 using GuessResult = Garvotor.Sylania.ClassicMode.Core.Actions.GuessResult;
+using Category = Garvotor.Sylania.Shared.Core.Domain.Category;
 
 namespace Garvotor.Sylania.ClassicMode.Presentation
 {

@@ -10,6 +10,7 @@ using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.Loader.Presentation;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.QuestionDisplay.Presentation;
+using Garvotor.Sylania.QuestionDisplayOld.Presentation;
 using Garvotor.Sylania.Questions.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;

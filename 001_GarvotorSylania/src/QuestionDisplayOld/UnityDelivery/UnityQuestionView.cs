@@ -5,6 +5,7 @@ using Garvotor.Sylania.ClassicMode.UnityDelivery.Modals;
 using Garvotor.Sylania.ClassicMode.UnityDelivery.Widgets;
 using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.QuestionDisplayOld.Presentation;
+using Garvotor.Sylania.PowerUps.UnityDelivery.Views;
 using Garvotor.Sylania.QuestionReports.UnityDelivery;
 using Garvotor.Sylania.Questions.Core.Domain;
 using Garvotor.Sylania.Shared.Core;

@@ -30,7 +30,6 @@ using Garvotor.Translation;
 using UniRx;
 using Functional.Maybe;
 using Garvotor.Sylania.Shared.Core;
-using Garvotor.Sylania.ClassicMode.Shared.DebugSettings;
 using Garvotor.Sylania.PowerUps;
 using Garvotor.Sylania.Tutorial.UnityDelivery.Views;
 using roulette.Assets.Package.Scripts.Garvotor.Sylania.Roulettes.Core.Domain.Actions;

@@ -1,10 +1,10 @@
 using System;
-using Garvotor.Sylania.ClassicMode.UnityDelivery.Modals;
+using Garvotor.Sylania.Shared.UnityDelivery.Modals;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.Core.Service;
 using Garvotor.Sylania.Shared.Presentation;
 
-namespace Garvotor.Sylania.ClassicMode.Presentation.Modals
+namespace Garvotor.Sylania.Shared.Presentation.Modals
 {
     /// <summary>
     /// Lets the player override the classic-mode question language; the choice is saved only on

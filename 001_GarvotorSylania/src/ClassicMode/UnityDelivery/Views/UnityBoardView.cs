@@ -8,7 +8,6 @@ using Garvotor.Sylania.ClassicMode.Presentation;
 using Garvotor.Sylania.ClassicMode.Presentation.Navigation;
 using Garvotor.Sylania.ClassicMode.Presentation.Widget.CrownsCounter;
 using Garvotor.Sylania.ClassicMode.UnityDelivery.Widgets;
-using Garvotor.Sylania.ClassicMode.UnityDelivery.Widgets.CharacterSelection;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Infrastructure.Provider;
@@ -32,7 +31,7 @@ using ClassicModeConfigurationProvider = Garvotor.Sylania.ClassicMode.Infrastruc
 using ClassicModePresenterProvider = Garvotor.Sylania.ClassicMode.Infrastructure.Provider.ClassicModePresenterProvider;
 using ClassicModeServiceProvider = Garvotor.Sylania.ClassicMode.Infrastructure.Provider.ClassicModeServiceProvider;
 using Transform = UnityEngine.Transform;
-using UnityClassicModeRulesModal = Garvotor.Sylania.ClassicMode.UnityDelivery.Views.View.ClassicRules.UnityClassicModeRulesModal;
+using UnityClassicModeRulesModal = Garvotor.Sylania.ClassicMode.UnityDelivery.UnityClassicModeRulesModal;
 using UnityGameCreationWidget = Garvotor.Sylania.ClassicMode.UnityDelivery.Widgets.UnityGameCreationWidget;
 
 namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Views

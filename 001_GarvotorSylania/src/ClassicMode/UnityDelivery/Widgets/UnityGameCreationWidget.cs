@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Garvotor.Sylania.ClassicMode.Presentation;
-using Garvotor.Sylania.ClassicMode.UnityDelivery.Utils;
 using Garvotor.Sylania.Shared.UnityDelivery.Widgets;
 using Garvotor.UI;
 using TMPro;
