@@ -13,6 +13,7 @@ using Garvotor.Sylania.ClassicMode.Core.Actions;
 using Garvotor.Sylania.ClassicMode.Core.Actions.Messages;
 using Garvotor.Sylania.ClassicMode.Core.Domain;
 using Garvotor.Sylania.ClassicMode.Core.Infrastructure;
+using Garvotor.Sylania.ClassicMode.Shared;
 using Garvotor.Sylania.Integration.ClassicMode;
 using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.Inventory.Core.Domain;
@@ -147,12 +148,16 @@ namespace Tests.ClassicMode
             }
         }
 
-        private class ImagesOn : FeatureChecker
+        private class ImagesOn : ClassicModeFeatureChecker
         {
-            public override bool IsImageQuestionsEnabled()
-            {
-                return true;
-            }
+            public bool IsImageQuestionsEnabled() { return true; }
+            public bool IsNewQuestionScreenEnabled() { return false; }
+            public bool IsQuestionReportEnabled() { return false; }
+            public bool IsAnotherChanceAbTestingEnabled() { return false; }
+            public bool IsUnlimitedAnotherChanceEnabled() { return false; }
+            public bool IsWinCharacterVideoRewardEnabled() { return false; }
+            public bool AreGameSummariesRetrievedWithoutQuestions() { return false; }
+            public bool IsRouletteCustomizationEnabled() { return false; }
         }
     }
 }

@@ -27,6 +27,7 @@ using Garvotor.Sylania.Tutorial.Presentation.Events;
 using Garvotor.Sylania.VideoReward.Core.Presentation;
 using Garvotor.Utilities.Rx;
 using Functional;
+using Functional.Maybe;
 using UniRx;
 using UnityEngine;
 using GetActiveRoulette = roulette.Assets.Package.Scripts.Garvotor.Sylania.Roulettes.Core.Domain.Actions.GetActiveRoulette;

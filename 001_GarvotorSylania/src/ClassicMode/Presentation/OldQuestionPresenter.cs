@@ -157,7 +157,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
             // Assumes currentQuestion.QuestionType is read when a rating arrives; currentQuestion
             // is set first for that reason.
             view
-                .ShowQuestionRateResumed(currentQuestion)
+                .ShowQuestionRateResumed(currentQuestion, GameMode.CLASSIC)
                 .Subscribe();
 
             view.SetCategoryTitle(currentQuestion.Category);
@@ -226,7 +226,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
         private void FillQuestionData()
         {
             LoadImageIfIsImageQuestion();
-            view.FillQuestionData(currentQuestion, startGuessing.Execute(currentQuestion.Id));
+            view.FillQuestionData(currentQuestion, startGuessing.Execute(currentQuestion.Id), GameMode.CLASSIC);
             view.SetCategoryTitle(currentQuestion.Category);
         }
 

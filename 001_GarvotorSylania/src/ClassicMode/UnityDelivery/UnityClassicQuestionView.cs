@@ -98,7 +98,7 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery
         {
             // Subscribe is needed to start the navigation.
             ClassicModeConfigurationProvider.ProvideNavigator()
-                .NavigatePopUp<UnityShopPopupView>(new ShopPopupBundle(ShopLocation.InApp))
+                .NavigatePopUp<UnityShopPopupView>(new ShopPopupBundle(ShopLocation.InApp, false, true))
                 .Subscribe();
         }
 

@@ -28,12 +28,12 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
 
         public void HideAllCharacters()
         {
-            GetByCategory(Category.Art).Do(c => c.gameObject.SetActive(false));
+            GetByCategory(Category.Arts).Do(c => c.gameObject.SetActive(false));
             GetByCategory(Category.Geography).Do(c => c.gameObject.SetActive(false));
-            GetByCategory(Category.Nature).Do(c => c.gameObject.SetActive(false));
+            GetByCategory(Category.Science).Do(c => c.gameObject.SetActive(false));
             GetByCategory(Category.Entertainment).Do(c => c.gameObject.SetActive(false));
             GetByCategory(Category.Sports).Do(c => c.gameObject.SetActive(false));
-            GetByCategory(Category.Lifestyle).Do(c => c.gameObject.SetActive(false));
+            GetByCategory(Category.History).Do(c => c.gameObject.SetActive(false));
             // The streaks character has no category, so it is hidden directly.
             andy.gameObject.SetActive(false);
         }
@@ -43,7 +43,7 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
             SkeletonGraphic characterForCategory = null;
             // Each category maps to exactly one field. A category with no field, or an unassigned
             // field, returns Nothing.
-            if (category.Equals(Category.Art))
+            if (category.Equals(Category.Arts))
             {
                 characterForCategory = tina;
             }
@@ -53,7 +53,7 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
                 characterForCategory = bonzo;
             }
 
-            if (category.Equals(Category.Nature))
+            if (category.Equals(Category.Science))
             {
                 characterForCategory = albert;
             }
@@ -68,7 +68,7 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
                 characterForCategory = tito;
             }
 
-            if (category.Equals(Category.Lifestyle))
+            if (category.Equals(Category.History))
             {
                 characterForCategory = pop;
             }

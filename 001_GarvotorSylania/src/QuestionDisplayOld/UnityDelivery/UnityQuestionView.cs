@@ -466,10 +466,10 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
 
         private void EnableEveryAnswer()
         {
-            questionWidget.SetAnswerEnabled(AnswerOrdinal.A);
-            questionWidget.SetAnswerEnabled(AnswerOrdinal.B);
-            questionWidget.SetAnswerEnabled(AnswerOrdinal.C);
-            questionWidget.SetAnswerEnabled(AnswerOrdinal.D);
+            questionWidget.SetAnswerEnabled(AnswerOrdinal.First);
+            questionWidget.SetAnswerEnabled(AnswerOrdinal.Second);
+            questionWidget.SetAnswerEnabled(AnswerOrdinal.Third);
+            questionWidget.SetAnswerEnabled(AnswerOrdinal.Fourth);
         }
 
         private void TimeUp()

@@ -38,7 +38,7 @@ namespace Garvotor.Sylania.ClassicMode.Core.Actions
         private readonly CrownLimitPolicy crownLimitPolicy;
         private readonly IObserver<Exception> errorPublisher;
         private readonly AppSettingsService appSettingsService;
-        private readonly FeatureChecker featureChecker;
+        private readonly ClassicModeFeatureChecker featureChecker;
         private readonly ClassicQuestionGuessServiceGateway questionGuessServiceGateway;
 
         protected GetNextStep()
@@ -48,7 +48,7 @@ namespace Garvotor.Sylania.ClassicMode.Core.Actions
         public GetNextStep(ClassicModeGateway gateway, PendingGameRepository pendingGameRepository, Metrics metrics,
             AddCrowns addCrowns, SubstractCurrency substractCurrency, ConsumablesRepository consumablesRepository,
             ResetAnotherChance resetAnotherChance, CrownLimitPolicy crownLimitPolicy, IObserver<Exception> errorPublisher,
-            AppSettingsService appSettingsService, FeatureChecker featureChecker,
+            AppSettingsService appSettingsService, ClassicModeFeatureChecker featureChecker,
             ClassicQuestionGuessServiceGateway questionGuessServiceGateway)
         {
             this.gateway = gateway;

@@ -31,34 +31,34 @@ namespace Garvotor.Sylania.ClassicMode.Core.Domain
 
         /// <summary>
         /// Removes the two answers reported in bombedAnswers and blocks Bomb, DoubleGuess and
-        /// AnotherChance; ExtraTime stays available.
+        /// Skip; ExtraTime stays available.
         /// </summary>
         public void BombAnswers(BombedAnswers bombedAnswers)
         {
             DisableAnswers(bombedAnswers.First, bombedAnswers.Second);
-            DisablePowerUps(PowerUp.Bomb, PowerUp.DoubleGuess, PowerUp.AnotherChance);
+            DisablePowerUps(PowerUp.Bomb, PowerUp.DoubleGuess, PowerUp.Skip);
         }
 
         public void DoubleGuess()
         {
-            DisablePowerUps(PowerUp.Bomb, PowerUp.DoubleGuess, PowerUp.AnotherChance);
+            DisablePowerUps(PowerUp.Bomb, PowerUp.DoubleGuess, PowerUp.Skip);
         }
 
         public void Skip()
         {
-            DisablePowerUps(PowerUp.Bomb, PowerUp.DoubleGuess, PowerUp.AnotherChance);
+            DisablePowerUps(PowerUp.Bomb, PowerUp.DoubleGuess, PowerUp.Skip);
         }
 
         /// <summary>
-        /// Re-enables the power-ups the question offered again and blocks AnotherChance, so a
+        /// Re-enables the power-ups the question offered again and blocks Skip; a
         /// second chance can be taken only once per question.
         /// </summary>
         public void AnotherChance()
         {
             EnablePowerUps(PowerUp.Bomb, PowerUp.DoubleGuess, PowerUp.ExtraTime);
-            // Answers are left as they are, so options bombed or marked Failed stay unavailable
+            // Answers are left as they are, so options bombed or marked Incorrect stay unavailable
             // during the second chance.
-            DisablePowerUps(PowerUp.AnotherChance);
+            DisablePowerUps(PowerUp.Skip);
         }
 
         public void ExtraTime()
@@ -69,23 +69,23 @@ namespace Garvotor.Sylania.ClassicMode.Core.Domain
         }
 
         /// <summary>
-        /// Overwrites all four entries, clearing both Failed and Disabled states.
+        /// Overwrites all four entries, clearing both Incorrect and Disabled states.
         /// </summary>
         public void EnableAllAnswers()
         {
-            Answers[AnswerOrdinal.A] = AnswerState.Enabled;
-            Answers[AnswerOrdinal.B] = AnswerState.Enabled;
-            Answers[AnswerOrdinal.C] = AnswerState.Enabled;
-            Answers[AnswerOrdinal.D] = AnswerState.Enabled;
+            Answers[AnswerOrdinal.First] = AnswerState.Enabled;
+            Answers[AnswerOrdinal.Second] = AnswerState.Enabled;
+            Answers[AnswerOrdinal.Third] = AnswerState.Enabled;
+            Answers[AnswerOrdinal.Fourth] = AnswerState.Enabled;
         }
         
         /// <summary>
-        /// Failed is kept separate from Disabled so an answer already guessed wrong can be told
+        /// Incorrect is kept separate from Disabled so an answer already guessed wrong can be told
         /// apart from a bombed one.
         /// </summary>
         public void MarkIncorrectAnswer(AnswerOrdinal ordinal)
         {
-            Answers[ordinal] = AnswerState.Failed;
+            Answers[ordinal] = AnswerState.Incorrect;
         }
 
         private void DisableAnswers(params AnswerOrdinal[] ordinals)
@@ -98,7 +98,7 @@ namespace Garvotor.Sylania.ClassicMode.Core.Domain
 
         private void EnableAllPowerUps()
         {
-            EnablePowerUps(PowerUp.Bomb, PowerUp.DoubleGuess, PowerUp.AnotherChance, PowerUp.ExtraTime);
+            EnablePowerUps(PowerUp.Bomb, PowerUp.DoubleGuess, PowerUp.Skip, PowerUp.ExtraTime);
         }
 
         private void EnablePowerUps(params PowerUp[] powerUps)

@@ -1,5 +1,6 @@
 using Garvotor.Sylania.ClassicMode.Core.Actions.Messages;
 using Garvotor.Sylania.Authentication.Core;
+using Functional.Maybe;
 
 namespace Garvotor.Sylania.ClassicMode.Presentation.Modals{
 	/// <summary>

@@ -34,7 +34,7 @@ namespace Garvotor.Sylania.Shared.Presentation.Modals
             // The view must receive the supported languages before the selection, since selecting
             // looks items up by code.
             GetView().SetSupportedLanguages(gameLanguageService.SupportedLanguagesByCode());
-            GetView().SetSelectedLanguage(gameLanguageService.GetForClassicMode());
+            GetView().SetSelectedLanguage(gameLanguageService.GetGameLanguage());
             GetView().Open();
         }
 
@@ -53,7 +53,7 @@ namespace Garvotor.Sylania.Shared.Presentation.Modals
         {
             // If nothing was picked since construction, selectedCode is null and that is what gets
             // saved.
-            gameLanguageService.SetClassicModeOverride(selectedCode);
+            gameLanguageService.SetGameLanguage(selectedCode);
             Hide();
             OnClose();
         }

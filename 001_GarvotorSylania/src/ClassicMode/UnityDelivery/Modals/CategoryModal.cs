@@ -187,12 +187,12 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Modals
         {
             CategoryProperty result = null;
 
-            if (category.Equals(Category.ARTS)) result = arts;
-            if (category.Equals(Category.SPORTS)) result = sports;
-            if (category.Equals(Category.SCIENCE)) result = science;
-            if (category.Equals(Category.HISTORY)) result = history;
-            if (category.Equals(Category.GEOGRAPHY)) result = geography;
-            if (category.Equals(Category.ENTERTAINMENT)) result = entertainment;
+            if (category.Equals(Category.Arts)) result = arts;
+            if (category.Equals(Category.Sports)) result = sports;
+            if (category.Equals(Category.Science)) result = science;
+            if (category.Equals(Category.History)) result = history;
+            if (category.Equals(Category.Geography)) result = geography;
+            if (category.Equals(Category.Entertainment)) result = entertainment;
 
             return result;
         }

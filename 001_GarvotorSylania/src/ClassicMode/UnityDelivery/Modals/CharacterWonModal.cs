@@ -24,7 +24,7 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Modals
     public class CharacterWonModal
         : MonoBehaviour, 
             BackAble,
-            ICharacterWonModal
+            ICharacterWonModal, Showable<CharacterWonModal>
     {
         [SerializeField] private PopupDisplayHandler popupDisplayHandler;
         
@@ -138,37 +138,37 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Modals
             // KeyNotFoundException.
             characters = new Dictionary<Category, CharacterWonData>
             {
-                {Category.HISTORY,
+                {Category.History,
                     new CharacterWonData("HECTOR",
                         historyColor,
                         Instantiate(history))
                 },
                 {
-                    Category.GEOGRAPHY,
+                    Category.Geography,
                     new CharacterWonData("TITO",
                         geographyColor,
                         Instantiate(geography))
                 },
                 {
-                    Category.ARTS,
+                    Category.Arts,
                     new CharacterWonData("TINA",
                         artsColor,
                         Instantiate(arts))
                 },
                 {
-                    Category.SPORTS,
+                    Category.Sports,
                     new CharacterWonData("BONZO",
                         sportsColor,
                         Instantiate(sports))
                 },
                 {
-                    Category.ENTERTAINMENT,
+                    Category.Entertainment,
                     new CharacterWonData("POP",
                         entertainmentColor,
                         Instantiate(entertainment))
                 },
                 {
-                    Category.SCIENCE,
+                    Category.Science,
                     new CharacterWonData("AL",
                         scienceColor,
                         Instantiate(science))

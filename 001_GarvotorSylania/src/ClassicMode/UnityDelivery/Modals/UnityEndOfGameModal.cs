@@ -202,7 +202,7 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Modals
 			}
 			else
 			{
-				opponentAvatar.ShowUnassigned(GameMode.Unsupported);
+				opponentAvatar.ShowUnassigned(GameMode.CLASSIC);
 			}
 			
 			popupDisplayHandler.Open(string.Empty).Subscribe();

@@ -39,12 +39,12 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Views
 			// Add throws on a duplicate key, so each category can appear only once.
 			var charactersByCategory = new Dictionary<Category, BoardCharacter>();
 
-			charactersByCategory.Add(Category.HISTORY      , history);
-			charactersByCategory.Add(Category.GEOGRAPHY    , geography);
-			charactersByCategory.Add(Category.ART          , art);
-			charactersByCategory.Add(Category.SPORTS       , sport);
-			charactersByCategory.Add(Category.ENTERTAINMENT, entertainment);
-			charactersByCategory.Add(Category.SCIENCE      , science);
+			charactersByCategory.Add(Category.History      , history);
+			charactersByCategory.Add(Category.Geography    , geography);
+			charactersByCategory.Add(Category.Arts          , art);
+			charactersByCategory.Add(Category.Sports       , sport);
+			charactersByCategory.Add(Category.Entertainment, entertainment);
+			charactersByCategory.Add(Category.Science      , science);
 
 			return charactersByCategory;
 		}

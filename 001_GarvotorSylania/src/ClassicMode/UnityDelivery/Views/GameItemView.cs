@@ -217,7 +217,7 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Views
 				opponentName.text = opponent.Profile.DisplayName;
 			}
 			else {
-				userAvatar.ShowUnassigned(GameMode.Unsupported);
+				userAvatar.ShowUnassigned(GameMode.CLASSIC);
 				opponentName.text = Translate("TID_button_random_opponent");
 			}
 			

@@ -229,7 +229,7 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Views
         /// </summary>
         public IObservable<Unit> SetCrownState(CrownBarState charge)
         {
-            if (charge == CrownBarState.None)
+            if (charge == CrownBarState.Empty)
             {
                 return crownBar.ShowNoCharges();
             }

@@ -47,12 +47,12 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Widgets
             // throw on lookup.
             headersByCategory = new Dictionary<Category, CategoryHeaderProperty>
             {
-                {Category.ART, arts},
-                {Category.ENTERTAINMENT, entertaiment},
-                {Category.GEOGRAPHY, geography},
-                {Category.HISTORY, history},
-                {Category.SCIENCE, science},
-                {Category.SPORTS, sports}
+                {Category.Arts, arts},
+                {Category.Entertainment, entertaiment},
+                {Category.Geography, geography},
+                {Category.History, history},
+                {Category.Science, science},
+                {Category.Sports, sports}
             };
 
             timerWidget.Setup(soundPlayer);
