@@ -103,13 +103,15 @@ namespace Garvotor.Sylania.LuckySpin.Presentation {
             luckySpinAdviceModalPresenter.OnSpin = () => OnSpinGesture();
             // Confirmation is asked for only when the player has spun at least once and further
             // spins remain. Otherwise the player leaves at once.
+            // The metric takes the spins available; the policy tells only whether any are left
+            // (1) or not (0).
             bool hasSpinsLeft = hasSpinAtLeastOnce() && hasNextSpinsAvailable();
             if (hasSpinsLeft) {
-                metrics.LeaveLuckySpin(LeaveLuckySpinReason.StillSpins);
+                metrics.LeaveLuckySpin(hasNextSpinsAvailable() ? 1 : 0);
                 ShowConfirmationModal();
             }
             else {
-                metrics.LeaveLuckySpin(LeaveLuckySpinReason.NoMoreSpins);
+                metrics.LeaveLuckySpin(hasNextSpinsAvailable() ? 1 : 0);
                 navigator.OnGoBack();
             }
         }

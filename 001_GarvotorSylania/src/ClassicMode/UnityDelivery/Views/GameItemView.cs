@@ -135,7 +135,7 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Views
 			gameInfo.text = Translate("TID_pending_approval");
 			Show(game);
 			// A pending game counts up from creation rather than down to expiry.
-			var timeInterval = AbsoluteTimeInterval.From(start: game.CreationInstant, end: now);
+			var timeInterval = AbsoluteTimeInterval.From(game.CreationInstant, now);
 			dateInfo.text = TranslateDateInfo(timeInterval, PendingApprovalKeys);
 		}
 
@@ -150,7 +150,7 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Views
 		private static string TranslateDateInfo(AbsoluteTimeInterval timeInterval, List<string> keysByTime)
 		{
 			string result;
-			if (timeInterval.Measure == TimeMeasure.None)
+			if (timeInterval.Measure == TimeMeasure.Seconds)
 			{
 				result = Translate(keysByTime[0]);
 			}
@@ -168,7 +168,7 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Views
 			}
 			else
 			{
-				// Thrown for any measure other than none, minutes, hours or days.
+				// Thrown for any measure other than seconds, minutes, hours or days.
 				throw new Exception("Invalid time measure");
 			}
 			return result;
@@ -189,7 +189,7 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Views
 			var opponent = summary.OpponentDetails;
 			// An unassigned opponent is named with the random-opponent label.
 			var opponentName = opponent.Assigned ? opponent.Profile.DisplayName : Translate("TID_button_random_opponent");
-			if (endReason == EndReason.NONE) {
+			if (endReason == EndReason.NORMAL) {
 				translation = win ? Translate("TID_bingo_you_won") : Translate("TID_you_lost");
 			}
 			else if (endReason == EndReason.RESIGNED) {
