@@ -37,7 +37,7 @@ namespace Garvotor.Sylania.Utils
                 var time = watch.ElapsedMilliseconds;
 
                 if (time >= MILISECONDS_TO_CONSIDER_SLOW)
-                    Debug.LogWarning("Time for " + name + ": " + time + "ms");
+                    UnityEngine.Debug.LogWarning("Time for " + name + ": " + time + "ms");
                 if (trackMetric)
                 {
                     var metrics = InfrastructureFactory.Metrics();

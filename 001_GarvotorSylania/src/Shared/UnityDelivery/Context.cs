@@ -1851,7 +1851,6 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             TimeLogger.StartWatch(typeof(T).Name);
             var lazyView = new LazyInit<T>(
                 prefab => UnityEngine.Object.Instantiate(prefab, parent),
-                new PrefabsMapper(),
                 postInstantiate
             );
 

@@ -30,7 +30,6 @@ using Garvotor.Sylania.QuestionDisplayOld.UnityDelivery;
 using Garvotor.Sylania.QuestionReports.UnityDelivery;
 using Garvotor.Sylania.Shared.UnityDelivery.Modals;
 using Garvotor.Sylania.Shared.UnityDelivery.Widgets.Tooltip;
-using Garvotor.Sylania.Shop.Promo.UnityDelivery;
 using Garvotor.Sylania.Shop.UnityDelivery;
 using Garvotor.Sylania.Social.UnityDelivery.Views;
 using Garvotor.Sylania.Social.UnityDelivery;

@@ -1,7 +1,7 @@
 using Garvotor.Sylania.Shared.Infrastructure;
 using Functional.Maybe;
 using UnityEngine;
-using Almenix.Utils;
+using SocialModule.Core.Infraestructure.Utils;
 
 namespace Garvotor.Sylania.Shared.UnityDelivery
 {

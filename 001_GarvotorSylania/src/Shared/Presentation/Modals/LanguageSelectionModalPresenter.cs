@@ -1,13 +1,13 @@
 using System;
-using Garvotor.Sylania.ClassicMode.UnityDelivery.Modals;
+using Garvotor.Sylania.Shared.UnityDelivery.Modals;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.Core.Service;
 using Garvotor.Sylania.Shared.Presentation;
 
-namespace Garvotor.Sylania.ClassicMode.Presentation.Modals
+namespace Garvotor.Sylania.Shared.Presentation.Modals
 {
     /// <summary>
-    /// Lets the player override the classic-mode question language; the choice is saved only on
+    /// Lets the player choose the game language; the choice is saved only on
     /// Accept.
     /// </summary>
     public class LanguageSelectionModalPresenter : Hideable
@@ -34,7 +34,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation.Modals
             // The view must receive the supported languages before the selection, since selecting
             // looks items up by code.
             GetView().SetSupportedLanguages(gameLanguageService.SupportedLanguagesByCode());
-            GetView().SetSelectedLanguage(gameLanguageService.GetForClassicMode());
+            GetView().SetSelectedLanguage(gameLanguageService.GetGameLanguage());
             GetView().Open();
         }
 
@@ -53,7 +53,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation.Modals
         {
             // If nothing was picked since construction, selectedCode is null and that is what gets
             // saved.
-            gameLanguageService.SetClassicModeOverride(selectedCode);
+            gameLanguageService.SetGameLanguage(selectedCode);
             Hide();
             OnClose();
         }
