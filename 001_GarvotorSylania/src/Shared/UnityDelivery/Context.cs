@@ -608,8 +608,7 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             TimeLogger.StopWatch("Presenters 1", false);
             // Its name clashes with the missions namespace, so it stays a qualified local; it is
             // only used by the collections presenter.
-            var missionsMainNavigator = new MainNavigator(navigator,
-                new Garvotor.Sylania.Integration.Missions.MissionApplicationNavigator(navigator));
+            var missionsMainNavigator = new MainNavigator(navigator);
             TimeLogger.StartWatch("Presenters 2");
 
             var livesCounterWidgetFactory =
@@ -1358,7 +1357,7 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             rules.Put(PowerUp.Bomb, new List<PowerUpLockingRule> { new IsBombFeatureDisabled(featuresService) });
             rules.Put(PowerUp.DoubleGuess, new List<PowerUpLockingRule> { new IsDoubleGuessFeatureDisabled(featuresService) });
             rules.Put(PowerUp.ExtraTime, new List<PowerUpLockingRule> { new IsExtraTimeFeatureDisabled(featuresService) });
-            rules.Put(PowerUp.SkipQuestion, new List<PowerUpLockingRule> { new IsSkipQuestionFeatureDisabled(featuresService) });
+            rules.Put(PowerUp.Skip, new List<PowerUpLockingRule> { new IsSkipQuestionFeatureDisabled(featuresService) });
             return rules;
         }
 
@@ -1398,7 +1397,7 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             return new MissionModule(missionWidget, metrics, InfrastructureFactory.UrlResolver(),
                 InfrastructureFactory.HttpGateway(), navigator, backgroundSpinnerLoader, translator, soundPlayer,
                 inventoryGateway, errorSubject, missionNavigator, missionsFeatureChecker, taskToTargetNavigator,
-                tutorialEnded, addTicketsGateway);
+                tutorialEnded, featureChecker.IsMissionEnabled);
         }
 
         static QuestsModule InitQuestsModule(QuestsWidget questsWidget,
@@ -1429,14 +1428,11 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             var tradeDurableDealGateway = new TradeDurableDealInventoryModuleGateway(inventoryService, substractCurrency);
             var hasEnoughCurrencyGateway = new HasEnoughCurrencyInInventoryModuleGateway(hasEnoughCurrency);
             var isFeatureEnabledGateway = new IsFeatureEnabledModuleGateway(featuresService);
-            var playerDetailsGateway = new ShopUnityPlayerDetailsModuleGateway(playerDetails, clock);
-            var offerConfigurationGateway = new ShopOfferConfigurationModuleGateway(appConfigService);
             return new ShopModule(eventLogger, revenueEventLogger, InfrastructureFactory.UrlResolver(),
                 InfrastructureFactory.HttpGateway(), errorSubject, purchaseAccreditationGateway,
                 inventoryCheckerGateway, loaderView, foregroundSpinnerLoaderView, translator, shopFeatureChecker,
                 dealsAddCurrencyGateway, shouldUseStubbedSubscriptions, localPersistence, navigator, clock,
-                tradeDurableDealGateway, hasEnoughCurrencyGateway, isFeatureEnabledGateway, playerDetailsGateway,
-                offerConfigurationGateway);
+                tradeDurableDealGateway, hasEnoughCurrencyGateway, isFeatureEnabledGateway);
         }
 
         static PiggyBankModule InitPiggyBankModule(Garvotor.Sylania.Shared.Core.ActionProvider core, Navigator navigator,

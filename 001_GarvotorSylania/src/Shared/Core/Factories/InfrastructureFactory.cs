@@ -113,7 +113,7 @@ namespace Garvotor.Sylania.Shared.Core.Factories
         private static GameLanguageService gameLanguageService;
         private static MinishopService minishopService;
         private static QuestionWarehouse.Core.Domain.QuestionRepository questionRepository;
-        private static QuestionService questionService;
+        private static QuestionWarehouse.Core.Domain.Services.QuestionService questionService;
         private static BattleRulesService battleRulesService;
         private static Garvotor.Sylania.BattleMode.Core.Domain.Services.BattleAdsService battleAdsService;
         private static BattleRulesRepository battleRulesRepository;
