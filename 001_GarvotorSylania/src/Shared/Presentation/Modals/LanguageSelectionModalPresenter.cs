@@ -7,7 +7,7 @@ using Garvotor.Sylania.Shared.Presentation;
 namespace Garvotor.Sylania.Shared.Presentation.Modals
 {
     /// <summary>
-    /// Lets the player override the classic-mode question language; the choice is saved only on
+    /// Lets the player choose the game language; the choice is saved only on
     /// Accept.
     /// </summary>
     public class LanguageSelectionModalPresenter : Hideable
