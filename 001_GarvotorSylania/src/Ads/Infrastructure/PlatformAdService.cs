@@ -2,6 +2,7 @@ using System;
 using Garvotor.Ads.Framework;
 using Garvotor.Ads.GoogleMobileAds;
 using Garvotor.Ads.IronSource;
+using Garvotor.Sylania.Ads.Core.Domain;
 using Garvotor.Sylania.Ads.Core.Services;
 using Garvotor.Sylania.Ads.Infrastructure.Banners;
 using Garvotor.Sylania.Ads.UnityDelivery;

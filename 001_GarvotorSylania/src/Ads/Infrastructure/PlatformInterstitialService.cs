@@ -98,7 +98,7 @@ namespace Garvotor.Sylania.Ads.Infrastructure
                     observable.OnNext(Unit.Default);
                     observable.OnCompleted();
                 },
-                OnClick = () =>
+                OnLeavingApplication = () =>
                 {
                     adCounterService.TrackInterstitialClick();
                 },

@@ -104,7 +104,7 @@ namespace Garvotor.Sylania.Ads.Infrastructure
                         onCancel();
                     }
                 },
-                OnClick = () =>
+                OnLeavingApplication = () =>
                 {
                     adCounterService.TrackVideoRewardClick();
                 },

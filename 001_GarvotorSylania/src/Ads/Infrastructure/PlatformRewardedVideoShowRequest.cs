@@ -33,7 +33,7 @@ namespace Garvotor.Sylania.Ads.Infrastructure
                 {
                     OnCloseSubject.OnNext(Unit.Default);
                 },
-                OnClick = () =>
+                OnLeavingApplication = () =>
                 {
                     OnClickSubject.OnNext(Unit.Default);
                 },

@@ -21,8 +21,6 @@ using GoogleMobileAds.Api;
 using GoogleMobileAds.Api.Mediation.AppLovin;
 using UniRx;
 using UnityEngine;
-using Garvotor.Ads.Framework.DataProviders;
-using Garvotor.Sylania.Shared.Core.Domain.IoC;
 using PresageLib;
 
 namespace Garvotor.Sylania.Ads.Infrastructure.Factories

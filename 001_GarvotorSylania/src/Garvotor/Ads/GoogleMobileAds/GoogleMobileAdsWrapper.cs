@@ -1,4 +1,6 @@
 using Garvotor.Ads.Formats;
+using Garvotor.Ads.Framework;
+using Garvotor.Ads.Providers;
 using GoogleMobileAds.Api;
 using System;
 using System.Collections.Generic;
@@ -127,7 +129,7 @@ namespace Garvotor.Ads.GoogleMobileAds
             { BannerSize.IABBanner, AdSize.IABBanner},
             { BannerSize.Leaderboard, AdSize.Leaderboard},
             { BannerSize.MediumRectangle, AdSize.MediumRectangle},
-            { BannerSize.SmartBanner, AdSize.SmartBanner},
+            { BannerSize.Smart, AdSize.SmartBanner},
         };
 
         static readonly Dictionary<BannerPosition, AdPosition> bannerPositionMap = new Dictionary<BannerPosition, AdPosition>

@@ -21,7 +21,7 @@ namespace Garvotor.Ads.IronSource
         public IObservable<Unit> OnClose { get { return close; } }
 
         ISubject<Unit> click = new Subject<Unit>();
-        public IObservable<Unit> OnClick { get { return click; } }
+        public IObservable<Unit> OnLeavingApplication { get { return click; } }
 
         ISubject<string> failToShow = new Subject<string>();
         public IObservable<string> OnFailToShow { get { return failToShow; } }

@@ -22,7 +22,7 @@ namespace Garvotor.Ads.IronSource
         public IObservable<Unit> OnClose { get { return close; } }
 
         ISubject<Unit> click = new Subject<Unit>();
-        public IObservable<Unit> OnClick { get { return click; } }
+        public IObservable<Unit> OnLeavingApplication { get { return click; } }
 
         ISubject<Unit> demandOnlyClick = new Subject<Unit>();
         public IObservable<Unit> OnDemandOnlyClick { get { return demandOnlyClick; } }

@@ -54,14 +54,37 @@ namespace Garvotor.Ads.Framework
         /// </summary>
         public void Request(string placementId)
         {
+            Request(placementId, errorEmmiter);
+        }
+
+        /// <summary>
+        /// Request as an observable: emits and completes once the placement's ad has loaded, or
+        /// fails with the error reported for this request (which ErrorEmmiter also receives).
+        /// </summary>
+        public IObservable<Unit> RxRequest(string placementId)
+        {
+            return Observable.Create<Unit>(observer =>
+            {
+                var loaded = Observable.EveryUpdate().Where(_ => Has(placementId)).Take(1).AsUnitObservable().Subscribe(observer);
+                Request(placementId, Observer.Create<Exception>(error =>
+                {
+                    errorEmmiter.OnNext(error);
+                    observer.OnError(error);
+                }));
+                return loaded;
+            });
+        }
+
+        private void Request(string placementId, IObserver<Exception> errors)
+        {
             GetPlacement(placementId).Match(placement =>
             {
                 IAdHandler handler = null;
                 switch (placement.Format)
                 {
-                    case Format.Banner: handler = new BannerHandler(FilterProviders<IBannerProvider>(), errorEmmiter); break;
-                    case Format.Interstitial: handler = new InterstitialHandler(FilterProviders<IInterstitialProvider>(), errorEmmiter); break;
-                    case Format.RewardedVideo: handler = new RewardedVideoHandler(FilterProviders<IRewardedVideoProvider>(), errorEmmiter); break;
+                    case Format.Banner: handler = new BannerHandler(FilterProviders<IBannerProvider>(), errors); break;
+                    case Format.Interstitial: handler = new InterstitialHandler(FilterProviders<IInterstitialProvider>(), errors); break;
+                    case Format.RewardedVideo: handler = new RewardedVideoHandler(FilterProviders<IRewardedVideoProvider>(), errors); break;
                     // Formats without a handler are ignored without reporting an error.
                     default: handler = null; break;
                 }
@@ -79,7 +102,7 @@ namespace Garvotor.Ads.Framework
                     
                 }, () => 
                 {
-                    errorEmmiter.OnNext(MakeNoPlacementConfiguredException(placementId));
+                    errors.OnNext(MakeNoPlacementConfiguredException(placementId));
                 }
             );
         }

@@ -13,6 +13,7 @@ namespace Garvotor.Ads.Framework
             Format format,
             string adUnitId,
             string mediatorId,
+            CustomBannerPosition customBannerPosition = null,
             BannerPosition bannerPosition = BannerPosition.Bottom,
             BannerSize bannerSize = BannerSize.Banner
         )
@@ -23,6 +24,7 @@ namespace Garvotor.Ads.Framework
             // Must match an entry in some provider's SupportedMediators, or requests report a
             // configuration error.
             MediatorId = mediatorId;
+            CustomBannerPosition = customBannerPosition;
             BannerPosition = bannerPosition;
             BannerSize = bannerSize;
         }
@@ -46,6 +48,15 @@ namespace Garvotor.Ads.Framework
         }
 
         public string MediatorId
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// Screen coordinates for a banner; null places it at BannerPosition.
+        /// </summary>
+        public CustomBannerPosition CustomBannerPosition
         {
             get;
             private set;
