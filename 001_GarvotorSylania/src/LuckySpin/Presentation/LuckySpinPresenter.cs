@@ -15,7 +15,6 @@ using Garvotor.Sylania.Shared.UnityDelivery.Widgets.Roulette.Presentation;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Utils;
 using Garvotor.Ads;
-using Garvotor.Ads.Services;
 using Garvotor.Sylania.Ads.Core.Services;
 using Garvotor.Sylania.Inventory.Core.Domain;
 using Garvotor.Translation;

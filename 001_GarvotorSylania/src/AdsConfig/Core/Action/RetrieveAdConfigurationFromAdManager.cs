@@ -103,19 +103,19 @@ namespace Garvotor.Sylania.AdsConfig.Core.Action
         {
             if (spaceType == "banner")
             {
-                return Format.BANNER;
+                return Format.Banner;
             }
             if (spaceType == "interstitial")
             {
-                return Format.INTERSTITIAL;
+                return Format.Interstitial;
             }
             if (spaceType == "rewarded")
             {
-                return Format.REWARDED_VIDEO;
+                return Format.RewardedVideo;
             }
-            // An unknown space type falls back to BANNER, yet IsABanner is false for it, so it
+            // An unknown space type falls back to Banner, yet IsABanner is false for it, so it
             // gets the default banner layout.
-            return Format.BANNER;
+            return Format.Banner;
         }
     }
 }
