@@ -1,5 +1,4 @@
 using System;
-using Garvotor.Sylania.Progress.Core.Presentation.Animations;
 using Garvotor.Sylania.Utils;
 using Garvotor.Sylania.Shared.UnityDelivery;
 using Garvotor.Translation;
