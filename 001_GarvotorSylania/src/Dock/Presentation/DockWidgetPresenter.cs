@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Garvotor.Sylania.Authentication.Core;
 using Garvotor.Sylania.ClassicMode.Core.Actions;
 using Garvotor.Sylania.ClassicMode.Core.Actions.Messages;
-using Garvotor.Sylania.Dock.Core.Actions;
 using Garvotor.Sylania.GamesScreen.Presentation.Services;
 using Garvotor.Sylania.Invitations.Core.Actions;
 using Garvotor.Sylania.Invitations.Core.Domain;

@@ -1,6 +1,8 @@
 using System;
 using Functional.Maybe;
 using Garvotor.Sylania.BattleMode.Core.Actions;
+using Garvotor.Sylania.BattleMode.Core.Domain;
+using Garvotor.Sylania.BattleMode.Infraestructure;
 using Garvotor.Sylania.Invitations.Core.Actions;
 using Garvotor.Sylania.Invitations.Core.Domain;
 using Garvotor.Sylania.Invitations.UnityDelivery;
@@ -85,7 +87,7 @@ namespace Garvotor.Sylania.Invitations.Presentation
             GetView().Close();
             if (invitation.State == InvitationState.ACCEPTED)
             {
-                subscriptions.Add(refreshBattle.Execute()
+                subscriptions.Add(refreshBattle.Execute(BattleMatchMode.FRIENDLY_TEAM_DUEL)
                     .ShowLoading(willyLoader, battle => battle.HasValue
                         ? battleNavigator.NavigateToBattle(battle.Value)
                         : Observable.ReturnUnit())

@@ -1,4 +1,5 @@
 using Garvotor.Sylania.BattleMode.Core.Actions;
+using Garvotor.Sylania.BattleMode.Infraestructure;
 using Garvotor.Sylania.Invitations.Core.Actions;
 using Garvotor.Sylania.Invitations.Core.Domain;
 using Garvotor.Sylania.Invitations.UnityDelivery;
