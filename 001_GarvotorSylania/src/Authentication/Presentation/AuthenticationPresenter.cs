@@ -212,8 +212,8 @@ namespace Garvotor.Sylania.Authentication.Presentation
         {
             loginWithFacebook().Subscribe(result =>
             {
-                // Any result other than LoggedIn leaves the screen as it is.
-                if (result.Result == FacebookLoginResult.LoggedIn)
+                // Any result other than Success leaves the screen as it is.
+                if (result.Result == LoginWithFacebook.Result.Success)
                 {
                     PresentDashboard();
                 }

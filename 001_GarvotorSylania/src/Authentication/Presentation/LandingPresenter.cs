@@ -63,7 +63,7 @@ namespace Garvotor.Sylania.Authentication.Presentation
             loginWithFacebook().ShowLoading(loader).Subscribe(
                 loginWithFacebookResult => 
                 {
-                    if (loginWithFacebookResult.Result == LoginWithFacebookResult.ResultType.SUCCESS)
+                    if (loginWithFacebookResult.Result == LoginWithFacebook.Result.Success)
                     {
                         PresentHome();
                     }

@@ -118,7 +118,7 @@ namespace Garvotor.Sylania.Authentication.Presentation
                 .Execute()
                 .Subscribe(result => 
                 {
-                    if (result.Result == LoginWithFacebookResult.ResultType.SUCCESS)
+                    if (result.Result == LoginWithFacebook.Result.Success)
                     {
                         OnLink();
                     }

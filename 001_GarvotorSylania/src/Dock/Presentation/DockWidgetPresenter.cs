@@ -254,6 +254,17 @@ namespace Garvotor.Sylania.Dock.Presentation {
             subscriptions.Add(subscription);
         }
 
+        /// <summary>
+        /// A pushed friendly team duel asks for an invitation lookup; kept for the presenter's whole
+        /// life, the lookup itself runs only while presented.
+        /// </summary>
+        private void ObservePushedInvitationsInBackground()
+        {
+            pushNotifications
+                .Where(notification => notification.IsFriendlyTeamDuel())
+                .Subscribe(_ => invitationsSubject.OnNext(Unit.Default));
+        }
+
         private void OnBack()
         {
             string title = translator.TranslateByPosition("TID_exit");

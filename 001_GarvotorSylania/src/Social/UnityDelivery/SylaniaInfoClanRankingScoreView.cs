@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Almenix.Presentation.Clans.InfoClan;
 using Almenix.Presentation.MatchRequests;
-using Garvotor.Sylania.Homestead.Core.UnityDelivery;
 using Garvotor.Sylania.Social.Presentation;
 using Garvotor.Sylania.Social.Presentation.Factory;
 using UnityEngine;

@@ -3,6 +3,7 @@ using Garvotor.Sylania.ClassicMode.Shared;
 using Garvotor.Sylania.PowerUps.Core.Domain;
 using Garvotor.Sylania.Questions.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
+using Garvotor.Sylania.Tutorial.Presentation.Events;
 using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.ClassicMode.Core.Actions
@@ -17,6 +18,11 @@ namespace Garvotor.Sylania.ClassicMode.Core.Actions
         private readonly PendingGameRepository pendingGameRepository;
         private readonly PowerUpsUsed powerUpsUsed;
         private readonly ClassicQuestionGuessServiceGateway questionGuessServiceGateway;
+
+        /// <summary>
+        /// Asked by the tutorial whether a tutorial step would be shown now (TutorialPresenter answers).
+        /// </summary>
+        public event System.Func<TutorialEvent, bool> TutorialEnabled = _ => false;
 
         protected Guess()
         {

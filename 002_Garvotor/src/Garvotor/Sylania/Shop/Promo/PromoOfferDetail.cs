@@ -8,5 +8,7 @@ namespace Garvotor.Sylania.Shop.Promo
         bool HasSeenTheStarterPack();
 
         void SetStarterPopupSeen();
+
+        void Reset();
     }
 }
