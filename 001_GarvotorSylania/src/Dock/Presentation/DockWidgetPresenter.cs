@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Garvotor.Sylania.Authentication.Core;
 using Garvotor.Sylania.ClassicMode.Core.Actions;
 using Garvotor.Sylania.ClassicMode.Core.Actions.Messages;
-using Garvotor.Sylania.Dock.Core.Actions;
 using Garvotor.Sylania.GamesScreen.Presentation.Services;
 using Garvotor.Sylania.Invitations.Core.Actions;
 using Garvotor.Sylania.Invitations.Core.Domain;
@@ -253,6 +252,17 @@ namespace Garvotor.Sylania.Dock.Presentation {
                 .Subscribe();
 
             subscriptions.Add(subscription);
+        }
+
+        /// <summary>
+        /// A pushed friendly team duel asks for an invitation lookup; kept for the presenter's whole
+        /// life, the lookup itself runs only while presented.
+        /// </summary>
+        private void ObservePushedInvitationsInBackground()
+        {
+            pushNotifications
+                .Where(notification => notification.IsFriendlyTeamDuel())
+                .Subscribe(_ => invitationsSubject.OnNext(Unit.Default));
         }
 
         private void OnBack()
