@@ -6,6 +6,9 @@ using Garvotor.Sylania.AppSettings.Core;
 using Garvotor.Sylania.AppSettings.Core.Domain;
 using Garvotor.Sylania.AppSettings.Core.Domain.Services;
 using Garvotor.Sylania.AppSettings.Core.Infrastructure;
+using Garvotor.Sylania.ClassicMode.Core.Actions.Messages;
+using Garvotor.Sylania.ClassicMode.Core.Domain;
+using Garvotor.Sylania.Integration.PowerUps;
 using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.Inventory.Core.Actions.Messages;
 using Garvotor.Sylania.Inventory.Core.Domain;
@@ -14,9 +17,11 @@ using Garvotor.Sylania.PowerUps;
 using Garvotor.Sylania.PowerUps.Actions;
 using Garvotor.Sylania.PowerUps.Core.Domain;
 using Garvotor.Sylania.PowerUps.Payment;
+using Garvotor.Sylania.QuestionDisplayOld.UnityDelivery;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Infrastructure;
+using Garvotor.Sylania.Shared.Presentation.Widgets;
 using Tests.Accounts;
 using UniRx;
 using UnityEngine;
@@ -80,6 +85,21 @@ namespace Tests.ClassicMode
             Assert.Equal(20, inventory.Get(Currency.Gold));
             Assert.Equal(new[] { PowerUp.Skip, PowerUp.Skip }, powerUpsUsed.Get());
             Assert.Equal(new[] { Currency.Skips, Currency.Gold }, consumables.Take().Select(used => used.Currency));
+        }
+
+        [Fact]
+        public void AfterABombTheClassicQuestionsPowerUpBarOffersNoOtherPowerUp()
+        {
+            var view = UnityEngine.Object.Instantiate(Resources.Load<UnityQuestionView>("Prefabs/QuestionScreen"));
+            var bar = new PowerUpsWidgetPresenterFactory(new CurrencyPowerUpInventoryModuleGateway(inventory), powerUpService)
+                .Create(view.GetPowerUpsWidgetView());
+            var state = ClassicQuestionState.Default(default(QuestionGroup));
+
+            state.BombAnswers(new BombedAnswers(AnswerOrdinal.First, AnswerOrdinal.Fourth));
+            bar.Refresh(state.PowerUps);
+
+            Assert.All(new[] { "bombButton", "doubleGuessButton", "skipButton" }, name => Assert.False(
+                view.GetComponentsInChildren<UnityEngine.UI.Button>(true).First(button => button.name == name).interactable));
         }
 
         public void Dispose()

@@ -34,6 +34,11 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Widgets
 
         public event Action<AnswerOrdinal> OnGuess = delegate { };
 
+        private void Awake()
+        {
+            AnswerButtons();
+        }
+
         public void Setup(SoundPlayer soundPlayer)
         {
             this.soundPlayer = soundPlayer;

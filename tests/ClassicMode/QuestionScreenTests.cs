@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+using Garvotor.Sylania.QuestionDisplayOld.UnityDelivery;
+using Garvotor.Sylania.Shared.Core;
+using Garvotor.Sylania.Shared.UnityDelivery;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using AnswerState = Garvotor.Sylania.Questions.Core.Domain.AnswerState;
+
+namespace Tests.ClassicMode
+{
+    public class QuestionScreenTests
+    {
+        private readonly UnityQuestionView view;
+
+        public QuestionScreenTests()
+        {
+            FrameLoop.Reset();
+            view = Object.Instantiate(Resources.Load<UnityQuestionView>("Prefabs/QuestionScreen"));
+            view.Setup(new SoundPlayer(1, new SoundEffectsEmmiter()));
+        }
+
+        [Fact]
+        public void ATappedAnswerIsGuessedByItsPlaceAndAWrongAnswerTakesNoMoreTaps()
+        {
+            var guesses = new List<AnswerOrdinal>();
+            view.OnGuess += guesses.Add;
+            view.Show();
+
+            Tap("thirdAnswer");
+            view.SetAnswersStates(new Dictionary<AnswerOrdinal, AnswerState> { { AnswerOrdinal.Third, AnswerState.Incorrect } });
+            Tap("thirdAnswer");
+            Tap("secondAnswer");
+
+            Assert.Equal(new[] { AnswerOrdinal.Third, AnswerOrdinal.Second }, guesses);
+        }
+
+        private void Tap(string answer)
+        {
+            Find<Button>(answer).OnPointerClick(null);
+        }
+
+        private T Find<T>(string name) where T : Component
+        {
+            return view.GetComponentsInChildren<T>(true).First(component => component.name == name);
+        }
+    }
+}
