@@ -30,12 +30,12 @@ namespace Garvotor.Sylania.Test.Contract.ClassicMode.Infrastructure
 
         public IObservable<GameInMyTurn> Game(string language = Language)
         {
-            return api.CreateGame(language);
+            return api.CreateGame(language, false);
         }
 
         public IObservable<GameInMyTurn> GameAgainstOpponent(string language = Language, long opponentId = 4)
         {
-            return api.CreateGameAgainstOpponent(language, opponentId);
+            return api.CreateGameAgainstOpponent(language, opponentId, false);
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Garvotor.Sylania.Test.Contract.ClassicMode.Infrastructure
                 };
                 var consumablesUsed = new List<ConsumableUsed>();
                 var questionRate = QuestionRate.Neutral;
-                gameAdvanced = api.GuessAndGetNextStep(gameId, guesses, consumablesUsed, questionRate, stepType);
+                gameAdvanced = api.GuessAndGetNextStep(gameId, guesses, consumablesUsed, questionRate, stepType, false);
             });
             return gameAdvanced;
         }
