@@ -266,7 +266,7 @@ namespace Garvotor.Sylania.BattleMode.Presentation
                 amountToPay => tryToUseAnotherChance.Execute(amountToPay, currentGame.BattleMatchMode);
             return goldAnotherChanceGateway
                 .ShowGoldAnotherChancePopup(GetAnotherChancePlacement(currentGame.BattleMatchMode), tryToUseAnotherChanceFunc, PresentShop)
-                .SelectMany(result => result == BattleAnotherChanceResult.SUCCESS ? UseAnotherChance() : Lose());
+                .SelectMany(result => result == BattleAnotherChanceResult.Used ? UseAnotherChance() : Lose());
         }
 
         private IObservable<Unit> UseAnotherChance()
@@ -375,13 +375,13 @@ namespace Garvotor.Sylania.BattleMode.Presentation
         {
             var isFriendlyTeamDuel = BattleMatchMode.FRIENDLY_TEAM_DUEL == battleMatchMode;
             return isFriendlyTeamDuel ?
-                Metrics.Placement.BATTLE_ANOTHER_CHANCE_FRIENDLY :
-                Metrics.Placement.BATTLE_ANOTHER_CHANCE;
+                Metrics.Placement.BattleFriendlyMode :
+                Metrics.Placement.BattleMode;
         }
 
         private GameMode GetGameMode()
         {
-            return currentGame.IsFriendlyTeamDuel() ? GameMode.GT_BATTLE : GameMode.BATTLE;
+            return currentGame.IsFriendlyTeamDuel() ? GameMode.BATTLE_FRIENDLY : GameMode.BATTLE;
         }
 
         private void ThrowNoQuestionsFoundError()

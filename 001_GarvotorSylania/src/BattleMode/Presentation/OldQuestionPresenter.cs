@@ -388,7 +388,7 @@ namespace Garvotor.Sylania.BattleMode.Presentation
         {
             Func<int, bool> tryToUseAnotherChanceFunc = amountToPay => tryToUseAnotherChance.Execute(amountToPay, currentGame.BattleMatchMode);
             return goldAnotherChanceGateway.ShowGoldAnotherChancePopup(GetAnotherChancePlacement(currentGame.BattleMatchMode), tryToUseAnotherChanceFunc, () => PresentShop().Subscribe(), false)
-                .SelectMany(result => result == BattleAnotherChanceResult.RequestNewQuestion
+                .SelectMany(result => result == BattleAnotherChanceResult.Used
                     ? UseAnotherChance()
                     : Lose());
         }
@@ -584,12 +584,12 @@ namespace Garvotor.Sylania.BattleMode.Presentation
         static Metrics.Placement GetAnotherChancePlacement(BattleMatchMode battleMatchMode)
         {
             var isFriendlyTeamDuel = BattleMatchMode.FRIENDLY_TEAM_DUEL == battleMatchMode;
-            return isFriendlyTeamDuel ? Metrics.Placement.SharedFriendlyBattleGame : Metrics.Placement.BattleGame;
+            return isFriendlyTeamDuel ? Metrics.Placement.BattleFriendlyMode : Metrics.Placement.BattleMode;
         }
 
         GameMode GetGameMode()
         {
-            return currentGame.IsFriendlyTeamDuel() ? GameMode.FriendlyTeamDuel : GameMode.Battle;
+            return currentGame.IsFriendlyTeamDuel() ? GameMode.BATTLE_FRIENDLY : GameMode.BATTLE;
         }
 
         void ThrowNoQuestionsFoundError()

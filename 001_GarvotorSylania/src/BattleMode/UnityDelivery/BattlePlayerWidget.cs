@@ -68,7 +68,7 @@ namespace Garvotor.Sylania.BattleMode.UnityDelivery
             waitingObject.SetActive(true);
             eloContainer.SetActive(false);
             playerName.text = translator.Translate("TID_waiting");
-            avatar.ShowUnassigned(GameMode.COMPETENCE);
+            avatar.ShowUnassigned(GameMode.BATTLE);
             UpdatePlayerChances(playerChances, "-");
         }
 

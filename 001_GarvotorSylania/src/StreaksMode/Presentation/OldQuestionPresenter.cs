@@ -160,7 +160,7 @@ namespace Garvotor.Sylania.StreaksMode.Presentation
             // Question state is rebuilt for every question, so bombs, double guesses and marked
             // answers never carry over to the next one.
             questionState = QuestionState.Default();
-            view.FillQuestionData(question, SecondsToAnswer, GameMode.Streaks);
+            view.FillQuestionData(question, SecondsToAnswer, GameMode.STREAKS);
             view.ShowStreakProgress(getCurrentStreak.Invoke(),
                 getCurrentGoal.Invoke());
 

@@ -57,8 +57,8 @@ namespace Garvotor.Sylania.StreaksMode.Presentation
             metrics = theMetrics;
 
             // Both actions are wrapped so the loader shows while each request is in flight.
-            startGame = () => Loader.ShowLoading(startAction.Execute(), loader);
-            getChallenge = () => Loader.ShowLoading(getChallengeAction.Execute(), loader);
+            startGame = () => startAction.Execute().ShowLoading(loader);
+            getChallenge = () => getChallengeAction.Execute().ShowLoading(loader);
             
             stageWidgets = view.GetStages();
 

@@ -161,8 +161,8 @@ namespace Garvotor.Sylania.StreaksMode.Presentation
         private void ShowQuestion(Question question, bool allowPowerups = true)
         {
             newQuestionEmitter.OnNext(allowPowerups
-                ? NewQuestion.WithPowerups(question, GameMode.Streaks)
-                : NewQuestion.WithoutPowerups(question, GameMode.Streaks));
+                ? NewQuestion.WithPowerups(question, GameMode.STREAKS)
+                : NewQuestion.WithoutPowerups(question, GameMode.STREAKS));
             // Each question restarts the countdown at SecondsToAnswer, including after a skip or
             // another chance.
             startTimerEmitter.OnNext(SecondsToAnswer);

@@ -47,7 +47,7 @@ namespace Garvotor.Sylania.BattleMode.Core.Actions {
 
         private void SubstractGold(int amount, BattleMatchMode battleMatchMode) {
             // Any mode other than friendly team duel is booked as a quick match purchase.
-            var substractedAt = battleMatchMode == BattleMatchMode.FRIENDLY_TEAM_DUEL ? SubstractedAt.FRIENDLY_TEAM_ANOTHER_CHANCE : SubstractedAt.QUICK_MATCH_ANOTHER_CHANCE;
+            var substractedAt = battleMatchMode == BattleMatchMode.FRIENDLY_TEAM_DUEL ? SubstractedAt.BattleFriendlyMode : SubstractedAt.BattleMode;
 
             substractCurrency.Execute(Currency.Gold, amount, SubstractReason.AnotherChance, substractedAt);
             // After the gold is subtracted, the same amount is added to the consumables repository

@@ -4,7 +4,6 @@ using Garvotor.Sylania.BattleMode.Presentation.BattleCategory;
 using Garvotor.Sylania.BattleMode.Presentation.BattleContent;
 using Garvotor.Sylania.BattleMode.Presentation.ResignFriendlyBattle;
 using Garvotor.Sylania.BattleMode.Presentation.Widget;
-using Garvotor.Sylania.PowerUps.Presentation.PowerUpPurchase;
 using Garvotor.Sylania.QuestionDisplay.Infrastructure.Providers;
 using UniRx;
 

@@ -51,7 +51,7 @@ namespace Garvotor.Sylania.BattleMode.Presentation.Widget
       this.widget = widget;
       this.battleEloRatingGateway = battleEloRatingGateway;
 
-      this.startBattle = isTutorial => Loader.ShowLoading(startBattle.Execute(isTutorial), spinnerLoader);
+      this.startBattle = isTutorial => startBattle.Execute(isTutorial).ShowLoading(spinnerLoader);
       hasEnoughLives = inventoryGateway.HasEnoughLives;
 
       subscriptions = parentSubscriptions;

@@ -138,12 +138,12 @@ namespace Garvotor.Sylania.BattleMode.UnityDelivery.BattleCategory
         
         private void HidelAllCategories()
         {
-            Hide(Category.RELIGION);
-            Hide(Category.ENTERTAINMENT);
-            Hide(Category.GEOGRAPHY);
-            Hide(Category.HISTORY);
-            Hide(Category.SCIENCE);
-            Hide(Category.SPORTS);
+            Hide(Category.Arts);
+            Hide(Category.Entertainment);
+            Hide(Category.Geography);
+            Hide(Category.History);
+            Hide(Category.Science);
+            Hide(Category.Sports);
         }
 
         /// <summary>
@@ -153,12 +153,12 @@ namespace Garvotor.Sylania.BattleMode.UnityDelivery.BattleCategory
         private CategoryProperty GetByCategory(Category category)
         {
             CategoryProperty property = null;
-            if (category.Equals(Category.RELIGION)) property = arts;   
-            if (category.Equals(Category.SPORTS)) property = sports;   
-            if (category.Equals(Category.SCIENCE)) property = science;   
-            if (category.Equals(Category.HISTORY)) property = history;   
-            if (category.Equals(Category.GEOGRAPHY)) property = geography;   
-            if (category.Equals(Category.ENTERTAINMENT)) property = entertainment;   
+            if (category.Equals(Category.Arts)) property = arts;   
+            if (category.Equals(Category.Sports)) property = sports;   
+            if (category.Equals(Category.Science)) property = science;   
+            if (category.Equals(Category.History)) property = history;   
+            if (category.Equals(Category.Geography)) property = geography;   
+            if (category.Equals(Category.Entertainment)) property = entertainment;   
             return property;
         }
 

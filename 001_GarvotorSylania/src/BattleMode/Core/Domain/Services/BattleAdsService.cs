@@ -104,13 +104,13 @@ namespace Garvotor.Sylania.BattleMode.Core.Domain.Services
         {
             switch (battleMatchMode)
             {
-                case BattleMatchMode.REGULAR:
+                case BattleMatchMode.DUEL:
                     return battleInterstitialGateway;
                 case BattleMatchMode.FRIENDLY_TEAM_DUEL:
                     return friendlyBattleInterstitialGateway;
             }
 
-            // Any mode other than REGULAR or FRIENDLY_TEAM_DUEL throws, in Request as well as
+            // Any mode other than DUEL or FRIENDLY_TEAM_DUEL throws, in Request as well as
             // Show.
             throw new ArgumentOutOfRangeException(battleMatchMode.ToString());
         }
