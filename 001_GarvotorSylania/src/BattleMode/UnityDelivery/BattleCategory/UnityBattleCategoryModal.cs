@@ -10,6 +10,7 @@ using Garvotor.Sylania.Minishop.UnityDelivery;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Presentation;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
+using Garvotor.Sylania.Shared.UnityDelivery.Translation;
 using Garvotor.Translation;
 using Garvotor.UnityTranslationClient;
 using Functional;
