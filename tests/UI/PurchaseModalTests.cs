@@ -1,32 +1,43 @@
 using System;
 using System.Collections.Generic;
 using Garvotor.Collections;
+using Garvotor.Sylania.Loader.Infraestructure;
+using Garvotor.Sylania.Loader.UnityDelivery;
+using Garvotor.Sylania.Shared.Presentation;
+using Garvotor.Sylania.Shared.Presentation.Navigation;
+using Garvotor.Sylania.Shared.UnityDelivery;
+using Garvotor.Sylania.Shop.Infrastructure.Provider;
 using Garvotor.Sylania.Shop.Presentation;
-using Garvotor.Sylania.Shop.Presentation.Modal;
 using Garvotor.Translation;
 using Player;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.UI
 {
     /// <summary>
-    /// The purchase modal as the shop shows it: the presenter fills the widget, and a touch on its OK button,
-    /// sent through the UI stand-in's pointer events, reaches the action the presenter was given.
+    /// The purchase modal as the shop shows it: the shop navigator opens it over the screen, its presenter fills
+    /// it, and a touch on its OK button, sent through the UI stand-in's pointer events, reaches the action the
+    /// navigator was given.
     /// </summary>
     public class PurchaseModalTests
     {
-        private const string OkButtonPath = "Canvas/PurchaseModal(Clone)/okButton";
+        private const string ModalPath = "Canvas/PurchaseModal(Clone)";
+        private const string OkButtonPath = ModalPath + "/okButton";
 
-        private readonly PurchaseModalWidget widget;
-        private readonly PurchaseModalPresenter presenter;
+        private readonly ShopNavigator shopNavigator;
 
         public PurchaseModalTests()
         {
             FrameLoop.Reset();
             var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
-            widget = UnityEngine.Object.Instantiate(Resources.Load<PurchaseModalWidget>("Prefabs/PurchaseModal"), canvas.transform);
-            presenter = new PurchaseModalPresenter(widget, new KeyTranslator());
+            var spinner = UnityEngine.Object.Instantiate(
+                Resources.Load<ForegroundSpinnerLoaderView>("ForegroundSpinnerLoaderView"), canvas.transform);
+            ShopConfigurationProvider.SetTranslator(new KeyTranslator());
+            var navigator = new Navigator(new ModuleLoader(spinner), canvas.transform, new Prefabs());
+            navigator.HideableContext = new ConstructionHideableContext(new List<Hideable>());
+            shopNavigator = new ShopNavigator(navigator);
         }
 
         [Fact]
@@ -35,13 +46,13 @@ namespace Tests.UI
             var confirmed = 0;
             Assert.Null(ScreenCommands.Find(OkButtonPath));
 
-            presenter.PresentPurchaseConfirmed(() => confirmed++);
+            shopNavigator.OnPurchaseSuccessful(() => confirmed++);
 
             Assert.Contains(OkButtonPath + " [button]", ScreenCommands.Describe());
-            Assert.Contains("Canvas/PurchaseModal(Clone)/text \"TID_purchase_successful\"", ScreenCommands.Describe());
+            Assert.Contains(ModalPath + "/text \"TID_purchase_successful\"", ScreenCommands.Describe());
             Assert.NotNull(ScreenCommands.Touch(OkButtonPath));
             Assert.Equal(1, confirmed);
-            Assert.False(widget.gameObject.activeSelf);
+            Assert.Null(ScreenCommands.Find(ModalPath));
             Assert.Null(ScreenCommands.Touch(OkButtonPath));
             Assert.Equal(1, confirmed);
         }
@@ -50,14 +61,27 @@ namespace Tests.UI
         public void OkButtonTakesNoTouchWhileNotInteractable()
         {
             var confirmed = 0;
-            presenter.PresentPurchaseConfirmed(() => confirmed++);
+            shopNavigator.OnPurchaseSuccessful(() => confirmed++);
             var okButton = ScreenCommands.Find(OkButtonPath).GetComponent<UnityEngine.UI.Button>();
             okButton.interactable = false;
 
             ScreenCommands.Touch(OkButtonPath);
 
             Assert.Equal(0, confirmed);
-            Assert.True(widget.gameObject.activeSelf);
+            Assert.NotNull(ScreenCommands.Find(ModalPath));
+        }
+
+        /// <summary>Every view is made from the placeholder prefab the engine stand-in gives for its name.</summary>
+        private sealed class Prefabs : IPrefabsMapper
+        {
+            public string GetName<T>() where T : class
+            {
+                return "Prefabs/PurchaseModal";
+            }
+
+            public void RegisterPrefabs(Map<Type, string> values)
+            {
+            }
         }
 
         /// <summary>A translator that answers each key with itself, so the test reads which text was asked for.</summary>

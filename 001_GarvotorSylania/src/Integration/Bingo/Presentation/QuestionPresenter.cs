@@ -9,6 +9,7 @@ using Garvotor.Sylania.QuestionDisplayOld.Presentation;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Presentation;
+using Garvotor.Sylania.Shared.Presentation.Widgets;
 using Garvotor.Sylania.Shared.UnityDelivery.Widgets;
 using Garvotor.Utilities.Rx;
 using UniRx;

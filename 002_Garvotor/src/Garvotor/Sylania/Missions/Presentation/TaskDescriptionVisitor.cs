@@ -4,6 +4,7 @@ using Garvotor.Translation;
 using System;
 using System.Collections.Generic;
 using Garvotor.Collections;
+using Functional.Maybe;
 
 namespace Garvotor.Sylania.Missions.Presentation
 {

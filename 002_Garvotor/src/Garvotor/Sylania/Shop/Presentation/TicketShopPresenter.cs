@@ -82,16 +82,15 @@ namespace Garvotor.Sylania.Shop.Presentation
 
         private void ShowResultPurchasePopup(BuyProductResult buyProductResult)
         {
-            // The view closes after the popup whatever the outcome.
-            navigator.OnPurchaseCompleted(buyProductResult, () => 
-                {
-                    ticketShopView.Hide();
-                    if (buyProductResult.GetStatus() == BuyProductStatus.SUCCESS) {
-                        onPurchaseSucceed();
-                    }
-                }, 
-                ShopLocation.Events
-            );
+            // A success closes the view once its popup is dismissed, a failure closes it at once
+            // behind the error popup, and a cancel shows nothing.
+            if (buyProductResult.GetStatus() == BuyProductStatus.SUCCESS)
+                navigator.OnPurchaseSuccessful(() => { ticketShopView.Hide(); onPurchaseSucceed(); });
+            else if (buyProductResult.GetStatus() == BuyProductStatus.FAIL)
+            {
+                ticketShopView.Hide();
+                navigator.OnPurchaseError(buyProductResult.GetStatus().ToString());
+            }
         }
 
         private void StartLoader() {
@@ -109,7 +108,8 @@ namespace Garvotor.Sylania.Shop.Presentation
         private void LogPurchaseResult(string productId, BuyProductResult buyProductResult)
         {
             retrieveProduct.Execute(productId)
-                .Subscribe(product => shopMetrics.ShopPurchaseProduct(shopLocation, product.Skin, buyProductResult.GetAnalytics()));
+                .Subscribe(product => shopMetrics.ShopPurchaseProduct(product.Id, product.Skin, product.IsFeatured, shopLocation,
+                    buyProductResult.GetStatus() == BuyProductStatus.SUCCESS, "", buyProductResult.GetAnalytics()));
         }
     }
 }

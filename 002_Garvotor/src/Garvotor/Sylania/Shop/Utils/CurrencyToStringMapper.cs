@@ -10,7 +10,7 @@ namespace Garvotor.Sylania.Shop.Utils
     /// </summary>
     internal static class CurrencyToStringMapper
     {
-        private static readonly Map<Currency, string> currencyMap = Map.Of<Currency, string>(
+        private static readonly Map<Currency, string> currencyMap = Garvotor.Collections.Map.Of<Currency, string>(
             Entry.Create(Currency.Gold, "gold"),
             Entry.Create(Currency.Lives, "live"),
             Entry.Create(Currency.Bombs, "bomb"),

@@ -6,6 +6,7 @@ using Garvotor.Sylania.Missions.Core.Actions;
 using Garvotor.Sylania.Missions.Shared;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Utilities.Rx;
+using Functional.Maybe;
 using UniRx;
 
 namespace Garvotor.Sylania.Missions.Presentation.Widget

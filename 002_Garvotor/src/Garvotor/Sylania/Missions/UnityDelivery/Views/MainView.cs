@@ -82,7 +82,7 @@ namespace Garvotor.Sylania.Missions.UnityDelivery.Views
         {
             switch (header)
             {
-                case HeaderState.InRunning:
+                case HeaderState.Timer:
                     timeLabel.gameObject.SetActive(true);
                     headerLabel.gameObject.SetActive(false);
                     titleLabel.gameObject.SetActive(true);

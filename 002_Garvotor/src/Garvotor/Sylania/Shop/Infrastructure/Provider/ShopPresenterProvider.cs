@@ -1,4 +1,5 @@
 using Garvotor.Sylania.Shop.Presentation;
+using Garvotor.Sylania.Shop.Presentation.Modal;
 using Garvotor.Sylania.Shop.UnityDelivery;
 using UnityEngine;
 
