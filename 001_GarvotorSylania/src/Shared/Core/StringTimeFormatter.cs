@@ -35,6 +35,14 @@ namespace Garvotor.Sylania.Shared.Core
         }
 
         /// <summary>
+        /// Whole seconds shown as Format shows them: days from one day up, the clock below.
+        /// </summary>
+        public static string GetSmartFormat(int totalSeconds)
+        {
+            return Format(totalSeconds);
+        }
+
+        /// <summary>
         /// This uses only the Hours, Minutes and Seconds components. For example, 3725 s gives
         /// "01:02:05", or "02:05" when hideHoursIfZero is set.
         /// </summary>
