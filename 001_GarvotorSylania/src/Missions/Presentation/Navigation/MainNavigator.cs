@@ -1,4 +1,4 @@
-using Garvotor.Sylania.Missions.Shared;
+using Garvotor.Sylania.Home.Presentation;
 using Garvotor.Sylania.Missions.UnityDelivery.Modals;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
 using UniRx;
@@ -6,22 +6,20 @@ using UniRx;
 namespace Garvotor.Sylania.Missions.Presentation.Navigation
 {
     /// <summary>
-    /// Sends the missions screen back out of the module; the parameterless constructor leaves the
-    /// navigator unset, so only the public one yields a usable instance.
+    /// Sends the missions screen back to home; the parameterless constructor leaves the navigator
+    /// unset, so only the public one yields a usable instance.
     /// </summary>
     public class MainNavigator
     {
         private readonly Navigator navigator;
-        private readonly MissionNavigatorGateway navigatorGateway;
 
         protected MainNavigator()
         {
         }
 
-        public MainNavigator(Navigator navigator, MissionNavigatorGateway navigatorGateway)
+        public MainNavigator(Navigator navigator)
         {
             this.navigator = navigator;
-            this.navigatorGateway = navigatorGateway;
         }
 
         public virtual void OnGoBack()
@@ -30,7 +28,7 @@ namespace Garvotor.Sylania.Missions.Presentation.Navigation
         }
 
         /// <summary>
-        /// Shows the win popup and leaves the module when the player closes it.
+        /// Shows the win popup and goes home when the player closes it.
         /// </summary>
         public virtual void OnWin()
         {
@@ -39,7 +37,8 @@ namespace Garvotor.Sylania.Missions.Presentation.Navigation
 
         private void GoToHome()
         {
-            navigatorGateway.ExitModule();
+            // Navigate is lazy, so without Subscribe the home screen would never be presented.
+            navigator.Navigate<HomePresenter>(presenter => presenter.Present()).Subscribe();
         }
     }
 

@@ -37,9 +37,8 @@ namespace Garvotor.Sylania.Missions.Infrastructure.Provider
         private static MainPresenter CreateMainPresenter(MainView view)
         {
             var navigator = MissionConfigurationProvider.ProvideNavigator();
-            // Wraps the shared navigator together with the mission navigator gateway, and is
-            // rebuilt for each presenter.
-            var missionNavigator = new MainNavigator(navigator, MissionConfigurationProvider.ProvideNavigatorGateway());
+            // Wraps the shared navigator, and is rebuilt for each presenter.
+            var missionNavigator = new MainNavigator(navigator);
             var presenter = new MainPresenter(
                 view,
                 missionNavigator,
