@@ -6,7 +6,7 @@ using UniRx;
 namespace Garvotor.Sylania.Integration.Missions
 {
     /// <summary>
-    /// Leaving the missions screen goes back home.
+    /// Leaving the missions module goes back home.
     /// </summary>
     public class MissionApplicationNavigator : MissionNavigatorGateway
     {

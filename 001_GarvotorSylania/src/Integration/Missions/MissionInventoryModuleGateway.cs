@@ -4,7 +4,7 @@ using Garvotor.Sylania.Missions.Shared;
 namespace Garvotor.Sylania.Integration.Missions
 {
     /// <summary>
-    /// Puts the crowns a mission task gives into the player's inventory.
+    /// The crowns a mission grants go into the player's inventory.
     /// </summary>
     public class MissionInventoryModuleGateway : MissionInventoryGateway
     {

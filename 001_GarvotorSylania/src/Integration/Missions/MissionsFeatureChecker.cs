@@ -5,8 +5,7 @@ using Garvotor.Sylania.Shared.Core.Service;
 namespace Garvotor.Sylania.Integration.Missions
 {
     /// <summary>
-    /// The missions flow the app configuration switches on. The quests checker Context passes is
-    /// not needed for it.
+    /// Missions follow the new flow while its remote switch is on.
     /// </summary>
     public class MissionsFeatureChecker : MissionsFeatureCheckerGateway
     {

@@ -12,9 +12,8 @@ using Garvotor.Sylania.Shared.Presentation.Navigation;
 namespace Garvotor.Sylania.Integration.Missions
 {
     /// <summary>
-    /// A mission task's "go" button: the new game popup to play the task's game, or the
-    /// out-of-lives popup when the player has no life to start one. The navigator, loader, metrics
-    /// and lucky spin navigator Context passes are not needed for these.
+    /// A task's "go" button: every game mode target opens the new game popup, or the out-of-lives
+    /// popup when the player has no life to start a game; a task without a target does nothing.
     /// </summary>
     public class TaskToTargetNavigator : TaskToTargetNavigatorGateway
     {

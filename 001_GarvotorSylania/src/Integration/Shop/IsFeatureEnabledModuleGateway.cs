@@ -1,12 +1,11 @@
 using Garvotor.Sylania.Inventory.Core.Domain;
 using Garvotor.Sylania.Shop.Core.Shared;
-using ShopCurrency = Garvotor.Sylania.Shop.Domain.Currency;
+using Currency = Garvotor.Sylania.Shop.Domain.Currency;
 
 namespace Garvotor.Sylania.Integration.Shop
 {
     /// <summary>
-    /// A deal's reward can be offered when the inventory has its power-up switched on; gold, lives
-    /// and crowns have no switch.
+    /// A shop currency is enabled unless it is a power-up whose feature is switched off.
     /// </summary>
     public class IsFeatureEnabledModuleGateway : IsFeatureEnabledGateway
     {
@@ -17,17 +16,17 @@ namespace Garvotor.Sylania.Integration.Shop
             this.featuresService = featuresService;
         }
 
-        public bool Execute(ShopCurrency currency)
+        public bool Execute(Currency currency)
         {
             switch (currency)
             {
-                case ShopCurrency.Bombs:
+                case Currency.Bombs:
                     return featuresService.IsBombEnabled();
-                case ShopCurrency.DoubleGuesses:
-                    return featuresService.IsDoubleGuessEnabled();
-                case ShopCurrency.Skips:
+                case Currency.Skips:
                     return featuresService.IsSkipQuestionEnabled();
-                case ShopCurrency.ExtraTimes:
+                case Currency.DoubleGuesses:
+                    return featuresService.IsDoubleGuessEnabled();
+                case Currency.ExtraTimes:
                     return featuresService.IsExtraTimeEnabled();
                 default:
                     return true;
