@@ -1,16 +1,16 @@
-using Garvotor.Sylania.Shared.Core.Factories;
 using Garvotor.Sylania.Shop.Core.Shared;
 
 namespace Garvotor.Sylania.Integration.Shop
 {
     /// <summary>
-    /// The shop uses stubbed subscriptions while the debug menu's toggle says so.
+    /// The stubbed shop passes every purchase with a made-up receipt, so the program never uses it:
+    /// purchases and subscriptions always go through the store, which decides whether they are paid.
     /// </summary>
     public class ShopShouldUseStubbedSubscriptions : ShouldUseStubbedSubscriptions
     {
         public bool Execute()
         {
-            return InfrastructureFactory.DebugToggles().ShouldUseStubbedSubscriptions();
+            return false;
         }
     }
 }

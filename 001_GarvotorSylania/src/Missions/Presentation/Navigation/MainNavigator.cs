@@ -1,4 +1,5 @@
 using Garvotor.Sylania.Home.Presentation;
+using Garvotor.Sylania.Missions.UnityDelivery.Modals;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
 using UniRx;
 
@@ -26,10 +27,28 @@ namespace Garvotor.Sylania.Missions.Presentation.Navigation
             GoToHome();
         }
 
+        /// <summary>
+        /// Shows the win popup and goes home when the player closes it.
+        /// </summary>
+        public virtual void OnWin()
+        {
+            navigator.NavigatePopUp<MissionWinModal>(new WinViewBundle()).Subscribe(_ => GoToHome());
+        }
+
         private void GoToHome()
         {
             // Navigate is lazy, so without Subscribe the home screen would never be presented.
             navigator.Navigate<HomePresenter>(presenter => presenter.Present()).Subscribe();
+        }
+    }
+
+    /// <summary>
+    /// The win popup needs no data.
+    /// </summary>
+    public class WinViewBundle : ViewBundle<MissionWinModal>
+    {
+        public void Apply(MissionWinModal view)
+        {
         }
     }
 }
