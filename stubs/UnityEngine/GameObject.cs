@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> ComponentList = new List<Component>();
         private readonly Transform ownTransform;
-        private bool active = true;
+        private bool activeSelfValue = true;
         internal bool inScene;
 
         public GameObject() : this("New Game Object")
@@ -51,14 +51,14 @@ namespace UnityEngine
 
         public bool activeSelf
         {
-            get { return active; }
+            get { return activeSelfValue; }
         }
 
         public bool activeInHierarchy
         {
             get
             {
-                if (!active || isDestroyed)
+                if (!activeSelfValue || isDestroyed)
                 {
                     return false;
                 }
@@ -74,17 +74,17 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (active == value)
+            if (activeSelfValue == value)
             {
                 return;
             }
-            active = value;
+            activeSelfValue = value;
             RefreshHierarchy();
         }
 
         internal void SetActiveQuietly(bool value)
         {
-            active = value;
+            activeSelfValue = value;
         }
 
         /// <summary>Brings every behaviour below this object up to date with its active state (Awake, OnEnable, OnDisable).</summary>

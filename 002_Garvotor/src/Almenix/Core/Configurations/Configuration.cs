@@ -17,6 +17,13 @@ namespace Almenix.Core.Configurations
         public static bool HideRankingSubtitle { get; set; }
 
         /// <summary>
+        /// Resource names of the score prefabs the host may set; Nothing keeps the built-in ones.
+        /// </summary>
+        public static Maybe<string> ClanRankingItemScore { get; set; }
+        public static Maybe<string> InfoClanHeaderScore { get; set; }
+        public static Maybe<string> InfoClanItemScore { get; set; }
+
+        /// <summary>
         /// These are mutable static fields, so the host may change them before the clan screens
         /// open.
         /// </summary>

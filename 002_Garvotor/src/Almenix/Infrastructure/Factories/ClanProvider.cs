@@ -9,16 +9,10 @@ using Almenix.Core.Domain.Countries;
 using Almenix.Core.Domain.FeatureToggles;
 using Almenix.Core.Infrastructure.Clans;
 using Almenix.Core.Infrastructure.Connection;
-using Almenix.Core.Infrastructure.Countries;
-using Almenix.Core.Infrastructure.Localizations;
 using Almenix.Core.Infrastructure.Utils;
 using Almenix.Core.Processors;
 using Almenix.Core.Processors.Clans;
 using Almenix.Infrastructure.Countries;
-using Almenix.Infrastructure.Log;
-using Almenix.Infrastructure.NewConnection.Thread;
-using Almenix.Infrastructure.Sources;
-using Almenix.Infrastructure.UserDetails;
 using Almenix.Presentation.Clans;
 using Almenix.Presentation.Clans.Actions;
 using Almenix.Presentation.Clans.Actions.Profiles;
@@ -28,7 +22,6 @@ using Commons.Infrastucture.GeoIpLocation;
 using Almenix.Core.Infrastructure.Emblems;
 using Garvotor.I18n;
 using Garvotor.Utils;
-using Garvotor.Xplatform.Sources;
 using Functional.Maybe;
 using System.Collections.Generic;
 using UniRx;
@@ -368,7 +361,7 @@ namespace Almenix.Infrastructure.Factories
         {
             // Only the bound Execute delegate is cached. The GetOtheClanMembers instance behind it
             // lives as long as the delegate does.
-            return Provider.GetOrInstanciate<System.Func<IObservable<string[]>>>(() => new GetOtheClanMembers(ProvideHasLocalClan(), ProvideGetLocalClan()).Execute);
+            return Provider.GetOrInstanciate<System.Func<IObservable<string[]>>>(() => new GetOtheClanMembers(ProvideHasLocalClan(), ProvideGetLocalClan()).Execute());
         }
 
         public static IObservable<string> ProvideInviteUserObservable()

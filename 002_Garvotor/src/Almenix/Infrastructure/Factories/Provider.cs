@@ -43,7 +43,7 @@ namespace Almenix.Infrastructure.Factories
             return default(T);
         }
 
-        public static void Set<T>(object singletonObj, string id = null)
+        public static void Set<T>(T singletonObj, string id = null)
         {
             string callerTypeFullName = typeof(T).FullName;
             if (id != null)
@@ -54,7 +54,7 @@ namespace Almenix.Infrastructure.Factories
             instances[callerTypeFullName] = singletonObj;
         }
 
-        public static T GetOrInstanciate<T>(Func<object> instanciator, string id = null)
+        public static T GetOrInstanciate<T>(Func<T> instanciator, string id = null)
         {
             string callerTypeFullName = typeof(T).FullName;
             if (id != null)
@@ -74,7 +74,7 @@ namespace Almenix.Infrastructure.Factories
             return Instanciate<T>(instanciator, callerTypeFullName);
         }
         
-        public static T Instanciate<T>(Func<object> instanciator, string id)
+        public static T Instanciate<T>(Func<T> instanciator, string id)
         {
             // Stores before casting, so a wrong-typed factory result stays in the registry even
             // though the cast throws.

@@ -18,6 +18,7 @@ using Almenix.Utils;
 using Garvotor.I18n;
 using Functional.Maybe;
 using UniRx;
+using static SocialModule.Core.Infraestructure.Utils.StringExtensions;
 
 namespace Almenix.Presentation.Clans {
     /// <summary>

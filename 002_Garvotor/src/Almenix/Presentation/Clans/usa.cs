@@ -19,6 +19,7 @@ using Almenix.Infrastructure.Factories;
 using Garvotor.I18n;
 using Functional.Maybe;
 using UniRx;
+using static SocialModule.Core.Infraestructure.Utils.StringExtensions;
 
 namespace Almenix.Presentation.Clans
 {

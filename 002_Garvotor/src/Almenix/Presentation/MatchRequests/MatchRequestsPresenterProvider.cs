@@ -27,10 +27,10 @@ namespace Almenix.Presentation.MatchRequests
         public static AsyncMatchWidgetPresenter ProvidePresenter(AsyncMatchWidgetView widgetView)
         {
             return new AsyncMatchWidgetPresenter(
-                widgetView: widgetView,
+                view: widgetView,
                 createAsyncMatch: AsyncMatchProvider.ProvideCreateAsyncMatch(),
-                analyticsSubject: ClanProvider.ProvideClanAnalyticsEventSubject(),
-                asyncMatchObservable: AsyncMatchProvider.ProvideAsyncMatchObservable());
+                analyticsObserver: ClanProvider.ProvideClanAnalyticsEventSubject(),
+                asyncMatchRequestCreatedObservable: AsyncMatchProvider.ProvideAsyncMatchObservable());
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using Almenix.Core.Actions.Clans;
 using Almenix.Core.Infrastructure;
 using Almenix.Utils;
 using UniRx;
+using static SocialModule.Core.Infraestructure.Utils.StringExtensions;
 
 namespace Almenix.Core.Actions.Clans
 {

@@ -60,6 +60,24 @@ namespace Almenix.Core.Domain.Clans
             return Members.Count;
         }
 
+        public int MembersAmount
+        {
+            get { return GetMemberAmount(); }
+        }
+
+        public Maybe<long> GetScore()
+        {
+            return Score.ToMaybe();
+        }
+
+        /// <summary>
+        /// This version of the clan keeps a single score, so there is no secondary one.
+        /// </summary>
+        public Maybe<long> GetSecondaryScore()
+        {
+            return Maybe<long>.Nothing;
+        }
+
         /// <summary>
         /// This returns false when the member is missing, as IsLeader does. It calls
         /// memberId.Equals, so a null memberId throws.

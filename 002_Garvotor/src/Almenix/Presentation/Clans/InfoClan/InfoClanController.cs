@@ -21,6 +21,8 @@ using static Functional.Maybe.MaybeReturns;
 using static Functional.Maybe.MaybeSideEffects;
 using static UniRx.Observable;
 using static UniRx.UnityUIComponentExtensions;
+using static SocialModule.Core.Infraestructure.Utils.StringExtensions;
+using StringExtensions = SocialModule.Core.Infraestructure.Utils.StringExtensions;
 
 namespace Almenix.Presentation.Clans.InfoClan {
     /// <summary>

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using Chat.ContextMenu.View;
 using Almenix.Core.Domain.Clans;
 using Clans.Items;
 using Almenix.Presentation.Clans.Models;
-using Almenix.Presentation.Clans.InfoClan.View;
 using UniRx;
 using UnityEngine;
 

@@ -8,6 +8,7 @@ using Commons.UI;
 using Functional.Maybe;
 using UnityEngine;
 using UnityEngine.UI;
+using static SocialModule.Core.Infraestructure.Utils.StringExtensions;
 
 namespace Almenix.Presentation.Clans.Members
 {

@@ -1,4 +1,4 @@
-using AyncMatchs.Presentation;
+using Almenix.Presentation.MatchRequests;
 using Almenix.Presentation.Clans.MyClan;
 using UnityEngine;
 

@@ -18,6 +18,7 @@ using Garvotor.I18n;
 using Functional.Maybe;
 using UniRx;
 using ClanItemViewModel = Almenix.Presentation.Clans.Models.ClanItemViewModel;
+using static SocialModule.Core.Infraestructure.Utils.StringExtensions;
 
 namespace Almenix.Presentation.Clans.SearchClans
 {
