@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Commons.UI
 {
@@ -15,8 +16,18 @@ namespace Commons.UI
         public event Action<int> OnCycleNext = delegate { };
         public event Action<int> OnCyclePrevious = delegate { };
 
+        public ScrollRect RecyclerScroll;
+
         private int size;
         private int firstShown;
+
+        /// <summary>
+        /// Index of the item the first tile shows.
+        /// </summary>
+        public int FirstIndex
+        {
+            get { return firstShown; }
+        }
 
         public List<T> Configure<T>()
         {
@@ -36,6 +47,18 @@ namespace Commons.UI
         public void ResetScrollPosition()
         {
             firstShown = 0;
+        }
+
+        /// <summary>
+        /// Draws the tile at tileIndex above its siblings (so its context menu is not covered).
+        /// </summary>
+        public void SendToFront(int tileIndex)
+        {
+            var content = RecyclerScroll != null && RecyclerScroll.content != null ? RecyclerScroll.content : transform;
+            if (tileIndex >= 0 && tileIndex < content.childCount)
+            {
+                content.GetChild(tileIndex).SetAsLastSibling();
+            }
         }
     }
 }
