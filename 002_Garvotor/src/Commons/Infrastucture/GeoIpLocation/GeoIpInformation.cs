@@ -1,12 +1,15 @@
 namespace Commons.Infrastucture.GeoIpLocation
 {
-    /// <summary>
-    /// The country a geo-IP lookup found.
-    /// </summary>
     public class GeoIpInformation
     {
-        public string CountryCode { get; set; }
+        public GeoIpInformation(string countryCode, string countryName)
+        {
+            CountryCode = countryCode;
+            CountryName = countryName;
+        }
 
-        public string CountryName { get; set; }
+        public string CountryCode { get; private set; }
+
+        public string CountryName { get; private set; }
     }
 }
