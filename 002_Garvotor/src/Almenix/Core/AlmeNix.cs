@@ -11,6 +11,7 @@ using Almenix.Core.Infrastructure.Clans;
 using Almenix.Core.Infrastructure.Connection;
 using Almenix.Core.Infrastructure.Utils;
 using Almenix.Infrastructure.Factories;
+using Almenix.Presentation.Clans;
 using Almenix.Presentation.Clans.Dto;
 using Almenix.Presentation.Navigations;
 using Almenix.Presentation.Services;
@@ -282,6 +283,47 @@ namespace Almenix.Core
         public static void EnableUserProfileNavigation()
         {
             ProvideFeatureToggle().Enable("user-profile-navigation");
+        }
+
+        /// <summary>
+        /// Static forms of the builder settings, for a host that configures AlmeNix before its
+        /// Init: the async match is applied by Init, like AsyncMatch(asyncMatch).
+        /// </summary>
+        public static void SetAsyncMatch(AsyncMatch asyncMatch)
+        {
+            Instance().asyncMatch = asyncMatch.ToMaybe();
+        }
+
+        public static void SetRequestOnlineMembersInterval(long milliseconds)
+        {
+            ClanProvider.SetRequestOnlineMembersIntervalInMilliseconds(milliseconds);
+        }
+
+        public static void EnableOnlineMembers()
+        {
+            ProvideFeatureToggle().Enable("online-members");
+        }
+
+        public static void SetClanPrefabProvider(ClanPrefabProvider clanPrefabProvider)
+        {
+            Provider.Set(clanPrefabProvider);
+        }
+
+        /// <summary>
+        /// The item joins the member context menu next to the built-in ones.
+        /// </summary>
+        public static void AddMemberContextMenuItem(MemberContextMenuItem item)
+        {
+            ClanProvider.ProvideMemberContextMenuItems().Add(item);
+        }
+
+        /// <summary>
+        /// Asks to confirm and expels the member, as the built-in expel item does. This version
+        /// keeps no use for the second value the host passes.
+        /// </summary>
+        public static void ExpelClanUser(Member member, long value)
+        {
+            ClanProvider.ProvideTryToExpelClanUser().Execute(member);
         }
 
         public static IObservable<Sprite> GetClanEmblem()

@@ -208,7 +208,7 @@ namespace Almenix.Infrastructure.Factories
             return Provider.GetOrInstanciate(() => new DispatchOpenProfileNotification(UserProvider.ProvideUserInfoEventSubject(), ProvideClanRepository()));
         }
 
-        private static TryToExpelClanUser ProvideTryToExpelClanUser()
+        public static TryToExpelClanUser ProvideTryToExpelClanUser()
         {
             return Provider.GetOrInstanciate(() => new TryToExpelClanUser(ProvideNavigator(), ProvideI18nTexts(), ProvideExpelClanUser(), 
             ProvideClanAnalyticsEventSubject(), ProvideGetClanById(), ProvideClanSubject(), ProvideClanRepository()));
@@ -352,6 +352,20 @@ namespace Almenix.Infrastructure.Factories
             return Provider.GetOrInstanciate(() => new SaveUserClan(ProvideClanRepository()));
         }
 
+        /// <summary>
+        /// How often the online members of the clan are asked for; the host may set it, otherwise
+        /// the connection provider's default holds.
+        /// </summary>
+        public static void SetRequestOnlineMembersIntervalInMilliseconds(long milliseconds)
+        {
+            Provider.Set<object>(milliseconds, RequestOnlineMembersIntervalID);
+        }
+
+        public static long ProvideRequestOnlineMembersIntervalInMilliseconds()
+        {
+            return (long) Provider.GetOrInstanciate<object>(() => Configuration.STATUS_REFRESH_TIME, RequestOnlineMembersIntervalID);
+        }
+
         public static FeatureToggle ProvideFeatureToggle()
         {
             return Provider.GetOrInstanciate(()=> new FeatureToggle());
@@ -437,5 +451,6 @@ namespace Almenix.Infrastructure.Factories
         /// ProvideInviteUserSubject reads it.
         /// </summary>
         private static string InviteUserSubjectID = "inviteUserSubjectID";
+        private const string RequestOnlineMembersIntervalID = "RequestOnlineMembersIntervalKey";
     }
 }

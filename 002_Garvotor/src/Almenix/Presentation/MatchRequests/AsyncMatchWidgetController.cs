@@ -42,6 +42,21 @@ namespace Almenix.Presentation.MatchRequests
             presenter.OnBindInvolvedUsers(requestBy, userId);
         }
 
+        /// <summary>
+        /// The score tiles bind with the async match feature's state: off, the button stays hidden.
+        /// </summary>
+        public void Bind(string requestBy, string userId, bool enableAsyncMatch)
+        {
+            if (enableAsyncMatch)
+            {
+                Bind(requestBy, userId);
+            }
+            else
+            {
+                HideChallengeButton();
+            }
+        }
+
         private void OnDestroy()
         {
             disposable.Dispose();
