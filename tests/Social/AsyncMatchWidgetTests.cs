@@ -6,6 +6,7 @@ using Almenix.Core.Domain.Clans;
 using Almenix.Core.Domain.Clans.Events;
 using Almenix.Core.Domain.Countries;
 using Almenix.Core.Domain.MatchRequests.Events;
+using Almenix.Core.Infrastructure.Clans;
 using Almenix.Core.Infrastructure.Emblems;
 using Almenix.Infrastructure.Factories;
 using Almenix.Presentation.MatchRequests;
@@ -26,8 +27,9 @@ namespace Tests.Social
         {
             FrameLoop.Reset();
             UserConfigurations.LoggedUserId = "me";
-            var clans = ClanProvider.ProvideClanRepository();
-            clans.Remove();
+            // The player's clan in memory (ClanProvider keeps it in PlayerPrefs, which ClanTests use).
+            var clans = new InMemoryUserClanRepository();
+            Provider.Set<UserClanRepository>(clans);
             clans.Put(new Clan { Id = "c1", Members = new List<Member>(), Emblem = new InMemoryEmblemService().First(),
                 Location = new Country("es", "TID_country_es") }).Subscribe();
             var matches = new List<AsyncMatchCreatedEvent>();
@@ -45,7 +47,6 @@ namespace Tests.Social
             var match = Assert.Single(matches);
             Assert.Equal(new[] { "c1", "me", "mate" }, new[] { match.ClanId, match.RequestBy, match.Target });
             Assert.Equal("async_match_result", ((ClanAnalyticsEvent)analytics.Single()).Name);
-            clans.Remove();
         }
     }
 }
