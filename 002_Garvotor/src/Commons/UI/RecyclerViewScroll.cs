@@ -20,6 +20,7 @@ namespace Commons.UI
 
         private int size;
         private int firstShown;
+        private List<Component> shownTiles = new List<Component>();
 
         /// <summary>
         /// Index of the item the first tile shows.
@@ -36,6 +37,7 @@ namespace Commons.UI
             {
                 tile.Initialize();
             }
+            shownTiles = tiles.OfType<Component>().ToList();
             return tiles;
         }
 
@@ -50,14 +52,14 @@ namespace Commons.UI
         }
 
         /// <summary>
-        /// Draws the tile at tileIndex above its siblings (so its context menu is not covered).
+        /// Draws the tile shown at tileIndex (counted from the top) above its siblings, so its
+        /// context menu is not covered.
         /// </summary>
         public void SendToFront(int tileIndex)
         {
-            var content = RecyclerScroll != null && RecyclerScroll.content != null ? RecyclerScroll.content : transform;
-            if (tileIndex >= 0 && tileIndex < content.childCount)
+            if (tileIndex >= 0 && tileIndex < shownTiles.Count)
             {
-                content.GetChild(tileIndex).SetAsLastSibling();
+                shownTiles[tileIndex].transform.SetAsLastSibling();
             }
         }
     }
