@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Commons.UI
 {
@@ -15,8 +16,19 @@ namespace Commons.UI
         public event Action<int> OnCycleNext = delegate { };
         public event Action<int> OnCyclePrevious = delegate { };
 
+        public ScrollRect RecyclerScroll;
+
         private int size;
         private int firstShown;
+        private List<Component> shownTiles = new List<Component>();
+
+        /// <summary>
+        /// Index of the item the first tile shows.
+        /// </summary>
+        public int FirstIndex
+        {
+            get { return firstShown; }
+        }
 
         public List<T> Configure<T>()
         {
@@ -25,6 +37,7 @@ namespace Commons.UI
             {
                 tile.Initialize();
             }
+            shownTiles = tiles.OfType<Component>().ToList();
             return tiles;
         }
 
@@ -36,6 +49,18 @@ namespace Commons.UI
         public void ResetScrollPosition()
         {
             firstShown = 0;
+        }
+
+        /// <summary>
+        /// Draws the tile shown at tileIndex (counted from the top) above its siblings, so its
+        /// context menu is not covered.
+        /// </summary>
+        public void SendToFront(int tileIndex)
+        {
+            if (tileIndex >= 0 && tileIndex < shownTiles.Count)
+            {
+                shownTiles[tileIndex].transform.SetAsLastSibling();
+            }
         }
     }
 }
