@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UsersRanking.Widget;
+using RecyclerViewScroll = Commons.UI.RecyclerViewScroll;
 using UsersRanking.Presentation;
 
 /// <summary>

@@ -9,7 +9,6 @@ using Quadevel.Core.Infrastructure.XMPP.Queue;
 using UnityEngine.Assertions;
 using Quadevel.Core.Domain;
 using Quadevel.Core.Utils.Collections;
-using Quadevel.Core.Domain.Daemon;
 
 namespace SocialModule.Core.Domain.Chat
 {

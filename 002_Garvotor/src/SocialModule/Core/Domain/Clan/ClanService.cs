@@ -1,6 +1,5 @@
 using System;
 using Quadevel.Core.Domain;
-using Quadevel.Presentation.Actions.Notifications;
 using UnityEngine;
 using UniRx;
 using System.Collections.Generic;
@@ -14,9 +13,7 @@ using SocialModule.Core.Domain.MatchRequests;
 using Almenix.Core.Domain.MatchRequests.Events;
 using Quadevel.Core.Utils;
 using Almenix.Core.Domain.Clans;
-using Almenix.Presentation.Clans.View;
 using Quadevel.Core.Domain.Events;
-using Almenix.Presentation.Views.Popups;
 using System.Collections;
 using Quadevel.Core.Domain.Contacts;
 

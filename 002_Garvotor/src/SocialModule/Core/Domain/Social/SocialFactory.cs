@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Almenix.Core.Domain.Clans;
-using Almenix.Core.Domain.Clans.Analytics;
 using Almenix.Infrastructure.Factories;
 using Quadevel.Core.Domain;
 using Quadevel.Presentation.Conversations.Model;
-using Quadevel.Presentation.PrivateChat.Actions;
 using Quadevel.Presentation.SocialModule;
 using Garvotor.I18n;
 using Garvotor.Platform.WebSockets;
@@ -30,9 +28,7 @@ using SocialModule.Core.Processors.Connection;
 using SocialModule.Presentation.UX;
 using SocialModule.Presentation.UX.Actions;
 using UniRx;
-using Almenix.Core.Domain.Clans.Builders;
 using SocialModule.Core.Domain.Events;
-using SocialModule.Core.Infraestructure.Social;
 using SocialModule.Presentation;
 using UsersRanking.Infrastructure.Services;
 

@@ -1,5 +1,5 @@
 using Quadevel.Core.Infrastructure.Events;
-using Garvotor.Utils.Log;
+using static Garvotor.Utils.Log;
 using SocialModule.Core.Infraestructure.Clan;
 
 namespace SocialModule.Core.Infraestructure.Chat

@@ -6,6 +6,7 @@ using ItemRequests.Core.Domain;
 using ItemRequests.Core.Events;
 using ItemRequests.Presentation.Model;
 using SocialModule.Core.Domain.Events;
+using AnalyticsEvent = SocialModule.Core.Domain.Events.AnalyticsEvent;
 using SocialModule.Core.Domain.ItemRequests;
 using SocialModule.Core.Domain.Social;
 using UnityEngine;

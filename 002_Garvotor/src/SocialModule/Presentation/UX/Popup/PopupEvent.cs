@@ -1,0 +1,8 @@
+namespace SocialModule.Presentation.UX.Popup
+{
+    public enum PopupEvent
+    {
+        Accept,
+        Close
+    }
+}

@@ -1,0 +1,7 @@
+namespace SocialModule.Presentation.UX
+{
+    public enum UxScreen
+    {
+        SearchClanScreen
+    }
+}
