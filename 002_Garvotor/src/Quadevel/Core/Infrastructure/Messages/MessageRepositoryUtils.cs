@@ -26,7 +26,7 @@ namespace Quadevel.Core.Infrastructure.Messages
         {
             return m2.GetDate().CompareTo(m1.GetDate());
         }
-        public static int CreatedAtLessThan(ChatItem m1, ChatItem m2)
+        public static int CreatedAtLessThan(this ChatItem m1, ChatItem m2)
         {
             // Ascending by date, the reverse of CreatedAtGreaterThan.
             return m1.GetDate().CompareTo(m2.GetDate());

@@ -1,6 +1,6 @@
 using System;
 using Quadevel.Core.Domain.Events;
-using Recyclers.Domain.Models;
+using Quadevel.Presentation.Chat.Model;
 
 namespace Quadevel.Presentation.Chat.Factories
 {

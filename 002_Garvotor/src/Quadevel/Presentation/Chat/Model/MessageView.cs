@@ -71,7 +71,7 @@ namespace Quadevel.Presentation.Chat.Model
 
         public string UserName { get; private set; }
 
-        public string OldId { get; private set; }
+        public string OldId { get; set; }
 
         public bool IsHeader { get; private set; }
 

@@ -1,7 +1,7 @@
 using System;
 using Functional.Maybe;
 using Quadevel;
-using Quadevel.Core.Configurations;
+using ChatConfiguration = Quadevel.Core.Configurations.Configuration;
 using Quadevel.Core.Domain.Messages;
 using Quadevel.Presentation.Actions.Profiles;
 using Quadevel.Presentation.Conversations.Model;
@@ -94,7 +94,7 @@ namespace SocialModule.Core.Infraestructure.Chat
         /// </summary>
         public IObservable<int> ObserveClanMessagesUpdates()
         {
-            return Configuration.PinnedConversationId
+            return ChatConfiguration.PinnedConversationId
                 .Select(QuadeVel.ObserveConversationBadge)
                 .OrElse(Observable.Empty<int>());
         }

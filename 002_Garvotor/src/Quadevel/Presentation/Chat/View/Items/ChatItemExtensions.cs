@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Quadevel.Core;
 using Quadevel.Presentation.Chat.Model;
 
 namespace Quadevel.Presentation.Chat.View.Items
