@@ -31,7 +31,7 @@ namespace UsersRanking.Presentation {
     }
 
     public class RankingItemViewModel {
-        public RankingItemViewModel(RankingItem item) {
+        public RankingItemViewModel(Core.Domain.RankingItem item) {
             Title = item.Title;
             SubTitle = item.SubTitle;
             PrimaryScore = item.PrimaryScore;
