@@ -140,8 +140,8 @@ namespace SocialModule.Core.Infraestructure.ItemRequest
             // Wraps each module event in AnalyticsEvent, then upcasts to the SocialModule domain
             // type that the interface exposes.
             return itemRequestModule.ObserveItemRequestAnalyticsEvents()
-                .Select(analyticsEvent => new AnalyticsEvent(analyticsEvent))
-                .Select<AnalyticsEvent, SocialModule.Core.Domain.Events.AnalyticsEvent>(analyticEvent => analyticEvent);
+                .Select(analyticsEvent => new ItemRequestSocialAnalyticsEvent(analyticsEvent))
+                .Select<ItemRequestSocialAnalyticsEvent, SocialModule.Core.Domain.Events.AnalyticsEvent>(analyticEvent => analyticEvent);
         }
     }
 }
