@@ -16,18 +16,5 @@ namespace Quadevel.Presentation.Utils
             var max = other.InverseTransformPoint(corners[2]);
             return new Rect(min.x, min.y, max.x - min.x, max.y - min.y);
         }
-
-        /// <summary>
-        /// Anchors the object to its parent's top edge, as wide as the parent.
-        /// </summary>
-        public static void StretchTop(this GameObject gameObject)
-        {
-            var rectTransform = gameObject.GetComponent<RectTransform>();
-            rectTransform.anchorMin = new Vector2(0, 1);
-            rectTransform.anchorMax = new Vector2(1, 1);
-            rectTransform.pivot = new Vector2(0.5f, 1);
-            rectTransform.offsetMin = new Vector2(0, rectTransform.offsetMin.y);
-            rectTransform.offsetMax = new Vector2(0, rectTransform.offsetMax.y);
-        }
     }
 }
