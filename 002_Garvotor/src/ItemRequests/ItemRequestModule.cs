@@ -129,8 +129,18 @@ namespace ItemRequests
         /// </summary>
         public IObservable<ContributionEvent> ObserveContributionsToClaimAsContributor()
         {
-            return ItemRequestProvider.ProvideGetContributionsToClaimAsContributor().Execute().SelectMany(e =>
+            return ItemRequestProvider.ProvideGetContributionsToClaimAsContributor().Execute()
+                .Where(_ => Configuration.ContributionRewardEnabled).SelectMany(e =>
                 ItemRequestProvider.ProvideSetButtonPositionToContributionEvent().Execute(e));
+        }
+
+        /// <summary>
+        /// Contributors are rewarded for their contributions: from now on those contributions are
+        /// given to claim.
+        /// </summary>
+        public void EnableContributionReward()
+        {
+            Configuration.ContributionRewardEnabled = true;
         }
 
         public IObservable<ItemRequestView> ObserveItemRequestToClaim()

@@ -20,5 +20,7 @@ namespace ItemRequests.Core
         public static ItemRequestSpriteService ItemRequestSpriteService;
 
         public static List<ItemResources> ItemResourcesList;
+
+        public static bool ContributionRewardEnabled;
     }
 }
