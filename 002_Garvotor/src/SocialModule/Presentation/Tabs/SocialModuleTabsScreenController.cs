@@ -38,7 +38,7 @@ namespace SocialModule.Presentation.Tabs
                 socialService.OnItemRequestVisible);
             clanTab.onClick.AddListener(() => ShowClanView("tab"));
             chatTab.onClick.AddListener(() => ShowChatView("tab"));
-            itemRequestTab.onClick.AddListener(() => Show(itemRequest, itemRequestContent, socialService.OnItemRequestInvisible, "tab"));
+            itemRequestTab.onClick.AddListener(ShowItemRequestView);
             tabsChanges = SocialFactory.ProvideSocialModuleTabsChangeObservable().Subscribe(OnTabsChange);
             current = clan;
             clanContent.gameObject.SetActive(true);
