@@ -23,14 +23,14 @@ public class IronSource
         get { return agent; }
     }
 
+    /// <summary>Starts loading a rewarded video unless one is available (a second init, as after a restart).</summary>
     public void init(string appKey)
     {
-        if (initialized)
-        {
-            return;
-        }
         initialized = true;
-        FrameLoop.Post(() => SetRewardedVideoAvailable(true));
+        if (!rewardedVideoAvailable)
+        {
+            FrameLoop.Post(() => SetRewardedVideoAvailable(true));
+        }
     }
 
     public void loadInterstitial()
