@@ -7,6 +7,8 @@ using UnityEngine.UI;
 using Button = UnityEngine.UI.Button;
 using Toggle = UnityEngine.UI.Toggle;
 
+using Garvotor.Sylania.DevelopmentTools.DebugMenu.UnityView;
+
 namespace Garvotor.Sylania.DevelopmentTools.DebugMenu.Pages
 {
     /// <summary>

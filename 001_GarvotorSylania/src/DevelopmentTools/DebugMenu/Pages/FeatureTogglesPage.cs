@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
+using Garvotor.Sylania.DevelopmentTools.DebugMenu.UnityView;
+
 namespace Garvotor.Sylania.DevelopmentTools.DebugMenu.Pages
 {
     /// <summary>
