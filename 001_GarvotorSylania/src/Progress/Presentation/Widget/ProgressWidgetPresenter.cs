@@ -85,7 +85,7 @@ namespace Garvotor.Sylania.Progress.Presentation.Widget
             // starts on a later tick, once the inventory is up to date.
             inventorySubscription.DoOnFinish(() => subscriptions.Add(
                 Observable.Timer(TimeSpan.Zero, scheduler)
-                    .SelectMany(_ => retrieveUserProgress.Execute().First())
+                    .SelectMany(_ => retrieveUserProgress.Execute().Take(1))
                     .SelectMany(progress => Update(progress))
                     .DefaultIfEmpty(new Result(Status.STAGE_NOT_UNLOCKED))
                     .Subscribe(view.FinishUpdate)));
