@@ -608,8 +608,7 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             TimeLogger.StopWatch("Presenters 1", false);
             // Its name clashes with the missions namespace, so it stays a qualified local; it is
             // only used by the collections presenter.
-            var missionsMainNavigator = new MainNavigator(navigator,
-                new Garvotor.Sylania.Integration.Missions.MissionApplicationNavigator(navigator));
+            var missionsMainNavigator = new MainNavigator(navigator);
             TimeLogger.StartWatch("Presenters 2");
 
             var livesCounterWidgetFactory =
