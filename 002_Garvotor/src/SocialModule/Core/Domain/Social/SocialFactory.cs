@@ -229,6 +229,16 @@ namespace SocialModule.Core.Domain.Social
             return Provider.GetOrInstanciate<PlayerRankingGlobalService>(() => new PlayerRankingGlobalService(ProvideWebSocketMessageService(), ProvideUsersRankingConnectionService()));
         }
 
+        /// <summary>
+        /// The players' ranking the ranking module shows, by location, over the global and local
+        /// services.
+        /// </summary>
+        public static UsersRanking.Core.Domain.RankingService ProvidePlayerRankingService()
+        {
+            return Provider.GetOrInstanciate<PlayerRankingByLocationService>(() =>
+                new PlayerRankingByLocationService(ProvidePlayerRankingGlobalService(), ProvidePlayerRankingLocalService()));
+        }
+
         public static RankingService ProvidePlayerRankingLocalService()
         {
             return Provider.GetOrInstanciate<PlayerRankingLocalService>(() => new PlayerRankingLocalService(ProvideWebSocketMessageService(), ProvideUsersRankingConnectionService()));
