@@ -63,9 +63,13 @@ namespace SocialModule.Presentation
             return this;
         }
 
+        /// <summary>
+        /// The social server's host; the connection's address is made from it as a WebSocket
+        /// address (SocialService adds the port and the features).
+        /// </summary>
         public SocialModule ClanEndpoint(string clanEndpoint)
         {
-            Configurations.ClanServer = clanEndpoint;
+            Configurations.ClanServer = "ws://" + clanEndpoint;
             return this;
         }
 
