@@ -16,6 +16,7 @@ using Garvotor.Sylania.Loader.Presentation;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Presentation;
+using static Garvotor.Sylania.Shared.Infrastructure.Metrics;
 using Garvotor.Sylania.Shared.UnityDelivery.Widgets.Scroll;
 using Garvotor.Utilities.Rx;
 using Functional.Maybe;
