@@ -271,7 +271,6 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             var inventoryService = InventoryServicesProvider.ProvideInventoryService();
 
             var addCurrency = InventoryActionProvider.ProvideAddCurrency();
-            var substractCurrency = InventoryActionProvider.ProvideSubstractCurrency();
             var hasEnoughCurrency = InventoryActionProvider.ProvideHasEnoughCurrency();
             var errorSubject = SharedServicesProvider.ProvideErrorPublisher();
             var playerDetails = InfrastructureFactory.PlayerDetails();
@@ -313,6 +312,7 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             // built. Its synchronizeLives field is only filled near the end of Start, once the
             // actions it needs exist.
             InventoryServicesProvider.SetLivesRefillService(livesRefillService);
+            var substractCurrency = InventoryActionProvider.ProvideSubstractCurrency();
             yield return IncreaseLoadProgress();
             
             var teamsAuthenticator = new SocialModuleAuthenticator();
