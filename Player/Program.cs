@@ -37,6 +37,19 @@ namespace Player
             return 0;
         }
 
+        /// <summary>The scene's banner detector sits on the canvas (Context reads it there), its internet checker beside the Context.</summary>
+        public const string BannerDetectorTypeName = "Garvotor.Sylania.Ads.UnityDelivery.BannerShowerDetector";
+        public const string InternetCheckerTypeName = "Garvotor.Sylania.Social.UnityDelivery.InternetChecker";
+
+        private static void AddSceneComponent(GameObject holder, Type contextType, string typeName)
+        {
+            var type = contextType.Assembly.GetType(typeName);
+            if (type != null)
+            {
+                holder.AddComponent(type);
+            }
+        }
+
         /// <summary>
         /// The main scene: a Canvas, and the Context with its serialized canvas field set before it wakes. The other
         /// scripts the scene hands the Context (its serialized fields of component types) stand under it, blank.
@@ -46,6 +59,8 @@ namespace Player
             var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
             var contextObject = new GameObject("Context");
             contextObject.SetActive(false);
+            AddSceneComponent(canvas.gameObject, contextType, BannerDetectorTypeName);
+            AddSceneComponent(contextObject, contextType, InternetCheckerTypeName);
             var context = contextObject.AddComponent(contextType);
             contextType.GetField("canvas", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(context, canvas);
             foreach (var field in contextType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
