@@ -27,6 +27,7 @@ using Functional.Maybe;
 using UniRx;
 using UnityEngine;
 using GuessResult = Garvotor.Sylania.ClassicMode.Core.Actions.GuessResult;
+using Category = Garvotor.Sylania.Shared.Core.Domain.Category;
 
 namespace Garvotor.Sylania.ClassicMode.Presentation
 {
@@ -156,7 +157,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
             // Assumes currentQuestion.QuestionType is read when a rating arrives; currentQuestion
             // is set first for that reason.
             view
-                .ShowQuestionRateResumed(currentQuestion)
+                .ShowQuestionRateResumed(currentQuestion, GameMode.CLASSIC)
                 .Subscribe();
 
             view.SetCategoryTitle(currentQuestion.Category);
@@ -225,7 +226,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
         private void FillQuestionData()
         {
             LoadImageIfIsImageQuestion();
-            view.FillQuestionData(currentQuestion, startGuessing.Execute(currentQuestion.Id));
+            view.FillQuestionData(currentQuestion, startGuessing.Execute(currentQuestion.Id), GameMode.CLASSIC);
             view.SetCategoryTitle(currentQuestion.Category);
         }
 

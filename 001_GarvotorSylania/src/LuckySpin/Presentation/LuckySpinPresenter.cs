@@ -15,7 +15,6 @@ using Garvotor.Sylania.Shared.UnityDelivery.Widgets.Roulette.Presentation;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Utils;
 using Garvotor.Ads;
-using Garvotor.Ads.Services;
 using Garvotor.Sylania.Ads.Core.Services;
 using Garvotor.Sylania.Inventory.Core.Domain;
 using Garvotor.Translation;
@@ -103,13 +102,15 @@ namespace Garvotor.Sylania.LuckySpin.Presentation {
             luckySpinAdviceModalPresenter.OnSpin = () => OnSpinGesture();
             // Confirmation is asked for only when the player has spun at least once and further
             // spins remain. Otherwise the player leaves at once.
+            // The metric takes the spins available; the policy tells only whether any are left
+            // (1) or not (0).
             bool hasSpinsLeft = hasSpinAtLeastOnce() && hasNextSpinsAvailable();
             if (hasSpinsLeft) {
-                metrics.LeaveLuckySpin(LeaveLuckySpinReason.StillSpins);
+                metrics.LeaveLuckySpin(hasNextSpinsAvailable() ? 1 : 0);
                 ShowConfirmationModal();
             }
             else {
-                metrics.LeaveLuckySpin(LeaveLuckySpinReason.NoMoreSpins);
+                metrics.LeaveLuckySpin(hasNextSpinsAvailable() ? 1 : 0);
                 navigator.OnGoBack();
             }
         }

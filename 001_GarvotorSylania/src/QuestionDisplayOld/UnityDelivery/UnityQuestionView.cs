@@ -5,6 +5,7 @@ using Garvotor.Sylania.ClassicMode.UnityDelivery.Modals;
 using Garvotor.Sylania.ClassicMode.UnityDelivery.Widgets;
 using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.QuestionDisplayOld.Presentation;
+using Garvotor.Sylania.PowerUps.UnityDelivery.Views;
 using Garvotor.Sylania.QuestionReports.UnityDelivery;
 using Garvotor.Sylania.Questions.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
@@ -465,10 +466,10 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
 
         private void EnableEveryAnswer()
         {
-            questionWidget.SetAnswerEnabled(AnswerOrdinal.A);
-            questionWidget.SetAnswerEnabled(AnswerOrdinal.B);
-            questionWidget.SetAnswerEnabled(AnswerOrdinal.C);
-            questionWidget.SetAnswerEnabled(AnswerOrdinal.D);
+            questionWidget.SetAnswerEnabled(AnswerOrdinal.First);
+            questionWidget.SetAnswerEnabled(AnswerOrdinal.Second);
+            questionWidget.SetAnswerEnabled(AnswerOrdinal.Third);
+            questionWidget.SetAnswerEnabled(AnswerOrdinal.Fourth);
         }
 
         private void TimeUp()

@@ -9,16 +9,10 @@ using Almenix.Core.Domain.Countries;
 using Almenix.Core.Domain.FeatureToggles;
 using Almenix.Core.Infrastructure.Clans;
 using Almenix.Core.Infrastructure.Connection;
-using Almenix.Core.Infrastructure.Countries;
-using Almenix.Core.Infrastructure.Localizations;
 using Almenix.Core.Infrastructure.Utils;
 using Almenix.Core.Processors;
 using Almenix.Core.Processors.Clans;
 using Almenix.Infrastructure.Countries;
-using Almenix.Infrastructure.Log;
-using Almenix.Infrastructure.NewConnection.Thread;
-using Almenix.Infrastructure.Sources;
-using Almenix.Infrastructure.UserDetails;
 using Almenix.Presentation.Clans;
 using Almenix.Presentation.Clans.Actions;
 using Almenix.Presentation.Clans.Actions.Profiles;
@@ -28,7 +22,6 @@ using Commons.Infrastucture.GeoIpLocation;
 using Almenix.Core.Infrastructure.Emblems;
 using Garvotor.I18n;
 using Garvotor.Utils;
-using Garvotor.Xplatform.Sources;
 using Functional.Maybe;
 using System.Collections.Generic;
 using UniRx;
@@ -215,7 +208,7 @@ namespace Almenix.Infrastructure.Factories
             return Provider.GetOrInstanciate(() => new DispatchOpenProfileNotification(UserProvider.ProvideUserInfoEventSubject(), ProvideClanRepository()));
         }
 
-        private static TryToExpelClanUser ProvideTryToExpelClanUser()
+        public static TryToExpelClanUser ProvideTryToExpelClanUser()
         {
             return Provider.GetOrInstanciate(() => new TryToExpelClanUser(ProvideNavigator(), ProvideI18nTexts(), ProvideExpelClanUser(), 
             ProvideClanAnalyticsEventSubject(), ProvideGetClanById(), ProvideClanSubject(), ProvideClanRepository()));
@@ -359,6 +352,20 @@ namespace Almenix.Infrastructure.Factories
             return Provider.GetOrInstanciate(() => new SaveUserClan(ProvideClanRepository()));
         }
 
+        /// <summary>
+        /// How often the online members of the clan are asked for; the host may set it, otherwise
+        /// the connection provider's default holds.
+        /// </summary>
+        public static void SetRequestOnlineMembersIntervalInMilliseconds(long milliseconds)
+        {
+            Provider.Set<object>(milliseconds, RequestOnlineMembersIntervalID);
+        }
+
+        public static long ProvideRequestOnlineMembersIntervalInMilliseconds()
+        {
+            return (long) Provider.GetOrInstanciate<object>(() => Configuration.STATUS_REFRESH_TIME, RequestOnlineMembersIntervalID);
+        }
+
         public static FeatureToggle ProvideFeatureToggle()
         {
             return Provider.GetOrInstanciate(()=> new FeatureToggle());
@@ -368,7 +375,7 @@ namespace Almenix.Infrastructure.Factories
         {
             // Only the bound Execute delegate is cached. The GetOtheClanMembers instance behind it
             // lives as long as the delegate does.
-            return Provider.GetOrInstanciate<System.Func<IObservable<string[]>>>(() => new GetOtheClanMembers(ProvideHasLocalClan(), ProvideGetLocalClan()).Execute);
+            return Provider.GetOrInstanciate<System.Func<IObservable<string[]>>>(() => new GetOtheClanMembers(ProvideHasLocalClan(), ProvideGetLocalClan()).Execute());
         }
 
         public static IObservable<string> ProvideInviteUserObservable()
@@ -444,5 +451,6 @@ namespace Almenix.Infrastructure.Factories
         /// ProvideInviteUserSubject reads it.
         /// </summary>
         private static string InviteUserSubjectID = "inviteUserSubjectID";
+        private const string RequestOnlineMembersIntervalID = "RequestOnlineMembersIntervalKey";
     }
 }

@@ -8,7 +8,7 @@ namespace SocialModule.Core.Domain.Ranking
         /// </summary>
         public static void SetUserRankingModule(UsersRanking.UserRankingModule userRankingModule)
         {
-            Social.Provider.Set(userRankingModule);
+            Social.Provider.Set<UsersRanking.UserRankingModule>(userRankingModule);
         }
 
         public static UsersRanking.UserRankingModule ProvideUserRankingModule()
