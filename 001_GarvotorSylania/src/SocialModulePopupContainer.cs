@@ -21,7 +21,7 @@ public class SocialModulePopupContainer : MonoBehaviour, CustomBackHandler
 
         childs
             .Where(child => child.active)
-            .Where(child => child.GetComponent<ConnectionLostPopupController>() != null)
+            .Where(child => child.GetComponent<ConnectionLostPopupView>() != null)
             .ForEach(lostConnectionObject => { lostConnectionObject.SetActive(false); });
     }
 

@@ -81,7 +81,7 @@ namespace Garvotor.Sylania.Social.Infrastructure
                 .ChatEndpoint(SocialModuleConfiguration.ChatEndpointCode)
                 .ClanEndpoint(SocialModuleConfiguration.TeamsEndpointCode)
                 .PlatformEndpoint(SocialModuleConfiguration.PlatformEndpointRest)
-                .LogState(LogState.Enabled)
+                .LogState(LogState.Info)
                 .ChatBottomOffset(50);
             
             // A default item request module is always registered so
