@@ -1,6 +1,7 @@
 using System;
 using Garvotor.Sylania.Home.UnityDelivery.Widgets;
 using Garvotor.Sylania.Inventory.Core.Presentation;
+using Garvotor.Sylania.Inventory.UnityDelivery.Widgets;
 using Garvotor.Sylania.UserHeader.Presentation;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,6 +18,7 @@ namespace Garvotor.Sylania.UserHeader.UnityDelivery
         [SerializeField] private GameObject eloContainer;
         [SerializeField] private Text eloText;
         [SerializeField] private Button settingsButton;
+        [SerializeField] private UnityLivesCounterWidget livesCounterWidget;
 
         public event Action onSettingsButtonClick = delegate { };
 
@@ -35,7 +37,7 @@ namespace Garvotor.Sylania.UserHeader.UnityDelivery
         /// </summary>
         public LivesCounterWidget GetLivesCounterWidget()
         {
-            return GetComponentInChildren<LivesCounterWidget>(true);
+            return livesCounterWidget;
         }
 
         public void Hide()
