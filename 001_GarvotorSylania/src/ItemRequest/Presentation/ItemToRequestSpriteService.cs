@@ -39,7 +39,7 @@ namespace Garvotor.Sylania.ItemRequest.Presentation
         {
             // Needs a prefab named "ItemRequestSprites" under Resources that carries a
             // SpriteLoader.
-            Sprite[] sprites = Resources.Load<GameObject>(Path).GetComponent<SpriteLoader>().Sprites;
+            Sprite[] sprites = Resources.Load<SpriteLoader>(Path).Sprites;
             ItemToRequestSpriteService.sprites = sprites;
             return sprites;
         }
