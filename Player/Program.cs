@@ -37,9 +37,11 @@ namespace Player
             return 0;
         }
 
-        /// <summary>The scene's banner detector sits on the canvas (Context reads it there), its internet checker beside the Context.</summary>
+        /// <summary>
+        /// The scene's banner detector sits on the canvas (Context reads it there). The scene's internet checker is
+        /// left out: it probes a fixed outside address.
+        /// </summary>
         public const string BannerDetectorTypeName = "Garvotor.Sylania.Ads.UnityDelivery.BannerShowerDetector";
-        public const string InternetCheckerTypeName = "Garvotor.Sylania.Social.UnityDelivery.InternetChecker";
 
         private static void AddSceneComponent(GameObject holder, Type contextType, string typeName)
         {
@@ -60,7 +62,6 @@ namespace Player
             var contextObject = new GameObject("Context");
             contextObject.SetActive(false);
             AddSceneComponent(canvas.gameObject, contextType, BannerDetectorTypeName);
-            AddSceneComponent(contextObject, contextType, InternetCheckerTypeName);
             var context = contextObject.AddComponent(contextType);
             contextType.GetField("canvas", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(context, canvas);
             foreach (var field in contextType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

@@ -3,15 +3,14 @@ using System.IO;
 using Garvotor.Sylania.Ads.UnityDelivery;
 using Garvotor.Sylania.Authentication.UnityDelivery.Views;
 using Garvotor.Sylania.Shared.UnityDelivery;
-using Garvotor.Sylania.Social.UnityDelivery;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Shell
 {
     /// <summary>
-    /// The start as the main scene runs it: a canvas with its banner detector, and the Context script with its
-    /// internet checker. A player never logged in on this device ends on the landing screen.
+    /// The start as the main scene runs it: a canvas with its banner detector, and the Context script. A player
+    /// never logged in on this device ends on the landing screen.
     /// </summary>
     public class StartTests : IDisposable
     {
@@ -28,7 +27,7 @@ namespace Tests.Shell
         {
             var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(BannerShowerDetector))
                 .GetComponent<Canvas>();
-            var scene = new GameObject("Context", typeof(InternetChecker));
+            var scene = new GameObject("Context");
             scene.SetActive(false);
             scene.AddComponent<Context>().canvas = canvas;
             scene.SetActive(true);
