@@ -224,15 +224,6 @@ namespace SocialModule.Core.Domain.Social
             return Provider.GetOrInstanciate<SocialModuleOpenChatSingle>(() => new SocialModuleOpenChatSingle(ProvideChatService()));
         }
 
-        /// <summary>
-        /// The players' ranking by location, in the form the ranking module's screens read
-        /// (UsersRanking.Core.Domain).
-        /// </summary>
-        public static UsersRanking.Core.Domain.RankingService ProvidePlayerRankingService()
-        {
-            return Provider.GetOrInstanciate<PlayerRankingService>(() => new PlayerRankingService(ProvideWebSocketMessageService()));
-        }
-
         public static RankingService ProvidePlayerRankingGlobalService()
         {
             return Provider.GetOrInstanciate<PlayerRankingGlobalService>(() => new PlayerRankingGlobalService(ProvideWebSocketMessageService(), ProvideUsersRankingConnectionService()));

@@ -55,7 +55,7 @@ namespace SocialModule.Core.Infraestructure.Rankings.Players
         private static RankingItem MapUserRanking(UserRankingDto userRankingDto)
         {
             // The user and clan of each entry are read without null checks.
-            return new RankingItem(userRankingDto.user.name, userRankingDto.clan.name, long.Parse(userRankingDto.user.score), 0, IsLoggedUser(userRankingDto));
+            return new RankingItem(userRankingDto.user.name, userRankingDto.clan.name, userRankingDto.user.score,userRankingDto.user.secondaryScore, IsLoggedUser(userRankingDto));
         }
 
         private static bool IsLoggedUser(UserRankingDto userRankingDto)
