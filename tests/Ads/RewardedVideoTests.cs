@@ -1,67 +1,87 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Garvotor.Ads.Framework;
 using Garvotor.Ads.GoogleMobileAds;
 using Garvotor.Ads.IronSource;
+using Garvotor.Sylania.Ads.Core.Services;
+using Garvotor.Sylania.Ads.Infrastructure;
+using Garvotor.Sylania.Ads.UnityDelivery;
 using Garvotor.Sylania.AdsConfig.Infrastructure;
+using Garvotor.Sylania.AdsConfig.Infrastructure.Providers;
 using Garvotor.Sylania.AdsConfig.Infrastructure.Repository;
+using Garvotor.Sylania.Shared.Core.Service;
+using Garvotor.Sylania.Shared.Infrastructure;
+using Tests.Accounts;
 using UniRx;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Ads
 {
-    public class RewardedVideoTests
+    public class RewardedVideoTests : IDisposable
     {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
+
         public RewardedVideoTests()
         {
+            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
             FrameLoop.Reset();
         }
 
-        /// <summary>The game's shipped ads configuration and its two providers, as the ads service is built.</summary>
-        private static AdsService GameAds(List<Exception> errors)
-        {
-            var config = new InMemoryAdConfigurationRepository(new EnvironmentResolverByVersionName(),
-                new PlatformResolverByCompilationDirective()).GetConfiguration();
-            var ads = new AdsService(config, new IronSourceAdsProvider("IronSource"), new GoogleMobileAdsProvider("GoogleMobileAds"));
-            ads.ErrorEmmiter.Subscribe(errors.Add);
-            return ads;
-        }
-
+        /// <summary>
+        /// The rewarded video service as AdsFactory joins it: the ads service over the configuration the
+        /// game reads, its ironSource and Google providers on their stand-in networks, the ad counters.
+        /// </summary>
         [Fact]
-        public void RequestedRewardedVideoLoadsThenRewardsBeforeItCloses()
+        public void ShownRewardedVideoRewardsAsTheAdNetworkDecidesAndIsCounted()
         {
-            var errors = new List<Exception>();
-            var ads = GameAds(errors);
-            var loaded = false;
-            var events = new List<string>();
+            var player = new LoggedPlayer(42, "ana");
+            var metrics = new Metrics("key", player);
+            var counters = new AdCounterService(new UnityAdCounterRepository(player), metrics);
+            var canvas = new GameObject("Canvas");
+            canvas.SetActive(false);
+            var ads = new PlatformAdService(new NoBanners(), AdsConfigProvider.RetrieveConfigByToggleAndAvailability(),
+                metrics, counters, canvas.AddComponent<BannerShowerDetector>(), () => true);
+            ads.LoadConfiguration();
+            var videos = new PlatformRewardedVideoService(ads, counters, metrics);
+            var outcome = "none";
 
-            ads.RxRequest("another-chance-reward").Subscribe(_ => loaded = true);
+            videos.Request("another-chance-reward");
             FrameLoop.RunFrames(3);
-            var shown = ads.Show("another-chance-reward", new AdEvents
-            {
-                OnReward = _ => events.Add("reward"),
-                OnClose = () => events.Add("close")
-            });
+            videos.Show("another-chance-reward", () => outcome = "rewarded", () => outcome = "cancelled");
             FrameLoop.RunFrames(3);
 
-            Assert.True(loaded);
-            Assert.True(shown);
-            Assert.Equal(new[] { "reward", "close" }, events);
-            Assert.False(ads.Has("another-chance-reward"));
-            Assert.Empty(errors);
+            Assert.Equal("rewarded", outcome);
+            Assert.Equal(1, new UnityAdCounterRepository(player).VideoRewardTimesShown());
         }
 
         [Fact]
         public void RequestOfAPlacementTheConfigLacksFails()
         {
+            var config = new InMemoryAdConfigurationRepository(new EnvironmentResolverByVersionName(),
+                new PlatformResolverByCompilationDirective()).GetConfiguration();
+            var ads = new AdsService(config, new IronSourceAdsProvider("IronSource"), new GoogleMobileAdsProvider("GoogleMobileAds"));
             var errors = new List<Exception>();
+            ads.ErrorEmmiter.Subscribe(errors.Add);
             Exception failure = null;
 
-            GameAds(errors).RxRequest("no-such-placement").Subscribe(_ => { }, error => failure = error);
+            ads.RxRequest("no-such-placement").Subscribe(_ => { }, error => failure = error);
 
             Assert.IsType<AdsServiceConfigurationException>(failure);
             Assert.Single(errors);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
+        }
+
+        private class NoBanners : FeatureChecker
+        {
+            public override bool IsGamesBannerEnabled() => false;
+            public override bool IsRateBannerEnabled() => false;
+            public override bool IsHomeBannerEnabled() => false;
         }
     }
 }
