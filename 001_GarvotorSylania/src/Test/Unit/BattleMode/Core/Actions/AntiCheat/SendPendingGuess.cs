@@ -79,7 +79,7 @@ namespace Garvotor.Sylania.Test.Unit.BattleMode.Core.Actions.AntiCheat
                 pendingGuess.Category,
                 pendingGuess.Language,
                 battleAnswers,
-                new List<ConsumablesRepository.ConsumableUsed>());
+                new List<Garvotor.Sylania.Inventory.Core.Domain.ConsumableUsed>());
         }
     }
 }
