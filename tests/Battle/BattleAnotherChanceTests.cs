@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Garvotor.Sylania.BattleMode.Core.Actions;
 using Garvotor.Sylania.BattleMode.Core.Domain;
 using Garvotor.Sylania.BattleMode.Shared;
 using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.Inventory.Core.Domain;
-using Garvotor.Sylania.Inventory.Core.Infrastructure;
 using Garvotor.Sylania.Shared.Infrastructure;
 using UniRx;
-using UnityEngine;
 using Xunit;
 using Messages = Garvotor.Sylania.Inventory.Core.Actions.Messages;
 
@@ -17,21 +14,19 @@ namespace Tests.Battle
 {
     /// <summary>
     /// Another chance after a miss in a duel, as the battle module joins it: TryToUseAnotherChance
-    /// over the inventory's HasEnoughCurrency and SubstractCurrency and the consumables stock.
+    /// over the inventory's HasEnoughCurrency and SubstractCurrency; the paid gold is also put in the
+    /// consumables stock.
     /// </summary>
-    public class BattleAnotherChanceTests : IDisposable
+    public class BattleAnotherChanceTests
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
         private readonly InventoryService inventory = new InventoryService(new SystemClock());
         private readonly Spending metrics = new Spending();
         private readonly Chances chances = new Chances();
-        private readonly ConsumablesRepository consumables;
+        private readonly Stock consumables = new Stock();
         private readonly TryToUseAnotherChance tryToUseAnotherChance;
 
         public BattleAnotherChanceTests()
         {
-            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
-            consumables = new ConsumablesRepository(new UnityStocksRepository());
             tryToUseAnotherChance = new TryToUseAnotherChance(consumables, new HasEnoughCurrency(inventory),
                 new SubstractCurrency(inventory, null, metrics),
                 chances, metrics);
@@ -48,9 +43,7 @@ namespace Tests.Battle
             Assert.Equal(new List<string> { "chance 0 20 BattleFriendlyMode", "Gold 20 AnotherChance BattleFriendlyMode" },
                 metrics.Events);
             Assert.Equal(1, chances.Used);
-            var stocked = Assert.Single(consumables.Take());
-            Assert.Equal(Currency.Gold, stocked.Currency);
-            Assert.Equal(20, stocked.Amount);
+            Assert.Equal(new List<string> { "Gold 20" }, consumables.Added);
         }
 
         [Fact]
@@ -65,13 +58,11 @@ namespace Tests.Battle
             Assert.Equal(0, chances.Used);
         }
 
-        public void Dispose()
+        private class Stock : ConsumablesRepository
         {
-            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
+            public readonly List<string> Added = new List<string>();
+
+            public override void Add(Currency currency, int amount) => Added.Add(currency + " " + amount);
         }
 
         private class Spending : Metrics
