@@ -32,6 +32,10 @@ namespace Tests.Social
             FrameLoop.Reset();
             if (module == null)
             {
+                // The game's start (Context) may have started the module already in this process,
+                // over the social server's socket; this module starts on a clean registry.
+                ((Dictionary<string, object>) typeof(Provider).GetField("instances",
+                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
                 // The module's actions take the async scheduler when they are made; here they run
                 // at once, and the default comes back for everyone else.
                 var asyncConversions = Scheduler.DefaultSchedulers.AsyncConversions;
