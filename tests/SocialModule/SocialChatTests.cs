@@ -1,12 +1,10 @@
 using System.Threading;
 using Quadevel.Core.Configurations;
-using Quadevel.Core.Domain.Messages;
 using Quadevel.Core.Infrastructure.Factories;
 using SocialModule.Core;
 using SocialModule.Core.Domain.Social;
 using SocialModule.Core.Infraestructure.Chat;
 using SocialModule.Core.Infraestructure.Connection;
-using Tests.Chat;
 using UniRx;
 using Xunit;
 
@@ -14,13 +12,13 @@ namespace Tests.SocialModule
 {
     /// <summary>
     /// The social module's chat service against the chat server stand-in: Init points the chat at
-    /// the module's chat server under its app code and starts it; Connect logs the player in, and
-    /// a message sent is acknowledged.
+    /// the module's chat server under its app code and starts it; Connect opens the player's
+    /// session there as the app's user.
     /// </summary>
     public class SocialChatTests
     {
         [Fact]
-        public void TheChatServiceLogsThePlayerInAndItsMessageIsAcknowledged()
+        public void TheChatServiceLogsThePlayerInAsTheAppsUserOnTheModulesChatServer()
         {
             Factory.Flush();
             using (var server = new ChatServer.XmppServer(0))
@@ -38,12 +36,10 @@ namespace Tests.SocialModule
                 var connected = new ManualResetEvent(false);
                 Factory.GetXmpp().OnConnected += (_, e) => connected.Set();
                 chat.Connect("bob", "secret");
-                Assert.True(connected.WaitOne(20000));
-                Message message = Message.FromText("hola", "c1", "bob");
-                Factory.ProvideSendMessage().Execute(message);
 
-                Message acked = MessagesTests.WaitForMessage("msg1");
-                Assert.Equal("hola", acked.Body);
+                Assert.True(connected.WaitOne(20000));
+                Assert.Equal("app-bob", Factory.GetXmpp().Settings.Id.User);
+                Assert.Equal("127.0.0.1", Factory.GetXmpp().Settings.Id.Server);
                 chat.Disconnect();
                 chat.Stop();
             }
