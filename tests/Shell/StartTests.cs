@@ -1,45 +1,52 @@
 using System;
+using System.Diagnostics;
 using System.IO;
-using Garvotor.Sylania.Ads.UnityDelivery;
-using Garvotor.Sylania.Authentication.UnityDelivery.Views;
-using Garvotor.Sylania.Shared.UnityDelivery;
-using UnityEngine;
 using Xunit;
 
 namespace Tests.Shell
 {
     /// <summary>
-    /// The start as the main scene runs it: a canvas with its banner detector, and the Context script. A player
-    /// never logged in on this device ends on the landing screen.
+    /// The start as the Player runs it, in a process of its own (the start fills the game's process-wide
+    /// providers): a player never logged in on this device ends on the landing screen.
     /// </summary>
     public class StartTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
 
-        public StartTests()
-        {
-            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
-            FrameLoop.Reset();
-        }
-
         [Fact]
         public void ANewPlayerReachesTheLandingScreen()
         {
-            var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(BannerShowerDetector))
-                .GetComponent<Canvas>();
-            var scene = new GameObject("Context");
-            scene.SetActive(false);
-            scene.AddComponent<Context>().canvas = canvas;
-            scene.SetActive(true);
+            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false
+            };
+            start.Environment["UNITY_PLAYERPREFS_PATH"] = folder;
+            start.Environment["UNITY_PERSISTENT_DATA_PATH"] = folder;
+            Directory.CreateDirectory(folder);
 
-            FrameLoop.RunSeconds(10);
+            using (var player = Process.Start(start))
+            {
+                var errors = player.StandardError.ReadToEndAsync();
+                player.StandardInput.WriteLine("seconds 10");
+                player.StandardInput.WriteLine("list");
+                player.StandardInput.WriteLine("quit");
+                var screen = player.StandardOutput.ReadToEnd();
+                player.WaitForExit(60000);
+                errors.Wait();
 
-            Assert.Contains(canvas.GetComponentsInChildren<LandingView>(true), view => view.gameObject.activeInHierarchy);
+                Assert.Contains("Canvas/LandingScreen(Clone)/emailLogInButton [button]", screen);
+            }
         }
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
