@@ -166,6 +166,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A new run (FrameLoop.Reset): the handlers the last run's objects left on the player's events go.</summary>
+        internal static void ClearHandlers()
+        {
+            lowMemory = null;
+            quitting = null;
+            focusChanged = null;
+        }
+
         internal static void RaiseFocusChanged(bool focused)
         {
             var handlers = focusChanged;

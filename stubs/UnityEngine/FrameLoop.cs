@@ -217,6 +217,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Clear();
             Application.QuitRequested = false;
+            Application.ClearHandlers();
         }
 
         /// <summary>Destroys every scene object not kept with DontDestroyOnLoad (a scene load).</summary>
