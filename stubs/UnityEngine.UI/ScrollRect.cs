@@ -21,6 +21,8 @@ namespace UnityEngine.UI
         private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
         [SerializeField]
         private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+        [SerializeField]
+        private Scrollbar m_VerticalScrollbar;
 
         public RectTransform content
         {
@@ -32,6 +34,12 @@ namespace UnityEngine.UI
         {
             get { return m_Viewport; }
             set { m_Viewport = value; }
+        }
+
+        public Scrollbar verticalScrollbar
+        {
+            get { return m_VerticalScrollbar; }
+            set { m_VerticalScrollbar = value; }
         }
 
         public ScrollRectEvent onValueChanged
