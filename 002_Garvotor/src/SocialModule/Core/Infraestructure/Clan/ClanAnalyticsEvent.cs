@@ -1,6 +1,5 @@
 using SocialModule.Core.Domain.Events;
 using ClanEvent = Almenix.Core.Domain.Clans.Events.AnalyticsEvent;
-using ClanTrackable = Almenix.Core.Domain.Clans.Events.Trackable;
 
 namespace SocialModule.Core.Infraestructure.Clan
 {
@@ -19,37 +18,7 @@ namespace SocialModule.Core.Infraestructure.Clan
 
         public void Parse(Trackable trackable)
         {
-            clanEvent.Parse(new TrackableAdapter(trackable));
-        }
-
-        private class TrackableAdapter : ClanTrackable
-        {
-            private readonly Trackable trackable;
-
-            public TrackableAdapter(Trackable trackable)
-            {
-                this.trackable = trackable;
-            }
-
-            public void SetEventName(string name)
-            {
-                trackable.SetEventName(name);
-            }
-
-            public void SetString(string s, string stringProperty)
-            {
-                trackable.SetString(s, stringProperty);
-            }
-
-            public void SetLong(string s, long numberProperty)
-            {
-                trackable.SetLong(s, numberProperty);
-            }
-
-            public void SetFloat(string s, float floatProperty)
-            {
-                trackable.SetFloat(s, floatProperty);
-            }
+            clanEvent.Parse(new ModuleTrackable(trackable));
         }
     }
 }

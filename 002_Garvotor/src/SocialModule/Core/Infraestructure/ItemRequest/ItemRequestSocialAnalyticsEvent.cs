@@ -1,6 +1,5 @@
 using SocialModule.Core.Domain.Events;
 using ItemRequestEvent = ItemRequests.Core.Events.AnalyticsEvent;
-using ItemRequestTrackable = ItemRequests.Core.Events.Trackable;
 
 namespace SocialModule.Core.Infraestructure.ItemRequest
 {
@@ -19,37 +18,7 @@ namespace SocialModule.Core.Infraestructure.ItemRequest
 
         public void Parse(Trackable trackable)
         {
-            itemRequestEvent.Parse(new TrackableAdapter(trackable));
-        }
-
-        private class TrackableAdapter : ItemRequestTrackable
-        {
-            private readonly Trackable trackable;
-
-            public TrackableAdapter(Trackable trackable)
-            {
-                this.trackable = trackable;
-            }
-
-            public void SetEventName(string name)
-            {
-                trackable.SetEventName(name);
-            }
-
-            public void SetString(string s, string stringProperty)
-            {
-                trackable.SetString(s, stringProperty);
-            }
-
-            public void SetLong(string s, long numberProperty)
-            {
-                trackable.SetLong(s, numberProperty);
-            }
-
-            public void SetFloat(string s, float floatProperty)
-            {
-                trackable.SetFloat(s, floatProperty);
-            }
+            itemRequestEvent.Parse(new ModuleTrackable(trackable));
         }
     }
 }
