@@ -6,6 +6,7 @@ using Garvotor.Sylania.AppSettings.Core;
 using Garvotor.Sylania.AppSettings.Core.Domain;
 using Garvotor.Sylania.AppSettings.Core.Domain.Services;
 using Garvotor.Sylania.AppSettings.Core.Infrastructure;
+using Garvotor.Sylania.ClassicMode.Core.Actions;
 using Garvotor.Sylania.ClassicMode.Core.Actions.Messages;
 using Garvotor.Sylania.ClassicMode.Core.Domain;
 using Garvotor.Sylania.Integration.PowerUps;
@@ -85,6 +86,21 @@ namespace Tests.ClassicMode
             Assert.Equal(20, inventory.Get(Currency.Gold));
             Assert.Equal(new[] { PowerUp.Skip, PowerUp.Skip }, powerUpsUsed.Get());
             Assert.Equal(new[] { Currency.Skips, Currency.Gold }, consumables.Take().Select(used => used.Currency));
+        }
+
+        [Fact]
+        public void ExtraTimeIsOfferedAtItsGoldPriceBuysFifteenSecondsAndIsNotOfferedAgainInTheTurn()
+        {
+            inventory.Set(Currency.Gold, new DefaultInventoryCurrency(100));
+            var canBuyExtraTime = new CanBuyExtraTime(powerUpsUsed, powerUpService);
+
+            var offer = canBuyExtraTime.Execute();
+            Assert.True(offer.Succeed());
+            Assert.Equal(20, offer.amount);
+            Assert.Equal(15, new OldExtraTimePowerUp(powerUpService).Execute(Category.History, "NORMAL"));
+
+            Assert.Equal(80, inventory.Get(Currency.Gold));
+            Assert.False(canBuyExtraTime.Execute().Succeed());
         }
 
         [Fact]
