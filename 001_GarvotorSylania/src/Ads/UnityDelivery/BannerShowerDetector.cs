@@ -42,10 +42,10 @@ namespace Garvotor.Sylania.Ads.UnityDelivery
         private void Update()
         {
             var childrenActive = ChildrenProvider.GetActiveChildrenSortedByPriority(gameObject, blacklist);
-            // First() throws if no child stays active outside the blacklist.
-            var frontScreen = childrenActive.First();
+            // No front screen (none active outside the blacklist yet) counts as no change.
+            var frontScreen = childrenActive.FirstOrDefault();
             // Acts only when the front screen changes, so the banner is not updated every frame.
-            if (lastActiveScreen != null && lastActiveScreen == frontScreen)
+            if (lastActiveScreen == frontScreen)
             {
                 return;
             }
