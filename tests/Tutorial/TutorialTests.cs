@@ -40,11 +40,12 @@ namespace Tests.Tutorial
             new TutorialPresenter(view, new Guess(null, null, null, null), service, publisher, metrics);
             var overlay = view.transform.Find("overlay").gameObject;
             var results = new List<bool>();
+            Assert.False(overlay.activeSelf);
 
             publisher.DoPublish(new ShowUnlockedLevelEvent()).Subscribe(results.Add);
             Assert.True(overlay.activeSelf);
             Assert.Empty(results);
-            view.transform.Find("continueButton").GetComponent<Button>().onClick.Invoke();
+            view.transform.Find("overlay/continueButton").GetComponent<Button>().onClick.Invoke();
             publisher.DoPublish(new ShowUnlockedLevelEvent()).Subscribe(results.Add);
 
             Assert.Equal(new List<bool> { true, false }, results);
