@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Video.VideoPlayer: no video decoding here; the player reports no frames.
+// Stands in for UnityEngine.Video.VideoPlayer: no video decoding here; the player reports no frames, and shows a blank frame once started.
 namespace UnityEngine.Video
 {
     public sealed partial class VideoPlayer : Behaviour
@@ -6,6 +6,8 @@ namespace UnityEngine.Video
         public delegate void EventHandler(VideoPlayer source);
 
         public event EventHandler started;
+
+        private Texture frameTexture;
 
         public event EventHandler prepareCompleted;
 
@@ -35,9 +37,10 @@ namespace UnityEngine.Video
 
         public bool playOnAwake { get; set; }
 
+        /// <summary>The frame texture, once the video has started (a blank frame: nothing is decoded here).</summary>
         public Texture texture
         {
-            get { return null; }
+            get { return frameTexture; }
         }
 
         public RenderTexture targetTexture { get; set; }
@@ -54,6 +57,7 @@ namespace UnityEngine.Video
         public void Play()
         {
             isPlaying = true;
+            frameTexture = frameTexture ?? targetTexture ?? (Texture)new Texture2D(1, 1);
             if (started != null)
             {
                 started(this);

@@ -1,5 +1,6 @@
 using System.Reflection;
 using Garvotor.Sylania.Shared.UnityDelivery;
+using Garvotor.YoutubePlayer;
 using Quadevel.Presentation.Views;
 using Recyclers.Infraestructure.Services;
 using UnityEngine;
@@ -72,6 +73,17 @@ namespace Tests.Engine
             Assert.False(spinner.IsShown());
             Assert.True(spinner.BlockScreen.activeSelf);
             Assert.Equal(0, spinner.transform.GetSiblingIndex());
+        }
+
+        [Fact]
+        public void APluginScriptInAPlaceholderHasItsSerializedFieldsLikeTheGamesOwn()
+        {
+            var screen = Object.Instantiate(Resources.Load<YoutubePlayerScreen>("Prefabs/FullscreenYoutubePlayer"));
+
+            Assert.False(screen.gameObject.activeSelf);
+            screen.Play("http://127.0.0.1/video", (_, __) => { });
+            FrameLoop.RunFrame();
+            Assert.True(screen.gameObject.activeSelf);
         }
 
         private static void SetSerialized(object target, string field, object value)
