@@ -70,6 +70,7 @@ namespace UnityEngine
                 SceneObjects.BuildingAsset = wasBuildingAsset;
             }
             copy.SetActiveQuietly(source.activeSelf);
+            copy.placeholder = source.placeholder;
             copy.tag = source.tag;
             copy.layer = source.layer;
             map[source] = copy;

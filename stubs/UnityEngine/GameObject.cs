@@ -10,6 +10,7 @@ namespace UnityEngine
         private readonly Transform ownTransform;
         private bool activeSelfValue = true;
         internal bool inScene;
+        internal bool placeholder;
 
         public GameObject() : this("New Game Object")
         {
@@ -152,7 +153,12 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            return (T)(object)GetComponent(typeof(T));
+            var found = GetComponent(typeof(T));
+            if (found == null && placeholder)
+            {
+                found = Resources.AddToPlaceholder(this, typeof(T));
+            }
+            return (T)(object)found;
         }
 
         public Component GetComponent(Type type)
