@@ -151,7 +151,9 @@ namespace UnityEngine
                 return true;
             }
             var type = value.GetType();
-            if (type.IsValueType || value is string)
+            // A serializable struct of the project's own is copied field by field, like a class, so the object
+            // references it holds point at the copies too.
+            if (type.IsValueType && (type.IsPrimitive || type.IsEnum || !type.IsSerializable || type.Assembly == typeof(object).Assembly || IsEngineType(type)) || value is string)
             {
                 return true;
             }
