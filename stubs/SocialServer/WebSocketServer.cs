@@ -20,9 +20,7 @@ namespace SocialServer
 
         public WebSocketServer(int port)
         {
-            // Any Host name: the game asks for its social host by name (mapped to this machine in UNITY_HOSTS), and
-            // HttpListener answers 404 to a Host its prefix does not name; a name-free prefix listens on every address.
-            listener.Prefixes.Add("http://+:" + port + "/");
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             social = new Social(Send);
         }
 

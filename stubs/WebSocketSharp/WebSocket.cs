@@ -182,7 +182,9 @@ namespace WebSocketSharp
             bool secure = uri.Scheme == "wss";
             int port = uri.Port > 0 ? uri.Port : (secure ? 443 : 80);
             client = new TcpClient();
-            client.Connect(UnityEngine.Networking.DeviceHosts.Resolve(uri.Host), port);
+            // A server name the device's hosts map to this machine is asked for by the address it maps to.
+            string host = UnityEngine.Networking.DeviceHosts.Resolve(uri.Host);
+            client.Connect(host, port);
             Stream stream = client.GetStream();
             if (secure)
             {
@@ -194,7 +196,7 @@ namespace WebSocketSharp
             string key = Convert.ToBase64String(Frames.RandomBytes(16));
             var request = new StringBuilder();
             request.Append("GET ").Append(uri.PathAndQuery).Append(" HTTP/1.1\r\n");
-            request.Append("Host: ").Append(uri.Host).Append(':').Append(port).Append("\r\n");
+            request.Append("Host: ").Append(host).Append(':').Append(port).Append("\r\n");
             request.Append("Upgrade: websocket\r\nConnection: Upgrade\r\n");
             request.Append("Sec-WebSocket-Key: ").Append(key).Append("\r\n");
             request.Append("Sec-WebSocket-Version: 13\r\n");
