@@ -18,7 +18,7 @@ namespace Garvotor.Sylania.Authentication.Presentation
     public class AuthenticationPresenter : Hideable
     {
         private const string EmailAddressPattern =
-            @"[a-zA-Z0-9\+\.\_\%\-\+]{1,256}\@[a-zA-Z0-9][a-zA-Z0-9\-]{0,64}(\.[a-zA-Z0-9][a-zA-Z0-9\-]{1,25})+";
+            @"[a-zA-Z0-9\+\._\%\-\+]{1,256}\@[a-zA-Z0-9][a-zA-Z0-9\-]{0,64}(\.[a-zA-Z0-9][a-zA-Z0-9\-]{1,25})+";
 
         private readonly LazyInit<AuthenticationView> view;
         private readonly RegistrationModal registrationModal;
