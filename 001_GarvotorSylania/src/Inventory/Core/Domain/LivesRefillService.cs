@@ -83,9 +83,8 @@ namespace Garvotor.Sylania.Inventory.Core.Domain
             refillTimerSubscription = Observable.EveryUpdate()
                 .Where(_ => DateTime.Now >= finishTime)
                 .First()
-                .SelectMany(_ => synchronizeLives.Execute())
-                .Do(_ => OnLivesRefill.Invoke())
-                .Subscribe();
+                // The sync runs on its own subscription: its answer restarts this timer, which would cut it.
+                .Subscribe(_ => synchronizeLives.Execute().Subscribe(__ => OnLivesRefill.Invoke()));
         }
 
         private void ScheduleFullRefillLocalNotification(int secondsFromNow)
