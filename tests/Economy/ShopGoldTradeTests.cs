@@ -26,21 +26,24 @@ namespace Tests.Economy
         private static readonly Deal BombsForHalfAnHour = new Deal("bombs_30m",
             new DealReward(ShopCurrency.Bombs, TimeSpan.FromMinutes(30)), new DealCost(ShopCurrency.Gold, 50));
 
+        private static readonly Deal FreeGold = new Deal("daily_gold", new DealReward(ShopCurrency.Gold, 25));
+
         private readonly InventoryService inventory = new InventoryService(new SystemClock());
         private readonly TradeServer server = new TradeServer();
         private readonly DealsWidget widget = new DealsWidget();
         private readonly Events events = new Events();
+        private readonly DealService dealService;
 
         public ShopGoldTradeTests()
         {
             var persistence = new Tests.Events.MemoryStorage();
             var hasEnough = new HasEnoughCurrencyInInventoryModuleGateway(new HasEnoughCurrency(inventory));
-            var dealService = new DealService(server, new UnityTradedDealsRepository(persistence),
+            dealService = new DealService(server, new UnityTradedDealsRepository(persistence),
                 new DealsRepository(), new DealIdRepository(persistence), new DummyBadgeNotifier(),
                 new DealsAddCurrencyGateway(new AddCurrency(inventory, new Metrics0())), Observer.Create<Exception>(e => { throw e; }),
                 new ShopMetricsLogger(events, events), new TradeDurableDealInventoryModuleGateway(inventory,
                     new SubstractCurrency(inventory, null, new Metrics0())), hasEnough);
-            dealService.SaveDeals(new Deals(new List<Deal> { BombsForHalfAnHour }, DateTime.UtcNow.AddDays(1), "d1"));
+            dealService.SaveDeals(new Deals(new List<Deal> { BombsForHalfAnHour, FreeGold }, DateTime.UtcNow.AddDays(1), "d1"));
             new ShopDealsWidgetPresenter(widget, null, null, null, dealService, hasEnough, null);
         }
 
@@ -68,6 +71,23 @@ namespace Tests.Economy
             Assert.Equal(20, inventory.Get(Currency.Gold));
             Assert.False(inventory.HasAvailablePass(Currency.Bombs));
             Assert.Empty(server.Traded);
+        }
+
+        // The daily free deal: its gold is added at once, the server is told, and it stays traded (the
+        // widget shows it spent) until the server sends a new set of deals.
+        [Fact]
+        public void TheFreeDailyDealGivesGoldAndStaysTradedUntilANewSet()
+        {
+            inventory.Set(Currency.Gold, new DefaultInventoryCurrency(10));
+
+            widget.Tap("daily_gold");
+
+            Assert.Equal(35, inventory.Get(Currency.Gold));
+            Assert.Equal(new[] { "daily_gold" }, server.Traded);
+            dealService.SaveDeals(new Deals(new List<Deal> { FreeGold }, DateTime.UtcNow.AddDays(1), "d1"));
+            Assert.True(dealService.WasTraded("daily_gold"));
+            dealService.SaveDeals(new Deals(new List<Deal> { FreeGold }, DateTime.UtcNow.AddDays(1), "d2"));
+            Assert.False(dealService.WasTraded("daily_gold"));
         }
 
         private sealed class Metrics0 : Metrics
