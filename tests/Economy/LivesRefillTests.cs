@@ -18,10 +18,16 @@ namespace Tests.Economy
     // set to the ActionProvider's SynchronizeLives. When the server's countdown to the next life
     // ends (the server's 0 s plus the response's one safe second), the service asks the server again
     // and the inventory shows the refilled life.
-    public class LivesRefillTests
+    public class LivesRefillTests : IDisposable
     {
         private readonly InventoryService inventory = new InventoryService(new SystemClock());
         private readonly LivesServer server = new LivesServer();
+
+        // The refill restarts its timer for the next life; Reset drops it so it does not tick in other tests.
+        public void Dispose()
+        {
+            FrameLoop.Reset();
+        }
 
         [Fact]
         public void WhenTheCountdownEndsTheRefilledLifeIsFetchedAndAnnounced()
