@@ -29,9 +29,9 @@ namespace Garvotor.Sylania.Home.Presentation
 {
     /// <summary>
     /// The home screen: shown with its header and the dock on home, it refreshes the inventory,
-    /// the games (for the dock badge) and the Elo, and starts a game from the new game popup when
+    /// the games (for the dock badge) and the Elo, opens the settings from the header, and starts a game from the new game popup when
     /// the player has a life left, or offers lives when not. The other collaborators the start hands
-    /// in (pending game resume, VIP check, settings, piggy bank, missions, quests, events
+    /// in (pending game resume, VIP check, piggy bank, missions, quests, events
     /// and promo offers) are not used here yet: each module presents its own home widget.
     /// </summary>
     public class HomePresenter : Hideable
@@ -73,6 +73,7 @@ namespace Garvotor.Sylania.Home.Presentation
             this.musicPlayer = musicPlayer;
             this.newGamePopupPresenter = newGamePopupPresenter;
             this.appRater = appRater;
+            userHeaderPresenter.OnSettings(settingsPresenter.Present);
             luckySpinPresenter = luckySpinWidgetPresenterFactory.Create(view.GetLuckySpinWidgetView());
             view.Setup();
             view.OnCreateGame += CreateGame;

@@ -38,6 +38,11 @@ namespace Garvotor.Sylania.UserHeader.Presentation
             livesCounter = livesCounterWidgetFactory.Create(view.GetLivesCounterWidget(), subscriptions);
         }
 
+        public void OnSettings(System.Action open)
+        {
+            view.onSettingsButtonClick += open;
+        }
+
         public void Present()
         {
             view.Show();

@@ -1,0 +1,83 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using ApiServer = GameServer.ApiServer;
+
+namespace Tests.Authentication
+{
+    /// <summary>
+    /// The Player run the way the README points it at the game server stand-in (an RC version and the api_environment
+    /// setting), in a process of its own (the start fills the game's process-wide providers), its PlayerPrefs kept in a
+    /// folder of the test's so a later run finds the player logged in.
+    /// </summary>
+    internal sealed class PlayerAgainstGameServer : IDisposable
+    {
+        /// <summary>The README's sign-up by email of a new NAME@example.com, ending on the home screen.</summary>
+        public static string[] SignUp(string name) => new[]
+        {
+            "frames 60", "wait", "click Canvas/LandingScreen(Clone)/emailLogInButton", "frames 10",
+            "type Canvas/AuthenticationScreen(Clone)/emailInput " + name + "@example.com",
+            "click Canvas/AuthenticationScreen(Clone)/continueButton", "wait", "frames 10", "list",
+            "click Canvas/ModalWidget(Clone)/okButton", "wait", "frames 30"
+        };
+
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
+        private readonly ApiServer server = new ApiServer(FreePort());
+
+        public PlayerAgainstGameServer()
+        {
+            server.Start();
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "playerprefs.json"),
+                "{\"api_environment\":\"" + server.ApiAddress + "\",\"rc_microservices_first_app_start\":\"1\"}");
+        }
+
+        /// <summary>Types the commands into a Player, then quits it, and gives back what it printed.</summary>
+        public string Run(params string[] commands)
+        {
+            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false
+            };
+            start.Environment["UNITY_PLAYERPREFS_PATH"] = folder;
+            start.Environment["UNITY_PERSISTENT_DATA_PATH"] = folder;
+            start.Environment["UNITY_APP_VERSION"] = "1.0.0-RC1";
+            using (var player = Process.Start(start))
+            {
+                var errors = player.StandardError.ReadToEndAsync();
+                foreach (var command in commands)
+                {
+                    player.StandardInput.WriteLine(command);
+                }
+                player.StandardInput.WriteLine("quit");
+                var screen = player.StandardOutput.ReadToEnd();
+                player.WaitForExit(60000);
+                errors.Wait();
+                return screen;
+            }
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint) probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+    }
+}
