@@ -162,7 +162,7 @@ namespace Garvotor.Sylania.Shared.Core
 
         public UnlinkSocialAccount UnlinkSocialAccount()
         {
-            return Once(() => new UnlinkSocialAccount());
+            return Once(() => new UnlinkSocialAccount(authenticationGateway, playerDetails, friendService, metrics));
         }
 
         public Logout Logout()
