@@ -7,6 +7,7 @@ namespace GameServer
     {
         private const int BadRequest = 400;
         private const int UserNotFoundCode = 301;
+        private const int UserHasPasswordCode = 602;
         private const int InvalidPasswordCode = 604;
 
         private readonly Store store;
@@ -104,6 +105,10 @@ namespace GameServer
                 return Reply.Code(BadRequest, UserNotFoundCode);
             }
             var password = (string) body["password"];
+            if (player.Password != null && password == null)
+            {
+                return Reply.Code(BadRequest, UserHasPasswordCode);
+            }
             if (player.Password != null && player.Password != password)
             {
                 return Reply.Code(BadRequest, InvalidPasswordCode);

@@ -29,6 +29,16 @@ namespace Tests.Authentication
         public PlayerAgainstGameServer()
         {
             server.Start();
+            NewDevice();
+        }
+
+        /// <summary>The next run is on a device the player never used: only the server's address is set.</summary>
+        public void NewDevice()
+        {
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "playerprefs.json"),
                 "{\"api_environment\":\"" + server.ApiAddress + "\",\"rc_microservices_first_app_start\":\"1\"}");
