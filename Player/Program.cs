@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Networking;
 
 namespace Player
 {
@@ -22,6 +23,7 @@ namespace Player
                 Console.Error.WriteLine(ContextTypeName + " is not built yet: see Excluded.props.");
                 return 1;
             }
+            MapProbeToThisMachine();
             BuildScene(contextType);
             FrameLoop.RunFrame();
             var commands = new Commands(Console.Out);
@@ -37,11 +39,24 @@ namespace Player
             return 0;
         }
 
-        /// <summary>
-        /// The scene's banner detector sits on the canvas (Context reads it there). The scene's internet checker is
-        /// left out: it probes a fixed outside address.
-        /// </summary>
+        /// <summary>The scene's banner detector sits on the canvas (Context reads it there).</summary>
         public const string BannerDetectorTypeName = "Garvotor.Sylania.Ads.UnityDelivery.BannerShowerDetector";
+
+        /// <summary>The scene's internet checker sits beside Context (Context reads it with GetComponent).</summary>
+        public const string InternetCheckerTypeName = "Garvotor.Sylania.Social.UnityDelivery.InternetChecker";
+
+        /// <summary>
+        /// The internet checker looks up and probes a fixed outside address (a public DNS server); the device's hosts
+        /// (UNITY_HOSTS) answer it with this machine. An entry of the setting's own for that address comes first.
+        /// </summary>
+        public const string ProbeHostEntry = "8.8.8.8=127.0.0.1";
+
+        private static void MapProbeToThisMachine()
+        {
+            var hosts = Environment.GetEnvironmentVariable(DeviceHosts.HostsVariable);
+            Environment.SetEnvironmentVariable(DeviceHosts.HostsVariable,
+                string.IsNullOrEmpty(hosts) ? ProbeHostEntry : hosts + "," + ProbeHostEntry);
+        }
 
         private static void AddSceneComponent(GameObject holder, Type contextType, string typeName)
         {
@@ -62,6 +77,7 @@ namespace Player
             var contextObject = new GameObject("Context");
             contextObject.SetActive(false);
             AddSceneComponent(canvas.gameObject, contextType, BannerDetectorTypeName);
+            AddSceneComponent(contextObject, contextType, InternetCheckerTypeName);
             var context = contextObject.AddComponent(contextType);
             contextType.GetField("canvas", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(context, canvas);
             foreach (var field in contextType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
