@@ -9,6 +9,8 @@ using Garvotor.Sylania.DevelopmentTools.DebugMenu.UnityView;
 using Garvotor.Sylania.DevelopmentTools.DebugMenu.UnityView.Components;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.Core.Factories;
+using Garvotor.Sylania.Shared.Infrastructure;
+using Garvotor.Sylania.Shared.Infrastructure.Provider;
 using Garvotor.Sylania.Tutorial.Presentation;
 using TMPro;
 using UniRx;
@@ -34,10 +36,42 @@ namespace Tests.Shell
             Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
             Environment.SetEnvironmentVariable(Application.VersionVariable, "1.0.0-RC1");
             FrameLoop.Reset();
+            // The start's API environments, read from this run's PlayerPrefs.
+            DependencyProvider.Set(new ApiEnvironments());
         }
 
         [Fact]
         public void ACustomApiAddressChosenInTheMenuIsKeptAndUsedByTheGateways()
+        {
+            var menu = OpenGeneralPage();
+            var environments = menu.GetComponentInChildren<ApiEnvironmentsComponent>();
+            environments.GetComponentInChildren<TMP_InputField>().text = server.BaseUrl + "/api";
+            Assert.NotNull(Player.ScreenCommands.Touch("DebugCanvas/DebugMenu/GeneralPage/apiEnvironments/customizeButton"));
+
+            Assert.Equal(server.BaseUrl + "/api", PlayerPrefs.GetString("api_environment"));
+            InfrastructureFactory.AuthenticationGateway()
+                .LogInWithEmail("ann@example.com", "", Maybe<string>.Nothing, "UTC").Subscribe(_ => { }, _ => { });
+            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
+            Assert.StartsWith("/api/sylania/", server.Requests.Single().Path);
+        }
+
+        [Fact]
+        public void TheMenuMarksTheAddressTheGameUsesAndAServerChoiceKeepsTheChosenProxy()
+        {
+            var menu = OpenGeneralPage();
+
+            Assert.True(Option(menu, "staging").IsSelected());
+            Assert.True(Option(menu, "eterProxy").IsSelected());
+            Assert.False(Option(menu, "production").IsSelected());
+
+            Assert.NotNull(Player.ScreenCommands.Touch("DebugCanvas/DebugMenu/GeneralPage/apiEnvironments/development/selectOptionButton"));
+
+            Assert.Equal(ApiEnvironments.DevEterProxyEnvironment, InfrastructureFactory.ApiEnvironments().EnvironmentEndpoint());
+            Assert.Equal(ApiEnvironments.ApiEnvironment.Development, InfrastructureFactory.ApiEnvironments().GetMicroservicesEnvironment());
+        }
+
+        /// <summary>The start's debug menu (Context.ShowDebugCanvas), opened by its toggle on the General page.</summary>
+        private static DebugMenu OpenGeneralPage()
         {
             var canvas = new GameObject("Canvas", typeof(Canvas));
             // The start made the ads service (with the scene's banner detector) before the menu's ads page opens.
@@ -50,15 +84,12 @@ namespace Tests.Shell
             var menu = debugCanvas.Get().DebugMenu;
             var pages = menu.GetComponentInChildren<Dropdown>();
             pages.value = pages.options.FindIndex(option => option.text == "General");
-            var environments = menu.GetComponentInChildren<ApiEnvironmentsComponent>();
-            environments.GetComponentInChildren<TMP_InputField>().text = server.BaseUrl + "/api";
-            Assert.NotNull(Player.ScreenCommands.Touch("DebugCanvas/DebugMenu/GeneralPage/apiEnvironments/customizeButton"));
+            return menu;
+        }
 
-            Assert.Equal(server.BaseUrl + "/api", PlayerPrefs.GetString("api_environment"));
-            InfrastructureFactory.AuthenticationGateway()
-                .LogInWithEmail("ann@example.com", "", Maybe<string>.Nothing, "UTC").Subscribe(_ => { }, _ => { });
-            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
-            Assert.StartsWith("/api/sylania/", server.Requests.Single().Path);
+        private static EnvironmentOption Option(DebugMenu menu, string name)
+        {
+            return menu.transform.Find("GeneralPage/apiEnvironments/" + name).GetComponent<EnvironmentOption>();
         }
 
         public void Dispose()

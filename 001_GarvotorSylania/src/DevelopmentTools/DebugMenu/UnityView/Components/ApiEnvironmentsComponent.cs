@@ -62,15 +62,15 @@ namespace Garvotor.Sylania.DevelopmentTools.DebugMenu.UnityView.Components
             // each other.
             apiEnvironmentToEnvironmentConfiguration = Map.Empty<string, EnvironmentConfiguration>();
             environmentConfigurationToApiEnvironment = Map.Empty<EnvironmentConfiguration, string>();
-            RelateEnvironmentToConfiguration("https://api.game.example/api", prodApiConfiguration);
-            RelateEnvironmentToConfiguration("http://proxy.example:4000/game-prod/api", prodEterProxyConfiguration);
-            RelateEnvironmentToConfiguration("http://dev.game.example:4000/game-prod/api", prodSylaniaProxyConfiguration);
-            RelateEnvironmentToConfiguration("http://dev.game.example/api", devApiConfiguration);
-            RelateEnvironmentToConfiguration("http://proxy.example:4000/game/api", devEterProxyConfiguration);
-            RelateEnvironmentToConfiguration("http://dev.game.example:4000/game/api", devSylaniaProxyConfiguration);
-            RelateEnvironmentToConfiguration("http://stg.game.example/api", stagingApiConfiguration);
-            RelateEnvironmentToConfiguration("http://proxy.example:4000/game-stg/api", stagingEterProxyConfiguration);
-            RelateEnvironmentToConfiguration("http://dev.game.example:4000/game-stg/api", stagingSylaniaProxyConfiguration);
+            RelateEnvironmentToConfiguration(Shared.Infrastructure.ApiEnvironments.ProductionEnvironment, prodApiConfiguration);
+            RelateEnvironmentToConfiguration(Shared.Infrastructure.ApiEnvironments.ProdEterProxyEnvironment, prodEterProxyConfiguration);
+            RelateEnvironmentToConfiguration(Shared.Infrastructure.ApiEnvironments.ProdSylaniaProxyEnvironment, prodSylaniaProxyConfiguration);
+            RelateEnvironmentToConfiguration(Shared.Infrastructure.ApiEnvironments.DevelopmentEnvironment, devApiConfiguration);
+            RelateEnvironmentToConfiguration(Shared.Infrastructure.ApiEnvironments.DevEterProxyEnvironment, devEterProxyConfiguration);
+            RelateEnvironmentToConfiguration(Shared.Infrastructure.ApiEnvironments.DevSylaniaProxyEnvironment, devSylaniaProxyConfiguration);
+            RelateEnvironmentToConfiguration(Shared.Infrastructure.ApiEnvironments.StagingEnvironment, stagingApiConfiguration);
+            RelateEnvironmentToConfiguration(Shared.Infrastructure.ApiEnvironments.StagingEterProxyEnvironment, stagingEterProxyConfiguration);
+            RelateEnvironmentToConfiguration(Shared.Infrastructure.ApiEnvironments.StagingSylaniaProxyEnvironment, stagingSylaniaProxyConfiguration);
         }
 
         private void RelateEnvironmentToConfiguration(string environmentUrl, EnvironmentConfiguration environmentConfiguration)
@@ -157,7 +157,7 @@ namespace Garvotor.Sylania.DevelopmentTools.DebugMenu.UnityView.Components
         {
             var selectedServerOption = serverOptions.Where(option => option.IsSelected()).FirstMaybe().OrElse(serverOptions.First());
             var selectedProxyOption = proxyOptions.Where(option => option.IsSelected()).FirstMaybe().OrElse(proxyOptions.First());
-            var apiEnvironment = environmentConfigurationToApiEnvironment.Get(EnvironmentConfiguration.ForServer(selectedServerOption).WithProxy(selectedProxyOption)).OrElse("http://dev.game.example/api");
+            var apiEnvironment = environmentConfigurationToApiEnvironment.Get(EnvironmentConfiguration.ForServer(selectedServerOption).WithProxy(selectedProxyOption)).OrElse(Shared.Infrastructure.ApiEnvironments.DevelopmentEnvironment);
 
             customInput.text = apiEnvironment;
             apiEnvironments.UseCustom(apiEnvironment);
