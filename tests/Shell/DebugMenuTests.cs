@@ -46,7 +46,7 @@ namespace Tests.Shell
             var menu = OpenGeneralPage();
             var environments = menu.GetComponentInChildren<ApiEnvironmentsComponent>();
             environments.GetComponentInChildren<TMP_InputField>().text = server.BaseUrl + "/api";
-            Assert.NotNull(Player.ScreenCommands.Touch("DebugCanvas/DebugMenu/GeneralPage/apiEnvironments/customizeButton"));
+            Assert.NotNull(Player.ScreenCommands.Touch("DebugCanvas/DebugMenu/Menu/GeneralPage/apiEnvironments/customizeButton"));
 
             Assert.Equal(server.BaseUrl + "/api", PlayerPrefs.GetString("api_environment"));
             InfrastructureFactory.AuthenticationGateway()
@@ -64,7 +64,7 @@ namespace Tests.Shell
             Assert.True(Option(menu, "eterProxy").IsSelected());
             Assert.False(Option(menu, "production").IsSelected());
 
-            Assert.NotNull(Player.ScreenCommands.Touch("DebugCanvas/DebugMenu/GeneralPage/apiEnvironments/development/selectOptionButton"));
+            Assert.NotNull(Player.ScreenCommands.Touch("DebugCanvas/DebugMenu/Menu/GeneralPage/apiEnvironments/development/selectOptionButton"));
 
             Assert.Equal(ApiEnvironments.DevEterProxyEnvironment, InfrastructureFactory.ApiEnvironments().EnvironmentEndpoint());
             Assert.Equal(ApiEnvironments.ApiEnvironment.Development, InfrastructureFactory.ApiEnvironments().GetMicroservicesEnvironment());
@@ -89,7 +89,7 @@ namespace Tests.Shell
 
         private static EnvironmentOption Option(DebugMenu menu, string name)
         {
-            return menu.transform.Find("GeneralPage/apiEnvironments/" + name).GetComponent<EnvironmentOption>();
+            return menu.transform.Find("Menu/GeneralPage/apiEnvironments/" + name).GetComponent<EnvironmentOption>();
         }
 
         public void Dispose()
