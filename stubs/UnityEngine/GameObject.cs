@@ -474,11 +474,11 @@ namespace UnityEngine
                     behaviour.DestroyNow();
                 }
             }
+            ownTransform.DetachFromParent();
             foreach (var component in ComponentList)
             {
                 component.isDestroyed = true;
             }
-            ownTransform.DetachFromParent();
             SceneObjects.Remove(this);
             isDestroyed = true;
         }
