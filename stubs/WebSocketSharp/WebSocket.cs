@@ -1,5 +1,7 @@
 // Stands in for websocket-sharp's WebSocket: a client of RFC 6455 over a TCP socket (wss:// through
-// SslStream). Connects, sends and closes on background threads, and raises its events there.
+// SslStream). Connects, sends and closes on background threads, and raises its events there. A message sent
+// counts as an outside operation until a message comes back (the game's social server answers each one), so
+// the engine stand-in's frames wait for the answer as they wait for a web request's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +19,7 @@ namespace WebSocketSharp
         private string authorization;
         private bool preAuth;
         private bool connecting;
+        private int unanswered;
         private Session session;
 
         public WebSocket(string url)
@@ -68,6 +71,7 @@ namespace WebSocketSharp
 
         public void SendAsync(string data, Action<bool> completed)
         {
+            Awaiting(1);
             ThreadPool.QueueUserWorkItem(_ =>
             {
                 bool sent = false;
@@ -79,6 +83,7 @@ namespace WebSocketSharp
                 }
                 catch (Exception e)
                 {
+                    Awaiting(-1);
                     RaiseError(e.Message, e);
                 }
                 if (completed != null)
@@ -159,7 +164,11 @@ namespace WebSocketSharp
             CloseEventArgs closed;
             try
             {
-                closed = opened.Run(data => Raise(OnMessage, new MessageEventArgs(data)));
+                closed = opened.Run(data =>
+                {
+                    Raise(OnMessage, new MessageEventArgs(data));
+                    Awaiting(-1);
+                });
             }
             catch (Exception e)
             {
@@ -170,6 +179,7 @@ namespace WebSocketSharp
             {
                 session = null;
             }
+            Awaiting(-int.MaxValue);
             client.Close();
             Raise(OnClose, closed);
         }
@@ -224,6 +234,27 @@ namespace WebSocketSharp
                 throw new WebSocketException(CloseStatusCode.ProtocolError, "The handshake failed: " + status);
             }
             return new Session(stream, true);
+        }
+
+        /// <summary>Messages sent (+) or answered (-) since the last answer: each one unanswered is an operation in flight.</summary>
+        private void Awaiting(int change)
+        {
+            lock (stateLock)
+            {
+                change = Math.Max(change, -unanswered);
+                unanswered += change;
+            }
+            for (var i = 0; i < Math.Abs(change); i++)
+            {
+                if (change > 0)
+                {
+                    UnityEngine.FrameLoop.OperationStarted();
+                }
+                else
+                {
+                    UnityEngine.FrameLoop.OperationEnded();
+                }
+            }
         }
 
         private void RaiseError(string message, Exception exception)
