@@ -9,12 +9,11 @@ using Almenix.Core.Actions.Clans;
 using Almenix.Core.Configurations;
 using Almenix.Core.Domain.Clans;
 using Almenix.Core.Infrastructure.Clans;
-using Almenix.Core.Infrastructure.Connection;
 using Almenix.Core.Infrastructure.Emblems;
-using Almenix.Core.Infrastructure.WebSocket;
 using Almenix.Infrastructure.Countries;
 using Garvotor.Platform.WebSockets;
-using Newtonsoft.Json.Linq;
+using SocialModule.Core.Infraestructure.Clan;
+using SocialModule.Core.Infraestructure.Messages;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -23,7 +22,7 @@ namespace Tests.Servers
 {
     /// <summary>
     /// The clan actions against the social server stand-in (stubs/SocialServer) on a free port,
-    /// over the project's NormalWebSocket.
+    /// over the social module's own messages service and socket.
     /// </summary>
     public class SocialServerTests
     {
@@ -35,11 +34,13 @@ namespace Tests.Servers
             using (var server = new SocialServer.WebSocketServer(port))
             {
                 server.Start();
-                var socket = new NormalWebSocket().Config("ws://127.0.0.1:" + port + "/");
-                socket.Connect("me", "secret");
-                RunFramesUntil(() => socket.IsConnected);
+                var socket = new MessageServiceSocket(new NormalWebSocket());
+                var open = false;
+                socket.Connect("ws://127.0.0.1:" + port + "/", "me", "secret").Subscribe(_ => open = true);
+                RunFramesUntil(() => open);
                 UserConfigurations.LoggedUserId = "me";
-                var clanService = new WebSocketClanService(new SocketMessages(socket));
+                // As AlmeNixFactory joins them; the sends don't use the connection service.
+                var clanService = new WebSocketClanService(new AlmeNixMessagesService(new WebSocketMessagesService(socket, new global::SocialModule.Core.Infraestructure.Utils.UUIDGenerator()), null));
                 var mapClan = new MapClan(new LocalizedResourcesCountryService(), new InMemoryEmblemService());
                 var create = new CreateClan(clanService, new InMemoryUserClanRepository(), mapClan, new Subject<ClanEvent>());
                 Clan created = null;
@@ -56,50 +57,6 @@ namespace Tests.Servers
                 Assert.Equal(new[] { created.Id }, found.Select(c => c.GetId()));
                 Assert.Equal(1, found[0].GetMembersAmount().Value);
                 socket.Disconnect();
-            }
-        }
-
-        /// <summary>
-        /// The clan services' messages as the social module puts them on its socket: each request
-        /// { type, trackingId, body } waits for the answer with its trackingId.
-        /// </summary>
-        private class SocketMessages : MessagesService
-        {
-            private readonly NormalWebSocket socket;
-
-            public SocketMessages(NormalWebSocket socket)
-            {
-                this.socket = socket;
-            }
-
-            public UniRx.IObservable<bool> GetConnectionObservable()
-            {
-                return Observable.Return(socket.IsConnected);
-            }
-
-            public UniRx.IObservable<T> Send<T>(MessageDto message)
-            {
-                string trackingId = Guid.NewGuid().ToString();
-                string request = new JObject { ["type"] = message.GetType(), ["trackingId"] = trackingId, ["body"] = JObject.FromObject(message) }.ToString();
-                return socket.MessageStream.Select(response => JObject.Parse(response.Data))
-                    .Where(response => (string)response["trackingId"] == trackingId)
-                    .First()
-                    .Select(response => (string)response["status"] == "SUCCESS"
-                        ? response["body"].ToObject<T>()
-                        : throw new InvalidOperationException(response["body"].ToString()))
-                    .DoOnSubscribe(() => socket.Send(request));
-            }
-
-            public UniRx.IObservable<T> ObserveEvents<T>(string type)
-            {
-                return socket.MessageStream.Select(response => JObject.Parse(response.Data))
-                    .Where(response => (string)response["type"] == type)
-                    .Select(response => response["body"].ToObject<T>());
-            }
-
-            public bool IsConnected()
-            {
-                return socket.IsConnected;
             }
         }
 
