@@ -1,18 +1,22 @@
 using Garvotor.I18n;
 using Quadevel.Core.FeatureToggles;
 using Functional.Maybe;
+using Quadevel.Core.Utils;
+using Quadevel.Presentation.Chat.View;
+using UnityEngine;
 
 namespace Quadevel.Presentation.Navigators
 {
     /// <summary>
     /// Which of the chat's screens stands open: the conversation list, or one conversation, and
-    /// whether the chat is on screen at all. The screens' Unity views are not part of the project
-    /// yet, so the navigator keeps the state they would show.
+    /// whether the chat is on screen at all. A conversation opens in the chat room screen, under the
+    /// chat's container; the conversation list's Unity view is not part of the project yet.
     /// </summary>
     public class Navigator : INavigator
     {
         private readonly I18nTexts i18nTexts;
         private readonly FeatureToggle featureToggle;
+        private Maybe<ChatRoomScreen> chatRoom = Maybe<ChatRoomScreen>.Nothing;
 
         public Navigator(I18nTexts i18nTexts, FeatureToggle featureToggle)
         {
@@ -39,11 +43,13 @@ namespace Quadevel.Presentation.Navigators
         {
             Visible = true;
             Referral = referral;
+            chatRoom.Do(screen => screen.OnVisible(referral));
         }
 
         public void OnInvisible()
         {
             Visible = false;
+            chatRoom.Do(screen => screen.OnInvisible());
         }
 
         public void Reset()
@@ -58,6 +64,10 @@ namespace Quadevel.Presentation.Navigators
             OpenConversationId = conversationId.ToMaybe();
             Referral = referral;
             Standalone = standalone;
+            chatRoom.Do(screen => Object.Destroy(screen.gameObject));
+            var chatRoomScreen = Object.Instantiate(Resources.Load<ChatRoomScreen>("ChatRoomScreen"), QuadeVelCanvas.GetContainer(), false);
+            chatRoomScreen.Open(conversationId);
+            chatRoom = chatRoomScreen.ToMaybe();
         }
     }
 }

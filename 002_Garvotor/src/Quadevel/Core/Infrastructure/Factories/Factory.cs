@@ -31,7 +31,9 @@ using Quadevel.Core.Processors;
 using Quadevel.Core.Utils;
 using Quadevel.Presentation.Actions.Conversations;
 using Quadevel.Presentation.Actions.Profiles;
+using Quadevel.Presentation.Chat.Presenter;
 using Quadevel.Presentation.Chat.Repositories;
+using Quadevel.Presentation.Chat.View;
 using Quadevel.Presentation.Conversations.Model;
 using Quadevel.Presentation.Helpers;
 using Quadevel.Presentation.Navigators;
@@ -1066,6 +1068,22 @@ namespace Quadevel.Core.Infrastructure.Factories
             // Keyed by the concrete Navigator type and returned as INavigator. Set<INavigator>
             // would not replace it.
             return GetOrInstanciate<Navigator>(() => new Navigator(ProvideI18nTexts(), ProvideFeatureToggles()));
+        }
+
+        /// <summary>
+        /// One presenter for each chat room screen the navigator opens, over that screen's views.
+        /// </summary>
+        public static ChatRoomScreenPresenter ProvideChatRoomScreenPresenter(ChatRoomView view, MessagesView messagesView)
+        {
+            return new ChatRoomScreenPresenter(view, new ChatMessagesPresenter(messagesView), ProvideSendMessage(),
+                ProvideGetChatStateForCurrentConversation(), GetChatStateService(), ProvideMarkConversationAsRead(),
+                ProvideGetDraftByConversationId(), ProvideSaveDraftByConversationId(), ProvideTimeHandler(), Scheduler.MainThread,
+                ProvideContactObservable(), ProvideMessageEventObservable(), ProvideConversationObservable(),
+                ProvideGetAproximatedLastSeen(), ProvideGetConversationPage(), ProvideGetFirstConversationPage(),
+                ProvideQuadeVelEvents(), ProvideDeleteConversationIfEmpty(), ProvideGetConversationViewModel(), ProvideEventSubject(),
+                new EventSeparatorBuilder(GetContactService(), ProvideI18nTexts()), ProvideGetEventsForPage(),
+                ProvideGetConversationSize(), ProvideXmppConnectionService(), ProvideMapMessageView(), ProvideOpenUserProfile(),
+                ProvideCanAskMorePages(), ProvideFeatureToggles(), ProvideCustomMessagesObservable(), ProvideGetCustomMessages());
         }
 
         public static OpenUserProfile ProvideOpenUserProfile()
