@@ -1,5 +1,5 @@
 // Stands in for the game's chat server (XMPP): one client's session. It offers SASL PLAIN, binds
-// the resource, then answers the client's iqs (conversations, sync, history, ping) and takes its
+// the resource, then answers the client's iqs (conversations, users, sync, history, ping) and takes its
 // messages: each one sent with a body is acknowledged to the sender with the server's id and
 // delivery time, and passed on to the conversation's other members.
 using System;
@@ -152,7 +152,7 @@ namespace ChatServer
                 string id = server.Join(null, users);
                 content = ConversationXml(id, Child(payload, "type"));
             }
-            else if (payload != null && payload.Name == Conversation + "conversation")
+            else if (payload != null && (payload.Name == Conversation + "conversation" || payload.Name == Conversation + "query"))
             {
                 content = ConversationXml(Child(payload, "id"), null);
             }
@@ -163,6 +163,11 @@ namespace ChatServer
             else if (payload != null && payload.Name.NamespaceName == "garvotor:iq:sync")
             {
                 content = "<query xmlns='garvotor:iq:sync' result='ok'/>";
+            }
+            else if (payload != null && payload.Name.NamespaceName == "garvotor:iq:users")
+            {
+                // The server keeps no user names: the client names a user it asked for by its id.
+                content = "<userQuery/>";
             }
             else if (payload != null && payload.Name.NamespaceName == "garvotor:iq:history")
             {

@@ -363,35 +363,41 @@ namespace UniRx
         private static IObservable<T> FirstCore<T>(this IObservable<T> source, Func<T, bool> predicate,
             bool useDefault)
         {
-            return Create<T>(observer => source.Subscribe(Observer.Create<T>(value =>
+            return Create<T>(observer =>
             {
-                bool passes;
-                try
+                // Set before the value goes on, so a value the observer itself causes upstream is not passed as well.
+                var published = false;
+                return source.Subscribe(Observer.Create<T>(value =>
                 {
-                    passes = predicate(value);
-                }
-                catch (Exception ex)
+                    bool passes;
+                    try
+                    {
+                        passes = !published && predicate(value);
+                    }
+                    catch (Exception ex)
+                    {
+                        observer.OnError(ex);
+                        return;
+                    }
+                    if (passes)
+                    {
+                        published = true;
+                        observer.OnNext(value);
+                        observer.OnCompleted();
+                    }
+                }, observer.OnError, () =>
                 {
-                    observer.OnError(ex);
-                    return;
-                }
-                if (passes)
-                {
-                    observer.OnNext(value);
-                    observer.OnCompleted();
-                }
-            }, observer.OnError, () =>
-            {
-                if (useDefault)
-                {
-                    observer.OnNext(default(T));
-                    observer.OnCompleted();
-                }
-                else
-                {
-                    observer.OnError(new InvalidOperationException("sequence is empty"));
-                }
-            })));
+                    if (useDefault)
+                    {
+                        observer.OnNext(default(T));
+                        observer.OnCompleted();
+                    }
+                    else
+                    {
+                        observer.OnError(new InvalidOperationException("sequence is empty"));
+                    }
+                }));
+            });
         }
 
         public static IObservable<T> Last<T>(this IObservable<T> source)

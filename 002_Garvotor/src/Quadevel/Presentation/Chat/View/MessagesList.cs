@@ -24,9 +24,17 @@ namespace Quadevel.Presentation.Chat.View
 
         private readonly List<ChatItem> items = new List<ChatItem>();
         private readonly Dictionary<ChatItem, GameObject> rows = new Dictionary<ChatItem, GameObject>();
+        private readonly List<MessageView> updatesBeforeAdded = new List<MessageView>();
 
         public void AddItem(ChatItem item)
         {
+            // An ack can come before the row of the message it acknowledges: the row shows it once added.
+            var earlier = updatesBeforeAdded.FirstOrDefault(update => update.Id == item.Id || update.OldId == item.Id);
+            if (earlier != null)
+            {
+                updatesBeforeAdded.Remove(earlier);
+                item = earlier;
+            }
             if (ContainsItem(item))
             {
                 return;
@@ -40,20 +48,20 @@ namespace Quadevel.Presentation.Chat.View
 
         public void UpdateMessage(MessageView messageView)
         {
-            Find(messageView.Id).Select(item => item as MessageView).Where(item => item != null).Do(item =>
+            Find(messageView.Id).Select(item => (MessageView)item).Match(item =>
             {
                 item.Update(messageView);
                 Show(item);
-            });
+            }, () => updatesBeforeAdded.Add(messageView));
         }
 
         public void ReplaceId(MessageView messageView, string oldId)
         {
-            Find(oldId).Select(item => item as MessageView).Where(item => item != null).Do(item =>
+            Find(oldId).Select(item => (MessageView)item).Match(item =>
             {
                 item.RepalceId(messageView);
                 Show(item);
-            });
+            }, () => updatesBeforeAdded.Add(messageView));
         }
 
         public void DeleteMessage(MessageView messageView)
