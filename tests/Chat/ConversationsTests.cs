@@ -134,7 +134,7 @@ namespace Tests.Chat
             }
         }
 
-        private class Texts : Garvotor.I18n.I18nTexts
+        internal class Texts : Garvotor.I18n.I18nTexts
         {
             public string GetText(string key)
             {
