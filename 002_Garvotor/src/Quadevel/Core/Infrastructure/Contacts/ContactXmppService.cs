@@ -60,14 +60,16 @@ namespace Quadevel.Core.Infrastructure.Contacts
         }
 
         /// <summary>
-        /// The request is sent before subscribing to the reply stream, so a reply arriving first is
-        /// lost and the observable never completes.
+        /// The replies are kept from before the request is sent, so a reply arriving before the
+        /// caller subscribes still answers it.
         /// </summary>
         public IObservable<Contact> FindRemote(string contactId)
         {
+            var replies = stanzasProccesed.Multicast(new ReplaySubject<ContactEvent>());
+            var listening = replies.Connect();
             var trackingId = UpdateRemote(contactId);
             // With no contact in the reply, a default contact uses the id as both id and name.
-            return WaitForStanza(trackingId).Select(e => e.GetContact().OrElse(Contact.GetDefaultContact(contactId, contactId)));
+            return WaitForStanza(replies, trackingId).Finally(listening.Dispose).Select(e => e.GetContact().OrElse(Contact.GetDefaultContact(contactId, contactId)));
         }
 
         public string UpdateRemote(string contactId)
@@ -99,9 +101,9 @@ namespace Quadevel.Core.Infrastructure.Contacts
             return contactRepository.FindAll();
         }
 
-        private IObservable<ContactEvent> WaitForStanza(string trackingId)
+        private static IObservable<ContactEvent> WaitForStanza(IObservable<ContactEvent> replies, string trackingId)
         {
-            return stanzasProccesed.First(ce => ce.GetStanzaProccesedId().Equals(trackingId));
+            return replies.First(ce => ce.GetStanzaProccesedId().Equals(trackingId));
         }
 
         /// <summary>
