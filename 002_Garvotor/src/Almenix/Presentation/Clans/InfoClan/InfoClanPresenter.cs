@@ -260,9 +260,7 @@ namespace Almenix.Presentation.Clans.InfoClan
 
             ConfigureClanTypeLabel(clanModel.GetClanType());
 
-            // GetMembersAmount returns a Maybe, and this line concatenates it straight into the
-            // string.
-            view.ShowClanMembersAmountLabelText(clanModel.GetMembersAmount() + MAX_MEMBERS_AMOUNT);
+            view.ShowClanMembersAmountLabelText(clanModel.GetMembersAmount().OrElse(0) + MAX_MEMBERS_AMOUNT);
 
             ConfigureClanCodeView(clanModel.GetCode());
 
