@@ -1,5 +1,8 @@
 // Stands in for Ubiety's Infrastructure.AsyncSocket: the TCP connection to the XMPP server; stanzas
-// are written to it as XML text.
+// are written to it as XML text. An iq asking something (get or set) counts as an outside operation of
+// the engine stand-in's frame loop until the server's result or error for its id comes back (or the
+// socket closes), so the frames wait for the answer as for a web request's.
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
@@ -10,6 +13,7 @@ namespace Ubiety.Infrastructure
     public class AsyncSocket
     {
         private readonly object writeLock = new object();
+        private readonly HashSet<string> unanswered = new HashSet<string>();
         private TcpClient client;
         private volatile bool closed;
 
@@ -27,7 +31,51 @@ namespace Ubiety.Infrastructure
 
         public void Write(Tag tag)
         {
-            Write(tag.ToString());
+            string type = tag.Name == "iq" ? tag.GetAttribute("type") : null;
+            string asked = type == "get" || type == "set" ? tag.GetAttribute("id") : null;
+            Awaiting(asked, true);
+            try
+            {
+                Write(tag.ToString());
+            }
+            catch
+            {
+                Awaiting(asked, false);
+                throw;
+            }
+        }
+
+        /// <summary>A stanza read from the server: the result or error of an iq ends its wait.</summary>
+        internal void Read(Quadevel.Core.Infrastructure.XMPP.TagDefinition tag)
+        {
+            string type = tag.LocalName == "iq" ? tag.GetAttribute("type") : null;
+            if (type == "result" || type == "error")
+            {
+                Awaiting(tag.GetAttribute("id"), false);
+            }
+        }
+
+        private void Awaiting(string id, bool asked)
+        {
+            if (id == null)
+            {
+                return;
+            }
+            lock (unanswered)
+            {
+                if (asked ? !unanswered.Add(id) : !unanswered.Remove(id))
+                {
+                    return;
+                }
+            }
+            if (asked)
+            {
+                UnityEngine.FrameLoop.OperationStarted();
+            }
+            else
+            {
+                UnityEngine.FrameLoop.OperationEnded();
+            }
         }
 
         internal void Connect(string host, int port)
@@ -54,6 +102,14 @@ namespace Ubiety.Infrastructure
         internal void Close()
         {
             closed = true;
+            lock (unanswered)
+            {
+                foreach (string id in unanswered)
+                {
+                    UnityEngine.FrameLoop.OperationEnded();
+                }
+                unanswered.Clear();
+            }
             if (client != null)
             {
                 client.Close();
