@@ -3,6 +3,9 @@
 // its behaviours get OnStateEnter, OnStateUpdate each frame with the normalized time, and OnStateExit when it ends.
 // A state entered from rest enters the state machine (OnStateMachineEnter); a state that plays to its end with no
 // other after it leaves the state machine through its exit (OnStateMachineExit).
+// An enabled animator at rest plays its default state, as Unity does on enabling and after the exit: "Default" plays
+// once, then "Idle" loops (its normalized time goes on past 1) until a trigger; neither leaves the state machine, and
+// an animator disabled in them goes back to rest, so enabling it again plays the default state again.
 // The controller holds every state machine behaviour the code asks it for.
 using System;
 using System.Collections.Generic;
@@ -16,7 +19,10 @@ namespace UnityEngine
 
         private static readonly int BaseLayerHash = StringToHash("Base Layer");
 
-        private static readonly List<Animator> Playing = new List<Animator>();
+        private const string DefaultState = "Default";
+        private const string IdleState = "Idle";
+
+        private static readonly List<Animator> Live = new List<Animator>();
 
         private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         private readonly Dictionary<int, int> integers = new Dictionary<int, int>();
@@ -24,6 +30,11 @@ namespace UnityEngine
         private readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         private string stateName;
         private float stateTime;
+
+        public Animator()
+        {
+            Live.Add(this);
+        }
 
         public float speed { get; set; } = 1f;
 
@@ -129,7 +140,6 @@ namespace UnityEngine
             bools.Clear();
             integers.Clear();
             floats.Clear();
-            Playing.Remove(this);
             stateName = null;
         }
 
@@ -176,11 +186,7 @@ namespace UnityEngine
             }
             stateName = name;
             stateTime = 0f;
-            if (!Playing.Contains(this))
-            {
-                Playing.Add(this);
-            }
-            if (fromRest)
+            if (fromRest && name != DefaultState)
             {
                 Notify(behaviour => behaviour.OnStateMachineEnter(this, BaseLayerHash));
             }
@@ -195,11 +201,14 @@ namespace UnityEngine
             }
             stateTime += deltaTime * speed;
             Notify(behaviour => behaviour.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0));
-            if (stateName != null && stateTime >= StateSeconds)
+            if (stateName == DefaultState && stateTime >= StateSeconds)
+            {
+                Enter(IdleState);
+            }
+            else if (stateName != null && stateName != IdleState && stateTime >= StateSeconds)
             {
                 var ended = GetCurrentAnimatorStateInfo(0);
                 stateName = null;
-                Playing.Remove(this);
                 Notify(behaviour => behaviour.OnStateExit(this, ended, 0));
                 Notify(behaviour => behaviour.OnStateMachineExit(this, BaseLayerHash));
             }
@@ -220,26 +229,35 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Moves the playing animators on by one frame (the frame loop calls it after the coroutines).</summary>
+        /// <summary>Moves the scene's animators on by one frame (the frame loop calls it after the coroutines).</summary>
         internal static void AdvanceAll()
         {
-            foreach (var animator in Playing.ToArray())
+            foreach (var animator in Live.ToArray())
             {
-                if (!animator)
+                if (!animator || animator.gameObject == null || !animator.gameObject.inScene)
                 {
-                    Playing.Remove(animator);
+                    Live.Remove(animator);
                     continue;
                 }
-                if (animator.isActiveAndEnabled)
+                if (!animator.isActiveAndEnabled)
                 {
-                    animator.Advance(animator.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+                    if (animator.stateName == DefaultState || animator.stateName == IdleState)
+                    {
+                        animator.stateName = null;
+                    }
+                    continue;
                 }
+                if (animator.stateName == null)
+                {
+                    animator.Enter(DefaultState);
+                }
+                animator.Advance(animator.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
             }
         }
 
         internal static void Clear()
         {
-            Playing.Clear();
+            Live.Clear();
         }
     }
 
