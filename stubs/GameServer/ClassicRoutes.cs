@@ -69,7 +69,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A random game joins one that waits for a second player, else waits itself; a friend's game
+        /// A random game joins one that waits for a second player to play its turn, else waits itself; a friend's game
         /// waits for the friend's approval.
         /// </summary>
         private Reply Create(Player player, JsonObject body)
@@ -86,7 +86,7 @@ namespace GameServer
                 invitation.Status = "PENDING_APPROVAL";
                 return Reply.Ok(View(invitation, player));
             }
-            var waiting = games.FirstOrDefault(game => game.IsRandom && game.Players[1] == null && game.Players[0] != player &&
+            var waiting = games.FirstOrDefault(game => game.IsRandom && game.Players[1] == null && game.Players[0] != player && game.Turn == 1 &&
                                                        game.Language == language && game.Status == "ACTIVE");
             if (waiting != null)
             {
@@ -186,7 +186,7 @@ namespace GameServer
                 ["id"] = game.Id,
                 ["language"] = game.Language,
                 ["type"] = "NORMAL",
-                ["opponent"] = opponent?.Profile(),
+                ["opponent"] = opponent?.Profile() ?? new JsonObject(),
                 ["my_turn"] = myTurn,
                 ["enough_lives_to_play"] = player.Amount("live") > 0,
                 ["game_status"] = game.Status,

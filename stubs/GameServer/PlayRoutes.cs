@@ -1,4 +1,5 @@
-// Stands in for the game's HTTP API server: the questions, the streaks challenge, battles, the Elo rating, and the (empty) quests, events and missions.
+// Stands in for the game's HTTP API server: the questions, the streaks challenge, battles, the Elo rating, the player's
+// progress (level, points, stages), and the (empty) quests, events and missions.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -39,6 +40,10 @@ namespace GameServer
                     return Reply.Ok(new JsonObject { ["active_events"] = new JsonArray(), ["scheduled_next_events"] = new JsonArray() });
                 case "GET missions/v2/progress":
                     return Reply.NoContent();
+                case "GET v1/progress":
+                    return Reply.Ok(Progress(player));
+                case "POST v1/progress/stage":
+                    return AdvanceStage(player);
                 case "GET v1/streaks/challenge":
                     return Reply.Ok(Challenge(player));
                 case "POST v1/streaks/game":
@@ -273,6 +278,44 @@ namespace GameServer
                 ["categories_won"] = Battle.CategoriesWon(team, other),
                 ["questions_guessed"] = Battle.Guessed(team)
             };
+        }
+
+        /// <summary>The player's level and points, the stage it plays in (left out once every stage is done) and every stage's rewards.</summary>
+        private JsonObject Progress(Player player)
+        {
+            var stages = store.ProgressStages();
+            var progress = new JsonObject
+            {
+                ["level"] = player.Level,
+                ["points"] = player.Points,
+                ["stages"] = new JsonArray(stages.Select(stage => (JsonNode) new JsonObject
+                {
+                    ["number"] = (int) stage["number"],
+                    ["rewards"] = stage["rewards"].DeepClone()
+                }).ToArray())
+            };
+            var current = stages.FirstOrDefault(stage => (int) stage["number"] == player.ProgressStage);
+            if (current != null)
+            {
+                progress["stage"] = new JsonObject { ["number"] = player.ProgressStage, ["levels"] = current["levels"].DeepClone() };
+            }
+            return progress;
+        }
+
+        /// <summary>A stage whose points the player has reached is done: its rewards go to the inventory and the next stage begins.</summary>
+        private Reply AdvanceStage(Player player)
+        {
+            var current = store.ProgressStages().FirstOrDefault(stage => (int) stage["number"] == player.ProgressStage);
+            if (current != null && player.Points >= current["levels"].AsArray().Max(level => (int) level["points"]))
+            {
+                foreach (var reward in current["rewards"].AsArray())
+                {
+                    var item = (string) reward["type"];
+                    player.Inventory[item] = player.Amount(item) + (int) reward["quantity"];
+                }
+                player.ProgressStage++;
+            }
+            return Reply.Ok(Progress(player));
         }
     }
 }

@@ -33,6 +33,13 @@ namespace GameServer
 
         public Streak Streak { get; } = new Streak();
 
+        /// <summary>The player's level, its points and the progress stage it plays in (from 1; past the last, all are done).</summary>
+        public int Level { get; set; } = 1;
+
+        public int Points { get; set; }
+
+        public int ProgressStage { get; set; } = 1;
+
         /// <summary>The ids of the players this one marked as favorites.</summary>
         public List<long> Favorites { get; } = new List<long>();
 

@@ -44,6 +44,11 @@ namespace GameServer
             return JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "streaks.json")))["stages"].DeepClone().AsArray();
         }
 
+        public JsonArray ProgressStages()
+        {
+            return JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "progress.json")))["stages"].DeepClone().AsArray();
+        }
+
         public JsonArray Questions()
         {
             return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "questions.json")));

@@ -224,7 +224,12 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+            var found = GetComponentInChildren(typeof(T), includeInactive);
+            if (found == null && placeholder)
+            {
+                found = Resources.AddToPlaceholder(this, typeof(T));
+            }
+            return (T)(object)found;
         }
 
         public Component GetComponentInChildren(Type type)
