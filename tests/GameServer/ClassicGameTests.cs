@@ -23,8 +23,8 @@ using ApiServer = GameServer.ApiServer;
 namespace Tests.GameServer
 {
     /// <summary>
-    /// The game's classic mode gateway against the game server stand-in: a new game deals a question,
-    /// a right answer keeps the turn and a wrong one loses it.
+    /// The game's classic mode gateway against the game server stand-in: a new game (its random opponent not yet
+    /// assigned) deals a question, a right answer keeps the turn and a wrong one loses it.
     /// </summary>
     public class ClassicGameTests : IDisposable
     {
@@ -64,6 +64,7 @@ namespace Tests.GameServer
                 step.IfNormal(group => question = group.DefaultQuestion);
             }));
             FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
+            Assert.False(game.OpponentDetails.Assigned);
             Answer(gateway, game.Id, question, question.CorrectAnswer.ToIndex())
                 .Subscribe(next => next.IfMyselfAdvances((state, step) => step.IfNormal(group =>
                 {

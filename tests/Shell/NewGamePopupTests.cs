@@ -58,8 +58,6 @@ namespace Tests.Shell
 
             inventory.Add(Currency.Lives, 1);
             ClassicButton(view.Get()).onClick.Invoke();
-            // The loader's controller enters its opening state when shown (the stand-in has no default state).
-            loader.GetComponent<Animator>().Play("open");
             FrameLoop.RunSeconds(1);
 
             Assert.True(navigator.ClassicStarted);
