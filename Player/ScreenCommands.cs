@@ -129,15 +129,17 @@ namespace Player
                 output.WriteLine("no active object at " + path);
                 return true;
             }
+            var selectable = Find(path).GetComponentInParent<Selectable>();
+            var interactable = selectable == null || selectable.IsInteractable();
             var handler = Touch(path);
-            var selectable = handler == null ? null : handler.GetComponent<Selectable>();
             if (handler == null)
             {
                 output.WriteLine("nothing there takes a click: " + path);
             }
             else
             {
-                output.WriteLine("clicked " + PathOf(handler.transform) + (selectable != null && !selectable.IsInteractable() ? " (not interactable: nothing happens)" : string.Empty));
+                // Whether it took the click is seen before it: the click itself may turn the control off.
+                output.WriteLine("clicked " + PathOf(handler.transform) + (interactable ? string.Empty : " (not interactable: nothing happens)"));
             }
             return RunFrame();
         }
