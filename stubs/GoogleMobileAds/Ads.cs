@@ -129,7 +129,13 @@ namespace GoogleMobileAds.Api
         {
         }
 
-        public bool Visible { get; private set; }
+        private bool hidden;
+
+        /// <summary>On screen: loaded and not hidden (as in the SDK, a banner shown before its ad loads appears once it loads).</summary>
+        public bool Visible
+        {
+            get { return Loaded && !Destroyed && !hidden; }
+        }
 
         public void LoadAd(AdRequest request)
         {
@@ -138,17 +144,16 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            Visible = Loaded && !Destroyed;
+            hidden = false;
         }
 
         public void Hide()
         {
-            Visible = false;
+            hidden = true;
         }
 
         public void Destroy()
         {
-            Visible = false;
             Destroyed = true;
         }
     }
