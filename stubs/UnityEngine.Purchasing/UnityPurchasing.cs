@@ -78,10 +78,13 @@ namespace UnityEngine.Purchasing
             }
         }
 
+        /// <summary>Unity IAP's receipt wrapper; its Payload, as on Google Play, a JSON string holding the purchase and an (empty) signature.</summary>
         private static string Receipt(Product product)
         {
-            return "{\"Store\":\"" + StandInStore.Name + "\",\"TransactionID\":\"" + Guid.NewGuid().ToString("N") +
-                   "\",\"ProductID\":\"" + product.definition.storeSpecificId + "\"}";
+            var transaction = Guid.NewGuid().ToString("N");
+            var payload = "{\\\"json\\\":\\\"{\\\\\\\"orderId\\\\\\\":\\\\\\\"" + transaction + "\\\\\\\"}\\\",\\\"signature\\\":\\\"\\\"}";
+            return "{\"Store\":\"" + StandInStore.Name + "\",\"TransactionID\":\"" + transaction +
+                   "\",\"ProductID\":\"" + product.definition.storeSpecificId + "\",\"Payload\":\"" + payload + "\"}";
         }
     }
 }
