@@ -26,14 +26,14 @@ using Tests.Shell;
 using TMPro;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Progress
 {
     /// <summary>
     /// The collections screen as Context joins it (CollectionsPresenter over the lazy screen, the recycler and
-    /// CollectionItemPresenter), opened through HomeNavigator.OnShowCollections: one row per stage the server holds,
-    /// the stages up to the player's own open, its rewards on the current one, the later ones locked.
+    /// CollectionItemPresenter, the character modal), opened through HomeNavigator.OnShowCollections.
     /// </summary>
     public class CollectionsTests : IDisposable
     {
@@ -53,6 +53,38 @@ namespace Tests.Progress
         [Fact]
         public void EachStageIsARowOpenUpToThePlayersWithTheCurrentOnesRewardsAndTheNextLocked()
         {
+            var rows = OpenCollections().GetComponentsInChildren<UnityCollectionItem>().ToList();
+
+            Assert.Equal(new[] { "1", "2", "3" }, rows.Select(row => Text(row, "title")));
+            Assert.Equal("7 - 12", Text(rows[1], "levels"));
+            Assert.False(rows[0].transform.Find("locked").gameObject.activeSelf);
+            Assert.Equal("gold\n", Text(rows[1], "rewards"));
+            Assert.True(rows[2].transform.Find("locked").gameObject.activeSelf);
+        }
+
+        /// <summary>
+        /// Touching a character the player has reached shows it big in the character modal; closing the modal hides it.
+        /// </summary>
+        [Fact]
+        public void AReachedCharacterTouchedShowsItBigUntilClosed()
+        {
+            var canvas = OpenCollections();
+            var stage2 = canvas.GetComponentsInChildren<UnityCollectionItem>()[1];
+
+            stage2.transform.Find("character2/button").GetComponent<Button>().onClick.Invoke();
+
+            var modal = canvas.GetComponentInChildren<ProgressCharacterModal>();
+            var image = modal.transform.Find("characterImage").GetComponent<RawImage>();
+            Assert.Equal(Color.white, image.color);
+            Assert.NotNull(image.texture);
+
+            modal.transform.Find("closeButton").GetComponent<Button>().onClick.Invoke();
+
+            Assert.False(modal.gameObject.activeSelf);
+        }
+
+        private Transform OpenCollections()
+        {
             server.Reply(200, Progress);
             var errors = new Subject<Exception>();
             var gateway = new HttpProgressGateway(new UserUrl(server.BaseUrl + "/users/7"), new UnityHttpGateway(new UnitySessionStore()), null);
@@ -64,21 +96,18 @@ namespace Tests.Progress
             var spinner = UnityEngine.Object.Instantiate(Resources.Load<ForegroundSpinnerLoaderView>("ForegroundSpinnerLoaderView"), canvas);
             var navigator = new Navigator(new ModuleLoader(spinner), canvas, new PrefabsMapper());
             var metrics = new Metrics("key", new LoggedPlayer(7, "ana"));
+            var images = new Images();
+            var characterModal = new LazyInit<ProgressCharacterModal>(prefab => UnityEngine.Object.Instantiate(prefab, canvas),
+                modal => modal.Setup(images));
             var collections = new CollectionsPresenter(
                 new LazyInit<UnityCollectionsView>(prefab => UnityEngine.Object.Instantiate(prefab, canvas)),
-                new CollectionItemPresenter(new Images(), new LazyInit<ProgressCharacterModal>(prefab => UnityEngine.Object.Instantiate(prefab, canvas))),
+                new CollectionItemPresenter(images, characterModal),
                 new MainNavigator(navigator), new RecyclerScrollPresenterFactory(), new RetrieveStages(gateway, errors), metrics, spinner);
             navigator.HideableContext = new ConstructionHideableContext(new List<Hideable> { collections });
 
             new HomeNavigator(navigator, metrics, null).OnShowCollections(progress);
             FrameLoop.RunFrames(90);
-
-            var rows = canvas.GetComponentsInChildren<UnityCollectionItem>().ToList();
-            Assert.Equal(new[] { "1", "2", "3" }, rows.Select(row => Text(row, "title")));
-            Assert.Equal("7 - 12", Text(rows[1], "levels"));
-            Assert.False(rows[0].transform.Find("locked").gameObject.activeSelf);
-            Assert.Equal("gold\n", Text(rows[1], "rewards"));
-            Assert.True(rows[2].transform.Find("locked").gameObject.activeSelf);
+            return canvas;
         }
 
         private static string Text(Component row, string path)

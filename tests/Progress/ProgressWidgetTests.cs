@@ -8,13 +8,16 @@ using Garvotor.Sylania.Inventory.Core.Domain;
 using Garvotor.Sylania.Progress;
 using Garvotor.Sylania.Progress.Core.Actions;
 using Garvotor.Sylania.Progress.Core.Domain;
+using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Progress.Presentation.Widget;
+using Garvotor.Sylania.Progress.UnityDelivery.Modals;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Sylania.Shared.UnityDelivery;
 using Garvotor.Sylania.Tutorial.Presentation.Events;
 using Garvotor.Sylania.Utils;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Progress
@@ -52,6 +55,49 @@ namespace Tests.Progress
             Assert.Equal(2, results.Count);
         }
 
+        /// <summary>
+        /// Points that complete the stage: the congratulations modal stays until the player closes it, then the next
+        /// stage is asked of the server and the collections screen opens on it, unlocking.
+        /// </summary>
+        [Fact]
+        public void CompletingTheStageCongratulatesThenAdvancesAndOpensTheUnlockedCollection()
+        {
+            FrameLoop.Reset();
+            var canvas = new GameObject("Canvas", typeof(Canvas)).transform;
+            var stage2 = new UserProgress(4, 0, new Stage(2, new Dictionary<int, int> { { 4, 0 }, { 5, 3 } }).ToMaybe());
+            var server = new Progresses(new UserProgress(1, 1, Stage1), new UserProgress(3, 6, Stage1)) { Advanced = stage2 };
+            var view = new Widget();
+            var service = new ProgressPresenterService(new LocalProgressRepository());
+            var home = new Home();
+            var congratulations = new LazyInit<ProgressCongratulationsModal>(prefab => UnityEngine.Object.Instantiate(prefab, canvas));
+            new ProgressWidgetPresenter(view, null, congratulations, service, new AdvanceStage(server, service, new Subject<Exception>()),
+                new RetrieveUserProgressWithCache(server, service, new Subject<Exception>()), null, null, new LevelUps(),
+                new Rewards(), new Crowns(), new ShowTutorialEventPublisher(), home, new ShowHomeProgressAnimation(),
+                UnityEngine.Object.Instantiate(Resources.Load<ForegroundSpinnerLoaderView>("ForegroundSpinnerLoaderView"), canvas),
+                Scheduler.DefaultSchedulers.TimeBasedOperations);
+            var results = new List<Result>();
+            view.Update(results);
+            view.Update(results);
+
+            var modal = canvas.GetComponentInChildren<ProgressCongratulationsModal>(true);
+            Assert.True(modal.gameObject.activeSelf);
+            Assert.Empty(home.Unlocked);
+
+            modal.transform.Find("closeButton").GetComponent<Button>().onClick.Invoke();
+            FrameLoop.RunSeconds(1);
+
+            Assert.False(modal.gameObject.activeSelf);
+            Assert.Equal(new[] { stage2 }, home.Unlocked);
+            Assert.Equal(Status.STAGE_UNLOCKED, results[1].Status);
+        }
+
+        private class Home : HomeNavigator
+        {
+            public readonly List<UserProgress> Unlocked = new List<UserProgress>();
+
+            public override void OnNewCollectionUnlocked(UserProgress userProgress) => Unlocked.Add(userProgress);
+        }
+
         private class Progresses : ProgressGateway
         {
             private readonly Queue<UserProgress> progresses;
@@ -62,7 +108,10 @@ namespace Tests.Progress
             }
 
             public UniRx.IObservable<UserProgress> RetrieveProgress() => Observable.Return(progresses.Dequeue());
-            public UniRx.IObservable<UserProgress> AdvanceStage() => Observable.Empty<UserProgress>();
+            public UserProgress Advanced;
+
+            public UniRx.IObservable<UserProgress> AdvanceStage() =>
+                Advanced == null ? Observable.Empty<UserProgress>() : Observable.Return(Advanced);
             public List<StageConfig> RetrieveStages() => new List<StageConfig>();
         }
 
@@ -111,6 +160,7 @@ namespace Tests.Progress
 
             public override void ProgressLevelUp(int currentLevel, int stageNumber, int reward) => Levels.Add(currentLevel);
             public override void ProgressBalance(int currentLevel, int crowns) { }
+            public override void UnlockCollectionProgress(int stageNumber) { }
         }
 
         private class Rewards : AppSettingsService
