@@ -224,7 +224,12 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+            var found = GetComponentInChildren(typeof(T), includeInactive);
+            if (found == null && placeholder)
+            {
+                found = Resources.AddToPlaceholder(this, typeof(T));
+            }
+            return (T)(object)found;
         }
 
         public Component GetComponentInChildren(Type type)
@@ -474,11 +479,11 @@ namespace UnityEngine
                     behaviour.DestroyNow();
                 }
             }
+            ownTransform.DetachFromParent();
             foreach (var component in ComponentList)
             {
                 component.isDestroyed = true;
             }
-            ownTransform.DetachFromParent();
             SceneObjects.Remove(this);
             isDestroyed = true;
         }

@@ -44,6 +44,7 @@ namespace Tests.Economy
     public class PiggyBankTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
+        private readonly RegistrySnapshot registry = new RegistrySnapshot();
         private readonly LocalHttpServer server = new LocalHttpServer();
 
         public PiggyBankTests()
@@ -109,6 +110,7 @@ namespace Tests.Economy
 
         public void Dispose()
         {
+            registry.Dispose();
             StandInStore.PaymentsAccepted = false;
             server.Dispose();
             FrameLoop.Reset();

@@ -44,29 +44,26 @@ namespace Tests.Economy
             "\"items\":[]}],\"deals\":{\"id\":\"d\",\"remaining_seconds\":86400,\"items\":[]}}";
 
         private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
-        private static readonly List<string> Requests = new List<string>();
+        private readonly RegistrySnapshot registry = new RegistrySnapshot();
+        private readonly List<string> requests = new List<string>();
         private readonly InventoryService inventory = new InventoryService(new SystemClock());
-        // One server for the class: the shop providers keep the first shop gateway they make (and its address).
-        private static readonly LocalApi Api = new LocalApi((method, path, body) =>
-        {
-            lock (Requests)
-            {
-                Requests.Add(method + " " + path);
-            }
-            return path.EndsWith("/products") ? System.Tuple.Create(200, Products)
-                : path.EndsWith("/subscriptions") ? System.Tuple.Create(200, "{\"is_subscribed\":false}")
-                : System.Tuple.Create(200, "{\"result\":\"invalid_receipt\"}");
-        });
+        private readonly LocalApi api;
 
         public ShopModuleTests()
         {
             Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
             FrameLoop.Reset();
             StandInStore.PaymentsAccepted = false;
-            lock (Requests)
+            api = new LocalApi((method, path, body) =>
             {
-                Requests.Clear();
-            }
+                lock (requests)
+                {
+                    requests.Add(method + " " + path);
+                }
+                return path.EndsWith("/products") ? System.Tuple.Create(200, Products)
+                    : path.EndsWith("/subscriptions") ? System.Tuple.Create(200, "{\"is_subscribed\":false}")
+                    : System.Tuple.Create(200, "{\"result\":\"invalid_receipt\"}");
+            });
         }
 
         /// <summary>
@@ -91,7 +88,7 @@ namespace Tests.Economy
             FrameLoop.RunFrames(3);
             FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
 
-            Assert.DoesNotContain(Requests, request => request.StartsWith("POST") && request.EndsWith("/purchases"));
+            Assert.DoesNotContain(requests, request => request.StartsWith("POST") && request.EndsWith("/purchases"));
             Assert.Equal(100, inventory.Get(Currency.Gold));
         }
 
@@ -112,7 +109,7 @@ namespace Tests.Economy
             FrameLoop.RunFrames(3);
             FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
 
-            Assert.DoesNotContain(Requests, request => request.StartsWith("POST") && request.EndsWith("/subscriptions"));
+            Assert.DoesNotContain(requests, request => request.StartsWith("POST") && request.EndsWith("/subscriptions"));
             Assert.False(ShopSubscriptionsServiceProvider.ProvideVipSubscriptionsChecker().Check());
             Assert.Single(Offered(canvas));
         }
@@ -133,7 +130,7 @@ namespace Tests.Economy
             inventory.Set(Currency.Gold, new DefaultInventoryCurrency(100));
             var metrics = new Metrics("key", new LoggedPlayer(7, "ana"));
             var addCurrency = new AddCurrency(inventory, metrics);
-            new ShopModule(metrics, metrics, Api, new UnityHttpGateway(new UnitySessionStore()), new Subject<Exception>(),
+            new ShopModule(metrics, metrics, api, new UnityHttpGateway(new UnitySessionStore()), new Subject<Exception>(),
                 new PurchaseAccreditationInventoryModuleGateway(addCurrency), new ShopInventoryCheckerGateway(inventory),
                 background, foreground, new KeyTranslator(), new ShopFeatureCheckerGateway(new ShopOn(), null),
                 new DealsAddCurrencyGateway(addCurrency), new ShopShouldUseStubbedSubscriptions(), new Tests.Events.MemoryStorage(),
@@ -148,6 +145,8 @@ namespace Tests.Economy
 
         public void Dispose()
         {
+            registry.Dispose();
+            api.Dispose();
             StandInStore.PaymentsAccepted = false;
             FrameLoop.Reset();
             Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
