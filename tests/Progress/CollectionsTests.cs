@@ -33,7 +33,8 @@ namespace Tests.Progress
 {
     /// <summary>
     /// The collections screen as Context joins it (CollectionsPresenter over the lazy screen, the recycler and
-    /// CollectionItemPresenter, the character modal), opened through HomeNavigator.OnShowCollections.
+    /// CollectionItemPresenter, the character modal), opened as the progress widget opens it once a stage is unlocked
+    /// (HomeNavigator.OnNewCollectionUnlocked).
     /// </summary>
     public class CollectionsTests : IDisposable
     {
@@ -51,13 +52,14 @@ namespace Tests.Progress
         }
 
         [Fact]
-        public void EachStageIsARowOpenUpToThePlayersWithTheCurrentOnesRewardsAndTheNextLocked()
+        public void EachStageIsARowWithThePlayersNewOneUnlockingWithItsRewardsAndTheNextLocked()
         {
             var rows = OpenCollections().GetComponentsInChildren<UnityCollectionItem>().ToList();
 
             Assert.Equal(new[] { "1", "2", "3" }, rows.Select(row => Text(row, "title")));
             Assert.Equal("7 - 12", Text(rows[1], "levels"));
             Assert.False(rows[0].transform.Find("locked").gameObject.activeSelf);
+            Assert.True(rows[1].transform.Find("unlockEffect").gameObject.activeSelf);
             Assert.Equal("gold\n", Text(rows[1], "rewards"));
             Assert.True(rows[2].transform.Find("locked").gameObject.activeSelf);
         }
@@ -105,7 +107,7 @@ namespace Tests.Progress
                 new MainNavigator(navigator), new RecyclerScrollPresenterFactory(), new RetrieveStages(gateway, errors), metrics, spinner);
             navigator.HideableContext = new ConstructionHideableContext(new List<Hideable> { collections });
 
-            new HomeNavigator(navigator, metrics, null).OnShowCollections(progress);
+            new HomeNavigator(navigator, metrics, null).OnNewCollectionUnlocked(progress);
             FrameLoop.RunFrames(90);
             return canvas;
         }
