@@ -30,9 +30,10 @@ namespace Garvotor.Sylania.Home.Presentation
     /// <summary>
     /// The home screen: shown with its header and the dock on home, it refreshes the inventory,
     /// the games (for the dock badge) and the Elo, opens the settings from the header, and starts a game from the new game popup when
-    /// the player has a life left, or offers lives when not. The other collaborators the start hands
-    /// in (pending game resume, VIP check, piggy bank, missions, quests, events
-    /// and promo offers) are not used here yet: each module presents its own home widget.
+    /// the player has a life left, or offers lives when not. The piggy bank, missions and quests show
+    /// their home widgets as their flags allow and run their updates (a jar to open, a new mission,
+    /// new quests). The other collaborators the start hands in (pending game resume, VIP check, events
+    /// and promo offers, which its own trigger runs) are not used here.
     /// </summary>
     public class HomePresenter : Hideable
     {
@@ -48,6 +49,9 @@ namespace Garvotor.Sylania.Home.Presentation
         private readonly NewGamePopupPresenter newGamePopupPresenter;
         private readonly LuckySpinButtonWidgetPresenter luckySpinPresenter;
         private readonly SylaniaAppRater appRater;
+        private readonly PiggyBankModule piggyBankModule;
+        private readonly MissionModule missionModule;
+        private readonly QuestsModule questsModule;
         private readonly Disposer subscriptions = new Disposer();
 
         public HomePresenter(RetrieveGameSummaries retrieveGames, ResumeGameIfPending resumeGameIfPending,
@@ -73,6 +77,9 @@ namespace Garvotor.Sylania.Home.Presentation
             this.musicPlayer = musicPlayer;
             this.newGamePopupPresenter = newGamePopupPresenter;
             this.appRater = appRater;
+            this.piggyBankModule = piggyBankModule;
+            this.missionModule = missionModule;
+            this.questsModule = questsModule;
             userHeaderPresenter.OnSettings(settingsPresenter.Present);
             luckySpinPresenter = luckySpinWidgetPresenterFactory.Create(view.GetLuckySpinWidgetView());
             view.Setup();
@@ -88,6 +95,9 @@ namespace Garvotor.Sylania.Home.Presentation
             dockWidgetPresenter.Present(DockLocation.Home);
             luckySpinPresenter.Present();
             appRater.ShowIfApplies();
+            piggyBankModule.Show();
+            missionModule.Show();
+            questsModule.Show();
             if (!musicPlayer.IsPlaying())
             {
                 musicPlayer.PlayInGameMusic();
@@ -96,6 +106,9 @@ namespace Garvotor.Sylania.Home.Presentation
             subscriptions.Add(synchronizeInventory.Execute().Subscribe());
             subscriptions.Add(retrieveGames.Execute().Subscribe());
             subscriptions.Add(findPlayerEloRating.Execute().Subscribe());
+            subscriptions.Add(piggyBankModule.Update().Subscribe(openScreenIfUpdated => openScreenIfUpdated()));
+            subscriptions.Add(missionModule.Update().Subscribe());
+            subscriptions.Add(questsModule.Update().Subscribe());
         }
 
         public void Hide()

@@ -7,6 +7,7 @@ using Garvotor.Sylania.PiggyBank.UnityDelivery;
 using Garvotor.Sylania.Progress;
 using Garvotor.Sylania.Progress.UnityDelivery.Widget;
 using Garvotor.Sylania.Quests.Presentation;
+using Garvotor.Sylania.Quests.UnityDelivery;
 using Garvotor.Sylania.UserHeader.UnityDelivery;
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,6 +26,7 @@ namespace Garvotor.Sylania.Home.UnityDelivery.Views
         [SerializeField] private UnityLuckySpinButtonWidget luckySpinButtonWidget;
         [SerializeField] private UnityMissionWidget missionButtonWidget;
         [SerializeField] private UnityPiggyBankButtonWidget piggyBankButtonWidget;
+        [SerializeField] private UnityQuestsWidget questsButtonWidget;
         [SerializeField] private GameObject progressSpotlight;
         [SerializeField] private GameObject bannerSpace;
         [SerializeField] private GameObject newsFeedButton;
@@ -83,12 +85,9 @@ namespace Garvotor.Sylania.Home.UnityDelivery.Views
             return piggyBankButtonWidget;
         }
 
-        /// <summary>
-        /// The quests button is a widget of the quests module placed on this screen.
-        /// </summary>
         public QuestsWidget GetQuestsButtonWidget()
         {
-            return GetComponentInChildren<QuestsWidget>(true);
+            return questsButtonWidget;
         }
 
         public Button GetButtonForTutorial()
