@@ -77,7 +77,7 @@ namespace Tests.Economy
                     new DealIdRepository(persistence), new DummyBadgeNotifier(), null, null, null, null, null));
             shopService.Initialize().Subscribe();
             FrameLoop.RunFrame();
-            var module = new PiggyBankModule(metrics, new UserUrl(server.BaseUrl + "/users/7"),
+            var module = new PiggyBankModule(metrics, new Tests.Shell.FixedUrlResolver(server.BaseUrl + "/users/7"),
                 new UnityHttpGateway(new UnitySessionStore()), navigator, new Subject<Exception>(), button,
                 new PiggyBankApplicationNavigator(navigator), new PiggyBankRetrieveStorePriceGateway(new RetrieveProduct(shopService)),
                 new PiggyBankBuyGateway(new UnityBuyProduct(shopService, new ShopMetricsLogger(metrics, metrics))),
@@ -149,25 +149,6 @@ namespace Tests.Economy
             public void Accredit(ProductDetails product)
             {
             }
-        }
-
-        private sealed class UserUrl : UrlResolver
-        {
-            private readonly string url;
-
-            public UserUrl(string url)
-            {
-                this.url = url;
-            }
-
-            public string BaseUrl => url;
-            public string UserBaseUrl() => url;
-            public string GameBaseUrl() => url;
-            public string GameBaseUrl(long gameId) => url;
-            public string GameV3BaseUrl() => url;
-            public string GameV4BaseUrl() => url;
-            public string GameV3BaseUrl(long gameId) => url;
-            public string GameV4BaseUrl(long gameId) => url;
         }
     }
 }

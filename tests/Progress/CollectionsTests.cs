@@ -89,7 +89,7 @@ namespace Tests.Progress
         {
             server.Reply(200, Progress);
             var errors = new Subject<Exception>();
-            var gateway = new HttpProgressGateway(new UserUrl(server.BaseUrl + "/users/7"), new UnityHttpGateway(new UnitySessionStore()), null);
+            var gateway = new HttpProgressGateway(new Tests.Shell.FixedUrlResolver(server.BaseUrl + "/users/7"), new UnityHttpGateway(new UnitySessionStore()), null);
             UserProgress progress = null;
             new RetrieveUserProgressWithCache(gateway, new ProgressPresenterService(new LocalProgressRepository()), errors)
                 .Execute().Subscribe(value => progress = value);
@@ -134,25 +134,6 @@ namespace Tests.Progress
             public IProgressTexture GetSmallTexture(int levelNumber) => new ProgressTexture(new Texture2D(8, 8));
             public IProgressTexture GetBigTexture(int levelNumber) => new ProgressTexture(new Texture2D(8, 8));
             public bool HasStage(int stageNumber) => true;
-        }
-
-        private sealed class UserUrl : UrlResolver
-        {
-            private readonly string url;
-
-            public UserUrl(string url)
-            {
-                this.url = url;
-            }
-
-            public string BaseUrl => url;
-            public string UserBaseUrl() => url;
-            public string GameBaseUrl() => url;
-            public string GameBaseUrl(long gameId) => url;
-            public string GameV3BaseUrl() => url;
-            public string GameV4BaseUrl() => url;
-            public string GameV3BaseUrl(long gameId) => url;
-            public string GameV4BaseUrl(long gameId) => url;
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Tests.Progress
         {
             Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
             FrameLoop.Reset();
-            gateway = new HttpProgressGateway(new UserUrl(server.BaseUrl + "/users/7"),
+            gateway = new HttpProgressGateway(new Tests.Shell.FixedUrlResolver(server.BaseUrl + "/users/7"),
                 new UnityHttpGateway(new UnitySessionStore()), null);
         }
 
@@ -88,25 +88,6 @@ namespace Tests.Progress
             {
                 Directory.Delete(folder, true);
             }
-        }
-
-        private sealed class UserUrl : UrlResolver
-        {
-            private readonly string url;
-
-            public UserUrl(string url)
-            {
-                this.url = url;
-            }
-
-            public string BaseUrl => url;
-            public string UserBaseUrl() => url;
-            public string GameBaseUrl() => url;
-            public string GameBaseUrl(long gameId) => url;
-            public string GameV3BaseUrl() => url;
-            public string GameV4BaseUrl() => url;
-            public string GameV3BaseUrl(long gameId) => url;
-            public string GameV4BaseUrl(long gameId) => url;
         }
     }
 }

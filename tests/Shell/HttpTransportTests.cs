@@ -82,24 +82,5 @@ namespace Tests.Shell
                 Directory.Delete(folder, true);
             }
         }
-
-        private sealed class FixedUrlResolver : UrlResolver
-        {
-            private readonly string userUrl;
-
-            public FixedUrlResolver(string userUrl)
-            {
-                this.userUrl = userUrl;
-            }
-
-            public string BaseUrl => userUrl;
-            public string UserBaseUrl() => userUrl;
-            public string GameBaseUrl() => userUrl + "/games";
-            public string GameBaseUrl(long gameId) => GameBaseUrl() + "/" + gameId;
-            public string GameV3BaseUrl() => userUrl + "/v3/games";
-            public string GameV4BaseUrl() => userUrl + "/v4/games";
-            public string GameV3BaseUrl(long gameId) => GameV3BaseUrl() + "/" + gameId;
-            public string GameV4BaseUrl(long gameId) => GameV4BaseUrl() + "/" + gameId;
-        }
     }
 }
