@@ -71,6 +71,7 @@ namespace UnityEngine
             }
             copy.SetActiveQuietly(source.activeSelf);
             copy.placeholder = source.placeholder;
+            copy.blank = source.blank;
             copy.tag = source.tag;
             copy.layer = source.layer;
             map[source] = copy;

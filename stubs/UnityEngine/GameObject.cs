@@ -11,6 +11,8 @@ namespace UnityEngine
         private bool activeSelfValue = true;
         internal bool inScene;
         internal bool placeholder;
+        /// <summary>Made by Resources as part of a blank placeholder prefab (or a copy of one).</summary>
+        internal bool blank;
 
         public GameObject() : this("New Game Object")
         {
@@ -24,6 +26,7 @@ namespace UnityEngine
         {
             this.name = name;
             inScene = !SceneObjects.BuildingAsset;
+            blank = SceneObjects.BuildingAsset;
             ownTransform = new RectTransform();
             ownTransform.owner = this;
             ComponentList.Add(ownTransform);
@@ -157,6 +160,11 @@ namespace UnityEngine
             if (found == null && placeholder)
             {
                 found = Resources.AddToPlaceholder(this, typeof(T));
+            }
+            if (found == null && blank && typeof(T) == typeof(Animator))
+            {
+                // No clips exist here: an object of a prefab whose code plays its Animator holds one (a blank one).
+                found = AddComponent(typeof(Animator));
             }
             return (T)(object)found;
         }

@@ -32,9 +32,7 @@ namespace Tests.Accounts
             var errors = new Subject<Exception>();
             var metrics = new Metrics("key", new LoggedPlayer(1, "creator"));
             var toast = new RecordingMessage();
-            // The popup's prefab holds an Animator beside its display handler.
-            var popup = new LazyInit<UnityInvitationPopUpView>(prefab => UnityEngine.Object.Instantiate(prefab),
-                view => view.GetComponentInChildren<PopupDisplayHandler>(true).gameObject.AddComponent<Animator>());
+            var popup = new LazyInit<UnityInvitationPopUpView>(prefab => UnityEngine.Object.Instantiate(prefab));
             var presenter = new CreatorInvitationPresenter(popup,
                 new WaitForCurrentInvitationResult(repository, gateway, errors, Scheduler.MainThread, 5),
                 new CancelInvitation(gateway, repository, metrics, errors), new ToastPresenter(toast),

@@ -24,9 +24,7 @@ namespace Tests.Accounts
             var modalPrefab = Resources.Load<UnityLanguageSelectionModal>("Prefabs/LanguageSelectionPopup");
             if (Get(modalPrefab, "languageItems") == null || ((Array) Get(modalPrefab, "languageItems")).Length == 0)
             {
-                // The popup's prefab as the project holds it: an animated display handler and one
-                // button per language.
-                ((Component) Get(modalPrefab, "popupDisplayHandler")).gameObject.AddComponent<Animator>();
+                // The popup's prefab as the project holds it: one button per language.
                 Set(modalPrefab, "languageItems", new[] { Item(modalPrefab, "en"), Item(modalPrefab, "es") });
             }
             var presenter = new LanguageSelectionModalPresenter(

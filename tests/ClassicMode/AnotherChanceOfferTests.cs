@@ -60,9 +60,7 @@ namespace Tests.ClassicMode
             var usesByVideo = new UnityAnotherChanceUsesByVideoRepository();
             var price = new GetAnotherChancePrice(settings, usesByGold);
             var video = new ReadyVideo();
-            // The modal's prefab holds an Animator beside its display handler.
-            var modal = new LazyInit<AnotherChanceModal>(prefab => UnityEngine.Object.Instantiate(prefab),
-                view => view.GetComponentInChildren<PopupDisplayHandler>(true).gameObject.AddComponent<Animator>());
+            var modal = new LazyInit<AnotherChanceModal>(prefab => UnityEngine.Object.Instantiate(prefab));
             var publisher = InfrastructureFactory.TutorialEventPublisher();
             var presenter = new AnotherChancePresenter(
                 new GoldAnotherChancePresenter(modal, price, publisher, metrics, null),

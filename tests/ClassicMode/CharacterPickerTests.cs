@@ -42,13 +42,6 @@ namespace Tests.ClassicMode
             var minishops = new Minishops();
             DependencyProvider.Set<Translator>(new KeyTranslator());
             DependencyProvider.Set<MinishopWidgetPresenterFactory>(minishops);
-            // The popup's prefab holds an Animator beside its display handler.
-            var handler = Resources.Load<UnityCharacterSelectionModal>(PrefabsMapper.GetName<UnityCharacterSelectionModal>())
-                .GetComponentInChildren<PopupDisplayHandler>(true).gameObject;
-            if (handler.GetComponent<Animator>() == null)
-            {
-                handler.AddComponent<Animator>();
-            }
             var picked = new List<Category>();
 
             new ClassicModeNavigator(navigator, null).NavigateToCharacterSelectionPopup(

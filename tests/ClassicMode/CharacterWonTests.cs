@@ -49,9 +49,8 @@ namespace Tests.ClassicMode
                 new Subject<Exception>()));
             DependencyProvider.Set(new SoundPlayer(1, new SoundEffectsEmmiter()));
             var modal = UnityEngine.Object.Instantiate(Resources.Load<CharacterWonModal>("Prefabs/WinningACharacter"));
-            // What the prefab holds beside the placeholder's blank fields: the title's text and the popup's animator.
+            // What the prefab holds beside the placeholder's blank fields: the title's text.
             Find<ParameterizedLocalizedTextMeshPro>(modal, "screenTitle").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
-            modal.GetComponentInChildren<PopupDisplayHandler>(true).gameObject.AddComponent<Animator>();
             var choices = new List<VideoRewardChoice>();
             var choice = new Subject<VideoRewardChoice>();
             choice.Subscribe(choices.Add);
