@@ -24,6 +24,7 @@ namespace Player
                 return 1;
             }
             MapProbeToThisMachine();
+            FrameLoop.KeepPace = true;
             BuildScene(contextType);
             FrameLoop.RunFrame();
             var commands = new Commands(Console.Out);

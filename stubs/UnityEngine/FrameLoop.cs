@@ -22,6 +22,16 @@ namespace UnityEngine
         /// </summary>
         public static TimeSpan OperationWaitLimit = TimeSpan.FromSeconds(10);
 
+        /// <summary>
+        /// Whether each frame waits (real time) until a frame's time has passed since the last one, as a real player's frames
+        /// take: code that times itself on the wall clock (DateTime.UtcNow, as the question timer does) then sees the
+        /// frames' seconds pass. A frame run late (after a wait or a pause between commands) starts the pace afresh.
+        /// The Player turns it on; tests run their frames at once.
+        /// </summary>
+        public static bool KeepPace;
+
+        private static DateTime nextFrameDue;
+
         internal static bool AtEndOfFrame { get; private set; }
 
         /// <summary>Raised after the scripts' Update calls of each frame.</summary>
@@ -89,10 +99,25 @@ namespace UnityEngine
             PendingDestroys.Add(new KeyValuePair<Object, float>(target, Time.time + delay));
         }
 
+        private static void Pace()
+        {
+            var frame = TimeSpan.FromSeconds(FrameSeconds);
+            var early = nextFrameDue - DateTime.UtcNow;
+            if (early > TimeSpan.Zero)
+            {
+                Thread.Sleep(early);
+            }
+            nextFrameDue = (early > -frame ? nextFrameDue : DateTime.UtcNow) + frame;
+        }
+
         /// <summary>Runs one frame.</summary>
         public static void RunFrame()
         {
             WaitForOperations();
+            if (KeepPace)
+            {
+                Pace();
+            }
             Time.Advance(FrameSeconds);
             RunPosted();
             foreach (var behaviour in SceneObjects.AllBehaviours())
