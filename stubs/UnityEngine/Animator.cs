@@ -6,7 +6,9 @@
 // An enabled animator at rest plays its default state, as Unity does on enabling and after the exit: "Default" plays
 // once, then "Idle" loops (its normalized time goes on past 1) until a trigger; neither leaves the state machine, and
 // an animator disabled in them goes back to rest, so enabling it again plays the default state again.
-// The controller holds every state machine behaviour the code asks it for.
+// The controller holds every state machine behaviour the code asks it for. A state entered by Play has the name
+// played; a state a trigger enters answers to the trigger's name and to any name the code asks of it (IsName: the
+// controller's own name for the state a trigger leads to, "ShowRateTransition" after "rate", is known only to the code).
 using System;
 using System.Collections.Generic;
 
@@ -29,6 +31,7 @@ namespace UnityEngine
         private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         private readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         private string stateName;
+        private bool stateByTrigger;
         private float stateTime;
 
         public Animator()
@@ -61,12 +64,12 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            Enter(name);
+            Enter(name, true);
         }
 
         public void SetTrigger(int id)
         {
-            Enter(id.ToString());
+            Enter(id.ToString(), true);
         }
 
         public void ResetTrigger(string name)
@@ -79,17 +82,17 @@ namespace UnityEngine
 
         public void Play(string name)
         {
-            Enter(name);
+            Enter(name, false);
         }
 
         public void Play(string name, int layer)
         {
-            Enter(name);
+            Enter(name, false);
         }
 
         public void Play(string name, int layer, float normalizedTime)
         {
-            Enter(name);
+            Enter(name, false);
         }
 
         public void SetBool(string name, bool value)
@@ -150,7 +153,8 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(stateName ?? string.Empty, stateName == null ? 1f : stateTime / StateSeconds, StateSeconds);
+            return new AnimatorStateInfo(stateName ?? string.Empty, stateName == null ? 1f : stateTime / StateSeconds, StateSeconds,
+                stateName != null && stateByTrigger);
         }
 
         public T GetBehaviour<T>() where T : StateMachineBehaviour
@@ -177,7 +181,7 @@ namespace UnityEngine
             return new[] { GetBehaviour<T>() };
         }
 
-        private void Enter(string name)
+        private void Enter(string name, bool byTrigger)
         {
             var fromRest = stateName == null;
             if (!fromRest)
@@ -185,6 +189,7 @@ namespace UnityEngine
                 Notify(behaviour => behaviour.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0));
             }
             stateName = name;
+            stateByTrigger = byTrigger;
             stateTime = 0f;
             if (fromRest && name != DefaultState)
             {
@@ -203,7 +208,7 @@ namespace UnityEngine
             Notify(behaviour => behaviour.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0));
             if (stateName == DefaultState && stateTime >= StateSeconds)
             {
-                Enter(IdleState);
+                Enter(IdleState, false);
             }
             else if (stateName != null && stateName != IdleState && stateTime >= StateSeconds)
             {
@@ -249,7 +254,7 @@ namespace UnityEngine
                 }
                 if (animator.stateName == null)
                 {
-                    animator.Enter(DefaultState);
+                    animator.Enter(DefaultState, false);
                 }
                 animator.Advance(animator.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
             }
@@ -275,10 +280,12 @@ namespace UnityEngine
     public partial struct AnimatorStateInfo
     {
         private readonly string name;
+        private readonly bool byTrigger;
 
-        internal AnimatorStateInfo(string name, float normalizedTime, float length)
+        internal AnimatorStateInfo(string name, float normalizedTime, float length, bool byTrigger)
         {
             this.name = name;
+            this.byTrigger = byTrigger;
             this.normalizedTime = normalizedTime;
             this.length = length;
         }
@@ -309,7 +316,7 @@ namespace UnityEngine
 
         public bool IsName(string stateName)
         {
-            return stateName == name || stateName == "Base Layer." + name;
+            return byTrigger || stateName == name || stateName == "Base Layer." + name;
         }
 
         public bool IsTag(string tag)
