@@ -36,6 +36,25 @@ namespace Tests.ClassicMode
             Assert.Equal(new[] { AnswerOrdinal.Third, AnswerOrdinal.Second }, guesses);
         }
 
+        [Fact]
+        public void TheCountdownRunsDownAsThePlayersFramesPass()
+        {
+            // The timer counts on the wall clock; the Player's frames keep pace with it.
+            FrameLoop.KeepPace = true;
+            try
+            {
+                view.Show();
+                view.UpdateTime(20);
+                FrameLoop.RunSeconds(2f);
+            }
+            finally
+            {
+                FrameLoop.KeepPace = false;
+            }
+
+            Assert.InRange(int.Parse(Find<TMPro.TextMeshProUGUI>("Text").text), 15, 18);
+        }
+
         private void Tap(string answer)
         {
             Find<Button>(answer).OnPointerClick(null);
