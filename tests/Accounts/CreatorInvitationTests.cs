@@ -11,7 +11,6 @@ using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Sylania.Shared.Presentation.Toast;
-using Garvotor.Sylania.Shared.UnityDelivery.Modals;
 using Garvotor.Collections;
 using Garvotor.Translation;
 using TMPro;

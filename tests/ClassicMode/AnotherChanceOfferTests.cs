@@ -23,7 +23,6 @@ using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Sylania.Ads.Core.Services;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.Core.Factories;
-using Garvotor.Sylania.Shared.UnityDelivery.Modals;
 using Tests.Accounts;
 using UniRx;
 using UnityEngine;
@@ -73,13 +72,13 @@ namespace Tests.ClassicMode
             var results = new List<Result>();
 
             presenter.Present(Metrics.Placement.ClassicGame, byGold.Execute, () => { }).Subscribe(results.Add);
-            Open(modal.Get());
+            FrameLoop.RunSeconds(1);
             Find(modal.Get(), "acceptWithVideoSmallButton").onClick.Invoke();
             FrameLoop.RunFrames(1);
             video.WatchedToTheEnd();
             FrameLoop.RunSeconds(1);
             presenter.Present(Metrics.Placement.ClassicGame, byGold.Execute, () => { }).Subscribe(results.Add);
-            Open(modal.Get());
+            FrameLoop.RunSeconds(1);
             var videoOffered = Find(modal.Get(), "acceptWithVideoSmallButton").gameObject.activeSelf;
             Find(modal.Get(), "acceptWithGoldBigButton").onClick.Invoke();
             FrameLoop.RunSeconds(1);
@@ -88,13 +87,6 @@ namespace Tests.ClassicMode
             Assert.False(videoOffered);
             Assert.Equal(new[] { Result.Used, Result.Used }, results);
             Assert.Equal(50 - Cost, inventory.Get(Currency.Gold));
-        }
-
-        /// <summary>The popup's controller plays its opening state when shown (the stand-in has no default state).</summary>
-        private static void Open(AnotherChanceModal modal)
-        {
-            modal.GetComponentInChildren<PopupDisplayHandler>(true).GetComponent<Animator>().Play("open");
-            FrameLoop.RunSeconds(1);
         }
 
         private static Button Find(Component view, string name)

@@ -12,7 +12,6 @@ using Garvotor.Sylania.Shared.Infrastructure.Provider;
 using Garvotor.Sylania.Shared.Presentation;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
 using Garvotor.Sylania.Shared.UnityDelivery;
-using Garvotor.Sylania.Shared.UnityDelivery.Modals;
 using Garvotor.Translation;
 using Player;
 using UnityEngine;

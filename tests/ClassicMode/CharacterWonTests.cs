@@ -13,7 +13,6 @@ using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Sylania.Shared.Infrastructure.Provider;
 using Garvotor.Sylania.Shared.UnityDelivery;
-using Garvotor.Sylania.Shared.UnityDelivery.Modals;
 using Garvotor.Sylania.VideoReward.Core.Actions;
 using Garvotor.Sylania.VideoReward.Core.Domain;
 using Garvotor.Sylania.VideoReward.Core.Presentation;
