@@ -7,8 +7,9 @@
 // once, then "Idle" loops (its normalized time goes on past 1) until a trigger; neither leaves the state machine, and
 // an animator disabled in them goes back to rest, so enabling it again plays the default state again.
 // The controller holds every state machine behaviour the code asks it for. A state entered by Play has the name
-// played; a state a trigger enters answers to the trigger's name and to any name the code asks of it (IsName: the
-// controller's own name for the state a trigger leads to, "ShowRateTransition" after "rate", is known only to the code).
+// played; a state a trigger enters answers to the trigger's name and takes the first other name the code asks of it
+// (IsName): the controller's own name for the state a trigger leads to ("ShowRateTransition" after "rate") is known
+// only to the code. A name taken by one trigger's state is not another's.
 using System;
 using System.Collections.Generic;
 
@@ -32,6 +33,8 @@ namespace UnityEngine
         private readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         private string stateName;
         private bool stateByTrigger;
+        /// <summary>The names the code asked of trigger states (IsName), each with the trigger whose state took it.</summary>
+        private readonly Dictionary<string, string> askedNames = new Dictionary<string, string>();
         private float stateTime;
 
         public Animator()
@@ -154,7 +157,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo(stateName ?? string.Empty, stateName == null ? 1f : stateTime / StateSeconds, StateSeconds,
-                stateName != null && stateByTrigger);
+                stateName != null && stateByTrigger ? askedNames : null);
         }
 
         public T GetBehaviour<T>() where T : StateMachineBehaviour
@@ -280,12 +283,12 @@ namespace UnityEngine
     public partial struct AnimatorStateInfo
     {
         private readonly string name;
-        private readonly bool byTrigger;
+        private readonly Dictionary<string, string> askedNames;
 
-        internal AnimatorStateInfo(string name, float normalizedTime, float length, bool byTrigger)
+        internal AnimatorStateInfo(string name, float normalizedTime, float length, Dictionary<string, string> askedNames)
         {
             this.name = name;
-            this.byTrigger = byTrigger;
+            this.askedNames = askedNames;
             this.normalizedTime = normalizedTime;
             this.length = length;
         }
@@ -316,7 +319,22 @@ namespace UnityEngine
 
         public bool IsName(string stateName)
         {
-            return byTrigger || stateName == name || stateName == "Base Layer." + name;
+            if (stateName == name || stateName == "Base Layer." + name)
+            {
+                return true;
+            }
+            if (askedNames == null)
+            {
+                return false;
+            }
+            var shortName = stateName.StartsWith("Base Layer.", StringComparison.Ordinal) ? stateName.Substring(11) : stateName;
+            string trigger;
+            if (!askedNames.TryGetValue(shortName, out trigger))
+            {
+                askedNames[shortName] = name;
+                return true;
+            }
+            return trigger == name;
         }
 
         public bool IsTag(string tag)
