@@ -11,7 +11,6 @@ using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Sylania.Shared.Presentation.Toast;
-using Garvotor.Sylania.Shared.UnityDelivery.Modals;
 using Garvotor.Collections;
 using Garvotor.Translation;
 using TMPro;
@@ -32,9 +31,7 @@ namespace Tests.Accounts
             var errors = new Subject<Exception>();
             var metrics = new Metrics("key", new LoggedPlayer(1, "creator"));
             var toast = new RecordingMessage();
-            // The popup's prefab holds an Animator beside its display handler.
-            var popup = new LazyInit<UnityInvitationPopUpView>(prefab => UnityEngine.Object.Instantiate(prefab),
-                view => view.GetComponentInChildren<PopupDisplayHandler>(true).gameObject.AddComponent<Animator>());
+            var popup = new LazyInit<UnityInvitationPopUpView>(prefab => UnityEngine.Object.Instantiate(prefab));
             var presenter = new CreatorInvitationPresenter(popup,
                 new WaitForCurrentInvitationResult(repository, gateway, errors, Scheduler.MainThread, 5),
                 new CancelInvitation(gateway, repository, metrics, errors), new ToastPresenter(toast),

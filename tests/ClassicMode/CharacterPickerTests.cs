@@ -12,7 +12,6 @@ using Garvotor.Sylania.Shared.Infrastructure.Provider;
 using Garvotor.Sylania.Shared.Presentation;
 using Garvotor.Sylania.Shared.Presentation.Navigation;
 using Garvotor.Sylania.Shared.UnityDelivery;
-using Garvotor.Sylania.Shared.UnityDelivery.Modals;
 using Garvotor.Translation;
 using Player;
 using UnityEngine;
@@ -42,13 +41,6 @@ namespace Tests.ClassicMode
             var minishops = new Minishops();
             DependencyProvider.Set<Translator>(new KeyTranslator());
             DependencyProvider.Set<MinishopWidgetPresenterFactory>(minishops);
-            // The popup's prefab holds an Animator beside its display handler.
-            var handler = Resources.Load<UnityCharacterSelectionModal>(PrefabsMapper.GetName<UnityCharacterSelectionModal>())
-                .GetComponentInChildren<PopupDisplayHandler>(true).gameObject;
-            if (handler.GetComponent<Animator>() == null)
-            {
-                handler.AddComponent<Animator>();
-            }
             var picked = new List<Category>();
 
             new ClassicModeNavigator(navigator, null).NavigateToCharacterSelectionPopup(

@@ -13,7 +13,6 @@ using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Sylania.Shared.Infrastructure.Provider;
 using Garvotor.Sylania.Shared.UnityDelivery;
-using Garvotor.Sylania.Shared.UnityDelivery.Modals;
 using Garvotor.Sylania.VideoReward.Core.Actions;
 using Garvotor.Sylania.VideoReward.Core.Domain;
 using Garvotor.Sylania.VideoReward.Core.Presentation;
@@ -49,9 +48,8 @@ namespace Tests.ClassicMode
                 new Subject<Exception>()));
             DependencyProvider.Set(new SoundPlayer(1, new SoundEffectsEmmiter()));
             var modal = UnityEngine.Object.Instantiate(Resources.Load<CharacterWonModal>("Prefabs/WinningACharacter"));
-            // What the prefab holds beside the placeholder's blank fields: the title's text and the popup's animator.
+            // What the prefab holds beside the placeholder's blank fields: the title's text.
             Find<ParameterizedLocalizedTextMeshPro>(modal, "screenTitle").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
-            modal.GetComponentInChildren<PopupDisplayHandler>(true).gameObject.AddComponent<Animator>();
             var choices = new List<VideoRewardChoice>();
             var choice = new Subject<VideoRewardChoice>();
             choice.Subscribe(choices.Add);
