@@ -68,7 +68,11 @@ namespace UnityEngine
         /// <summary>Tells the loop an outside operation ended.</summary>
         public static void OperationEnded()
         {
-            Interlocked.Decrement(ref pendingRequests);
+            // One that started before a Reset ends uncounted.
+            if (Interlocked.Decrement(ref pendingRequests) < 0)
+            {
+                Interlocked.Increment(ref pendingRequests);
+            }
             lastOperationChange = DateTime.UtcNow;
         }
 
@@ -223,6 +227,8 @@ namespace UnityEngine
         /// <summary>Forgets the scene, the clock and all pending work (for tests that each start afresh).</summary>
         public static void Reset()
         {
+            // Operations a run left in flight (a message its server never answered) no longer hold the next run's frames.
+            Interlocked.Exchange(ref pendingRequests, 0);
             foreach (var gameObject in SceneObjects.All())
             {
                 if (gameObject && gameObject.transform.parent == null)

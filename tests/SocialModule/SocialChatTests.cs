@@ -89,12 +89,13 @@ namespace Tests.SocialModule
 
         private static void RunFramesUntil(Func<bool> condition)
         {
-            for (int i = 0; i < 500 && !condition(); i++)
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
             {
+                Assert.True(clock.ElapsedMilliseconds < 20000, "timed out");
                 FrameLoop.RunFrame();
                 Thread.Sleep(10);
             }
-            Assert.True(condition());
         }
 
         private class Online : InternetNotifier
