@@ -71,7 +71,7 @@ namespace GameServer
             var categories = (body["categories_id"] as JsonArray ?? new JsonArray()).Select(category => (string) category);
             var pool = QuestionsIn(language);
             var chosen = categories
-                .SelectMany(category => pool.Where(question => (string) question["category"] == category).Take(QuestionsPerCategory));
+                .SelectMany(category => pool.Where(question => (string) question["category"] == category).OrderBy(_ => random.Next()).Take(QuestionsPerCategory));
             return new JsonArray(chosen.ToArray());
         }
 
@@ -174,12 +174,12 @@ namespace GameServer
             return Reply.Ok();
         }
 
-        /// <summary>Right answers score in the category; a wrong one costs a chance and ends the streak.</summary>
+        /// <summary>Right answers score in the category (also while the battle waits for an opponent); a wrong one costs a chance and ends the streak.</summary>
         private Reply SendBattleAnswers(Player player, JsonObject body)
         {
             var battle = store.CurrentBattle(player, (string) body["battle_mode"]);
             var fighter = battle?.Find(player.Id);
-            if (fighter == null || battle.State != "ACTIVE" || fighter.Chances == 0)
+            if (fighter == null || battle.State == "FINISHED" || fighter.Chances == 0)
             {
                 return Reply.Error(BadRequest, "not playing a battle");
             }
