@@ -24,7 +24,8 @@ namespace Tests.Battle
     /// The try again modal of a lost streak, as the streaks module joins it: TryAgainPresenter over
     /// the inventory adapter Context builds and the StartGame action. Playing again needs a life:
     /// with one a new game is started in the game language, kept, the modal closes and the
-    /// questions of the same challenge open; without one the out of lives popup opens instead.
+    /// questions of the same challenge open; without one the out of lives popup opens instead. Closing it goes
+    /// back to the streaks screen after losing.
     /// </summary>
     public class StreaksTryAgainTests
     {
@@ -74,6 +75,16 @@ namespace Tests.Battle
             Assert.Empty(screens.Questions);
         }
 
+        [Fact]
+        public void ClosingGoesBackToTheStreaksScreenAfterLosing()
+        {
+            modal.CloseByButton();
+
+            Assert.True(modal.Closed);
+            Assert.Same(challenge, Assert.Single(screens.AfterLosing));
+            Assert.Empty(screens.Questions);
+        }
+
         private class Modal : StreaksModeTryAgainModal
         {
             public bool Closed;
@@ -85,6 +96,7 @@ namespace Tests.Battle
 
             public void Open(Challenge challenge) => OnOpen(challenge);
             public void Play() => OnPlay();
+            public void CloseByButton() => OnClose();
             public MinishopWidget GetMinishopWidget() => null;
 
             public UniRx.IObservable<Unit> Close()
@@ -131,7 +143,10 @@ namespace Tests.Battle
         {
             public readonly List<Challenge> Questions = new List<Challenge>();
 
+            public readonly List<Challenge> AfterLosing = new List<Challenge>();
+
             public override void GoToQuestionScreen(Challenge challenge) => Questions.Add(challenge);
+            public override void GoBackToMainAfterLosing(Challenge challenge) => AfterLosing.Add(challenge);
         }
 
         private class Started : Metrics

@@ -15,7 +15,7 @@ namespace Garvotor.Sylania.StreaksMode.Presentation.Modals
 {
     /// <summary>
     /// The try again modal of a lost streak: play again starts a new game (a life is needed, else
-    /// the out of lives popup opens) and goes to its questions; close just closes.
+    /// the out of lives popup opens) and goes to its questions; close goes back to the streaks screen after losing.
     /// </summary>
     public class TryAgainPresenter
     {
@@ -72,7 +72,7 @@ namespace Garvotor.Sylania.StreaksMode.Presentation.Modals
 
         private void OnClose()
         {
-            subscriptions.Add(modal.Close().Subscribe());
+            subscriptions.Add(modal.Close().Subscribe(_ => navigator.GoBackToMainAfterLosing(challenge)));
         }
     }
 }
