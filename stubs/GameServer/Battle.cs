@@ -24,6 +24,9 @@ namespace GameServer
         public List<Fighter> TeamA { get; } = new List<Fighter>();
         public List<Fighter> TeamB { get; } = new List<Fighter>();
 
+        /// <summary>Each player's Elo change, set when the finished battle is first seen.</summary>
+        public Dictionary<long, int> EloDeltas { get; } = new Dictionary<long, int>();
+
         /// <summary>Ids of the players who collected the battle's end.</summary>
         public HashSet<long> Collected { get; } = new HashSet<long>();
 

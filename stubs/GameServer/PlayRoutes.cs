@@ -16,6 +16,7 @@ namespace GameServer
         private const int NotFound = 404;
         private const int QuestionsPerCategory = 1;
         private const int BattleCrowns = 1;
+        private const int EloK = 32;
 
         private readonly Store store;
         private readonly Random random = new Random();
@@ -31,7 +32,7 @@ namespace GameServer
             switch (route)
             {
                 case "POST v1/questions":
-                    return Reply.Ok(new JsonObject { ["questions"] = Questions(body) });
+                    return Reply.Ok(new JsonObject { ["questions"] = Questions(player, body) });
                 case "GET v1/elo-rating":
                     return Reply.Ok(new JsonObject { ["rating"] = new JsonObject { ["score"] = player.EloRating } });
                 case "GET quests":
@@ -65,13 +66,19 @@ namespace GameServer
         }
 
         /// <summary>Questions of the data file in the asked language, one per asked category.</summary>
-        private JsonArray Questions(JsonObject body)
+        /// <summary>Each category's questions in turn, so a player is dealt them all before one comes again.</summary>
+        private JsonArray Questions(Player player, JsonObject body)
         {
             var language = (string) body["language"];
             var categories = (body["categories_id"] as JsonArray ?? new JsonArray()).Select(category => (string) category);
             var pool = QuestionsIn(language);
-            var chosen = categories
-                .SelectMany(category => pool.Where(question => (string) question["category"] == category).OrderBy(_ => random.Next()).Take(QuestionsPerCategory));
+            var chosen = categories.SelectMany(category =>
+            {
+                var inCategory = pool.Where(question => (string) question["category"] == category).ToList();
+                var dealt = player.QuestionsDealt.TryGetValue(category, out var count) ? count : 0;
+                player.QuestionsDealt[category] = dealt + QuestionsPerCategory;
+                return Enumerable.Range(dealt, inCategory.Count == 0 ? 0 : QuestionsPerCategory).Select(turn => inCategory[turn % inCategory.Count]);
+            });
             return new JsonArray(chosen.ToArray());
         }
 
@@ -212,6 +219,7 @@ namespace GameServer
             {
                 player.Inventory["crown"] = player.Amount("crown") + BattleCrowns;
             }
+            player.EloRating += EloDelta(battle, player);
             battle.Collected.Add(player.Id);
             return Reply.Ok();
         }
@@ -225,6 +233,33 @@ namespace GameServer
             var ours = Battle.Guessed(battle.InTeamA(player.Id) ? battle.TeamA : battle.TeamB);
             var theirs = Battle.Guessed(battle.InTeamA(player.Id) ? battle.TeamB : battle.TeamA);
             return ours > theirs ? "WIN" : ours < theirs ? "LOSE" : "TIE";
+        }
+
+        /// <summary>
+        /// A finished battle's Elo change for the player: K 32 times the team's result (win 1, tie 0.5, lose 0) less the
+        /// result the two teams' ratings expected, worked out once from the ratings the battle finished with.
+        /// </summary>
+        private static int EloDelta(Battle battle, Player player)
+        {
+            if (battle.State != "FINISHED")
+            {
+                return 0;
+            }
+            lock (battle.EloDeltas)
+            {
+                if (battle.EloDeltas.Count == 0)
+                {
+                    var ratingA = battle.TeamA.Average(fighter => fighter.Player.EloRating);
+                    var ratingB = battle.TeamB.Average(fighter => fighter.Player.EloRating);
+                    var guessedA = Battle.Guessed(battle.TeamA);
+                    var guessedB = Battle.Guessed(battle.TeamB);
+                    var resultA = guessedA > guessedB ? 1.0 : guessedA < guessedB ? 0.0 : 0.5;
+                    var deltaA = (int) Math.Round(EloK * (resultA - 1 / (1 + Math.Pow(10, (ratingB - ratingA) / 400))));
+                    battle.TeamA.ForEach(fighter => battle.EloDeltas[fighter.Player.Id] = deltaA);
+                    battle.TeamB.ForEach(fighter => battle.EloDeltas[fighter.Player.Id] = -deltaA);
+                }
+                return battle.EloDeltas.TryGetValue(player.Id, out var delta) ? delta : 0;
+            }
         }
 
         private static Reply BattleReply(Battle battle, Player player)
@@ -248,7 +283,7 @@ namespace GameServer
                     ? new JsonArray(new JsonObject { ["type"] = "Crowns", ["quantity"] = BattleCrowns })
                     : new JsonArray(),
                 ["chances_by_player"] = Battle.ChancesByPlayer,
-                ["elo_delta"] = 0
+                ["elo_delta"] = EloDelta(battle, player)
             });
         }
 

@@ -33,6 +33,9 @@ namespace GameServer
 
         public Streak Streak { get; } = new Streak();
 
+        /// <summary>How many questions of each category the player was dealt for battles.</summary>
+        public Dictionary<string, int> QuestionsDealt { get; } = new Dictionary<string, int>();
+
         /// <summary>The player's level, its points and the progress stage it plays in (from 1; past the last, all are done).</summary>
         public int Level { get; set; } = 1;
 
