@@ -43,6 +43,9 @@ namespace Player
         /// <summary>The scene's banner detector sits on the canvas (Context reads it there).</summary>
         public const string BannerDetectorTypeName = "Garvotor.Sylania.Ads.UnityDelivery.BannerShowerDetector";
 
+        /// <summary>The scene's back detector sits on the canvas (it offers the back key to the canvas's screens).</summary>
+        public const string BackDetectorTypeName = "Garvotor.Sylania.NativeBack.BackDetector";
+
         /// <summary>The scene's internet checker sits beside Context (Context reads it with GetComponent).</summary>
         public const string InternetCheckerTypeName = "Garvotor.Sylania.Social.UnityDelivery.InternetChecker";
 
@@ -78,6 +81,7 @@ namespace Player
             var contextObject = new GameObject("Context");
             contextObject.SetActive(false);
             AddSceneComponent(canvas.gameObject, contextType, BannerDetectorTypeName);
+            AddSceneComponent(canvas.gameObject, contextType, BackDetectorTypeName);
             AddSceneComponent(contextObject, contextType, InternetCheckerTypeName);
             var context = contextObject.AddComponent(contextType);
             contextType.GetField("canvas", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(context, canvas);

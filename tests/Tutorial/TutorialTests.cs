@@ -46,6 +46,7 @@ namespace Tests.Tutorial
             Assert.True(overlay.activeSelf);
             Assert.Empty(results);
             view.transform.Find("overlay/continueButton").GetComponent<Button>().onClick.Invoke();
+            Assert.False(overlay.activeSelf);
             publisher.DoPublish(new ShowUnlockedLevelEvent()).Subscribe(results.Add);
 
             Assert.Equal(new List<bool> { true, false }, results);

@@ -55,7 +55,7 @@ namespace Garvotor.Sylania.Tutorial.UnityDelivery.Views
         private IObservable<Unit> ShowStep()
         {
             overlay.SetActive(true);
-            return continueButton.OnClickAsObservable().First();
+            return continueButton.OnClickAsObservable().First().Do(_ => overlay.SetActive(false));
         }
     }
 }
