@@ -5,7 +5,8 @@
 // other after it leaves the state machine through its exit (OnStateMachineExit).
 // An enabled animator at rest plays its default state, as Unity does on enabling and after the exit: "Default" plays
 // once, then "Idle" loops (its normalized time goes on past 1) until a trigger; neither leaves the state machine, and
-// an animator disabled in them goes back to rest, so enabling it again plays the default state again.
+// an animator disabled in them goes back to rest, so enabling it again plays the default state again. A trigger set
+// while the animator is inactive or disabled is dropped, as Unity's animator, not playing then, drops it.
 // The controller holds every state machine behaviour the code asks it for. A state entered by Play has the name
 // played; a state a trigger enters answers to the trigger's name and takes the first other name the code asks of it
 // (IsName): the controller's own name for the state a trigger leads to ("ShowRateTransition" after "rate") is known
@@ -67,12 +68,15 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            Enter(name, true);
+            if (isActiveAndEnabled)
+            {
+                Enter(name, true);
+            }
         }
 
         public void SetTrigger(int id)
         {
-            Enter(id.ToString(), true);
+            SetTrigger(id.ToString());
         }
 
         public void ResetTrigger(string name)

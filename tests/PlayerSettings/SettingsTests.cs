@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Tests.Authentication;
 using Xunit;
 
@@ -31,6 +32,40 @@ namespace Tests.PlayerSettings
             Assert.Contains(Settings + "generalPage/music [toggle on]", next);
             Assert.Contains(Settings + "generalPage/mailNews [toggle on]", next);
             Assert.Contains(Settings + "generalPage/sound [toggle off]", next);
+        }
+
+        [Fact]
+        public void TheBackKeyClosesTheSettings()
+        {
+            game.Run(PlayerAgainstGameServer.SignUp("cid"));
+            var screen = game.Run("frames 60", "wait", OpenSettings, "wait", "frames 30", "list", "back", "frames 30", "list");
+
+            var afterBack = screen.Substring(screen.LastIndexOf("frame ", StringComparison.Ordinal));
+            Assert.Contains(Settings + "closeButton [button]", screen);
+            Assert.DoesNotContain(Settings, afterBack);
+            Assert.Contains("Canvas/HomeScreen(Clone)/createGameButton [button]", afterBack);
+        }
+
+        [Fact]
+        public void TheSettingsOpenAgainAfterLoggingOutAndBackInWithThePasswordSet()
+        {
+            var screen = game.Run(PlayerAgainstGameServer.SignUp("dee").Concat(new[]
+            {
+                OpenSettings, "wait", "frames 30", "click " + Settings + "generalPage/accountButton", "frames 10",
+                "type " + Settings + "accountPage/newPassword secret12", "type " + Settings + "accountPage/repeatNewPassword secret12",
+                "click " + Settings + "closeButton", "wait", "frames 30", "click Canvas/ModalWidget(Clone)/okButton", "wait",
+                "frames 30", OpenSettings, "wait", "frames 30", "click " + Settings + "logoutButton", "wait", "frames 10",
+                "click Canvas/ModalWidget(Clone)/okButton", "wait", "frames 30",
+                "click Canvas/LandingScreen(Clone)/emailLogInButton", "frames 10",
+                "type Canvas/AuthenticationScreen(Clone)/emailInput dee@example.com",
+                "click Canvas/AuthenticationScreen(Clone)/continueButton", "wait", "frames 10",
+                "type Canvas/AuthenticationScreen(Clone)/passwordInput secret12",
+                "click Canvas/AuthenticationScreen(Clone)/logInButton", "wait", "frames 30", OpenSettings, "wait", "frames 30", "list"
+            }).ToArray());
+
+            var afterLogIn = screen.Substring(screen.LastIndexOf("clicked Canvas/AuthenticationScreen(Clone)/logInButton", StringComparison.Ordinal));
+            Assert.Contains(Settings + "closeButton [button]", afterLogIn);
+            Assert.Contains(Settings + "generalPage/accountName \"@dee\"", afterLogIn);
         }
 
         private static int Count(string text, string part)
