@@ -9,7 +9,7 @@ namespace Tests.Shell
 {
     /// <summary>
     /// A toast as the start wires it: the toast presenter over the flying message made from its prefab shows the
-    /// text over the screen.
+    /// text over the screen, then flies off.
     /// </summary>
     public class ToastTests
     {
@@ -29,6 +29,8 @@ namespace Tests.Shell
 
             Assert.True(flyingMessage.gameObject.activeSelf);
             Assert.Equal("Your friend rejected the duel", flyingMessage.GetComponentInChildren<TextMeshProUGUI>(true).text);
+            FrameLoop.RunFrames(150);
+            Assert.False(flyingMessage.gameObject.activeSelf);
         }
     }
 }
