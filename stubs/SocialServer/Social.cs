@@ -200,10 +200,11 @@ namespace SocialServer
             IEnumerable<JsonNode> items = users.Select(id =>
             {
                 Clan clan = ClanOf(id);
+                // every row carries a clan object (the client reads clan.name of each row); a player with no clan gets an empty one
                 return (JsonNode)new JsonObject
                 {
                     ["user"] = new JsonObject { ["id"] = id, ["name"] = id, ["location"] = clan?.Location, ["score"] = "0" },
-                    ["clan"] = clan == null ? null : new JsonObject { ["id"] = clan.Id, ["name"] = clan.Name }
+                    ["clan"] = new JsonObject { ["id"] = clan?.Id, ["name"] = clan?.Name }
                 };
             });
             return new JsonObject { ["items"] = new JsonArray(Slice(items, body).ToArray()) };
