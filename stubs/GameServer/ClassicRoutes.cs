@@ -59,6 +59,11 @@ namespace GameServer
                     End(game, 1 - game.NumberOf(player), "RESIGNED");
                     return Reply.Ok(View(game, player));
                 case "POST /resign_turn":
+                    // the friend's first turn, even resigned, ends the wait for their approval
+                    if (game.Status == "PENDING_APPROVAL" && game.NumberOf(player) == 1)
+                    {
+                        game.Status = "ACTIVE";
+                    }
                     PassTurn(game);
                     return Reply.Ok();
                 case "DELETE ":
@@ -121,7 +126,11 @@ namespace GameServer
             var question = store.Questions().FirstOrDefault(each => (long) each["id"] == (long) guess["id"]);
             var right = question != null && (int) question["correct"] == (int) guess["answer"];
             game.Spin = null;
-            game.Status = "ACTIVE";
+            if (me == 1)
+            {
+                // the friend's first answer accepts the game; the creator's answers leave it waiting
+                game.Status = "ACTIVE";
+            }
             var crowned = (string) body["type"] == "CROWN";
             if (!right)
             {
