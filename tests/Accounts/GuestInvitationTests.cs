@@ -5,6 +5,11 @@ using Garvotor.Sylania.Invitations.Core.Actions;
 using Garvotor.Sylania.Invitations.Core.Domain;
 using Garvotor.Sylania.Authentication.Core.Infrastructure;
 using Garvotor.Sylania.Invitations.Infrastructure;
+using Garvotor.Sylania.Invitations.Presentation;
+using Garvotor.Sylania.Invitations.UnityDelivery;
+using Garvotor.Sylania.BattleMode.Core.Domain;
+using Garvotor.Sylania.BattleMode.Infraestructure;
+using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Infrastructure;
 using System.IO;
@@ -64,6 +69,66 @@ namespace Tests.Accounts
                 Assert.False(repository.Get().HasValue);
             }
             Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
+        }
+
+        [Fact]
+        public void TheGuestAcceptsOnThePopupAndTheFriendlyBattleOpens()
+        {
+            FrameLoop.Reset();
+            var gateway = new InMemoryInvitationGateway();
+            var repository = new InvitationRepository();
+            repository.Put(gateway.Active.ToMaybe());
+            var battle = new BattleGame(7, default(BattleState), default(TeamStatus), null, null, DateTime.UtcNow, default(BattleScoreMode),
+                BattleMatchMode.FRIENDLY_TEAM_DUEL, null, 0, Maybe<Garvotor.Sylania.BattleMode.Shared.BattlePlayerEloRating>.Nothing, 0);
+            var navigator = new RecordingNavigator();
+            var popup = new LazyInit<UnityGuestInvitationView>(prefab => UnityEngine.Object.Instantiate(prefab));
+            var presenter = new GuestInvitationPresenter(popup, new AcceptInvitation(gateway, repository, new Subject<Exception>()),
+                new RejectInvitation(gateway, repository, null), new FoundBattle(battle), null, null, navigator,
+                new NoLoader(), new NoLoader(), null);
+
+            presenter.Present(gateway.Active);
+            FrameLoop.RunFrames(1);
+            var shown = popup.Get().gameObject.activeSelf;
+            popup.Get().transform.Find("acceptButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            FrameLoop.RunFrames(2);
+
+            Assert.True(shown);
+            Assert.Equal(new long[] { 42 }, gateway.Accepted);
+            Assert.Same(battle, Assert.Single(navigator.Opened));
+            Assert.False(popup.Get().gameObject.activeSelf);
+        }
+
+        private class FoundBattle : RefreshBattle
+        {
+            private readonly BattleGame battle;
+
+            public FoundBattle(BattleGame battle)
+            {
+                this.battle = battle;
+            }
+
+            public global::UniRx.IObservable<Maybe<BattleGame>> Execute(BattleMatchMode battleMatchMode)
+            {
+                return Observable.Return(battle.ToMaybe());
+            }
+        }
+
+        private class RecordingNavigator : BattleNavigatorGateway
+        {
+            public readonly List<BattleGame> Opened = new List<BattleGame>();
+
+            public global::UniRx.IObservable<Unit> NavigateToBattle(BattleGame game)
+            {
+                Opened.Add(game);
+                return Observable.ReturnUnit();
+            }
+        }
+
+        private class NoLoader : LoaderView
+        {
+            public global::UniRx.IObservable<T> SetupObservable<T>(global::UniRx.IObservable<T> source) => source;
+            public void Begin() { }
+            public void End() { }
         }
 
         private class InMemoryInvitationGateway : InvitationGateway
