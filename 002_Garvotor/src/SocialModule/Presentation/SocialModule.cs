@@ -163,6 +163,7 @@ namespace SocialModule.Presentation
             var screen = UnityEngine.Object.Instantiate(Resources.Load<ClansRankingController>(ClansRankingResource));
             screen.transform.SetParent(parent, false);
             screen.OnCreate(ClansRankingController.GetBundle("ranking"));
+            screen.OnResume("ranking");
         }
 
         public static void ItemToRequestIdProvider(Func<IObservable<string>> itemToRequestIdProvider)
