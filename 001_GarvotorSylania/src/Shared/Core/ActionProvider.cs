@@ -251,7 +251,7 @@ namespace Garvotor.Sylania.Shared.Core
 
         public RejectInvitation RejectInvitation()
         {
-            return Once(() => new RejectInvitation());
+            return Once(() => new RejectInvitation(invitationGateway, invitationRepository, metrics));
         }
 
         // Inventory
