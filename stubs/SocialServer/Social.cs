@@ -197,7 +197,9 @@ namespace SocialServer
         {
             var users = new SortedSet<string>(online.Keys);
             users.UnionWith(clans.SelectMany(c => c.Members).Select(m => m.Id));
-            IEnumerable<JsonNode> items = users.Select(id =>
+            // a location asks for one country's ranking: a player's country is the one their clan gives
+            string location = Text(body, "location");
+            IEnumerable<JsonNode> items = users.Where(id => string.IsNullOrEmpty(location) || ClanOf(id)?.Location == location).Select(id =>
             {
                 Clan clan = ClanOf(id);
                 // every row carries a clan object (the client reads clan.name of each row); a player with no clan gets an empty one
