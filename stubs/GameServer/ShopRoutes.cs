@@ -39,6 +39,8 @@ namespace GameServer
                 case "POST purchases":
                     // The stand-in store's receipts are never valid here: a purchase never ends paid.
                     return Reply.Ok(new JsonObject { ["result"] = "invalid_receipt" });
+                case "POST trades":
+                    return TradeDeal(player, (string) body["product_id"]);
                 case "GET v2/subscriptions":
                 case "POST v2/subscriptions":
                     return Reply.Ok(new JsonObject { ["is_subscribed"] = false });
@@ -82,6 +84,33 @@ namespace GameServer
                 player.Inventory[consumable] = player.Amount(consumable) + (int) price["quantity"];
             }
             return Reply.Ok(new JsonObject { ["success"] = success, ["inventory"] = Inventory(player) });
+        }
+
+        /// <summary>A deal of the shop's products taken: a timed one paid with its cost, another one's reward given.</summary>
+        private Reply TradeDeal(Player player, string dealId)
+        {
+            foreach (var deal in store.Products()["deals"]["items"].AsArray())
+            {
+                if ((string) deal["id"] != dealId)
+                {
+                    continue;
+                }
+                if (deal["reward_duration_in_seconds"] == null)
+                {
+                    var item = (string) deal["reward_type"];
+                    player.Inventory[item] = player.Amount(item) + (int) deal["reward_amount"];
+                    return Reply.Ok();
+                }
+                var currency = (string) deal["cost_currency"];
+                var cost = (int) deal["cost_amount"];
+                if (player.Amount(currency) < cost)
+                {
+                    return Reply.Error(BadRequest, "not enough " + currency);
+                }
+                player.Inventory[currency] = player.Amount(currency) - cost;
+                return Reply.Ok();
+            }
+            return Reply.Error(BadRequest, "no deal " + dealId);
         }
 
         /// <summary>What watching a video gives: gold on the board, a life when out of lives.</summary>
