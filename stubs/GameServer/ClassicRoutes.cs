@@ -59,6 +59,7 @@ namespace GameServer
                     End(game, 1 - game.NumberOf(player), "RESIGNED");
                     return Reply.Ok(View(game, player));
                 case "POST /resign_turn":
+                    player.SpendLife(Store.LivesLimit);
                     PassTurn(game);
                     return Reply.Ok();
                 case "DELETE ":
@@ -125,6 +126,7 @@ namespace GameServer
             var crowned = (string) body["type"] == "CROWN";
             if (!right)
             {
+                player.SpendLife(Store.LivesLimit);
                 if (crowned)
                 {
                     game.Charges[me] = 0;

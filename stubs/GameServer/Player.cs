@@ -31,6 +31,9 @@ namespace GameServer
         /// <summary>When the player last spun the lucky spin (UTC), or null.</summary>
         public DateTime? LastLuckySpin { get; set; }
 
+        /// <summary>When the life now refilling began to refill (UTC), or null while lives are full.</summary>
+        public DateTime? LivesRefillFrom { get; set; }
+
         public Streak Streak { get; } = new Streak();
 
         /// <summary>The player's level, its points and the progress stage it plays in (from 1; past the last, all are done).</summary>
@@ -50,6 +53,16 @@ namespace GameServer
         {
             int amount;
             return Inventory.TryGetValue(item, out amount) ? amount : 0;
+        }
+
+        /// <summary>A life spent (a wrong answer, a resigned turn): the refill starts when lives were full.</summary>
+        public void SpendLife(int limit)
+        {
+            if (Amount("live") >= limit || LivesRefillFrom == null)
+            {
+                LivesRefillFrom = DateTime.UtcNow;
+            }
+            Inventory["live"] = Math.Max(0, Amount("live") - 1);
         }
 
         /// <summary>The player as others see it (a friend, an opponent).</summary>

@@ -166,8 +166,27 @@ namespace GameServer
             };
         }
 
+        /// <summary>The lives refilled since the refill began, one each SecondsBetweenLivesRefills; the seconds until the next, or -1 when full.</summary>
+        private static int RefillLivesOverTime(Player player)
+        {
+            if (player.LivesRefillFrom != null && player.Amount("live") < Store.LivesLimit)
+            {
+                var elapsed = (int) (DateTime.UtcNow - player.LivesRefillFrom.Value).TotalSeconds;
+                var refilled = Math.Min(elapsed / SecondsBetweenLivesRefills, Store.LivesLimit - player.Amount("live"));
+                player.Inventory["live"] = player.Amount("live") + refilled;
+                player.LivesRefillFrom = player.LivesRefillFrom.Value.AddSeconds(refilled * SecondsBetweenLivesRefills);
+            }
+            if (player.LivesRefillFrom == null || player.Amount("live") >= Store.LivesLimit)
+            {
+                player.LivesRefillFrom = null;
+                return -1;
+            }
+            return SecondsBetweenLivesRefills - (int) (DateTime.UtcNow - player.LivesRefillFrom.Value).TotalSeconds;
+        }
+
         private static JsonObject Inventory(Player player)
         {
+            var secondsUntilRefill = RefillLivesOverTime(player);
             var inventory = new JsonObject();
             foreach (var item in player.Inventory)
             {
@@ -182,7 +201,7 @@ namespace GameServer
                     {
                         ["limit"] = Store.LivesLimit,
                         ["seconds_between_refills"] = SecondsBetweenLivesRefills,
-                        ["seconds_until_refill"] = -1
+                        ["seconds_until_refill"] = secondsUntilRefill
                     }
                 }
             };
