@@ -21,6 +21,7 @@ using Garvotor.Sylania.Shared.UnityDelivery;
 using Garvotor.Sylania.Shop.Infrastructure;
 using Garvotor.Sylania.Tutorial.Presentation.Events;
 using Garvotor.Sylania.UserHeader.Presentation;
+using Garvotor.Sylania.Utils;
 using Garvotor.Utilities.Rx;
 using UniRx;
 using UnityEngine;
@@ -28,8 +29,8 @@ using UnityEngine;
 namespace Garvotor.Sylania.Home.Presentation
 {
     /// <summary>
-    /// The home screen: shown with its header and the dock on home, it refreshes the inventory,
-    /// the games (for the dock badge) and the Elo, opens the settings from the header, and starts a game from the new game popup when
+    /// The home screen: shown with its header and the dock on home, it refreshes the inventory
+    /// (the progress widget updates once it is done), the games (for the dock badge) and the Elo, opens the settings from the header, and starts a game from the new game popup when
     /// the player has a life left, or offers lives when not. The piggy bank, missions and quests show
     /// their home widgets as their flags allow and run their updates (a jar to open, a new mission,
     /// new quests). The other collaborators the start hands in (pending game resume, VIP check, events
@@ -103,7 +104,7 @@ namespace Garvotor.Sylania.Home.Presentation
                 musicPlayer.PlayInGameMusic();
             }
 
-            subscriptions.Add(synchronizeInventory.Execute().Subscribe());
+            subscriptions.Add(view.GetProgressWidget().PerformUpdate(synchronizeInventory.Execute().SubscribeImproved()).Subscribe());
             subscriptions.Add(retrieveGames.Execute().Subscribe());
             subscriptions.Add(findPlayerEloRating.Execute().Subscribe());
             subscriptions.Add(piggyBankModule.Update().Subscribe(openScreenIfUpdated => openScreenIfUpdated()));
