@@ -34,6 +34,9 @@ namespace GameServer
         /// <summary>When the life now refilling began to refill (UTC), or null while lives are full.</summary>
         public DateTime? LivesRefillFrom { get; set; }
 
+        /// <summary>Until when (UTC) each consumable's pass bought with a timed deal lasts, by consumable name.</summary>
+        public Dictionary<string, DateTime> Passes { get; } = new Dictionary<string, DateTime>();
+
         public Streak Streak { get; } = new Streak();
 
         /// <summary>The player's level, its points and the progress stage it plays in (from 1; past the last, all are done).</summary>

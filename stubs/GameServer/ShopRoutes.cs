@@ -1,5 +1,6 @@
 // Stands in for the game's HTTP API server: the inventory, what is bought and won with it, the shop (never paid) and the lucky spin.
 using System;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -108,6 +109,10 @@ namespace GameServer
                     return Reply.Error(BadRequest, "not enough " + currency);
                 }
                 player.Inventory[currency] = player.Amount(currency) - cost;
+                var consumable = (string) deal["reward_type"];
+                var from = player.Passes.ContainsKey(consumable) && player.Passes[consumable] > DateTime.UtcNow
+                    ? player.Passes[consumable] : DateTime.UtcNow;
+                player.Passes[consumable] = from.AddSeconds((int) deal["reward_duration_in_seconds"]);
                 return Reply.Ok();
             }
             return Reply.Error(BadRequest, "no deal " + dealId);
@@ -192,9 +197,18 @@ namespace GameServer
             {
                 inventory[item.Key] = new JsonObject { ["amount"] = item.Value };
             }
+            var passes = new JsonArray();
+            foreach (var pass in player.Passes.Where(pass => pass.Value > DateTime.UtcNow))
+            {
+                passes.Add(new JsonObject
+                {
+                    ["consumable"] = pass.Key, ["expires_at"] = (int) (pass.Value - DateTime.UtcNow).TotalMilliseconds
+                });
+            }
             return new JsonObject
             {
                 ["inventory"] = inventory,
+                ["passes"] = new JsonObject { ["consumables"] = passes },
                 ["refill"] = new JsonObject
                 {
                     ["live"] = new JsonObject
