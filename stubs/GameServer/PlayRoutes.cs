@@ -28,6 +28,18 @@ namespace GameServer
         /// <summary>The answer to a route under the logged player's resource, or null when the route is not one of these.</summary>
         public Reply Answer(string route, Player player, NameValueCollection query, JsonObject body)
         {
+            var mission = (long) store.Mission()["id"];
+            if (route == "POST missions/v2/" + mission && player.MissionStatus == "NEW")
+            {
+                player.MissionStatus = "IN_PROGRESS";
+                player.MissionStarted = DateTime.UtcNow;
+                return Reply.Ok();
+            }
+            if (route == "POST missions/v2/" + mission + "/dismiss")
+            {
+                player.MissionStatus = "DISMISSED";
+                return Reply.Ok();
+            }
             switch (route)
             {
                 case "POST v1/questions":
@@ -39,7 +51,7 @@ namespace GameServer
                 case "GET events":
                     return Reply.Ok(new JsonObject { ["active_events"] = new JsonArray(), ["scheduled_next_events"] = new JsonArray() });
                 case "GET missions/v2/progress":
-                    return Reply.NoContent();
+                    return MissionProgress(player);
                 case "GET v1/progress":
                     return Reply.Ok(Progress(player));
                 case "POST v1/progress/stage":
@@ -316,6 +328,35 @@ namespace GameServer
                 player.ProgressStage++;
             }
             return Reply.Ok(Progress(player));
+        }
+
+        /// <summary>The mission of Data/missions.json as the player holds it: new, or in progress on its first task
+        /// (the others blocked) with the seconds left; none once dismissed or past its time.</summary>
+        private Reply MissionProgress(Player player)
+        {
+            var mission = store.Mission();
+            var secondsLeft = (int) mission["seconds_to_finish"] -
+                              (player.MissionStarted == null ? 0 : (int) (DateTime.UtcNow - player.MissionStarted.Value).TotalSeconds);
+            if (player.MissionStatus == "DISMISSED" || secondsLeft <= 0)
+            {
+                return Reply.NoContent();
+            }
+            var tasks = new JsonArray();
+            foreach (var task in mission["tasks"].AsArray())
+            {
+                var shown = (JsonObject) task.DeepClone();
+                shown["status"] = tasks.Count == 0 ? "IN_PROGRESS" : "BLOCKED";
+                shown["current_progress"] = 0;
+                tasks.Add(shown);
+            }
+            return Reply.Ok(new JsonObject
+            {
+                ["mission"] = new JsonObject
+                {
+                    ["id"] = (long) mission["id"], ["status"] = player.MissionStatus,
+                    ["seconds_remaining_to_finish"] = secondsLeft, ["tasks"] = tasks
+                }
+            });
         }
     }
 }

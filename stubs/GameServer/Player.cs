@@ -37,6 +37,11 @@ namespace GameServer
         /// <summary>Until when (UTC) each consumable's pass bought with a timed deal lasts, by consumable name.</summary>
         public Dictionary<string, DateTime> Passes { get; } = new Dictionary<string, DateTime>();
 
+        /// <summary>The mission's status (NEW until started, IN_PROGRESS) and when it was started (UTC), or null; DISMISSED once dismissed.</summary>
+        public string MissionStatus { get; set; } = "NEW";
+
+        public DateTime? MissionStarted { get; set; }
+
         public Streak Streak { get; } = new Streak();
 
         /// <summary>The player's level, its points and the progress stage it plays in (from 1; past the last, all are done).</summary>

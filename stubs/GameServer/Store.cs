@@ -39,6 +39,11 @@ namespace GameServer
             return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "lucky-spin.json")));
         }
 
+        public JsonObject Mission()
+        {
+            return (JsonObject) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "missions.json")));
+        }
+
         public JsonArray StreakStages()
         {
             return JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "streaks.json")))["stages"].DeepClone().AsArray();
