@@ -48,6 +48,7 @@ namespace Garvotor.Sylania.Home.Presentation
         private readonly FindPlayerEloRating findPlayerEloRating;
         private readonly MusicPlayer musicPlayer;
         private readonly NewGamePopupPresenter newGamePopupPresenter;
+        private readonly FeatureChecker featureChecker;
         private readonly LuckySpinButtonWidgetPresenter luckySpinPresenter;
         private readonly SylaniaAppRater appRater;
         private readonly PiggyBankModule piggyBankModule;
@@ -77,6 +78,7 @@ namespace Garvotor.Sylania.Home.Presentation
             this.findPlayerEloRating = findPlayerEloRating;
             this.musicPlayer = musicPlayer;
             this.newGamePopupPresenter = newGamePopupPresenter;
+            this.featureChecker = featureChecker;
             this.appRater = appRater;
             this.piggyBankModule = piggyBankModule;
             this.missionModule = missionModule;
@@ -99,6 +101,14 @@ namespace Garvotor.Sylania.Home.Presentation
             piggyBankModule.Show();
             missionModule.Show();
             questsModule.Show();
+            if (featureChecker.IsNewsFeedEnabled())
+            {
+                view.ShowNewsFeed();
+            }
+            else
+            {
+                view.HideNewsFeed();
+            }
             if (!musicPlayer.IsPlaying())
             {
                 musicPlayer.PlayInGameMusic();
