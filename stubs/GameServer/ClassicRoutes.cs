@@ -64,6 +64,7 @@ namespace GameServer
                     {
                         game.Status = "ACTIVE";
                     }
+                    player.SpendLife(Store.LivesLimit);
                     PassTurn(game);
                     return Reply.Ok();
                 case "DELETE ":
@@ -134,6 +135,7 @@ namespace GameServer
             var crowned = (string) body["type"] == "CROWN";
             if (!right)
             {
+                player.SpendLife(Store.LivesLimit);
                 if (crowned)
                 {
                     game.Charges[me] = 0;

@@ -31,6 +31,17 @@ namespace GameServer
         /// <summary>When the player last spun the lucky spin (UTC), or null.</summary>
         public DateTime? LastLuckySpin { get; set; }
 
+        /// <summary>When the life now refilling began to refill (UTC), or null while lives are full.</summary>
+        public DateTime? LivesRefillFrom { get; set; }
+
+        /// <summary>Until when (UTC) each consumable's pass bought with a timed deal lasts, by consumable name.</summary>
+        public Dictionary<string, DateTime> Passes { get; } = new Dictionary<string, DateTime>();
+
+        /// <summary>The mission's status (NEW until started, IN_PROGRESS) and when it was started (UTC), or null; DISMISSED once dismissed.</summary>
+        public string MissionStatus { get; set; } = "NEW";
+
+        public DateTime? MissionStarted { get; set; }
+
         public Streak Streak { get; } = new Streak();
 
         /// <summary>How many questions of each category the player was dealt for battles.</summary>
@@ -53,6 +64,16 @@ namespace GameServer
         {
             int amount;
             return Inventory.TryGetValue(item, out amount) ? amount : 0;
+        }
+
+        /// <summary>A life spent (a wrong answer, a resigned turn): the refill starts when lives were full.</summary>
+        public void SpendLife(int limit)
+        {
+            if (Amount("live") >= limit || LivesRefillFrom == null)
+            {
+                LivesRefillFrom = DateTime.UtcNow;
+            }
+            Inventory["live"] = Math.Max(0, Amount("live") - 1);
         }
 
         /// <summary>The player as others see it (a friend, an opponent).</summary>

@@ -1,5 +1,6 @@
 // Stands in for the game's HTTP API server: the inventory, what is bought and won with it, the shop (never paid) and the lucky spin.
 using System;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -39,6 +40,8 @@ namespace GameServer
                 case "POST purchases":
                     // The stand-in store's receipts are never valid here: a purchase never ends paid.
                     return Reply.Ok(new JsonObject { ["result"] = "invalid_receipt" });
+                case "POST trades":
+                    return TradeDeal(player, (string) body["product_id"]);
                 case "GET v2/subscriptions":
                 case "POST v2/subscriptions":
                     return Reply.Ok(new JsonObject { ["is_subscribed"] = false });
@@ -82,6 +85,37 @@ namespace GameServer
                 player.Inventory[consumable] = player.Amount(consumable) + (int) price["quantity"];
             }
             return Reply.Ok(new JsonObject { ["success"] = success, ["inventory"] = Inventory(player) });
+        }
+
+        /// <summary>A deal of the shop's products taken: a timed one paid with its cost, another one's reward given.</summary>
+        private Reply TradeDeal(Player player, string dealId)
+        {
+            foreach (var deal in store.Products()["deals"]["items"].AsArray())
+            {
+                if ((string) deal["id"] != dealId)
+                {
+                    continue;
+                }
+                if (deal["reward_duration_in_seconds"] == null)
+                {
+                    var item = (string) deal["reward_type"];
+                    player.Inventory[item] = player.Amount(item) + (int) deal["reward_amount"];
+                    return Reply.Ok();
+                }
+                var currency = (string) deal["cost_currency"];
+                var cost = (int) deal["cost_amount"];
+                if (player.Amount(currency) < cost)
+                {
+                    return Reply.Error(BadRequest, "not enough " + currency);
+                }
+                player.Inventory[currency] = player.Amount(currency) - cost;
+                var consumable = (string) deal["reward_type"];
+                var from = player.Passes.ContainsKey(consumable) && player.Passes[consumable] > DateTime.UtcNow
+                    ? player.Passes[consumable] : DateTime.UtcNow;
+                player.Passes[consumable] = from.AddSeconds((int) deal["reward_duration_in_seconds"]);
+                return Reply.Ok();
+            }
+            return Reply.Error(BadRequest, "no deal " + dealId);
         }
 
         /// <summary>What watching a video gives: gold on the board, a life when out of lives.</summary>
@@ -137,23 +171,51 @@ namespace GameServer
             };
         }
 
+        /// <summary>The lives refilled since the refill began, one each SecondsBetweenLivesRefills; the seconds until the next, or -1 when full.</summary>
+        private static int RefillLivesOverTime(Player player)
+        {
+            if (player.LivesRefillFrom != null && player.Amount("live") < Store.LivesLimit)
+            {
+                var elapsed = (int) (DateTime.UtcNow - player.LivesRefillFrom.Value).TotalSeconds;
+                var refilled = Math.Min(elapsed / SecondsBetweenLivesRefills, Store.LivesLimit - player.Amount("live"));
+                player.Inventory["live"] = player.Amount("live") + refilled;
+                player.LivesRefillFrom = player.LivesRefillFrom.Value.AddSeconds(refilled * SecondsBetweenLivesRefills);
+            }
+            if (player.LivesRefillFrom == null || player.Amount("live") >= Store.LivesLimit)
+            {
+                player.LivesRefillFrom = null;
+                return -1;
+            }
+            return SecondsBetweenLivesRefills - (int) (DateTime.UtcNow - player.LivesRefillFrom.Value).TotalSeconds;
+        }
+
         private static JsonObject Inventory(Player player)
         {
+            var secondsUntilRefill = RefillLivesOverTime(player);
             var inventory = new JsonObject();
             foreach (var item in player.Inventory)
             {
                 inventory[item.Key] = new JsonObject { ["amount"] = item.Value };
             }
+            var passes = new JsonArray();
+            foreach (var pass in player.Passes.Where(pass => pass.Value > DateTime.UtcNow))
+            {
+                passes.Add(new JsonObject
+                {
+                    ["consumable"] = pass.Key, ["expires_at"] = (int) (pass.Value - DateTime.UtcNow).TotalMilliseconds
+                });
+            }
             return new JsonObject
             {
                 ["inventory"] = inventory,
+                ["passes"] = new JsonObject { ["consumables"] = passes },
                 ["refill"] = new JsonObject
                 {
                     ["live"] = new JsonObject
                     {
                         ["limit"] = Store.LivesLimit,
                         ["seconds_between_refills"] = SecondsBetweenLivesRefills,
-                        ["seconds_until_refill"] = -1
+                        ["seconds_until_refill"] = secondsUntilRefill
                     }
                 }
             };
