@@ -35,6 +35,12 @@ namespace SocialModule.Core.Infraestructure.Messages
             // A new error log subscription is added on every Connect and Reconnect and never
             // disposed, so error lines repeat after reconnects.
             normalWebSocket.ErrorStream.Subscribe(args => SocialModuleLog.Info(this, "WEBSOCKET - normalWebSocket ErrorStream: " + args.Message));
+            // Listens before connecting: the socket may open before the caller subscribes.
+            var opened = new ReplaySubject<Unit>(1);
+            normalWebSocket.OpenStream
+                .Do(_ => SocialModuleLog.Info(this, "WEBSOCKET - "+"normalWebSocket OpenStream "))
+                .First()
+                .Subscribe(opened);
             normalWebSocket.Config(url);
             normalWebSocket.Connect(username, password);
             // Stored after connecting so Reconnect uses the same endpoint and credentials.
@@ -42,9 +48,7 @@ namespace SocialModule.Core.Infraestructure.Messages
             this.username = username;
             this.password = password;
 
-            return normalWebSocket.OpenStream
-                .Do(_ => SocialModuleLog.Info(this, "WEBSOCKET - "+"normalWebSocket OpenStream "))
-                .First();
+            return opened;
         }
 
         public IObservable<Unit> Reconnect()
