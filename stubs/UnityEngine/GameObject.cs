@@ -157,16 +157,21 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             var found = GetComponent(typeof(T));
-            if (found == null && placeholder)
+            return (T)(object)(found == null ? HeldByPrefab(typeof(T)) : found);
+        }
+
+        /// <summary>
+        /// What a blank prefab's object holds though nothing made it yet: on a placeholder, the script its caller asks for;
+        /// on any of its objects, the Animator its code plays (no clips exist here: a blank one).
+        /// </summary>
+        private Component HeldByPrefab(Type type)
+        {
+            var found = placeholder ? Resources.AddToPlaceholder(this, type) : null;
+            if (found == null && blank && type == typeof(Animator))
             {
-                found = Resources.AddToPlaceholder(this, typeof(T));
+                found = AddComponent(type);
             }
-            if (found == null && blank && typeof(T) == typeof(Animator))
-            {
-                // No clips exist here: an object of a prefab whose code plays its Animator holds one (a blank one).
-                found = AddComponent(typeof(Animator));
-            }
-            return (T)(object)found;
+            return found;
         }
 
         public Component GetComponent(Type type)
@@ -233,11 +238,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             var found = GetComponentInChildren(typeof(T), includeInactive);
-            if (found == null && placeholder)
-            {
-                found = Resources.AddToPlaceholder(this, typeof(T));
-            }
-            return (T)(object)found;
+            return (T)(object)(found == null ? HeldByPrefab(typeof(T)) : found);
         }
 
         public Component GetComponentInChildren(Type type)
