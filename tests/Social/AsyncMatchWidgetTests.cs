@@ -26,6 +26,8 @@ namespace Tests.Social
         public void ChallengingAClanMateRaisesAnAsyncMatchInThePlayersClan()
         {
             FrameLoop.Reset();
+            // Another test's clan actions, kept in the provider, hold its own clan repository.
+            Provider.Flush();
             UserConfigurations.LoggedUserId = "me";
             // The player's clan in memory (ClanProvider keeps it in PlayerPrefs, which ClanTests use).
             var clans = new InMemoryUserClanRepository();
@@ -34,7 +36,8 @@ namespace Tests.Social
                 Location = new Country("es", "TID_country_es") }).Subscribe();
             var matches = new List<AsyncMatchCreatedEvent>();
             var analytics = new List<AnalyticsEvent>();
-            AsyncMatch.Instance.ObserveAsyncMatchCreated().Subscribe(matches.Add);
+            // AsyncMatch.Instance keeps the subject of the provider it first met, which a flush replaces.
+            AsyncMatchProvider.ProvideAsyncMatchObservable().Subscribe(matches.Add);
             AlmeNix.ObserveClanAnalyticsEvents().Subscribe(analytics.Add);
             var widget = Object.Instantiate(Resources.Load<AsyncMatchWidgetController>("AsyncMatchWidget"));
 
