@@ -28,7 +28,7 @@ namespace Player
 
         public void AddTo(Commands commands)
         {
-            commands.Add("list", "list: the active objects under the canvas that show a text, a button, a toggle or an input field, by path", List);
+            commands.Add("list", "list: the active objects under the canvas that show a text, a button, a toggle, a dropdown or an input field, by path", List);
             commands.Add("click", "click PATH: touches the object at PATH (pointer down, up, click), then runs a frame", Click);
             commands.Add("type", "type PATH TEXT: types TEXT into the input field at PATH (change and end-edit events), then runs a frame", Type);
         }
@@ -198,6 +198,11 @@ namespace Player
                 if (component is Button)
                 {
                     parts += ((Button)component).IsInteractable() ? " [button]" : " [button, not interactable]";
+                }
+                else if (component is Dropdown)
+                {
+                    var dropdown = (Dropdown)component;
+                    parts += dropdown.value < dropdown.options.Count ? " [dropdown \"" + dropdown.options[dropdown.value].text + "\"]" : " [dropdown]";
                 }
                 else if (component is Toggle)
                 {

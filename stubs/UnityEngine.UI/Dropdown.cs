@@ -1,12 +1,14 @@
 // Stands in for UnityEngine.UI.Dropdown: its options and the chosen index, shown in the caption and raised by
-// onValueChanged when it changes.
+// onValueChanged when it changes. A click opens its list, as Unity's does: "Dropdown List/Viewport/Content" holds an
+// item toggle per option ("Item N: TEXT", on for the chosen one) whose click chooses that option and closes the list.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Dropdown : Selectable
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -64,6 +66,7 @@ namespace UnityEngine.UI
         private int m_Value;
         [SerializeField]
         private DropdownEvent m_OnValueChanged = new DropdownEvent();
+        private GameObject m_Dropdown;
 
         public Text captionText
         {
@@ -134,6 +137,53 @@ namespace UnityEngine.UI
                 m_CaptionImage.sprite = shown.image;
                 m_CaptionImage.enabled = shown.image != null;
             }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            Show();
+        }
+
+        public void Show()
+        {
+            if (!IsActive() || !IsInteractable() || m_Dropdown != null)
+            {
+                return;
+            }
+            m_Dropdown = new GameObject("Dropdown List");
+            m_Dropdown.transform.SetParent(transform, false);
+            var viewport = new GameObject("Viewport");
+            viewport.transform.SetParent(m_Dropdown.transform, false);
+            var content = new GameObject("Content");
+            content.transform.SetParent(viewport.transform, false);
+            for (var i = 0; i < m_Options.Count; i++)
+            {
+                var item = new GameObject("Item " + i + ": " + m_Options[i].text);
+                item.transform.SetParent(content.transform, false);
+                var toggle = item.AddComponent<Toggle>();
+                toggle.SetIsOnWithoutNotify(i == m_Value);
+                var index = i;
+                toggle.onValueChanged.AddListener(on =>
+                {
+                    value = index;
+                    Hide();
+                });
+            }
+        }
+
+        public void Hide()
+        {
+            if (m_Dropdown != null)
+            {
+                Destroy(m_Dropdown);
+                m_Dropdown = null;
+            }
+        }
+
+        protected override void OnDisable()
+        {
+            Hide();
+            base.OnDisable();
         }
 
         private void Set(int input, bool notify)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Functional.Maybe;
@@ -22,7 +23,7 @@ namespace Tests.Shell
 {
     /// <summary>
     /// The debug menu as the start shows it in an RC build (Context.ShowDebugCanvas): its toggle opens the panel,
-    /// and a custom API address typed on the General page is kept under PlayerPrefs "api_environment", where the
+    /// its page selector's list opens the General page, and a custom API address typed on the General page is kept under PlayerPrefs "api_environment", where the
     /// game's gateways then send their requests.
     /// </summary>
     public class DebugMenuTests : IDisposable
@@ -83,7 +84,16 @@ namespace Tests.Shell
             Assert.NotNull(Player.ScreenCommands.Touch("DebugCanvas/DebugMenu/toggle"));
             var menu = debugCanvas.Get().DebugMenu;
             var pages = menu.GetComponentInChildren<Dropdown>();
-            pages.value = pages.options.FindIndex(option => option.text == "General");
+            // The page selector's click lists the pages; choosing General opens it without an exception.
+            Assert.NotNull(Player.ScreenCommands.Touch("DebugCanvas/DebugMenu/Menu/PageSelector"));
+            var exceptions = new List<string>();
+            Application.LogCallback record = (message, trace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Application.logMessageReceived += record;
+            var general = "Item " + pages.options.FindIndex(option => option.text == "General") + ": General";
+            Assert.NotNull(Player.ScreenCommands.Touch("DebugCanvas/DebugMenu/Menu/PageSelector/Dropdown List/Viewport/Content/" + general));
+            Application.logMessageReceived -= record;
+            Assert.Empty(exceptions);
+            Assert.Equal("General", pages.options[pages.value].text);
             return menu;
         }
 
