@@ -1,31 +1,43 @@
 using System;
 using System.Reflection;
+using TMPro;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
 
 namespace Player
 {
     /// <summary>
-    /// Stands for the Unity player: loads the game's assembly, builds what the main scene holds (a Canvas and the
-    /// Context script, looked up by name the way the scene names it, with its canvas field set), then runs the
-    /// engine stand-in's frames as the commands on stdin say, and ends with OnApplicationQuit.
+    /// Stands for the Unity player: loads the game's assembly, adds the game's two scenes to the build (what each holds:
+    /// the scripts, looked up by name the way a scene names them, with the serialized fields they read), loads the first,
+    /// "Loader" (its script loads "Main"), then runs the engine stand-in's frames as the commands on stdin say, and ends
+    /// with OnApplicationQuit.
     /// </summary>
     public static class Program
     {
         public const string ContextTypeName = "Garvotor.Sylania.Shared.UnityDelivery.Context";
 
+        /// <summary>The first scene's script: it loads the main scene.</summary>
+        public const string LoaderTypeName = "Garvotor.Sylania.Shared.UnityDelivery.Loader";
+
+        public const string LoaderSceneName = "Loader";
+
+        public const string MainSceneName = "Main";
+
         public static int Main(string[] args)
         {
             var game = Assembly.Load("Game");
             var contextType = game.GetType(ContextTypeName);
-            if (contextType == null)
+            var loaderType = game.GetType(LoaderTypeName);
+            if (contextType == null || loaderType == null)
             {
-                Console.Error.WriteLine(ContextTypeName + " is not built yet: see Excluded.props.");
+                Console.Error.WriteLine(ContextTypeName + " or " + LoaderTypeName + " is not built yet: see Excluded.props.");
                 return 1;
             }
             MapProbeToThisMachine();
             FrameLoop.KeepPace = true;
-            BuildScene(contextType);
+            AddScenes(loaderType, contextType);
+            SceneManager.LoadScene(LoaderSceneName);
             FrameLoop.RunFrame();
             var commands = new Commands(Console.Out);
             string line;
@@ -38,6 +50,13 @@ namespace Player
             }
             FrameLoop.Quit();
             return 0;
+        }
+
+        /// <summary>What each scene of the build holds.</summary>
+        public static void AddScenes(Type loaderType, Type contextType)
+        {
+            SceneManager.AddToBuild(LoaderSceneName, () => BuildLoaderScene(loaderType));
+            SceneManager.AddToBuild(MainSceneName, () => BuildScene(contextType));
         }
 
         /// <summary>The scene's banner detector sits on the canvas (Context reads it there).</summary>
@@ -72,6 +91,23 @@ namespace Player
         }
 
         /// <summary>
+        /// The loader scene: a Canvas holding the Loader, whose serialized fields stand under it as its script expects
+        /// them: the three logos hidden (it shows the player's language's), the logo's Animator off (it turns it on), the
+        /// Slider, and the loading text with the TextMeshPro it writes into.
+        /// </summary>
+        public static Component BuildLoaderScene(Type loaderType)
+        {
+            var canvas = new GameObject(LoaderSceneName, typeof(RectTransform), typeof(Canvas));
+            canvas.SetActive(false);
+            var loader = canvas.AddComponent(loaderType);
+            AddSerializedFields(loader);
+            canvas.GetComponentInChildren<Animator>(true).enabled = false;
+            canvas.transform.Find("loadingText").gameObject.AddComponent<TextMeshProUGUI>();
+            canvas.SetActive(true);
+            return loader;
+        }
+
+        /// <summary>
         /// The main scene: a Canvas, and the Context with its serialized canvas field set before it wakes. The other
         /// scripts the scene hands the Context (its serialized fields of component types) stand under it, blank.
         /// </summary>
@@ -85,18 +121,33 @@ namespace Player
             AddSceneComponent(contextObject, contextType, InternetCheckerTypeName);
             var context = contextObject.AddComponent(contextType);
             contextType.GetField("canvas", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(context, canvas);
-            foreach (var field in contextType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                var serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), true);
-                if (serialized && typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && field.GetValue(context) == null)
-                {
-                    var holder = new GameObject(field.Name);
-                    holder.transform.SetParent(contextObject.transform, false);
-                    field.SetValue(context, holder.AddComponent(field.FieldType));
-                }
-            }
+            AddSerializedFields(context);
             contextObject.SetActive(true);
             return context;
+        }
+
+        /// <summary>A script's serialized fields of concrete component types, and of GameObjects (hidden), left empty: blank children named after them.</summary>
+        private static void AddSerializedFields(Component script)
+        {
+            foreach (var field in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                var serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), true);
+                var part = field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract;
+                if (serialized && part && field.GetValue(script) == null)
+                {
+                    var holder = new GameObject(field.Name);
+                    holder.transform.SetParent(script.transform, false);
+                    if (field.FieldType == typeof(GameObject))
+                    {
+                        holder.SetActive(false);
+                        field.SetValue(script, holder);
+                    }
+                    else
+                    {
+                        field.SetValue(script, holder.AddComponent(field.FieldType));
+                    }
+                }
+            }
         }
     }
 }

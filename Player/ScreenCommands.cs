@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using TMPro;
 using UnityEngine;
@@ -28,7 +29,7 @@ namespace Player
 
         public void AddTo(Commands commands)
         {
-            commands.Add("list", "list: the active objects under the canvas that show a text, a button, a toggle or an input field, by path", List);
+            commands.Add("list", "list: the active objects under the canvas that show a text, a button, a toggle, a slider or an input field, by path", List);
             commands.Add("click", "click PATH: touches the object at PATH (pointer down, up, click), then runs a frame", Click);
             commands.Add("type", "type PATH TEXT: types TEXT into the input field at PATH (change and end-edit events), then runs a frame", Type);
         }
@@ -202,6 +203,10 @@ namespace Player
                 else if (component is Toggle)
                 {
                     parts += ((Toggle)component).isOn ? " [toggle on]" : " [toggle off]";
+                }
+                else if (component is Slider)
+                {
+                    parts += " [slider " + ((Slider)component).value.ToString("0.###", CultureInfo.InvariantCulture) + "]";
                 }
                 else if (component is InputField)
                 {

@@ -54,6 +54,7 @@ namespace GameServer
                     player.FacebookId = null;
                     return Reply.Ok();
                 case "PUT device":
+                    player.Device = body;
                     return Reply.Ok();
                 case "POST logout":
                     store.CloseSession(session);
@@ -79,6 +80,7 @@ namespace GameServer
                 return Reply.Error(BadRequest, "email taken");
             }
             var player = store.SignUp(email);
+            player.Device = body["user_device"] as JsonObject;
             return Reply.Ok(UserDetail(player, true), store.OpenSession(player));
         }
 

@@ -22,10 +22,14 @@ namespace GameServer
         {
             Root = "http://127.0.0.1:" + port + "/";
             listener.Prefixes.Add(Root);
-            routes = new Routes(new Store(Path.Combine(AppContext.BaseDirectory, "Data")));
+            Store = new Store(Path.Combine(AppContext.BaseDirectory, "Data"));
+            routes = new Routes(Store);
         }
 
         public string Root { get; }
+
+        /// <summary>The players and sessions the server keeps.</summary>
+        public Store Store { get; }
 
         /// <summary>The address to store under the game's api_environment setting.</summary>
         public string ApiAddress => Root + ApiPath;

@@ -57,6 +57,9 @@ namespace GameServer
         /// <summary>The ids of the players this one marked as favorites.</summary>
         public List<long> Favorites { get; } = new List<long>();
 
+        /// <summary>The device the player's game last registered (at sign-up or PUT device; its push token is notification_id), as sent, or null.</summary>
+        public JsonObject Device { get; set; }
+
         /// <summary>The settings the player last posted, as sent.</summary>
         public JsonObject Settings { get; set; } = new JsonObject();
 

@@ -1,5 +1,7 @@
-// Stands in for UnityEngine.SceneManagement: one running scene (the one the Player builds). Loading a scene
-// by name keeps that scene's objects (additive) or first destroys those not kept with DontDestroyOnLoad (single).
+// Stands in for UnityEngine.SceneManagement: the scenes the Player builds. Loading a scene by name keeps the
+// loaded scenes' objects (additive) or first destroys those not kept with DontDestroyOnLoad (single), then builds
+// what the scene holds when the Player added it to the build (AddToBuild; else the scene loads empty).
+using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -66,6 +68,11 @@ namespace UnityEngine.SceneManagement
 
     public static partial class SceneManager
     {
+        /// <summary>Unity's progress of a scene read but not yet activated.</summary>
+        private const float ReadProgress = 0.9f;
+
+        private static readonly Dictionary<string, Action> ScenesInBuild = new Dictionary<string, Action>();
+
         private static Scene active = new Scene("Main");
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
@@ -96,6 +103,12 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
+        /// <summary>Stand-in only (Unity reads its scenes from the build): builds what the scene holds each time it loads.</summary>
+        public static void AddToBuild(string sceneName, Action build)
+        {
+            ScenesInBuild[sceneName] = build;
+        }
+
         public static void LoadScene(string sceneName)
         {
             LoadScene(sceneName, LoadSceneMode.Single);
@@ -114,6 +127,11 @@ namespace UnityEngine.SceneManagement
                 }
                 active = new Scene(sceneName);
             }
+            Action build;
+            if (ScenesInBuild.TryGetValue(sceneName, out build))
+            {
+                build();
+            }
             var handlers = sceneLoaded;
             if (handlers != null)
             {
@@ -131,14 +149,18 @@ namespace UnityEngine.SceneManagement
             return LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
-        /// <summary>Loads on the next frame, as Unity does, then completes the operation.</summary>
+        /// <summary>Reads the scene on the next frame (progress 0.9, as Unity reports it then) and loads it on the one after, then completes the operation.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var operation = new AsyncOperation();
             FrameLoop.Post(() =>
             {
-                LoadScene(sceneName, mode);
-                operation.Complete();
+                operation.SetProgress(ReadProgress);
+                FrameLoop.Post(() =>
+                {
+                    LoadScene(sceneName, mode);
+                    operation.Complete();
+                });
             });
             return operation;
         }

@@ -32,6 +32,9 @@ namespace Tests.Authentication
             NewDevice();
         }
 
+        /// <summary>The game server the runs reach, whose state a test reads.</summary>
+        public ApiServer Server => server;
+
         /// <summary>The next run is on a device the player never used: only the server's address is set.</summary>
         public void NewDevice()
         {

@@ -137,7 +137,7 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             // otherwise the registration data is dropped.
             pushNotifications.Register().Where(_ => playerDetails.GetId().HasValue).Subscribe(registrationData =>
             {
-                authenticationGateway.RegisterDevice(registrationData);
+                authenticationGateway.RegisterDevice(registrationData).Subscribe();
             });
             TimeLogger.StopWatch("RegisterDeviceForPushNotifications");
         }
