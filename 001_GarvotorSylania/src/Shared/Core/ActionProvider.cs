@@ -131,7 +131,7 @@ namespace Garvotor.Sylania.Shared.Core
         public LogInWithEmail Login()
         {
             return Once(() => new LogInWithEmail(authenticationGateway, pushNotifications, friendService,
-                authenticationService, UnityInfrastructureFactory.UnityRetrieveTimeZone(), metrics));
+                authenticationService, UnityInfrastructureFactory.UnityRetrieveTimeZone(), metrics, playerDetails));
         }
 
         public RegisterEmailUser RegisterEmailUser()

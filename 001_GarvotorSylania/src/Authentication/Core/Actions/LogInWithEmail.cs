@@ -23,6 +23,7 @@ namespace Garvotor.Sylania.Authentication.Core.Actions
 		private readonly AuthenticationService authenticationService;
 		private readonly RetrieveTimeZone retrieveTimeZone;
 		private readonly Metrics metrics;
+		private readonly PlayerDetails playerDetails;
 
 		/// <summary>
 		/// Public parameterless constructor leaves all dependencies null.
@@ -37,7 +38,8 @@ namespace Garvotor.Sylania.Authentication.Core.Actions
 			Friends.Core.Domain.FriendService friendService,
 			AuthenticationService authenticationService,
 			RetrieveTimeZone retrieveTimeZone,
-			Metrics metrics
+			Metrics metrics,
+			PlayerDetails playerDetails
 		)
 		{
 			this.authenticationGateway = authenticationGateway;
@@ -46,6 +48,7 @@ namespace Garvotor.Sylania.Authentication.Core.Actions
 			this.authenticationService = authenticationService;
 			this.retrieveTimeZone = retrieveTimeZone;
 			this.metrics = metrics;
+			this.playerDetails = playerDetails;
 		}
 
 
@@ -67,6 +70,8 @@ namespace Garvotor.Sylania.Authentication.Core.Actions
 		{
 			// E-mail players get a non-Facebook profile with a third argument of 0.
 			var playerDetail = UserProfile.NotFromFacebook(loginDetail.Id, loginDetail.Username, 0);
+			// Kept with the log-in, so a password set on another device lets the player log out here.
+			playerDetails.SetHasPassword(loginDetail.HasPassword);
 			return authenticationService.ExecutePostLogin(loginDetail.Id, email, playerDetail, loginDetail.IsNewUser);
 		}
 	}

@@ -8,20 +8,23 @@ namespace Garvotor.Sylania.Authentication.Core.Actions.Messages
 		public long Id { get; private set; }
 		public string Username { get; private set; }
 		public bool IsNewUser { get; private set; }
+		public bool HasPassword { get; private set; }
 
-		private LoginDetail(long id, string username, bool isNewUser)
+		private LoginDetail(long id, string username, bool isNewUser, bool hasPassword)
 		{
 			this.Id = id;
 			this.Username = username;
 			this.IsNewUser = isNewUser;
+			this.HasPassword = hasPassword;
 		}
 
 		/// <summary>
-		/// isNewUser defaults to false, so callers must pass true for new accounts.
+		/// isNewUser and hasPassword default to false, so callers must pass true for new accounts and
+		/// for accounts with a password.
 		/// </summary>
-		public static LoginDetail Success(long id, string username, bool isNewUser = false)
+		public static LoginDetail Success(long id, string username, bool isNewUser = false, bool hasPassword = false)
 		{
-			return new LoginDetail(id, username, isNewUser);
+			return new LoginDetail(id, username, isNewUser, hasPassword);
 		}
 	}
 }

@@ -39,12 +39,11 @@ namespace Garvotor.Sylania.Authentication.Core.Infrastructure.Response
         }
 
         /// <summary>
-        /// HasPassword and tag are not carried into LoginDetail. The tag is read separately through
-        /// GetTag.
+        /// The tag is not carried into LoginDetail. It is read separately through GetTag.
         /// </summary>
         public LoginDetail GetLoginDetail()
         {
-            return LoginDetail.Success(Id, Username, IsNewUser);
+            return LoginDetail.Success(Id, Username, IsNewUser, HasPassword);
         }
 
         /// <summary>
