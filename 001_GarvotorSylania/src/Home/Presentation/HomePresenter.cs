@@ -54,6 +54,7 @@ namespace Garvotor.Sylania.Home.Presentation
         private readonly PiggyBankModule piggyBankModule;
         private readonly MissionModule missionModule;
         private readonly QuestsModule questsModule;
+        private readonly TutorialEventPublisher tutorialEventPublisher;
         private readonly Disposer subscriptions = new Disposer();
 
         public HomePresenter(RetrieveGameSummaries retrieveGames, ResumeGameIfPending resumeGameIfPending,
@@ -83,6 +84,7 @@ namespace Garvotor.Sylania.Home.Presentation
             this.piggyBankModule = piggyBankModule;
             this.missionModule = missionModule;
             this.questsModule = questsModule;
+            this.tutorialEventPublisher = tutorialEventPublisher;
             userHeaderPresenter.OnSettings(settingsPresenter.Present);
             luckySpinPresenter = luckySpinWidgetPresenterFactory.Create(view.GetLuckySpinWidgetView());
             view.Setup();
@@ -120,6 +122,9 @@ namespace Garvotor.Sylania.Home.Presentation
             subscriptions.Add(piggyBankModule.Update().Subscribe(openScreenIfUpdated => openScreenIfUpdated()));
             subscriptions.Add(missionModule.Update().Subscribe());
             subscriptions.Add(questsModule.Update().Subscribe());
+            // The welcome step's tap goes on to the new game popup, with the tutorial's own step.
+            subscriptions.Add(tutorialEventPublisher.DoPublish(new ShowHomeEvent(featureChecker))
+                .Where(shown => shown).Subscribe(_ => view.DoCreateGameTutorialClick()));
         }
 
         public void Hide()
