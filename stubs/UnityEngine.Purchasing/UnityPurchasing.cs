@@ -1,9 +1,12 @@
 // Stands in for Unity IAP's UnityPurchasing and the store behind it (UnityEngine.Purchasing). No store
-// can take payment on this machine: the store starts with the products the builder holds, with no
-// prices, and every purchase fails as declined. Only a test may switch payments on (StandInStore).
+// can take payment on this machine: the store starts with the products the builder holds, priced as
+// its product list (StoreProducts.txt) says, and every purchase fails as declined. Only a test may
+// switch payments on (StandInStore).
 // Answers come on the next frame of the engine stand-in, as a store's answers come later.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 
 namespace UnityEngine.Purchasing
@@ -26,6 +29,21 @@ namespace UnityEngine.Purchasing
         public const string Name = "StandInStore";
 
         public static bool PaymentsAccepted { get; set; }
+
+        /// <summary>
+        /// The price text the store gives a product, from the store's product list beside this file
+        /// (StoreProducts.txt: store id, price, currency a line), e.g. "0.99 USD"; empty for a product it does not list.
+        /// </summary>
+        internal static string PriceOf(string storeSpecificId)
+        {
+            var root = Resources.FindProjectRoot(Directory.GetCurrentDirectory()) ?? Resources.FindProjectRoot(AppDomain.CurrentDomain.BaseDirectory);
+            var file = root == null ? null : Path.Combine(Path.Combine(Path.Combine(root, "stubs"), "UnityEngine.Purchasing"), "StoreProducts.txt");
+            var listed = (file != null && File.Exists(file) ? File.ReadAllLines(file) : new string[0])
+                .Select(line => line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                .FirstOrDefault(words => words.Length == 3 && words[0] == storeSpecificId);
+            return listed == null ? string.Empty
+                : decimal.Parse(listed[1], CultureInfo.InvariantCulture).ToString("0.00", CultureInfo.InvariantCulture) + " " + listed[2];
+        }
     }
 
     internal class StandInStoreController : IStoreController, IExtensionProvider
@@ -37,8 +55,8 @@ namespace UnityEngine.Purchasing
         internal StandInStoreController(IStoreListener listener, IEnumerable<ProductDefinition> definitions)
         {
             this.listener = listener;
-            // No store gives this machine a price list, so the price texts are empty.
-            collection = new ProductCollection(definitions.Select(definition => new Product(definition, new ProductMetadata(string.Empty))));
+            collection = new ProductCollection(definitions.Select(definition =>
+                new Product(definition, new ProductMetadata(StandInStore.PriceOf(definition.storeSpecificId)))));
         }
 
         public ProductCollection products
