@@ -47,13 +47,11 @@ namespace Garvotor.Sylania.Minishop.Core.Actions
             // The local state is updated only from what the server returns, never by subtracting
             // the price here. NotifyUpdate runs once, after completion, when all currencies are
             // set.
-            processedTrade.Do(SetUpdatedValues)
+            // Callers receive the trade as Unit and their subscription makes it: each subscription
+            // sends the trade once. Any error from the gateway reaches them through this observable.
+            return processedTrade.Do(SetUpdatedValues)
                .DoOnCompleted(inventoryService.NotifyUpdate)
-               .Subscribe();
-
-            // Callers receive the trade as Unit. Any error from the gateway reaches them through
-            // this observable.
-            return processedTrade.AsUnitObservable();
+               .AsUnitObservable();
         }
 
         /// <summary>
