@@ -116,7 +116,9 @@ namespace Garvotor.Sylania.Home.Presentation
                 musicPlayer.PlayInGameMusic();
             }
 
-            subscriptions.Add(view.GetProgressWidget().PerformUpdate(synchronizeInventory.Execute().SubscribeImproved()).Subscribe());
+            // Out of lives, the out-of-lives video is prepared while home shows, so the popup can offer it.
+            subscriptions.Add(view.GetProgressWidget().PerformUpdate(synchronizeInventory.Execute()
+                .DoOnFalse(hasEnoughLives.Execute, _ => outOfLivesPresenter.PrepareVideoReward()).SubscribeImproved()).Subscribe());
             subscriptions.Add(retrieveGames.Execute().Subscribe());
             subscriptions.Add(findPlayerEloRating.Execute().Subscribe());
             subscriptions.Add(piggyBankModule.Update().Subscribe(openScreenIfUpdated => openScreenIfUpdated()));
