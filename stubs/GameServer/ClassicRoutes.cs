@@ -17,7 +17,6 @@ namespace GameServer
         private const int NotFound = 404;
         private const int ChargesForACrown = 3;
         private const int ExpirationDays = 2;
-        private const int CrownsReward = 1;
         private static readonly string[] Categories = { "HISTORY", "GEOGRAPHY", "ARTS", "SPORTS", "ENTERTAINMENT", "SCIENCE" };
         private static readonly Regex GamePath = new Regex("^games/(\\d+)(/.*)?$");
 
@@ -133,6 +132,7 @@ namespace GameServer
                 game.Status = "ACTIVE";
             }
             var crowned = (string) body["type"] == "CROWN";
+            Earnings.Answered(store, player, (string) question?["category"], right);
             if (!right)
             {
                 player.SpendLife(Store.LivesLimit);
@@ -146,6 +146,7 @@ namespace GameServer
             {
                 game.Charges[me] = 0;
                 game.Crowns[me].Add(((string) question["category"]).ToUpperInvariant());
+                Earnings.AddCharacter(store, player);
                 if (game.Crowns[me].Count == Categories.Length)
                 {
                     End(game, me, "NORMAL");
@@ -177,9 +178,14 @@ namespace GameServer
             game.Spin = null;
             if (winner >= 0 && game.Players[winner] != null)
             {
-                var crowns = game.Players[winner].Amount("crown");
-                game.Players[winner].Inventory["crown"] = crowns + CrownsReward;
+                Earnings.AddCrowns(store, game.Players[winner], CrownsReward());
             }
+        }
+
+        /// <summary>The crowns a won game gives, as the app settings say.</summary>
+        private int CrownsReward()
+        {
+            return (int) store.AppSettings()["classic_mode"]["rewards"]["win_game_crowns_reward"];
         }
 
         /// <summary>The game as the player sees it; in the player's turn, with the spin to answer.</summary>
@@ -223,7 +229,7 @@ namespace GameServer
                 view["ended_reason"] = game.EndedReason;
                 if (game.Winner == me)
                 {
-                    view["events"] = new JsonArray(new JsonObject { ["type"] = "GAME_ENDED", ["crowns_reward"] = CrownsReward });
+                    view["events"] = new JsonArray(new JsonObject { ["type"] = "GAME_ENDED", ["crowns_reward"] = CrownsReward() });
                 }
             }
             return view;

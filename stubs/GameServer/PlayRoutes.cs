@@ -1,5 +1,5 @@
 // Stands in for the game's HTTP API server: the questions, the streaks challenge, battles, the Elo rating, the player's
-// progress (level, points, stages), and the (empty) quests, events and missions.
+// progress (level, points, stages), the mission, and the (empty) quests and events.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -40,6 +40,10 @@ namespace GameServer
             {
                 player.MissionStatus = "DISMISSED";
                 return Reply.Ok();
+            }
+            if (route == "POST missions/v2/" + mission + "/collect")
+            {
+                return CollectMissionTask(player);
             }
             switch (route)
             {
@@ -142,7 +146,9 @@ namespace GameServer
             foreach (var guess in body["guesses"] as JsonArray ?? new JsonArray())
             {
                 var question = questions.FirstOrDefault(each => (long) each["id"] == (long) guess["question_id"]);
-                if (question == null || (int) question["correct"] != (int) guess["guess_index"])
+                var right = question != null && (int) question["correct"] == (int) guess["guess_index"];
+                Earnings.Answered(store, player, (string) question?["category"], right);
+                if (!right)
                 {
                     player.Streak.Playing = false;
                     return Reply.Ok(new JsonObject { ["status"] = "Lost", ["challenge"] = Challenge(player), ["stage_unlocked"] = false });
@@ -160,7 +166,7 @@ namespace GameServer
             }
             player.Streak.Playing = false;
             player.Streak.Stage++;
-            player.Inventory["crown"] = player.Amount("crown") + (int) stage["rewards"]["crowns"]["amount"];
+            Earnings.AddCrowns(store, player, (int) stage["rewards"]["crowns"]["amount"]);
             return Reply.Ok(new JsonObject { ["status"] = "Won", ["challenge"] = Challenge(player), ["stage_unlocked"] = true });
         }
 
@@ -207,7 +213,9 @@ namespace GameServer
             foreach (var answer in body["answers"] as JsonArray ?? new JsonArray())
             {
                 var question = questions.FirstOrDefault(each => (long) each["id"] == (long) answer["question_id"]);
-                if (question != null && (int) question["correct"] == (int) answer["answer_index"])
+                var right = question != null && (int) question["correct"] == (int) answer["answer_index"];
+                Earnings.Answered(store, player, category, right);
+                if (right)
                 {
                     fighter.ScoreByCategory[category] = (fighter.ScoreByCategory.TryGetValue(category, out var score) ? score : 0) + 1;
                     continue;
@@ -229,7 +237,7 @@ namespace GameServer
             }
             if (TeamStatus(battle, player) == "WIN")
             {
-                player.Inventory["crown"] = player.Amount("crown") + BattleCrowns;
+                Earnings.AddCrowns(store, player, BattleCrowns);
             }
             player.EloRating += EloDelta(battle, player);
             battle.Collected.Add(player.Id);
@@ -349,11 +357,15 @@ namespace GameServer
             return progress;
         }
 
-        /// <summary>A stage whose points the player has reached is done: its rewards go to the inventory and the next stage begins.</summary>
+        /// <summary>
+        /// A stage whose points the player has reached is done: its rewards go to the inventory and the next stage begins,
+        /// its points counted from the stage's (the points past the done stage's carried on) and its level moved to them.
+        /// </summary>
         private Reply AdvanceStage(Player player)
         {
             var current = store.ProgressStages().FirstOrDefault(stage => (int) stage["number"] == player.ProgressStage);
-            if (current != null && player.Points >= current["levels"].AsArray().Max(level => (int) level["points"]))
+            var stagePoints = current?["levels"].AsArray().Max(level => (int) level["points"]);
+            if (current != null && player.Points >= stagePoints)
             {
                 foreach (var reward in current["rewards"].AsArray())
                 {
@@ -361,18 +373,22 @@ namespace GameServer
                     player.Inventory[item] = player.Amount(item) + (int) reward["quantity"];
                 }
                 player.ProgressStage++;
+                player.Points -= stagePoints.Value;
+                Earnings.MoveLevel(store, player);
             }
             return Reply.Ok(Progress(player));
         }
 
-        /// <summary>The mission of Data/missions.json as the player holds it: new, or in progress on its first task
-        /// (the others blocked) with the seconds left; none once dismissed or past its time.</summary>
+        /// <summary>
+        /// The mission of Data/missions.json as the player holds it: new, in progress on a task (those before it finished,
+        /// those after it blocked) with the seconds left, its task's reward waiting to be collected, or past its time with
+        /// a task left (PENDING_DISMISS); none once dismissed or every reward collected.
+        /// </summary>
         private Reply MissionProgress(Player player)
         {
             var mission = store.Mission();
-            var secondsLeft = (int) mission["seconds_to_finish"] -
-                              (player.MissionStarted == null ? 0 : (int) (DateTime.UtcNow - player.MissionStarted.Value).TotalSeconds);
-            if (player.MissionStatus == "DISMISSED" || secondsLeft <= 0)
+            var secondsLeft = Math.Max(0, Earnings.MissionSecondsLeft(store, player));
+            if (player.MissionStatus == "DISMISSED" || player.MissionStatus == "COLLECTED")
             {
                 return Reply.NoContent();
             }
@@ -380,18 +396,35 @@ namespace GameServer
             foreach (var task in mission["tasks"].AsArray())
             {
                 var shown = (JsonObject) task.DeepClone();
-                shown["status"] = tasks.Count == 0 ? "IN_PROGRESS" : "BLOCKED";
-                shown["current_progress"] = 0;
+                shown["status"] = tasks.Count < player.MissionTask ? "FINISHED" : tasks.Count == player.MissionTask ? "IN_PROGRESS" : "BLOCKED";
+                shown["current_progress"] = tasks.Count < player.MissionTask ? (int) task["total_progress"]
+                    : tasks.Count == player.MissionTask ? player.MissionProgress : 0;
                 tasks.Add(shown);
             }
             return Reply.Ok(new JsonObject
             {
                 ["mission"] = new JsonObject
                 {
-                    ["id"] = (long) mission["id"], ["status"] = player.MissionStatus,
+                    ["id"] = (long) mission["id"],
+                    ["status"] = player.MissionStatus == "IN_PROGRESS" && secondsLeft == 0 ? "PENDING_DISMISS" : player.MissionStatus,
                     ["seconds_remaining_to_finish"] = secondsLeft, ["tasks"] = tasks
                 }
             });
+        }
+
+        /// <summary>The reward of the task done (its crowns) collected: the next task begins, or the mission is over after the last.</summary>
+        private Reply CollectMissionTask(Player player)
+        {
+            if (player.MissionStatus != "PENDING_COLLECT")
+            {
+                return Reply.Error(BadRequest, "no task to collect");
+            }
+            var tasks = store.Mission()["tasks"].AsArray();
+            Earnings.AddCrowns(store, player, (int) tasks[player.MissionTask]["reward"]["quantity"]);
+            player.MissionTask++;
+            player.MissionProgress = 0;
+            player.MissionStatus = player.MissionTask < tasks.Count ? "IN_PROGRESS" : "COLLECTED";
+            return Reply.Ok();
         }
     }
 }

@@ -37,10 +37,21 @@ namespace GameServer
         /// <summary>Until when (UTC) each consumable's pass bought with a timed deal lasts, by consumable name.</summary>
         public Dictionary<string, DateTime> Passes { get; } = new Dictionary<string, DateTime>();
 
-        /// <summary>The mission's status (NEW until started, IN_PROGRESS) and when it was started (UTC), or null; DISMISSED once dismissed.</summary>
+        /// <summary>
+        /// The mission's status (NEW until started, IN_PROGRESS, PENDING_COLLECT while a task's reward waits) and when it was
+        /// started (UTC), or null; DISMISSED once dismissed, COLLECTED once every task's reward is collected.
+        /// </summary>
         public string MissionStatus { get; set; } = "NEW";
 
         public DateTime? MissionStarted { get; set; }
+
+        /// <summary>The index of the mission's task in play (those before it are finished) and what the player did of it.</summary>
+        public int MissionTask { get; set; }
+
+        public int MissionProgress { get; set; }
+
+        /// <summary>The gold the piggy bank's jar holds.</summary>
+        public int PiggyBankGold { get; set; }
 
         public Streak Streak { get; } = new Streak();
 

@@ -9,7 +9,6 @@ namespace GameServer
     {
         private const int BadRequest = 400;
         private const int SecondsBetweenLivesRefills = 1800;
-        private const int PiggyBankCapacity = 1000;
         private const int BoardVideoGold = 20;
 
         private readonly Store store;
@@ -46,7 +45,7 @@ namespace GameServer
                 case "POST v2/subscriptions":
                     return Reply.Ok(new JsonObject { ["is_subscribed"] = false });
                 case "GET piggy-bank":
-                    return Reply.Ok(PiggyBank());
+                    return Reply.Ok(PiggyBank(player));
                 case "GET luckyspin":
                     return Reply.Ok(new JsonObject
                     {
@@ -159,14 +158,16 @@ namespace GameServer
             });
         }
 
-        private static JsonObject PiggyBank()
+        /// <summary>The player's jar: the gold it holds of its capacity, and its milestone, a third of it each, 3 when full.</summary>
+        private static JsonObject PiggyBank(Player player)
         {
+            var percentage = player.PiggyBankGold * 100 / Earnings.PiggyBankCapacity;
             return new JsonObject
             {
-                ["gold_reward"] = 0,
-                ["gold_capacity"] = PiggyBankCapacity,
-                ["percentage"] = 0,
-                ["milestone"] = 0,
+                ["gold_reward"] = player.PiggyBankGold,
+                ["gold_capacity"] = Earnings.PiggyBankCapacity,
+                ["percentage"] = percentage,
+                ["milestone"] = percentage == 100 ? 3 : percentage * 3 / 100,
                 ["product_id"] = "piggy_bank"
             };
         }

@@ -54,6 +54,12 @@ namespace GameServer
             return JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "progress.json")))["stages"].DeepClone().AsArray();
         }
 
+        /// <summary>The points a crown and a character are worth ("crown", "character").</summary>
+        public JsonObject PointsWorth()
+        {
+            return JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "progress.json")))["points"].DeepClone().AsObject();
+        }
+
         public JsonArray Questions()
         {
             return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "questions.json")));
