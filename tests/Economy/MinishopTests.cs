@@ -24,7 +24,7 @@ using Xunit;
 namespace Tests.Economy
 {
     // The minishop as MinishopWidgetPresenterFactory builds it: confirming a power-up in the buy modal
-    // trades gold on the server (ExchangeGold over MinishopGateway), the inventory takes the server's
+    // trades gold on the server once (ExchangeGold over MinishopGateway), the inventory takes the server's
     // balances and the widget is shown again with them; too little gold opens the shop instead.
     public class MinishopTests
     {
@@ -88,13 +88,17 @@ namespace Tests.Economy
         {
             public readonly List<Currency> Traded = new List<Currency>();
 
+            /// <summary>A trade is made when subscribed to, as the HTTP gateway's request is sent.</summary>
             public UniRx.IObservable<Inventory> TradeCurrency(Currency currency)
             {
-                Traded.Add(currency);
-                return Observable.Return(InventoryResponse.Deserialize(@"{ ""inventory"": {
-                    ""gold"": { ""amount"": 70 }, ""live"": { ""amount"": 5, ""infinite"": false },
-                    ""bomb"": { ""amount"": 3 } },
-                    ""refill"": { ""live"": { ""limit"": 5, ""seconds_between_refills"": 120 } } }").ToInventory());
+                return Observable.Defer(() =>
+                {
+                    Traded.Add(currency);
+                    return Observable.Return(InventoryResponse.Deserialize(@"{ ""inventory"": {
+                        ""gold"": { ""amount"": 70 }, ""live"": { ""amount"": 5, ""infinite"": false },
+                        ""bomb"": { ""amount"": 3 } },
+                        ""refill"": { ""live"": { ""limit"": 5, ""seconds_between_refills"": 120 } } }").ToInventory());
+                });
             }
         }
 

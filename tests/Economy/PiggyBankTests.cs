@@ -38,7 +38,7 @@ namespace Tests.Economy
 {
     /// <summary>
     /// The piggy bank as Context joins it (InitPiggyBankModule): the home screen's jar button opens the jar screen
-    /// through the navigator, which shows what the server holds for the player and the store's price; opening the
+    /// through the navigator, which shows what the server holds for the player and the price the store lists; opening the
     /// jar buys its product through the shop, which the billing stand-in leaves unpaid, so no gold is added.
     /// </summary>
     public class PiggyBankTests : IDisposable
@@ -95,6 +95,9 @@ namespace Tests.Economy
             Assert.Equal("1000", Text(screen, "goldCapacityText"));
             Assert.Equal("120", Text(screen, "inventoryGoldText"));
             Assert.True(screen.Find("piggyIcons1").gameObject.activeSelf);
+            // The price loads once the jar's intro animation has played.
+            FrameLoop.RunFrames(60);
+            Assert.Equal("2.99 USD", Text(screen, "priceText"));
 
             screen.Find("buyButton").GetComponent<Button>().onClick.Invoke();
             FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
@@ -127,7 +130,7 @@ namespace Tests.Economy
 
             public UniRx.IObservable<Products> RetrieveProducts()
             {
-                var jar = new ConsumableDetails("piggy_bank", "com.game.piggy", 4.99, ProductSkin.StandardProduct,
+                var jar = new ConsumableDetails("piggy_bank", "piggy_bank", 4.99, ProductSkin.StandardProduct,
                     new List<ProductItem>(), Maybe<Offer>.Nothing, true);
                 return Observable.Return(new Products(new List<ProductDetails> { jar },
                     new Garvotor.Sylania.Shop.Deals.Deals(new List<Garvotor.Sylania.Shop.Deals.Domain.Deal>(), DateTime.UtcNow.AddDays(1), "d")));
