@@ -1,10 +1,14 @@
-// Stands in for Firebase Remote Config (Firebase.RemoteConfig). The remote side holds no values of its
-// own: a fetch succeeds on the next frame of the engine stand-in and brings nothing new, so every key
-// answers with the default the game set (an empty value for a key with no default).
+// Stands in for Firebase Remote Config (Firebase.RemoteConfig). The remote values, as the console would
+// serve them, are a JSON object of keys and values in the file the UNITY_REMOTE_CONFIG setting names: a
+// fetch reads it on the next frame of the engine stand-in (no setting: nothing is fetched; a file that
+// can't be read: the fetch fails), ActivateFetched makes what was fetched current, and a key answers with
+// its current remote value, else with the default the game set (an empty value for a key with neither).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Firebase.RemoteConfig
@@ -48,7 +52,11 @@ namespace Firebase.RemoteConfig
 
     public static class FirebaseRemoteConfig
     {
+        public const string FileVariable = "UNITY_REMOTE_CONFIG";
+
         private static readonly Dictionary<string, string> Defaults = new Dictionary<string, string>();
+        private static Dictionary<string, string> fetched;
+        private static Dictionary<string, string> active = new Dictionary<string, string>();
         private static ConfigInfo info = new ConfigInfo(LastFetchStatus.Pending);
         private static ConfigSettings settings = new ConfigSettings();
 
@@ -80,27 +88,60 @@ namespace Firebase.RemoteConfig
             string value;
             lock (Defaults)
             {
-                Defaults.TryGetValue(key, out value);
+                if (!active.TryGetValue(key, out value))
+                {
+                    Defaults.TryGetValue(key, out value);
+                }
             }
             return new ConfigValue(value);
         }
 
-        /// <summary>The remote side has no values, so the fetch succeeds with none; the cache time does not matter.</summary>
+        /// <summary>Reads the remote values from the settings file on the next frame; the cache time does not matter.</summary>
         public static Task FetchAsync(TimeSpan cacheExpiration)
         {
             var fetch = new TaskCompletionSource<bool>();
             FrameLoop.Post(() =>
             {
-                info = new ConfigInfo(LastFetchStatus.Success);
+                var file = Environment.GetEnvironmentVariable(FileVariable);
+                try
+                {
+                    var values = new Dictionary<string, string>();
+                    if (!string.IsNullOrEmpty(file))
+                    {
+                        foreach (var pair in JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file)))
+                        {
+                            values[pair.Key] = AsString(pair.Value);
+                        }
+                    }
+                    lock (Defaults)
+                    {
+                        fetched = values;
+                    }
+                    info = new ConfigInfo(LastFetchStatus.Success);
+                }
+                catch (Exception error)
+                {
+                    Debug.LogWarning("Remote Config: no fetch from " + file + ": " + error.Message);
+                    info = new ConfigInfo(LastFetchStatus.Failure);
+                }
                 fetch.SetResult(true);
             });
             return fetch.Task;
         }
 
-        /// <summary>Makes the fetched values current: a fetch brings none, so nothing changes (false).</summary>
+        /// <summary>Makes the values of the last fetch current; false when there was none to activate.</summary>
         public static bool ActivateFetched()
         {
-            return false;
+            lock (Defaults)
+            {
+                if (fetched == null)
+                {
+                    return false;
+                }
+                active = fetched;
+                fetched = null;
+                return true;
+            }
         }
 
         private static string AsString(object value)

@@ -31,6 +31,9 @@ namespace GameServer
         /// <summary>When the player last spun the lucky spin (UTC), or null.</summary>
         public DateTime? LastLuckySpin { get; set; }
 
+        /// <summary>How many times the player spun the lucky spin on the day of the last spin.</summary>
+        public int LuckySpinsThatDay { get; set; }
+
         /// <summary>When the life now refilling began to refill (UTC), or null while lives are full.</summary>
         public DateTime? LivesRefillFrom { get; set; }
 

@@ -1,4 +1,4 @@
-// Stands in for the game's HTTP API server: the inventory, what is bought and won with it, the shop (never paid) and the lucky spin.
+// Stands in for the game's HTTP API server: the inventory, what is bought and won with it, the shop (never paid) and the lucky spin (two spins a day).
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -11,6 +11,9 @@ namespace GameServer
         private const int SecondsBetweenLivesRefills = 1800;
         private const int PiggyBankCapacity = 1000;
         private const int BoardVideoGold = 20;
+
+        /// <summary>The spins a day, as many as the client's lucky_spin_available_spins.</summary>
+        private const int LuckySpinsPerDay = 2;
 
         private readonly Store store;
         private readonly Random random = new Random();
@@ -127,11 +130,11 @@ namespace GameServer
             return Reply.Ok(new JsonObject { ["rewards"] = new JsonObject { [item] = quantity }, ["applied"] = true });
         }
 
-        /// <summary>One spin a day: the seconds until the next UTC day once the player has spun today.</summary>
+        /// <summary>LuckySpinsPerDay spins a day: the seconds until the next UTC day once the player has spun them all today.</summary>
         private static int SecondsUntilNextSpin(Player player)
         {
             var now = DateTime.UtcNow;
-            if (player.LastLuckySpin == null || player.LastLuckySpin.Value.Date < now.Date)
+            if (player.LastLuckySpin == null || player.LastLuckySpin.Value.Date < now.Date || player.LuckySpinsThatDay < LuckySpinsPerDay)
             {
                 return 0;
             }
@@ -142,18 +145,20 @@ namespace GameServer
         {
             if (SecondsUntilNextSpin(player) > 0)
             {
-                return Reply.Error(BadRequest, "already spun today");
+                return Reply.Error(BadRequest, "no spins left today");
             }
             var prizes = store.LuckySpinPrizes();
             var prize = prizes[random.Next(prizes.Count)];
             var type = (string) prize["type"];
             var amount = (int) prize["amount"];
             player.Inventory[type] = player.Amount(type) + amount;
+            var sameDay = player.LastLuckySpin != null && player.LastLuckySpin.Value.Date == DateTime.UtcNow.Date;
+            player.LuckySpinsThatDay = sameDay ? player.LuckySpinsThatDay + 1 : 1;
             player.LastLuckySpin = DateTime.UtcNow;
             return Reply.Ok(new JsonObject
             {
                 ["id"] = (int) prize["id"],
-                ["can_spin_again"] = false,
+                ["can_spin_again"] = SecondsUntilNextSpin(player) == 0,
                 ["reward"] = new JsonArray(new JsonObject { ["amount"] = amount, ["type"] = type }),
                 ["next_rewards"] = store.LuckySpinPrizes()
             });
