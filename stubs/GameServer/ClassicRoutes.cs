@@ -126,6 +126,7 @@ namespace GameServer
             var guess = answers[answers.Count - 1];
             var question = store.Questions().FirstOrDefault(each => (long) each["id"] == (long) guess["id"]);
             var right = question != null && (int) question["correct"] == (int) guess["answer"];
+            QuestsRoutes.Answered(player, right);
             game.Spin = null;
             if (me == 1)
             {

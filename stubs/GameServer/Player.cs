@@ -47,6 +47,11 @@ namespace GameServer
 
         public Streak Streak { get; } = new Streak();
 
+        /// <summary>How far the player got in each kind of quest (ANSWER_QUESTIONS, CORRECT_ANSWER), and the quests collected.</summary>
+        public Dictionary<string, int> QuestProgress { get; } = new Dictionary<string, int>();
+
+        public List<long> QuestsCollected { get; } = new List<long>();
+
         /// <summary>How many questions of each category the player was dealt for battles.</summary>
         public Dictionary<string, int> QuestionsDealt { get; } = new Dictionary<string, int>();
 

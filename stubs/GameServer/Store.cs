@@ -39,6 +39,11 @@ namespace GameServer
             return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "lucky-spin.json")));
         }
 
+        public JsonArray Quests()
+        {
+            return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "quests.json")));
+        }
+
         public JsonObject Mission()
         {
             return (JsonObject) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "missions.json")));
