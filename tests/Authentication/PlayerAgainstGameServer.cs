@@ -47,6 +47,9 @@ namespace Tests.Authentication
                 "{\"api_environment\":\"" + server.ApiAddress + "\",\"rc_microservices_first_app_start\":\"1\"}");
         }
 
+        /// <summary>The Remote Config values the Player's fetch brings (a JSON object of keys and values), or null for none.</summary>
+        public string RemoteSettings { get; set; }
+
         /// <summary>Types the commands into a Player, then quits it, and gives back what it printed.</summary>
         public string Run(params string[] commands)
         {
@@ -60,6 +63,11 @@ namespace Tests.Authentication
             start.Environment["UNITY_PLAYERPREFS_PATH"] = folder;
             start.Environment["UNITY_PERSISTENT_DATA_PATH"] = folder;
             start.Environment["UNITY_APP_VERSION"] = "1.0.0-RC1";
+            if (RemoteSettings != null)
+            {
+                start.Environment["UNITY_REMOTE_CONFIG"] = Path.Combine(folder, "remote-config.json");
+                File.WriteAllText(start.Environment["UNITY_REMOTE_CONFIG"], RemoteSettings);
+            }
             using (var player = Process.Start(start))
             {
                 var errors = player.StandardError.ReadToEndAsync();
