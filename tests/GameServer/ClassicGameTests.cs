@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Functional.Maybe;
@@ -9,10 +10,16 @@ using Garvotor.Sylania.Authentication.Core.Infrastructure;
 using Garvotor.Sylania.ClassicMode.Core;
 using Garvotor.Sylania.ClassicMode.Core.Actions.Messages;
 using Garvotor.Sylania.ClassicMode.Core.Infrastructure;
+using Garvotor.Sylania.AppConfiguration.Repository;
+using Garvotor.Sylania.AppConfiguration.Service;
 using Garvotor.Sylania.Inventory.Core.Domain;
+using Garvotor.Sylania.Inventory.Infrastructure;
 using Garvotor.Sylania.PowerUps.Core.Domain;
 using Garvotor.Sylania.Questions.Core.Domain;
+using Garvotor.Sylania.Quests.Core.Domain;
+using Garvotor.Sylania.Quests.Infrastructure;
 using Garvotor.Sylania.Shared.Core;
+using Garvotor.Sylania.Shared.Core.Service;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Tests.Accounts;
 using UniRx;
@@ -24,7 +31,8 @@ namespace Tests.GameServer
 {
     /// <summary>
     /// The game's classic mode gateway against the game server stand-in: a new game (its random opponent not yet
-    /// assigned) deals a question, a right answer keeps the turn and a wrong one loses it.
+    /// assigned) deals a question, a right answer keeps the turn and a wrong one loses it; the quests gateway's quests
+    /// wait at no progress until an answer finishes the one for answering, whose collection pays it and leaves the other.
     /// </summary>
     public class ClassicGameTests : IDisposable
     {
@@ -49,11 +57,7 @@ namespace Tests.GameServer
         public void ARightAnswerKeepsTheTurnAndAWrongOneEndsIt()
         {
             var http = new UnityHttpGateway(new UnitySessionStore());
-            RegisteredUserDetail player = null;
-            new HttpAuthenticationGateway(new LocalUrlResolver(new ApiEnvironments(), new LoggedPlayer(0, "nobody")), http)
-                .RegisterEmailUser("bea@example.com", "UTC", Maybe<string>.Nothing).Subscribe(result => player = result);
-            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
-            var gateway = new HttpClassicModeGateway(new LocalUrlResolver(new ApiEnvironments(), new LoggedPlayer(player.Id, "bea")), http, null);
+            var gateway = new HttpClassicModeGateway(SignUp(http, "bea"), http, null);
             GameState game = null;
             Question question = null;
             var outcomes = new List<string>();
@@ -75,6 +79,53 @@ namespace Tests.GameServer
             FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
 
             Assert.Equal(new[] { "advanced", "lost the turn" }, outcomes);
+        }
+
+        [Fact]
+        public void AnAnsweredQuestionFinishesTheQuestForAnsweringWhoseCollectionPaysIt()
+        {
+            var http = new UnityHttpGateway(new UnitySessionStore());
+            var player = SignUp(http, "quinn");
+            var quests = new HttpQuestsGateway(player, http);
+            var classic = new HttpClassicModeGateway(player, http, null);
+            var inventory = new HttpInventoryApiGateway(player, http, new FeatureChecker(new AppConfigService(
+                new AppConfigFetcherFromLocalFile(), new AppConfigInDiskRepository(), new AppConfigInMemoryRepository()), null));
+            var shown = new List<string>();
+            var tickets = new List<int>();
+
+            quests.GetQuests().Subscribe(current => shown.Add(Progress(current)));
+            classic.CreateGame("en", false).Subscribe(turn => turn.IfPlayable((state, step) => step.IfNormal(group =>
+                Answer(classic, state.Id, group.DefaultQuestion, 0).Subscribe(_ => quests.GetQuests().Subscribe(current =>
+                {
+                    shown.Add(Progress(current));
+                    inventory.GetInventory().Subscribe(held => tickets.Add(held.Tickets));
+                    quests.CollectQuest(current.Value.quests.First(quest => quest.IsCompleted()).Id).Subscribe(left =>
+                    {
+                        shown.Add(Progress(left));
+                        inventory.GetInventory().Subscribe(held => tickets.Add(held.Tickets));
+                    });
+                })))));
+            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
+
+            Assert.Equal("Answer 0/1, CorrectAnswer 0/3", shown[0]);
+            Assert.StartsWith("Answer 1/1, CorrectAnswer ", shown[1]);
+            Assert.StartsWith("CorrectAnswer ", shown[2]);
+            Assert.Equal(new[] { 0, 2 }, tickets);
+        }
+
+        /// <summary>A new player signed up by email, as the addresses under that player's resource name it.</summary>
+        private static LocalUrlResolver SignUp(UnityHttpGateway http, string name)
+        {
+            RegisteredUserDetail player = null;
+            new HttpAuthenticationGateway(new LocalUrlResolver(new ApiEnvironments(), new LoggedPlayer(0, "nobody")), http)
+                .RegisterEmailUser(name + "@example.com", "UTC", Maybe<string>.Nothing).Subscribe(result => player = result);
+            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
+            return new LocalUrlResolver(new ApiEnvironments(), new LoggedPlayer(player.Id, name));
+        }
+
+        private static string Progress(Maybe<CurrentQuests> current)
+        {
+            return string.Join(", ", current.Value.quests.Select(quest => quest.Type + " " + quest.Progress + "/" + quest.Goal));
         }
 
         private static UniRx.IObservable<GameAdvanced> Answer(HttpClassicModeGateway gateway, long gameId, Question question, int answer)
