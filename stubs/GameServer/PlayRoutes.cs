@@ -281,7 +281,8 @@ namespace GameServer
                 return Reply.NoContent();
             }
             var status = TeamStatus(battle, player);
-            return Reply.Ok(new JsonObject
+            var eloDelta = EloDelta(battle, player);
+            var reply = new JsonObject
             {
                 ["id"] = battle.Id,
                 ["state"] = battle.State,
@@ -295,8 +296,14 @@ namespace GameServer
                     ? new JsonArray(new JsonObject { ["type"] = "Crowns", ["quantity"] = BattleCrowns })
                     : new JsonArray(),
                 ["chances_by_player"] = Battle.ChancesByPlayer,
-                ["elo_delta"] = EloDelta(battle, player)
-            });
+                ["elo_delta"] = eloDelta
+            };
+            if (status != "NO_RESULT")
+            {
+                // The rating the player has once the finished battle is collected.
+                reply["new_elo_rating"] = player.EloRating + eloDelta;
+            }
+            return Reply.Ok(reply);
         }
 
         private static JsonObject Team(string id, List<Battle.Fighter> team, List<Battle.Fighter> other)
