@@ -1,7 +1,11 @@
 // Stands in for the Braze (Appboy) SDK for Unity's binding (Appboy): it takes the user, the custom
-// events, the purchases and the attributes; with no Braze service here, nothing is sent, and a feed
-// refresh brings no feed.
+// events, the purchases and the attributes; with no Braze service here, nothing is sent. A feed refresh
+// brings the cards of the data file NewsFeed.json beside it, as the service would bring the app's feed.
+using System;
 using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Appboy
 {
@@ -39,8 +43,23 @@ namespace Appboy
         {
         }
 
+        /// <summary>The feed the service holds for the app, copied beside the program.</summary>
+        private const string FeedFile = "Appboy/NewsFeed.json";
+
+        /// <summary>
+        /// On the next frame, as the SDK answers from the device's side, the feed (JSON) goes to the scripts that take the
+        /// feed callback: the listener the app names in its Braze settings.
+        /// </summary>
         public static void RequestFeedRefresh()
         {
+            var feed = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FeedFile));
+            FrameLoop.Post(() =>
+            {
+                foreach (var listener in Object.FindObjectsOfType<MonoBehaviour>())
+                {
+                    listener.CallMessage("NewsFeedReceived", feed);
+                }
+            });
         }
     }
 }

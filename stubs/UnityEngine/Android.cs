@@ -1,6 +1,8 @@
 // Stands in for UnityEngine's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy): there is
-// no Android here, so no Java object exists; calls do nothing and answer the type's default.
+// no Android here, so no Java object exists; each method call is written to the log (class, method, arguments), as a
+// device's log would show it, and answers the type's default.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,19 +17,23 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
+            Log(methodName, args);
         }
 
         public ReturnType Call<ReturnType>(string methodName, params object[] args)
         {
+            Log(methodName, args);
             return default(ReturnType);
         }
 
         public void CallStatic(string methodName, params object[] args)
         {
+            Log(methodName, args);
         }
 
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
+            Log(methodName, args);
             return default(ReturnType);
         }
 
@@ -56,6 +62,12 @@ namespace UnityEngine
         public override string ToString()
         {
             return className;
+        }
+
+        private void Log(string methodName, object[] args)
+        {
+            var shown = (args ?? new object[0]).Select(arg => arg == null ? "null" : arg is string ? "\"" + arg + "\"" : arg.ToString());
+            Debug.Log("[Android] " + className + "." + methodName + "(" + string.Join(", ", shown.ToArray()) + ")");
         }
     }
 

@@ -43,9 +43,10 @@ namespace UnityEngine
             get { return true; }
         }
 
+        /// <summary>The Player stands for the game on the device it is built for: an Android phone.</summary>
         public static RuntimePlatform platform
         {
-            get { return RuntimePlatform.LinuxPlayer; }
+            get { return RuntimePlatform.Android; }
         }
 
         /// <summary>Environment variable giving the version the player was built with.</summary>
