@@ -1,5 +1,5 @@
 // Stands in for the game's HTTP API server: the questions, the streaks challenge, battles, the Elo rating, the player's
-// progress (level, points, stages), and the (empty) quests, events and missions.
+// progress (level, points, stages), the (empty) quests and the mission.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -49,8 +49,6 @@ namespace GameServer
                     return Reply.Ok(new JsonObject { ["rating"] = new JsonObject { ["score"] = player.EloRating } });
                 case "GET quests":
                     return Reply.Ok(new JsonObject { ["quests"] = new JsonArray() });
-                case "GET events":
-                    return Reply.Ok(new JsonObject { ["active_events"] = new JsonArray(), ["scheduled_next_events"] = new JsonArray() });
                 case "GET missions/v2/progress":
                     return MissionProgress(player);
                 case "GET v1/progress":

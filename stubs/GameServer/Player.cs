@@ -44,6 +44,8 @@ namespace GameServer
 
         public Streak Streak { get; } = new Streak();
 
+        public EventProgress EventProgress { get; } = new EventProgress();
+
         /// <summary>How many questions of each category the player was dealt for battles.</summary>
         public Dictionary<string, int> QuestionsDealt { get; } = new Dictionary<string, int>();
 

@@ -20,6 +20,7 @@ namespace GameServer
         private readonly PlayRoutes play;
         private readonly FriendsRoutes friends;
         private readonly ClassicRoutes classic;
+        private readonly EventsRoutes events;
 
         public Routes(Store store)
         {
@@ -29,6 +30,7 @@ namespace GameServer
             play = new PlayRoutes(store);
             friends = new FriendsRoutes(store);
             classic = new ClassicRoutes(store);
+            events = new EventsRoutes(store);
         }
 
         public Reply Answer(string method, string path, NameValueCollection query, JsonObject body, string session)
@@ -49,6 +51,7 @@ namespace GameServer
                    ?? play.Answer(route, player, query, body)
                    ?? friends.Answer(route, player, query, body)
                    ?? classic.Answer(method, match.Groups[2].Value, player, body)
+                   ?? events.Answer(route, player, body)
                    ?? Reply.Error(NotFound, "no route " + method + " " + path);
         }
     }

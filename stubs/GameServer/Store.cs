@@ -44,6 +44,11 @@ namespace GameServer
             return (JsonObject) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "missions.json")));
         }
 
+        public JsonObject LiveEvent()
+        {
+            return (JsonObject) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "events.json")));
+        }
+
         public JsonArray StreakStages()
         {
             return JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "streaks.json")))["stages"].DeepClone().AsArray();

@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using ApiServer = GameServer.ApiServer;
 
 namespace Tests.Authentication
@@ -47,17 +49,7 @@ namespace Tests.Authentication
         /// <summary>Types the commands into a Player, then quits it, and gives back what it printed.</summary>
         public string Run(params string[] commands)
         {
-            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false
-            };
-            start.Environment["UNITY_PLAYERPREFS_PATH"] = folder;
-            start.Environment["UNITY_PERSISTENT_DATA_PATH"] = folder;
-            start.Environment["UNITY_APP_VERSION"] = "1.0.0-RC1";
-            using (var player = Process.Start(start))
+            using (var player = Launch())
             {
                 var errors = player.StandardError.ReadToEndAsync();
                 foreach (var command in commands)
@@ -70,6 +62,27 @@ namespace Tests.Authentication
                 errors.Wait();
                 return screen;
             }
+        }
+
+        /// <summary>A Player kept running, for a run that picks what to touch from what it has seen.</summary>
+        public RunningPlayer Start()
+        {
+            return new RunningPlayer(Launch());
+        }
+
+        private Process Launch()
+        {
+            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false
+            };
+            start.Environment["UNITY_PLAYERPREFS_PATH"] = folder;
+            start.Environment["UNITY_PERSISTENT_DATA_PATH"] = folder;
+            start.Environment["UNITY_APP_VERSION"] = "1.0.0-RC1";
+            return Process.Start(start);
         }
 
         public void Dispose()
@@ -88,6 +101,47 @@ namespace Tests.Authentication
             var port = ((IPEndPoint) probe.LocalEndpoint).Port;
             probe.Stop();
             return port;
+        }
+    }
+
+    /// <summary>A running Player: each Type gives back what that batch of commands printed; Dispose quits it.</summary>
+    internal sealed class RunningPlayer : IDisposable
+    {
+        private readonly Process player;
+        private readonly Task<string> errors;
+        private int batches;
+
+        public RunningPlayer(Process player)
+        {
+            this.player = player;
+            errors = player.StandardError.ReadToEndAsync();
+        }
+
+        public string Type(params string[] commands)
+        {
+            // The Player answers a line it does not know with "unknown command: LINE": a numbered one ends the batch.
+            var end = "end-of-batch-" + ++batches;
+            foreach (var command in commands)
+            {
+                player.StandardInput.WriteLine(command);
+            }
+            player.StandardInput.WriteLine(end);
+            var printed = new StringBuilder();
+            string line;
+            while ((line = player.StandardOutput.ReadLine()) != null && !line.StartsWith("unknown command: " + end, StringComparison.Ordinal))
+            {
+                printed.AppendLine(line);
+            }
+            return printed.ToString();
+        }
+
+        public void Dispose()
+        {
+            player.StandardInput.WriteLine("quit");
+            player.StandardOutput.ReadToEnd();
+            player.WaitForExit(60000);
+            errors.Wait();
+            player.Dispose();
         }
     }
 }

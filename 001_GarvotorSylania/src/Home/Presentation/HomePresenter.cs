@@ -109,6 +109,14 @@ namespace Garvotor.Sylania.Home.Presentation
             {
                 view.HideNewsFeed();
             }
+            if (featureChecker.IsEventsFeatureEnabled())
+            {
+                view.ShowEventsButton();
+            }
+            else
+            {
+                view.HideEventsButton();
+            }
             if (!musicPlayer.IsPlaying())
             {
                 musicPlayer.PlayInGameMusic();

@@ -4,9 +4,10 @@ using Garvotor.Sylania.Bingo;
 namespace Garvotor.Sylania.Integration.Bingo
 {
     /// <summary>
-    /// The score a bingo card must reach, as the app configuration sets it; a card asks once, when
-    /// it is made. While the configuration sets none, the card aims at DefaultTargetScore, about
-    /// fifteen right answers with a few lines.
+    /// The score a bingo card must reach; a card asks once, when it is made. A card played for an events
+    /// challenge aims at the challenge's own target, which the events navigator hands on; else the app
+    /// configuration sets it, and while it sets none, the card aims at DefaultTargetScore, about fifteen
+    /// right answers with a few lines.
     /// </summary>
     public class BingoConfigurationAdapter : BingoConfigurationFetcher
     {
@@ -14,15 +15,21 @@ namespace Garvotor.Sylania.Integration.Bingo
         private const int DefaultTargetScore = 300;
 
         private readonly AppConfigService appConfigService;
+        private int? challengeTargetScore;
 
         public BingoConfigurationAdapter(AppConfigService appConfigService)
         {
             this.appConfigService = appConfigService;
         }
 
+        public void PlayChallenge(int targetScore)
+        {
+            challengeTargetScore = targetScore;
+        }
+
         public int GetTargetScore()
         {
-            return appConfigService.GetConfig(TargetScoreKey, DefaultTargetScore);
+            return challengeTargetScore ?? appConfigService.GetConfig(TargetScoreKey, DefaultTargetScore);
         }
     }
 }

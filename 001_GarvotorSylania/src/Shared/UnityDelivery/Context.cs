@@ -1504,6 +1504,7 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
         {
             var bingoNavigator = new BingoApplicationNavigator(navigator, featureChecker);
             var configurationAdapter = new BingoConfigurationAdapter(featureConfigService);
+            DependencyProvider.Set(configurationAdapter);
             var powerUpsAdapter = new BingoPowerUpsAdapter(bombPowerUp, doubleGuessPowerUp, skipPowerUp);
             var consumablesRepositoryAdapter = new BingoConsumablesRepositoryAdapter(consumablesRepository);
             var translatorAdapter = new BingoTranslatorAdapter(translator);

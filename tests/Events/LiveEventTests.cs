@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Tests.Authentication;
+using Xunit;
+
+namespace Tests.Events
+{
+    /// <summary>
+    /// The live event as the Player runs the game against the game server stand-in: home's events button names the
+    /// event and opens its lobby, whose first challenge opens a bingo card aiming at the challenge's target; right
+    /// answers on the card's tiles add to its score until the card is won and the server pays its reward.
+    /// </summary>
+    public class LiveEventTests : IDisposable
+    {
+        private const string Home = "Canvas/HomeScreen(Clone)";
+        private const string Lobby = "Canvas/EventsLobbyScreen(Clone)";
+        private const string Card = "Canvas/BingoScreen(Clone)";
+        private const string FirstChallenge = Lobby + "/showdownScrollRect/challengeTemplate(Clone)#3";
+
+        private static readonly string[] OpenFirstChallenge =
+        {
+            "frames 60", "wait", "list", "click " + Home + "/eventsButton/enterEventButton", "wait", "frames 60", "list",
+            "click " + FirstChallenge + "/playButton", "wait", "frames 60", "list"
+        };
+
+        private readonly PlayerAgainstGameServer game = new PlayerAgainstGameServer();
+
+        [Fact]
+        public void HomesEventsButtonOpensTheLobbyWhoseFirstChallengeOpensACardAimingAtItsTarget()
+        {
+            var screen = game.Run(PlayerAgainstGameServer.SignUp("uma").Concat(OpenFirstChallenge).ToArray());
+
+            Assert.Contains(Home + "/eventsButton/label \"TID_event_name_tictac5\"", screen);
+            Assert.Contains(Lobby + "/progressWidget/progressLabel \"0/3\"", screen);
+            Assert.Contains(Lobby + "/ticketsQuantity \"3\"", screen);
+            Assert.Contains(FirstChallenge + "/rewardLabel \"x1\"", screen);
+            Assert.Contains(Lobby + "/showdownScrollRect/challengeTemplate(Clone)/rewardLabel \"x3\"", screen);
+            Assert.Contains(Card + "/objectiveScoreLabel \"30\"", screen);
+        }
+
+        [Fact]
+        public void RightAnswersOnTheCardsTilesScoreUntilTheCardIsWonAndItsRewardIsPaid()
+        {
+            using (var player = game.Start())
+            {
+                player.Type(PlayerAgainstGameServer.SignUp("vic").Concat(OpenFirstChallenge).ToArray());
+                var screen = player.Type("click Canvas/PopUpBingoRules(Clone)/closeButton", "frames 60",
+                    "click " + Card + "/startGameButton", "seconds 3", "list");
+                var scores = new List<int> { Score(screen) };
+                var answered = new List<string>();
+                while (!screen.Contains("Canvas/BingoFinishPopup(Clone)") && answered.Count < 25)
+                {
+                    var tile = Regex.Matches(screen, "(" + Regex.Escape(Card) + "/card/\\S+/button) \\[button\\]")
+                        .Select(match => match.Groups[1].Value).First(path => !answered.Contains(path));
+                    answered.Add(tile);
+                    var question = player.Type("click " + tile, "wait", "frames 60", "list");
+                    screen = player.Type("click Canvas/QuestionScreen(Clone)/questionWidget/" + RightAnswer(question),
+                        "frames 120", "wait", "frames 60", "seconds 5", "list");
+                    scores.Add(Score(screen));
+                }
+
+                Assert.Equal(scores.OrderBy(score => score).Distinct(), scores);
+                Assert.True(scores.Last() >= 30);
+                Assert.Contains("Canvas/BingoFinishPopup(Clone)/amountText \"1\"", screen);
+                var lobby = player.Type("click Canvas/BingoFinishPopup(Clone)/close", "frames 60", "wait", "frames 60",
+                    "click " + Lobby + "/goBackButton", "wait", "frames 60",
+                    "click " + Home + "/eventsButton/enterEventButton", "wait", "frames 60", "list");
+                Assert.Contains(Lobby + "/progressWidget/progressLabel \"1/3\"", lobby);
+            }
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        private static int Score(string screen)
+        {
+            return int.Parse(Regex.Match(screen, Regex.Escape(Card) + "/scoreLabel \"(\\d+)\"").Groups[1].Value);
+        }
+
+        /// <summary>The answer button of the question shown, found by its statement among the server's questions.</summary>
+        private static string RightAnswer(string screen)
+        {
+            var statement = Regex.Match(screen, "questionWidget/statement \"(.*)\"").Groups[1].Value;
+            var questions = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "questions.json")));
+            var question = questions.AsArray().First(each => (string) each["text"] == statement);
+            return new[] { "firstAnswer", "secondAnswer", "thirdAnswer", "fourthAnswer" }[(int) question["correct"]];
+        }
+    }
+}
