@@ -1,5 +1,5 @@
 // Stands in for the game's HTTP API server: the questions, the streaks challenge, battles, the Elo rating, the player's
-// progress (level, points, stages), and the (empty) events and missions.
+// progress (level, points, stages) and the mission.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -47,8 +47,6 @@ namespace GameServer
                     return Reply.Ok(new JsonObject { ["questions"] = Questions(player, body) });
                 case "GET v1/elo-rating":
                     return Reply.Ok(new JsonObject { ["rating"] = new JsonObject { ["score"] = player.EloRating } });
-                case "GET events":
-                    return Reply.Ok(new JsonObject { ["active_events"] = new JsonArray(), ["scheduled_next_events"] = new JsonArray() });
                 case "GET missions/v2/progress":
                     return MissionProgress(player);
                 case "GET v1/progress":
@@ -279,7 +277,8 @@ namespace GameServer
                 return Reply.NoContent();
             }
             var status = TeamStatus(battle, player);
-            return Reply.Ok(new JsonObject
+            var eloDelta = EloDelta(battle, player);
+            var reply = new JsonObject
             {
                 ["id"] = battle.Id,
                 ["state"] = battle.State,
@@ -293,8 +292,14 @@ namespace GameServer
                     ? new JsonArray(new JsonObject { ["type"] = "Crowns", ["quantity"] = BattleCrowns })
                     : new JsonArray(),
                 ["chances_by_player"] = Battle.ChancesByPlayer,
-                ["elo_delta"] = EloDelta(battle, player)
-            });
+                ["elo_delta"] = eloDelta
+            };
+            if (status != "NO_RESULT")
+            {
+                // The rating the player has once the finished battle is collected.
+                reply["new_elo_rating"] = player.EloRating + eloDelta;
+            }
+            return Reply.Ok(reply);
         }
 
         private static JsonObject Team(string id, List<Battle.Fighter> team, List<Battle.Fighter> other)

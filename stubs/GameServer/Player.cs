@@ -52,6 +52,8 @@ namespace GameServer
 
         public List<long> QuestsCollected { get; } = new List<long>();
 
+        public EventProgress EventProgress { get; } = new EventProgress();
+
         /// <summary>How many questions of each category the player was dealt for battles.</summary>
         public Dictionary<string, int> QuestionsDealt { get; } = new Dictionary<string, int>();
 

@@ -21,6 +21,7 @@ namespace GameServer
         private readonly FriendsRoutes friends;
         private readonly ClassicRoutes classic;
         private readonly QuestsRoutes quests;
+        private readonly EventsRoutes events;
 
         public Routes(Store store)
         {
@@ -31,6 +32,7 @@ namespace GameServer
             friends = new FriendsRoutes(store);
             classic = new ClassicRoutes(store);
             quests = new QuestsRoutes(store);
+            events = new EventsRoutes(store);
         }
 
         public Reply Answer(string method, string path, NameValueCollection query, JsonObject body, string session)
@@ -52,6 +54,7 @@ namespace GameServer
                    ?? friends.Answer(route, player, query, body)
                    ?? classic.Answer(method, match.Groups[2].Value, player, body)
                    ?? quests.Answer(route, player)
+                   ?? events.Answer(route, player, body)
                    ?? Reply.Error(NotFound, "no route " + method + " " + path);
         }
     }

@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using ApiServer = GameServer.ApiServer;
 
 namespace Tests.Authentication
@@ -53,6 +55,29 @@ namespace Tests.Authentication
         /// <summary>Types the commands into a Player, then quits it, and gives back what it printed.</summary>
         public string Run(params string[] commands)
         {
+            using (var player = Launch())
+            {
+                var errors = player.StandardError.ReadToEndAsync();
+                foreach (var command in commands)
+                {
+                    player.StandardInput.WriteLine(command);
+                }
+                player.StandardInput.WriteLine("quit");
+                var screen = player.StandardOutput.ReadToEnd();
+                player.WaitForExit(60000);
+                errors.Wait();
+                return screen;
+            }
+        }
+
+        /// <summary>A Player kept running, for a run that picks what to touch from what it has seen.</summary>
+        public RunningPlayer Start()
+        {
+            return new RunningPlayer(Launch());
+        }
+
+        private Process Launch()
+        {
             var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
             {
                 RedirectStandardInput = true,
@@ -68,19 +93,7 @@ namespace Tests.Authentication
                 start.Environment["UNITY_REMOTE_CONFIG"] = Path.Combine(folder, "remote-config.json");
                 File.WriteAllText(start.Environment["UNITY_REMOTE_CONFIG"], RemoteSettings);
             }
-            using (var player = Process.Start(start))
-            {
-                var errors = player.StandardError.ReadToEndAsync();
-                foreach (var command in commands)
-                {
-                    player.StandardInput.WriteLine(command);
-                }
-                player.StandardInput.WriteLine("quit");
-                var screen = player.StandardOutput.ReadToEnd();
-                player.WaitForExit(60000);
-                errors.Wait();
-                return screen;
-            }
+            return Process.Start(start);
         }
 
         public void Dispose()
@@ -99,6 +112,47 @@ namespace Tests.Authentication
             var port = ((IPEndPoint) probe.LocalEndpoint).Port;
             probe.Stop();
             return port;
+        }
+    }
+
+    /// <summary>A running Player: each Type gives back what that batch of commands printed; Dispose quits it.</summary>
+    internal sealed class RunningPlayer : IDisposable
+    {
+        private readonly Process player;
+        private readonly Task<string> errors;
+        private int batches;
+
+        public RunningPlayer(Process player)
+        {
+            this.player = player;
+            errors = player.StandardError.ReadToEndAsync();
+        }
+
+        public string Type(params string[] commands)
+        {
+            // The Player answers a line it does not know with "unknown command: LINE": a numbered one ends the batch.
+            var end = "end-of-batch-" + ++batches;
+            foreach (var command in commands)
+            {
+                player.StandardInput.WriteLine(command);
+            }
+            player.StandardInput.WriteLine(end);
+            var printed = new StringBuilder();
+            string line;
+            while ((line = player.StandardOutput.ReadLine()) != null && !line.StartsWith("unknown command: " + end, StringComparison.Ordinal))
+            {
+                printed.AppendLine(line);
+            }
+            return printed.ToString();
+        }
+
+        public void Dispose()
+        {
+            player.StandardInput.WriteLine("quit");
+            player.StandardOutput.ReadToEnd();
+            player.WaitForExit(60000);
+            errors.Wait();
+            player.Dispose();
         }
     }
 }
