@@ -31,6 +31,9 @@ namespace GameServer
         /// <summary>When the player last spun the lucky spin (UTC), or null.</summary>
         public DateTime? LastLuckySpin { get; set; }
 
+        /// <summary>How many times the player spun the lucky spin on the day of the last spin.</summary>
+        public int LuckySpinsThatDay { get; set; }
+
         /// <summary>When the life now refilling began to refill (UTC), or null while lives are full.</summary>
         public DateTime? LivesRefillFrom { get; set; }
 
@@ -43,6 +46,11 @@ namespace GameServer
         public DateTime? MissionStarted { get; set; }
 
         public Streak Streak { get; } = new Streak();
+
+        /// <summary>How far the player got in each kind of quest (ANSWER_QUESTIONS, CORRECT_ANSWER), and the quests collected.</summary>
+        public Dictionary<string, int> QuestProgress { get; } = new Dictionary<string, int>();
+
+        public List<long> QuestsCollected { get; } = new List<long>();
 
         public EventProgress EventProgress { get; } = new EventProgress();
 
