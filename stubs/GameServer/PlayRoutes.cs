@@ -1,5 +1,5 @@
 // Stands in for the game's HTTP API server: the questions, the streaks challenge, battles, the Elo rating, the player's
-// progress (level, points, stages), the mission, and the (empty) quests and events.
+// progress (level, points, stages) and the mission.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -51,10 +51,6 @@ namespace GameServer
                     return Reply.Ok(new JsonObject { ["questions"] = Questions(player, body) });
                 case "GET v1/elo-rating":
                     return Reply.Ok(new JsonObject { ["rating"] = new JsonObject { ["score"] = player.EloRating } });
-                case "GET quests":
-                    return Reply.Ok(new JsonObject { ["quests"] = new JsonArray() });
-                case "GET events":
-                    return Reply.Ok(new JsonObject { ["active_events"] = new JsonArray(), ["scheduled_next_events"] = new JsonArray() });
                 case "GET missions/v2/progress":
                     return MissionProgress(player);
                 case "GET v1/progress":
@@ -289,7 +285,8 @@ namespace GameServer
                 return Reply.NoContent();
             }
             var status = TeamStatus(battle, player);
-            return Reply.Ok(new JsonObject
+            var eloDelta = EloDelta(battle, player);
+            var reply = new JsonObject
             {
                 ["id"] = battle.Id,
                 ["state"] = battle.State,
@@ -303,8 +300,14 @@ namespace GameServer
                     ? new JsonArray(new JsonObject { ["type"] = "Crowns", ["quantity"] = BattleCrowns })
                     : new JsonArray(),
                 ["chances_by_player"] = Battle.ChancesByPlayer,
-                ["elo_delta"] = EloDelta(battle, player)
-            });
+                ["elo_delta"] = eloDelta
+            };
+            if (status != "NO_RESULT")
+            {
+                // The rating the player has once the finished battle is collected.
+                reply["new_elo_rating"] = player.EloRating + eloDelta;
+            }
+            return Reply.Ok(reply);
         }
 
         private static JsonObject Team(string id, List<Battle.Fighter> team, List<Battle.Fighter> other)

@@ -39,9 +39,19 @@ namespace GameServer
             return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "lucky-spin.json")));
         }
 
+        public JsonArray Quests()
+        {
+            return (JsonArray) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "quests.json")));
+        }
+
         public JsonObject Mission()
         {
             return (JsonObject) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "missions.json")));
+        }
+
+        public JsonObject LiveEvent()
+        {
+            return (JsonObject) JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "events.json")));
         }
 
         public JsonArray StreakStages()
