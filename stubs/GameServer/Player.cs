@@ -68,8 +68,11 @@ namespace GameServer
         /// <summary>How many questions of each category the player was dealt for battles.</summary>
         public Dictionary<string, int> QuestionsDealt { get; } = new Dictionary<string, int>();
 
-        /// <summary>The player's level, its points and the progress stage it plays in (from 1; past the last, all are done).</summary>
-        public int Level { get; set; } = 1;
+        /// <summary>
+        /// The player's level (0 at first: the client's progress tutorial waits for level 1), its points
+        /// and the progress stage it plays in (from 1; past the last, all are done).
+        /// </summary>
+        public int Level { get; set; }
 
         public int Points { get; set; }
 

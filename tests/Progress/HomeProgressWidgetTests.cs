@@ -30,7 +30,7 @@ namespace Tests.Progress
             game.Run(PlayerAgainstGameServer.SignUp("pio"));
             var player = game.Server.Store.FindByEmail("pio@example.com");
             player.Points = 50;
-            player.Level = 6;
+            player.Level = 5;
 
             var home = game.Run("frames 60", "wait", "frames 60", "list", "click " + Congratulations, "wait", "frames 30");
 
