@@ -1,7 +1,9 @@
 // Stands in for the Braze (Appboy) SDK for Unity's binding (Appboy): it takes the user, the custom
 // events, the purchases and the attributes; with no Braze service here, nothing is sent, and a feed
-// refresh brings no feed.
+// refresh brings no feed. Each custom event is printed with its properties, as the device's log shows it.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Appboy
 {
@@ -33,6 +35,8 @@ namespace Appboy
 
         public static void LogCustomEvent(string eventName, IDictionary<string, object> properties)
         {
+            Console.WriteLine("Braze: logged custom event " + eventName + " {" + string.Join(", ",
+                (properties ?? new Dictionary<string, object>()).Select(property => property.Key + ": " + property.Value).ToArray()) + "}");
         }
 
         public static void LogPurchase(string productId, string currencyCode, decimal price, int quantity, IDictionary<string, object> properties)

@@ -1,5 +1,9 @@
 // Stands in for Firebase Analytics (Firebase.Analytics): it takes the events, the user id and the
-// user properties; with no analytics service here, nothing is sent.
+// user properties; with no analytics service here, nothing is sent: each event is printed with its
+// parameters, as the device's log shows it.
+using System;
+using System.Linq;
+
 namespace Firebase.Analytics
 {
     public class Parameter
@@ -31,6 +35,8 @@ namespace Firebase.Analytics
     {
         public static void LogEvent(string name, params Parameter[] parameters)
         {
+            Console.WriteLine("FirebaseAnalytics: logging event " + name + " {" +
+                              string.Join(", ", parameters.Select(parameter => parameter.Name + "=" + parameter.Value).ToArray()) + "}");
         }
 
         public static void SetUserId(string userId)

@@ -28,6 +28,8 @@ namespace Tests.ClassicMode
     public class CharacterWonTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
+        private readonly InventoryService inventory = new InventoryService(null);
+        private readonly RewardServer server = new RewardServer();
 
         public CharacterWonTests()
         {
@@ -39,17 +41,7 @@ namespace Tests.ClassicMode
         [Fact]
         public void AWonCharacterWithAVideoReadyOffersDoubleCrownsAndWatchingItAddsTheServersCrowns()
         {
-            var inventory = new InventoryService(null);
-            var server = new RewardServer();
-            var metrics = new Metrics("key", new LoggedPlayer(42, "ana"));
-            DependencyProvider.Set<RewardedVideoService>(new ReadyVideo());
-            DependencyProvider.Set<ClassicModeFeatureChecker>(new VideoRewardOn());
-            DependencyProvider.Set(new AddReward(server, new AddCrowns(inventory), new AddCurrency(inventory, metrics), metrics,
-                new Subject<Exception>()));
-            DependencyProvider.Set(new SoundPlayer(1, new SoundEffectsEmmiter()));
-            var modal = UnityEngine.Object.Instantiate(Resources.Load<CharacterWonModal>("Prefabs/WinningACharacter"));
-            // What the prefab holds beside the placeholder's blank fields: the title's text.
-            Find<ParameterizedLocalizedTextMeshPro>(modal, "screenTitle").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            var modal = WonCharacterModal(new Video(true));
             var choices = new List<VideoRewardChoice>();
             var choice = new Subject<VideoRewardChoice>();
             choice.Subscribe(choices.Add);
@@ -63,6 +55,37 @@ namespace Tests.ClassicMode
             Assert.Equal(new[] { RewardReferral.ClassicModeBoardVideo }, server.Referrals);
             Assert.Equal(2, inventory.Get(Currency.Crowns));
             Assert.Equal(new[] { VideoRewardChoice.Viewed }, choices);
+        }
+
+        [Fact]
+        public void AWonCharacterShowsItsTitleAndItsCrownsAndTheirProceedButtonGoesOn()
+        {
+            var modal = WonCharacterModal(new Video(false));
+            var choices = new List<VideoRewardChoice>();
+            var choice = new Subject<VideoRewardChoice>();
+            choice.Subscribe(choices.Add);
+
+            modal.Show(new CharacterWonBundle(Category.Science, choice));
+            Assert.Equal("You won the TID_trivia_cat_06 character!", Find<TMPro.TextMeshProUGUI>(modal, "screenTitle").text);
+            var crowns = Find<Transform>(modal, "crownsBox");
+            Assert.True(crowns.gameObject.activeSelf);
+            Assert.False(Find<Transform>(modal, "duplicateCrownsBox").gameObject.activeSelf);
+            crowns.GetComponentInChildren<Button>().OnPointerClick(null);
+            FrameLoop.RunSeconds(2);
+
+            Assert.Equal(new[] { VideoRewardChoice.NotOffered }, choices);
+        }
+
+        /// <summary>The modal as the board shows it, its presenter made from what ClassicModeModule provides.</summary>
+        private CharacterWonModal WonCharacterModal(RewardedVideoService video)
+        {
+            var metrics = new Metrics("key", new LoggedPlayer(42, "ana"));
+            DependencyProvider.Set(video);
+            DependencyProvider.Set<ClassicModeFeatureChecker>(new VideoRewardOn());
+            DependencyProvider.Set(new AddReward(server, new AddCrowns(inventory), new AddCurrency(inventory, metrics), metrics,
+                new Subject<Exception>()));
+            DependencyProvider.Set(new SoundPlayer(1, new SoundEffectsEmmiter()));
+            return UnityEngine.Object.Instantiate(Resources.Load<CharacterWonModal>("Prefabs/WinningACharacter"));
         }
 
         private static T Find<T>(Component view, string name) where T : Component
@@ -90,10 +113,17 @@ namespace Tests.ClassicMode
             }
         }
 
-        private class ReadyVideo : RewardedVideoService
+        private class Video : RewardedVideoService
         {
+            private readonly bool ready;
+
+            public Video(bool ready)
+            {
+                this.ready = ready;
+            }
+
             public void Request(string placementId) { }
-            public bool IsAvailable(string placementId) { return placementId == "classic-duplicate-reward"; }
+            public bool IsAvailable(string placementId) { return ready && placementId == "classic-duplicate-reward"; }
             public void Show(string placementId, Action onRewarded, Action onCancel) { onRewarded(); }
         }
 

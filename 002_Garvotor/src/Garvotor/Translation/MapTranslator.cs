@@ -1,12 +1,14 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Garvotor.Collections;
 
 namespace Garvotor.Translation
 {
     /// <summary>
     /// Answers keys from one language's texts. Placeholders are {0}, {1}... by position and {name} by name;
-    /// the plural form of a key is the key with "_plural". A missing key answers the key itself.
+    /// the plural form of a key is the key with "_plural"; a value "{#KEY}" by position stands for KEY's text. A missing key
+    /// answers the key itself.
     /// </summary>
     public class MapTranslator : Translator
     {
@@ -38,7 +40,7 @@ namespace Garvotor.Translation
             {
                 text = text.Replace("{" + i + "}", Convert.ToString(replacements[i]));
             }
-            return text;
+            return Regex.Replace(text, "\\{#([^}]*)\\}", match => Translate(match.Groups[1].Value));
         }
 
         public string TranslateByName(string key, Map<string, object> replacements)
