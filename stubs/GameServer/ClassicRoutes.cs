@@ -1,7 +1,8 @@
 // Stands in for the game's HTTP API server: the classic games under "users/{id}/games" that
 // HttpClassicModeGateway calls. A turn deals one spin: a question of a random category, or, with three
 // charges, one question per category still to crown. A right answer adds a charge or a crown and deals
-// the next spin; a wrong one passes the turn; six crowns win the game.
+// the next spin; a wrong one passes the turn; six crowns win the game. Each question comes with a second chance
+// question of its category, and the consumables an answer reports spent leave the player's inventory.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -123,6 +124,7 @@ namespace GameServer
             {
                 return Reply.Error(BadRequest, "not your turn");
             }
+            SpendConsumables(player, body["consumables"]?["items"] as JsonArray);
             var guess = answers[answers.Count - 1];
             var question = store.Questions().FirstOrDefault(each => (long) each["id"] == (long) guess["id"]);
             var right = question != null && (int) question["correct"] == (int) guess["answer"];
@@ -156,6 +158,16 @@ namespace GameServer
                 game.Charges[me] = Math.Min(ChargesForACrown, game.Charges[me] + 1);
             }
             return Reply.Ok(View(game, player));
+        }
+
+        /// <summary>The power-ups and gold the turn spent on the device (items of "item" and "amount").</summary>
+        private static void SpendConsumables(Player player, JsonArray items)
+        {
+            foreach (var item in items ?? new JsonArray())
+            {
+                var name = (string) item["item"];
+                player.Inventory[name] = Math.Max(0, player.Amount(name) - (int) item["amount"]);
+            }
         }
 
         private static void PassTurn(ClassicGame game)
@@ -248,7 +260,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["type"] = crown ? "CROWN" : "NORMAL",
-                ["second_chance_available"] = false,
+                ["second_chance_available"] = true,
                 ["questions"] = new JsonArray(categories.Select(category => (JsonNode) QuestionGroup(game.Language, category)).ToArray())
             };
         }
@@ -263,7 +275,8 @@ namespace GameServer
             return new JsonObject
             {
                 ["question"] = Question(pool[0], category),
-                ["powerup_question"] = Question(pool[pool.Count > 1 ? 1 : 0], category)
+                ["powerup_question"] = Question(pool[pool.Count > 1 ? 1 : 0], category),
+                ["second_chance_question"] = Question(pool[Math.Min(2, pool.Count - 1)], category)
             };
         }
 

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using ApiServer = GameServer.ApiServer;
 
 namespace Tests.Authentication
@@ -47,17 +48,7 @@ namespace Tests.Authentication
         /// <summary>Types the commands into a Player, then quits it, and gives back what it printed.</summary>
         public string Run(params string[] commands)
         {
-            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false
-            };
-            start.Environment["UNITY_PLAYERPREFS_PATH"] = folder;
-            start.Environment["UNITY_PERSISTENT_DATA_PATH"] = folder;
-            start.Environment["UNITY_APP_VERSION"] = "1.0.0-RC1";
-            using (var player = Process.Start(start))
+            using (var player = Launch())
             {
                 var errors = player.StandardError.ReadToEndAsync();
                 foreach (var command in commands)
@@ -72,12 +63,72 @@ namespace Tests.Authentication
             }
         }
 
+        /// <summary>A Player left running, so that what a step shows decides the next step's commands.</summary>
+        public Session Start()
+        {
+            return new Session(Launch());
+        }
+
+        private Process Launch()
+        {
+            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false
+            };
+            start.Environment["UNITY_PLAYERPREFS_PATH"] = folder;
+            start.Environment["UNITY_PERSISTENT_DATA_PATH"] = folder;
+            start.Environment["UNITY_APP_VERSION"] = "1.0.0-RC1";
+            return Process.Start(start);
+        }
+
         public void Dispose()
         {
             server.Dispose();
             if (Directory.Exists(folder))
             {
                 Directory.Delete(folder, true);
+            }
+        }
+
+        internal sealed class Session : IDisposable
+        {
+            /// <summary>Typed after a step's commands: the Player answers it as an unknown command once the step is done.</summary>
+            private const string EndOfStep = "end-of-step";
+
+            private readonly Process player;
+
+            public Session(Process player)
+            {
+                this.player = player;
+                player.StandardError.ReadToEndAsync();
+            }
+
+            /// <summary>Types the commands and gives back what they printed.</summary>
+            public string Step(params string[] commands)
+            {
+                foreach (var command in commands)
+                {
+                    player.StandardInput.WriteLine(command);
+                }
+                player.StandardInput.WriteLine(EndOfStep);
+                var printed = new StringBuilder();
+                string line;
+                while ((line = player.StandardOutput.ReadLine()) != null && !line.Contains(EndOfStep))
+                {
+                    printed.AppendLine(line);
+                }
+                return printed.ToString();
+            }
+
+            public void Dispose()
+            {
+                player.StandardInput.WriteLine("quit");
+                player.StandardOutput.ReadToEnd();
+                player.WaitForExit(60000);
+                player.Dispose();
             }
         }
 
