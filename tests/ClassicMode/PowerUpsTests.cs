@@ -9,7 +9,9 @@ using Garvotor.Sylania.AppSettings.Core.Infrastructure;
 using Garvotor.Sylania.ClassicMode.Core.Actions;
 using Garvotor.Sylania.ClassicMode.Core.Actions.Messages;
 using Garvotor.Sylania.ClassicMode.Core.Domain;
+using Garvotor.Collections;
 using Garvotor.Sylania.Integration.PowerUps;
+using Garvotor.Sylania.Integration.PowerUps.Rules;
 using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.Inventory.Core.Actions.Messages;
 using Garvotor.Sylania.Inventory.Core.Domain;
@@ -21,8 +23,12 @@ using Garvotor.Sylania.PowerUps.Payment;
 using Garvotor.Sylania.QuestionDisplayOld.UnityDelivery;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
+using Garvotor.Sylania.Shared.Core.Service;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Sylania.Shared.Presentation.Widgets;
+using Garvotor.Sylania.Tutorial;
+using Garvotor.Sylania.Tutorial.Domain;
+using Garvotor.Sylania.Tutorial.Presentation;
 using Tests.Accounts;
 using UniRx;
 using UnityEngine;
@@ -107,8 +113,9 @@ namespace Tests.ClassicMode
         public void AfterABombTheClassicQuestionsPowerUpBarOffersNoOtherPowerUp()
         {
             var view = UnityEngine.Object.Instantiate(Resources.Load<UnityQuestionView>("Prefabs/QuestionScreen"));
-            var bar = new PowerUpsWidgetPresenterFactory(new CurrencyPowerUpInventoryModuleGateway(inventory), powerUpService)
-                .Create(view.GetPowerUpsWidgetView());
+            var bar = new PowerUpsWidgetPresenterFactory(new CurrencyPowerUpInventoryModuleGateway(inventory,
+                    new IsPowerUpLocked(new List<PowerUpLockingRule>(), Map.Empty<PowerUp, List<PowerUpLockingRule>>(), new EarlyUnlockingOff())),
+                powerUpService).Create(view.GetPowerUpsWidgetView());
             var state = ClassicQuestionState.Default(default(QuestionGroup));
 
             state.BombAnswers(new BombedAnswers(AnswerOrdinal.First, AnswerOrdinal.Fourth));
@@ -116,6 +123,34 @@ namespace Tests.ClassicMode
 
             Assert.All(new[] { "bombButton", "doubleGuessButton", "skipButton" }, name => Assert.False(
                 view.GetComponentsInChildren<UnityEngine.UI.Button>(true).First(button => button.name == name).interactable));
+        }
+
+        [Fact]
+        public void UntilTheTutorialShowsTheAnotherChanceTheClassicQuestionsPowerUpsAreLockedAndABombCannotBeUsed()
+        {
+            inventory.Set(Currency.Gold, new DefaultInventoryCurrency(100));
+            var tutorial = new UnityTutorialRepository();
+            var locked = new IsPowerUpLocked(new List<PowerUpLockingRule>
+            {
+                new AnotherChanceTutorialStepAvailable(new TutorialService(tutorial, new UnityTutorialStorage(), null))
+            }, Map.Empty<PowerUp, List<PowerUpLockingRule>>(), new EarlyUnlockingOff());
+            var view = UnityEngine.Object.Instantiate(Resources.Load<UnityQuestionView>("Prefabs/QuestionScreen"));
+            view.gameObject.SetActive(true);
+            var bar = new PowerUpsWidgetPresenterFactory(new CurrencyPowerUpInventoryModuleGateway(inventory, locked), powerUpService)
+                .Create(view.GetPowerUpsWidgetView());
+            var bombs = 0;
+            bar.OnBombPowerUp += () => bombs++;
+            var bomb = view.GetComponentsInChildren<UnityEngine.UI.Button>(true).First(button => button.name == "bombButton");
+
+            bar.Present();
+            bomb.OnPointerClick(null);
+            Assert.False(bomb.interactable);
+            Assert.Equal(0, bombs);
+
+            tutorial.StepCompleted(TutorialStep.SHOW_ANOTHER_CHANCE);
+            bar.Present();
+            bomb.OnPointerClick(null);
+            Assert.Equal(1, bombs);
         }
 
         public void Dispose()
@@ -137,6 +172,14 @@ namespace Tests.ClassicMode
                 });
                 return Observable.Return(new AppSettings(null, new ClassicModeConfig(null, null, prices), null, null, null,
                     null, null, null, null));
+            }
+        }
+
+        private class EarlyUnlockingOff : FeatureChecker
+        {
+            public override bool IsEarlyPowerUpUnLockingV2Enabled()
+            {
+                return false;
             }
         }
 

@@ -600,7 +600,13 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
                 translator,
                 spinnerLoaderForeground);
 
-            var currencyPowerUpInventoryGateway = new CurrencyPowerUpInventoryModuleGateway(inventoryService);
+            // Power-up locking combines global rules, a locked another chance tutorial step, with
+            // one feature-disabled rule per power-up. The same locking object goes to the minishop,
+            // the question display and the classic question's power-ups.
+            var isPowerUpLocked =
+                new Garvotor.Sylania.Integration.PowerUps.IsPowerUpLocked(GlobalPowerUpLockingRules(tutorialService),
+                    SpecificByPowerUpLockingRules(featuresService), featureChecker);
+            var currencyPowerUpInventoryGateway = new CurrencyPowerUpInventoryModuleGateway(inventoryService, isPowerUpLocked);
             var powerUpsWidgetPresenterFactory =
                 new PowerUpsWidgetPresenterFactory(currencyPowerUpInventoryGateway, actionProvider.PowerUpService());
             yield return IncreaseLoadProgress();
@@ -705,12 +711,6 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
             var tutorialEventPublisher = InfrastructureFactory.TutorialEventPublisher();
             var shopPopupGateway = new MinishopShopPopupModuleGateway(shopNavigator);
 
-            // Power-up locking combines global rules, a locked another chance tutorial step, with
-            // one feature-disabled rule per power-up. The same locking object goes to the minishop
-            // and the question display.
-            var isPowerUpLocked =
-                new Garvotor.Sylania.Integration.PowerUps.IsPowerUpLocked(GlobalPowerUpLockingRules(tutorialService),
-                    SpecificByPowerUpLockingRules(featuresService), featureChecker);
             var isPowerUpLockedGateway = new IsPowerUpLockedModuleGateway(isPowerUpLocked);
             
             var minishopWidgetPresenterFactory = new MinishopWidgetPresenterFactory(
