@@ -1,14 +1,17 @@
 using System;
 using System.Collections.Generic;
+using Garvotor.Sylania.AppLinks.Domain;
 using Garvotor.Sylania.Authentication.Core;
 using Garvotor.Sylania.Authentication.Presentation;
 using Garvotor.Sylania.Friends.Core.Actions;
+using Garvotor.Sylania.Home.Infrastructure;
 using Garvotor.Sylania.Loader.Presentation;
 using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Sylania.Social.Presentation;
 using Garvotor.Sylania.Social.UnityDelivery;
+using Garvotor.Translation;
 using Garvotor.Utilities.Rx;
 using UniRx;
 
@@ -17,7 +20,7 @@ namespace Garvotor.Sylania.Home.Presentation
     /// <summary>
     /// The friends strip of the games screen: one item per friend; a tap opens the tooltip to
     /// play that friend in classic or battle mode. Players who are not social also see the link
-    /// account widget there.
+    /// account widget there. Its share button shares a text with the player's friend invite link.
     /// </summary>
     public class SocialWidgetPresenter
     {
@@ -27,12 +30,16 @@ namespace Garvotor.Sylania.Home.Presentation
         private readonly GetFriends getFriends;
         private readonly PlayerDetails playerDetails;
         private readonly LoaderView loader;
+        private readonly DynamicLinksService dynamicLinksService;
+        private readonly Translator translator;
+        private readonly Share share;
 
         public event Action<long> OnPlayClassicMode = delegate { };
         public event Action<long> OnPlayBattleMode = delegate { };
 
         public SocialWidgetPresenter(SocialWidget view, LinkAccountPresenter linkAccountPresenter,
-            SocialMatchTooltipWidget tooltip, GetFriends getFriends, PlayerDetails playerDetails, LoaderView loader)
+            SocialMatchTooltipWidget tooltip, GetFriends getFriends, PlayerDetails playerDetails, LoaderView loader,
+            DynamicLinksService dynamicLinksService, Translator translator, Share share)
         {
             this.view = view;
             this.linkAccountPresenter = linkAccountPresenter;
@@ -40,6 +47,10 @@ namespace Garvotor.Sylania.Home.Presentation
             this.getFriends = getFriends;
             this.playerDetails = playerDetails;
             this.loader = loader;
+            this.dynamicLinksService = dynamicLinksService;
+            this.translator = translator;
+            this.share = share;
+            view.ShareApp += ShareApp;
         }
 
         public void Present(Disposer subscriptions)
@@ -47,6 +58,12 @@ namespace Garvotor.Sylania.Home.Presentation
             view.Show(!playerDetails.IsSocial());
             linkAccountPresenter.PresentFromGamesTab();
             subscriptions.Add(getFriends.Execute().ShowLoading(loader).Subscribe(ShowFriends));
+        }
+
+        private void ShareApp()
+        {
+            dynamicLinksService.GetFriendInviteLink()
+                .Subscribe(link => share.Text(translator.TranslateByPosition("TID_share_app", link)));
         }
 
         private void ShowFriends(List<UserProfile> friends)

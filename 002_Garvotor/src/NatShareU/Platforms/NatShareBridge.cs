@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 namespace NatShareU.Platforms
 {
@@ -10,10 +11,15 @@ namespace NatShareU.Platforms
         const string Assembly = @"NatShare";
 
         /// <summary>
-        /// Each binding here returns false or does nothing, so callers always take their failure
-        /// path.
+        /// With no native plugin here, a text to share is printed as the device's share sheet
+        /// would get it; every other binding returns false or does nothing, so callers take their
+        /// failure path.
         /// </summary>
-        public static bool Share(string text) { return false; }
+        public static bool Share(string text)
+        {
+            Debug.Log("NatShare: share sheet with text \"" + text + "\"");
+            return true;
+        }
         public static bool Share(byte[] pngData, int dataSize, string message) { return false; }
         public static bool Share(string path, string message) { return false; }
         public static bool SaveToCameraRoll(byte[] pngData, int dataSize) { return false; }

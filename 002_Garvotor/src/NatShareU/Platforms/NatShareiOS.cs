@@ -1,9 +1,17 @@
 using System;
+using Garvotor.Sylania.Home.Infrastructure;
 using UnityEngine;
 
 namespace NatShareU.Platforms {
 
-    public class NatShareiOS : INatShare {
+    /// <summary>
+    /// The native share, also as the game's Share of a text.
+    /// </summary>
+    public class NatShareiOS : INatShare, Share {
+
+        public void Text (string message) {
+            ((INatShare) this).Share(message);
+        }
 
         #region --Share API--
 
