@@ -89,6 +89,7 @@ namespace Garvotor.Sylania.BattleMode.Presentation {
         }
 
         public void OnLobbyOpened () {
+            battleContentPresenter.Reset ();
             subscriptions.Add(
                 GetView().ShowLobby ()
                     .DoOnCompleted (() => GetView().GetGameSettingsWidget().EnableLanguage())
