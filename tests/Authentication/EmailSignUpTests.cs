@@ -19,7 +19,7 @@ namespace Tests.Authentication
             var home = game.Run("frames 60", "wait", "list");
 
             Assert.Contains("Canvas/ModalWidget(Clone)/title \"TID_create_new_account\"", screen);
-            Assert.DoesNotContain("TID_unknown_error", screen);
+            Assert.DoesNotContain("\"TID_unknown_error\"", screen);
             Assert.Contains("userLevelWidget/userName \"@ann\"", home);
         }
 

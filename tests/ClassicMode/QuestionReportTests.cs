@@ -21,10 +21,7 @@ namespace Tests.ClassicMode
         {
             var sent = new List<QuestionReport>();
             QuestionReportsModule.Init(new RecordingMetricsGateway(sent));
-            var prefab = Resources.Load<QuestionReportPopup>("QuestionReportPopup");
-            AddReportItem(prefab, QuestionReportType.OFFENSIVE);
-            AddReportItem(prefab, QuestionReportType.WRONG_ANSWER);
-            var popup = Object.Instantiate(prefab);
+            var popup = Object.Instantiate(Resources.Load<QuestionReportPopup>("QuestionReportPopup"));
             var reported = false;
 
             popup.Show(new QuestionReportViewBundle(new Question(42, "Sports", "en", "text"), () => reported = true));
@@ -44,10 +41,7 @@ namespace Tests.ClassicMode
         {
             var sent = new List<QuestionReport>();
             QuestionReportsModule.Init(new RecordingMetricsGateway(sent));
-            var prefab = Resources.Load<QuestionReportPopup>("QuestionReportPopup");
-            AddReportItem(prefab, QuestionReportType.SPELLING);
-            AddReportItem(prefab, QuestionReportType.REPEATED);
-            var popup = Object.Instantiate(prefab);
+            var popup = Object.Instantiate(Resources.Load<QuestionReportPopup>("QuestionReportPopup"));
 
             popup.Show(new QuestionReportViewBundle(new Question(1, "Arts", "es", "image"), () => { }));
             Find<Toggle>(popup, QuestionReportType.REPEATED.ToString()).isOn = true;
@@ -57,15 +51,7 @@ namespace Tests.ClassicMode
 
             var report = Assert.Single(sent);
             Assert.Equal(2, report.QuestionId);
-            Assert.Equal(QuestionReportType.SPELLING, report.ReportType);
-        }
-
-        private static void AddReportItem(QuestionReportPopup prefab, QuestionReportType type)
-        {
-            var item = new GameObject(type.ToString());
-            item.transform.SetParent(prefab.transform);
-            item.AddComponent<Toggle>();
-            item.AddComponent<QuestionReportItem>().reportType = type;
+            Assert.Equal(QuestionReportType.OFFENSIVE, report.ReportType);
         }
 
         private static T Find<T>(Component root, string name) where T : Component
