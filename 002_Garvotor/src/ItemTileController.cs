@@ -54,7 +54,7 @@ public class ItemTileController : MonoBehaviour, RecyclerViewItem
         this.Title.text = rankingItem.Title;
 
         this.ConfigureSubtitle(rankingItem.SubTitle);
-        this.ConfigureScore(rankingItem.Score);
+        this.ConfigureScore(rankingItem.PrimaryScore);
         this.ConfigureLaurel();
         this.ConfigureHighlight(rankingItem);
         this.ConfigureAvatar();
@@ -91,7 +91,7 @@ public class ItemTileController : MonoBehaviour, RecyclerViewItem
 
     private void ConfigureHighlight(RankingItem rankingItem)
     {
-        if (rankingItem.IsHighlighted)
+        if (rankingItem.Highlight)
             HighlightUser();
         else
             StandarizeUser();

@@ -83,6 +83,16 @@ namespace Garvotor.Sylania.AnotherChance.UnityDelivery
             return popupDisplayHandler.Open(string.Empty);
         }
 
+        public virtual IObservable<Unit> OpenWithVideoButton(bool showLife = true)
+        {
+            // Video-only layout: the video button alone, no gold button.
+            acceptWithGoldBigButton.gameObject.SetActive(false);
+            acceptWithVideoSmallButton.gameObject.SetActive(true);
+            acceptWithGoldSmallButton.gameObject.SetActive(false);
+            heart.SetActive(showLife);
+            return popupDisplayHandler.Open(string.Empty);
+        }
+
         /// <summary>
         /// The "cancel" close key is used when the life is lost. Otherwise the key is "close".
         /// </summary>

@@ -30,7 +30,7 @@ namespace Garvotor.Sylania.PowerUps.Payment
         public virtual PaymentReceipt Handle(PowerUp powerUp, Category category, GameMode gameMode, 
             string stepType = null)
         {
-            if (inventoryService.HasUnlimited(CurrencyMapper.Map(powerUp)))
+            if (inventoryService.HasAvailablePass(CurrencyMapper.Map(powerUp)))
             {
                 metrics.UsePowerUp(powerUp, category, PaymentFrom.UnlimitedPowerUp, gameMode, stepType);
                 return PaymentReceipt.PaymentSuccessfully(PaymentFrom.UnlimitedPowerUp);

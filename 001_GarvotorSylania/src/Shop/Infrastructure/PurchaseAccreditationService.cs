@@ -1,4 +1,5 @@
 using System.Linq;
+using Garvotor.Sylania.Integration.Shop;
 using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.Shop.Domain;
 
@@ -17,7 +18,7 @@ namespace Garvotor.Sylania.Shop.Infrastructure
         {
             // Credits every item of the product with the Shop concept; SetAddCurrency must have
             // been called first, or this throws.
-            product.Items.ToList().ForEach(item => addCurrency.Execute(item.Product, item.Amount, AddCurrency.Concept.Shop));
+            product.Items.ToList().ForEach(item => addCurrency.Execute(ShopCurrencies.Map(item.Product), item.Amount, AddCurrency.Concept.Shop));
         }
     }
 }

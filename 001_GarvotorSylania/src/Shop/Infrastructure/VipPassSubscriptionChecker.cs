@@ -4,21 +4,21 @@ namespace Garvotor.Sylania.Shop.Infrastructure
 {
     public class VipPassSubscriptionChecker
     {
-        private readonly ShopService shopService;
+        private readonly SubscriptionsService subscriptionsService;
 
         protected VipPassSubscriptionChecker() {}
         
-        public VipPassSubscriptionChecker(ShopService theShopService)
+        public VipPassSubscriptionChecker(SubscriptionsService theSubscriptionsService)
         {
-            this.shopService = theShopService;
+            this.subscriptionsService = theSubscriptionsService;
         }
         
         /// <summary>
-        /// Delegates entirely to the shop service's VIP flag; virtual so it can be overridden.
+        /// Delegates entirely to the subscriptions service's VIP flag; virtual so it can be overridden.
         /// </summary>
         public virtual bool Check()
         {
-            return shopService.IsVip();
+            return subscriptionsService.IsSubscribed();
         }
     }
 }

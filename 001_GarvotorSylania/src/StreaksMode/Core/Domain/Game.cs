@@ -3,9 +3,11 @@ using System.Linq;
 using Garvotor.Collections;
 using Garvotor.Sylania.ClassicMode.Core.Domain;
 using Garvotor.Sylania.PowerUps;
+using Garvotor.Sylania.PowerUps.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Functional.Maybe;
+using GuessOutcome = Garvotor.Sylania.Questions.Core.Domain.GuessOutcome;
 using Question = Garvotor.Sylania.Shared.Core.Domain.Question;
 
 namespace Garvotor.Sylania.StreaksMode.Core.Domain
@@ -112,7 +114,7 @@ namespace Garvotor.Sylania.StreaksMode.Core.Domain
         {
             if (currentQuestion.IsNothing()) throw new OperationNotAllowedWithoutQuestions();
 
-            guessesHistory.Add(PlayerGuess.TimeUp(currentQuestion.Value.Id, powerUpsUsed.GetItems()));
+            guessesHistory.Add(PlayerGuess.TimeUp(currentQuestion.Value.Id));
             ResetHelps(powerUpsUsed);
         }
 
@@ -128,7 +130,7 @@ namespace Garvotor.Sylania.StreaksMode.Core.Domain
                 Streak++;
             }
 
-            guessesHistory.Add(PlayerGuess.Guess(question.Id, guessOrdinal, isCorrect, powerUpsUsed.GetItems()));
+            guessesHistory.Add(PlayerGuess.Guess(question.Id, guessOrdinal, isCorrect));
             AdvanceToNextQuestion(powerUpsUsed);
         }
 

@@ -74,7 +74,7 @@ namespace Almenix.Presentation.MatchRequests
                 // sequence.
                 matchRequestTypeProvider().Subscribe(matchRequestType =>
                 {
-                    WaitingOpponentView waitingOpponentView = navigator.ShowWaitingOpponentPopup(id, matchRequestType);
+                    WaitingOpponentView waitingOpponentView = navigator.ShowWaitingOpponentPopup();
 
                     // The request event is tracked before the subscriptions are made, so it is
                     // recorded even if the request fails at once.
@@ -161,7 +161,7 @@ namespace Almenix.Presentation.MatchRequests
         {
             // Only errors are handled here: a failed request shows a toast, closes the popup and
             // resets the widget. No result event is tracked for this path.
-            return requestRealTimeMatchRequest.Execute(matchRequestType)
+            return requestRealTimeMatchRequest.Execute()
                 .Subscribe(_ => { },
                     _ =>
                     {

@@ -19,5 +19,7 @@ namespace SocialModule.Core.Infraestructure.Ranking.Users
         
         // ReSharper disable once NotAccessedField.Global
         public string score;
+
+        public string secondaryScore;
     }
 }

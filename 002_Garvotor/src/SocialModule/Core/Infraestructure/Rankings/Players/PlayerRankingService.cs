@@ -54,8 +54,8 @@ namespace SocialModule.Core.Infraestructure.Rankings.Players
 
         private static RankingItem MapUserRanking(UserRankingDto userRankingDto)
         {
-            // The user and clan of each entry are read without null checks.
-            return new RankingItem(userRankingDto.user.name, userRankingDto.clan.name, userRankingDto.user.score,userRankingDto.user.secondaryScore, IsLoggedUser(userRankingDto));
+            // The user and clan of each entry are read without null checks; an entry without a secondary score has 0.
+            return new RankingItem(userRankingDto.user.name, userRankingDto.clan.name, long.Parse(userRankingDto.user.score), long.Parse(userRankingDto.user.secondaryScore ?? "0"), IsLoggedUser(userRankingDto));
         }
 
         private static bool IsLoggedUser(UserRankingDto userRankingDto)
