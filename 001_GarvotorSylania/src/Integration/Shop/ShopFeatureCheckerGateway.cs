@@ -35,5 +35,10 @@ namespace Garvotor.Sylania.Integration.Shop
         {
             return featureChecker.IsStarterPackAvailableInShopPopUp();
         }
+
+        public int GetShopPopupVisitNumberToShowPromo()
+        {
+            return featureChecker.GetShopPopupViewsNumberToShowPromo();
+        }
     }
 }

@@ -9,5 +9,6 @@ namespace Garvotor.Sylania.Shop.Core
         bool AreDailyDealsEnabled();
         bool IsPackPromoPopupEnabled();
         bool IsStarterPackAvailableInShopPopup();
+        int GetShopPopupVisitNumberToShowPromo();
 	}
 }

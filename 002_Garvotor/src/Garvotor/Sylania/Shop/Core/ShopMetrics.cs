@@ -1,6 +1,7 @@
 using Garvotor.Analytics.Data;
 using Garvotor.Sylania.Shop.Deals.Domain;
 using Garvotor.Sylania.Shop.Domain;
+using Garvotor.Sylania.Shop.Presentation;
 
 namespace Garvotor.Sylania.Shop.Core
 {
@@ -23,5 +24,16 @@ namespace Garvotor.Sylania.Shop.Core
         /// Logs that a deal was traded.
         /// </summary>
         void DealTraded(Deal deal);
+        /// <summary>
+        /// A purchase's event with the analytics its buy action made (BuyProductResult.GetAnalytics).
+        /// </summary>
+        void ShopPurchaseProduct(ShopLocation referral, ProductSkin productSkin, Properties purchaseAnalytics);
+        /// <summary>
+        /// Logs that a purchase's result is shown, with the product when the caller names it.
+        /// </summary>
+        void OnNavPurchaseCompleted(string productId = null);
+        void LogPromoShowed(ConsumableDetails promo);
+        void ShowHeadStarterPackPromoPopup();
+        void ErrorWhenCalculationOriginalPrice(PackPromo packPromo);
     }
 }

@@ -5,6 +5,7 @@ using Garvotor.Sylania.Shop.Core;
 using Garvotor.Sylania.Shop.Core.Domain;
 using Garvotor.Sylania.Shop.Deals.Domain;
 using Garvotor.Sylania.Shop.Domain;
+using Garvotor.Sylania.Shop.Presentation;
 
 namespace Garvotor.Sylania.Shop.Infrastructure
 {
@@ -115,6 +116,32 @@ namespace Garvotor.Sylania.Shop.Infrastructure
             // "gold_90_min".
             string limitedProduct = $"{currency}_{rewardDuration / 60}_min";
             return limitedProduct;
+        }
+
+        public void ShopPurchaseProduct(ShopLocation referral, ProductSkin productSkin, Properties purchaseAnalytics)
+        {
+            eventLogger.LogEvent(productSkin.GetMetricsName(),
+                new Properties { { REFERRAL, referral.GetMetricsName() } }.Merge(purchaseAnalytics));
+        }
+
+        public void OnNavPurchaseCompleted(string productId = null)
+        {
+            eventLogger.LogEvent("nav_purchase_completed", productId == null ? null : new Properties { { PRODUCT_ID, productId } });
+        }
+
+        public void LogPromoShowed(ConsumableDetails promo)
+        {
+            eventLogger.LogEvent("nav_view_promo", new Properties { { PRODUCT_ID, promo.Id } });
+        }
+
+        public void ShowHeadStarterPackPromoPopup()
+        {
+            eventLogger.LogEvent("nav_view_head_start_pack");
+        }
+
+        public void ErrorWhenCalculationOriginalPrice(PackPromo packPromo)
+        {
+            eventLogger.LogEvent("error_promo_original_price", new Properties { { PRODUCT_ID, packPromo.PromoId } });
         }
 
         public virtual void LogRevenueEvent(string productId, int quantity, double price)

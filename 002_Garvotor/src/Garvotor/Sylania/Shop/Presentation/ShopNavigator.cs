@@ -1,4 +1,5 @@
 using Garvotor.Sylania.Shared.Presentation.Navigation;
+using Garvotor.Sylania.Shop.Core.Domain;
 using Garvotor.Sylania.Shop.Presentation.Modal;
 using Garvotor.Sylania.Shop.UnityDelivery;
 using UniRx;
@@ -33,6 +34,14 @@ namespace Garvotor.Sylania.Shop.Presentation
         public virtual void OnPurchaseSuccessful(Action onClose)
         {
             navigator.NavigatePopUp<PurchaseModalWidget>(new PurchaseConfirmationModalBundle(onClose)).Subscribe();
+        }
+
+        /// <summary>
+        /// Shows the purchase's result; its button runs onButtonClicked. The shop location names where the purchase began.
+        /// </summary>
+        public virtual void OnPurchaseCompleted(BuyProductResult buyProductResult, Action onButtonClicked, ShopLocation referral)
+        {
+            navigator.NavigatePopUp<UnityPurchaseConfirmation>(new PurchaseConfirmationBundle(buyProductResult, onButtonClicked)).Subscribe();
         }
 
         public virtual void OnPurchaseError(string message)

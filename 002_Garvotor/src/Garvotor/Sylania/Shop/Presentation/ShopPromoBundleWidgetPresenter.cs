@@ -2,6 +2,7 @@ using Garvotor.Sylania.Shop.Core;
 using Garvotor.Sylania.Shop.Core.Actions;
 using Garvotor.Sylania.Shop.Core.Domain;
 using Garvotor.Sylania.Shop.Domain;
+using Garvotor.Sylania.Shop.Promo.Domain.Action;
 using Garvotor.Sylania.Shop.UnityDelivery;
 using Garvotor.Translation;
 using Functional.Maybe;
@@ -16,14 +17,14 @@ namespace Garvotor.Sylania.Shop.Presentation
 	public class ShopPromoBundleWidgetPresenter
 	{
 		private readonly ShopPromoBundleWidget view;
-		private readonly RetrievePromo retrievePromo;
+		private readonly FetchAvailablePromo retrievePromo;
 		private readonly Shop shop;
 		private readonly ShopPopupStatsRepository shopPopupStatsRepository;
 		private readonly Translator translator;
 		private readonly ShopMetrics shopMetrics;
 		private string productId;
 
-		public ShopPromoBundleWidgetPresenter(ShopPromoBundleWidget view, RetrievePromo retrievePromo, Shop shop, ShopPopupStatsRepository shopPopupStatsRepository, Translator translator, ShopMetrics shopMetrics)
+		public ShopPromoBundleWidgetPresenter(ShopPromoBundleWidget view, FetchAvailablePromo retrievePromo, Shop shop, ShopPopupStatsRepository shopPopupStatsRepository, Translator translator, ShopMetrics shopMetrics)
 		{
 			this.view = view;
 			this.retrievePromo = retrievePromo;

@@ -64,8 +64,9 @@ namespace Garvotor.Sylania.Shop.Promo
 		{
 			return new PackPromo(
 				consumableDetails.Id,
-				consumableDetails.LocalizedPrice,
-				AppliedDiscount,
+				consumableDetails.ReferencePrice,
+				consumableDetails.ReferencePrice,
+				(int) AppliedDiscount,
 				PackPromoItemsFor(consumableDetails.Items)
 			);
 		}
@@ -81,7 +82,8 @@ namespace Garvotor.Sylania.Shop.Promo
 		{
 			// Marked seen as soon as the popup is requested, before it is shown or closed.
 			promoOfferDetail.SetStarterPopupSeen();
-			return navigator.AvailablePromo(promo);
+			navigator.AvailablePromo(promo);
+			return Observable.ReturnUnit();
 		}
 	}
 }

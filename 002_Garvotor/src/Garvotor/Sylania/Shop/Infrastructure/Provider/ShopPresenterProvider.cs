@@ -115,6 +115,32 @@ namespace Garvotor.Sylania.Shop.Infrastructure.Provider
                 ShopConfigurationProvider.ProvideTranslator());
         }
 
+        public static PurchaseResultPresenter ProvidePurchaseModalWidgetPresenter(PurchaseResultWidget purchaseResult)
+        {
+            return new PurchaseResultPresenter(purchaseResult,
+                ShopConfigurationProvider.ProvideTranslator(),
+                ShopConfigurationProvider.ProvideShopMetrics());
+        }
+
+        public static PurchaseConfirmationPromoPresenter ProvidePurchaseResultWithPromoPresenter(PurchaseConfirmationPromoPopup view)
+        {
+            return new PurchaseConfirmationPromoPresenter(view,
+                ShopConfigurationProvider.ProvideForegroundLoaderView(),
+                ShopActionProvider.ProvideBuyProduct(),
+                ShopConfigurationProvider.ProvideShopMetrics(),
+                ShopConfigurationProvider.ProvideShopNavigator());
+        }
+
+        public static ShopPromoBundleWidgetPresenter ProvideShopPromoBundlePresenter(ShopPromoBundleWidget view, UnityShop shop)
+        {
+            return new ShopPromoBundleWidgetPresenter(view,
+                new Promo.Domain.Action.FetchAvailableStarterPackPromo(ShopServicesProvider.ProvideShopService()),
+                shop,
+                new Core.UnityShopPopupStatsRepository(ShopConfigurationProvider.ProvideLocalPersistence()),
+                ShopConfigurationProvider.ProvideTranslator(),
+                ShopConfigurationProvider.ProvideShopMetrics());
+        }
+
         /// <summary>
         /// The promo execution rules and offer details must be registered before this is called;
         /// they are read once at construction.

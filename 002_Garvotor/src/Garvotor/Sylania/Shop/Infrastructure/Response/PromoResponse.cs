@@ -33,8 +33,8 @@ namespace Garvotor.Sylania.Shop.Infrastructure.Response
 
         private ProductDetails CreateConsumableDetails(ConsumableResponse product)
         {
-            // Every entry in a promo response gets the Promo skin, whatever the server sent.
-            var it = ProductSkin.Promo;
+            // Every entry in a promo response gets the promo bundle skin, whatever the server sent.
+            var it = ProductSkin.PromoBundle;
             var consumableDetails = CreateConsumableDetails(product, it);
 			return consumableDetails;
         }

@@ -72,7 +72,7 @@ namespace Garvotor.Sylania.Shop.Promo.Presentation
 
         private void SendErrorIfPackPromoDoesNotContainsOriginalPrice(PackPromo packPromo)
         {
-            packPromo.OriginalPrice.DoWhenAbsent(() => shopMetrics.ErrorWhenCalculationOriginalPrice(packPromo));
+            packPromo.OriginalPrice.ToMaybe().DoWhenAbsent(() => shopMetrics.ErrorWhenCalculationOriginalPrice(packPromo));
         }
 
         /// <summary>
