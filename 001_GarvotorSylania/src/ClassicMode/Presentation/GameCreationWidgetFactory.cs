@@ -40,7 +40,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
         public virtual GameCreationWidgetPresenter Create(GameCreationWidget view)
         {
             return new GameCreationWidgetPresenter(view, createGame, createGameAgainstOpponent, getFriends,
-                searchUsers, searchFriendsAction, featureChecker, loader);
+                searchUsers, loader);
         }
     }
 }

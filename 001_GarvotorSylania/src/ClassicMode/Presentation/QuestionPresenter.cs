@@ -74,7 +74,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
 
         public QuestionPresenter(GetNextStep getNextStepAction, StartGuessing startGuessingAction, Guess guess,
             TimeUp timeUpAction,
-            BombPowerUp bombPowerUpAction, CanBuyExtraTime canBuyExtraTimeAction, ExtraTimePowerUp extraTimePowerUpAction,
+            BombPowerUp bombPowerUpAction, CanBuyExtraTime canBuyExtraTimeAction, OldExtraTimePowerUp extraTimePowerUpAction,
             ClassicSkipQuestionPowerUp skipQuestionPowerUp,
             DoubleGuessPowerUp doubleGuess,
             QuestionView view, PowerUpsWidgetPresenterFactory powerUpsWidgetPresenterFactory, LoaderView loader,
@@ -115,7 +115,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
             this.loader = loader;
         }
 
-        public virtual void PresentDefaultQuestion(QuestionGroup aQuestionGroup, long aGameId, string aStepType, string aGameLanguage)
+        public virtual void PresentDefaultQuestion(QuestionGroup aQuestionGroup, long aGameId, string aStepType, string aGameLanguage = null)
         {
             // A new question group resets the chance flag, so every group starts with its second
             // chance available again.
@@ -124,7 +124,8 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
             currentQuestion = GetDefaultQuestionOrBackupIfNecessary(aQuestionGroup);
 
             gameId = aGameId;
-            gameLanguage = aGameLanguage;
+            // Without a language (the board navigator gives none) the game language service answers.
+            gameLanguage = aGameLanguage ?? gameLanguageService.GetGameLanguage();
             stepType = aStepType;
             
             Present();
@@ -260,12 +261,12 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
 
         private void PresentPowerUps()
         {
-            powerUpsWidgetPresenter.PresentFor(GameMode.CLASSIC);
+            powerUpsWidgetPresenter.Present();
         }
 
         private void RefreshPowerUps()
         {
-            powerUpsWidgetPresenter.Refresh(questionState.PowerUps, GameMode.CLASSIC);
+            powerUpsWidgetPresenter.Refresh(questionState.PowerUps);
         }
 
         public void Guess(AnswerOrdinal playerGuess)
@@ -451,7 +452,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
             // After the second chance question has been played, a further chance is offered only
             // when the another-chance feature is on; before that the second chance is always
             // offered.
-            return secondChanceUsed && !featureChecker.IsAnotherChanceEnabled();
+            return secondChanceUsed && !featureChecker.IsAnotherChanceForClassicEnabled();
         }
 
         private void ShowSecondOrAnotherChance()
@@ -697,7 +698,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
 
         public Type GetViewType()
         {
-            return typeof(Garvotor.Sylania.QuestionDisplay.UnityDelivery.UnityQuestionView);
+            return typeof(Garvotor.Sylania.QuestionDisplayOld.UnityDelivery.UnityQuestionView);
         }
 
         private void AddListeners()

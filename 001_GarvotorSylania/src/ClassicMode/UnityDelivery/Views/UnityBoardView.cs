@@ -28,6 +28,7 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using ClassicModeConfigurationProvider = Garvotor.Sylania.ClassicMode.Infrastructure.Provider.ClassicModeConfigurationProvider;
+using Roulette = roulette.Assets.Package.Scripts.Garvotor.Sylania.Roulettes.Core.Domain.Roulette;
 using ClassicModePresenterProvider = Garvotor.Sylania.ClassicMode.Infrastructure.Provider.ClassicModePresenterProvider;
 using ClassicModeServiceProvider = Garvotor.Sylania.ClassicMode.Infrastructure.Provider.ClassicModeServiceProvider;
 using Transform = UnityEngine.Transform;
