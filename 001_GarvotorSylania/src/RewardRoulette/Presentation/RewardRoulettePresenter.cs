@@ -3,6 +3,7 @@ using Garvotor.Sylania.Loader.UnityDelivery;
 using Garvotor.Sylania.RewardRoulette.Core.Domain;
 using Garvotor.Sylania.RewardRoulette.Core.Domain.Actions;
 using Garvotor.Sylania.RewardRoulette.UnityDelivery;
+using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Sylania.Shared.Presentation;
 using Garvotor.Sylania.Shared.UnityDelivery.Ads;
@@ -127,7 +128,7 @@ namespace Garvotor.Sylania.RewardRoulette.Presentation
             else
             {
                 Close();
-                metrics.VideoRewardNotAvailable(Metrics.Placement.Roulette);
+                metrics.VideoRewardNotAvailable(Metrics.Placement.Roulette.GetMetricsName());
             }
         }
 

@@ -631,6 +631,28 @@ namespace Garvotor.Sylania.Shared.Infrastructure
 			LogEvent("gpy_str_stage_completed", eventProperties);
 		}
 
+		public virtual void RoulettePopupShown(RewardRoulette.Core.Domain.RouletteType type, int spinNumber)
+		{
+			Properties eventProperties =
+				new Properties {
+				{ "type", type.ToString().ToLower() },
+				{ "screen_number", spinNumber }
+			};
+			LogEvent("gpy_rlt_show_popup", eventProperties);
+		}
+
+		public virtual void RouletteRewardReceived(RewardRoulette.Core.Domain.RewardType type, int quantity, int spinNumber, bool isVideoRoulette)
+		{
+			Properties eventProperties =
+				new Properties {
+				{ "reward", type.ToString().ToLower() },
+				{ "amount", quantity },
+				{ "screen_number", spinNumber },
+				{ "video", isVideoRoulette }
+			};
+			LogEvent("gpy_rlt_reward_received", eventProperties);
+		}
+
 		public virtual void RouletteWasCancelled()
 		{
 			Properties eventProperties =

@@ -13,7 +13,6 @@ using Garvotor.Sylania.Shared.Presentation;
 using Garvotor.Sylania.Shared.Presentation.Widgets;
 using Garvotor.Sylania.Questions.Core.Domain;
 using System;
-using Garvotor.Sylania.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Inventory.Presentation;
 using Functional.Maybe;
@@ -29,10 +28,10 @@ using Garvotor.Sylania.AnotherChance.Presentation;
 using Garvotor.Sylania.Shop.UnityDelivery;
 using Garvotor.Sylania.Ads.Core.Domain;
 using Garvotor.Sylania.PowerUps;
-using Garvotor.Sylania.Inventory.Popups;
-using Garvotor.Sylania.Ads.Core.Services.Network;
-using Garvotor.Sylania.Ads.Core.Services.Network.Domain;
 using Garvotor.Sylania.Inventory.Core.Actions;
+using Garvotor.Sylania.QuestionDisplayOld.Presentation;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
+using QuestionState = Garvotor.Sylania.Questions.Core.Domain.QuestionState;
 
 namespace Garvotor.Sylania.StreaksMode.Presentation
 {
@@ -355,7 +354,7 @@ namespace Garvotor.Sylania.StreaksMode.Presentation
                 .Present(Metrics.Placement.StreaksMode, AmountToPay, ShowShopPopup, true)
                 .Subscribe(result => 
                 {
-                    if(result == Result.AnotherChanceUsed)
+                    if(result == Result.Used)
                     {
                         OnAnotherChanceUsed();
                     }
@@ -589,17 +588,17 @@ namespace Garvotor.Sylania.StreaksMode.Presentation
 
         private void PresentPowerUps()
         {
-            powerUpsWidgetPresenter.PresentFor(GameMode.STREAKS);
+            powerUpsWidgetPresenter.Present();
         }
 
         private void RefreshPowerUps()
         {
-            powerUpsWidgetPresenter.Refresh(questionState.PowerUps, GameMode.STREAKS);
+            powerUpsWidgetPresenter.Refresh(questionState.PowerUps);
         }
 
         public Type GetViewType()
         {
-            return typeof(Garvotor.Sylania.QuestionDisplay.UnityDelivery.UnityQuestionView);
+            return typeof(Garvotor.Sylania.QuestionDisplayOld.UnityDelivery.UnityQuestionView);
         }
 
         private void RemoveListeners()

@@ -7,11 +7,11 @@ namespace Garvotor.Sylania.Tutorial.Presentation.Events
     /// </summary>
     public class GameModeSelectionEvent : TutorialEvent
     {
-        public GameModeSelectionEvent() : base(TutorialStep.GAME_MODE_SELECTION){}
+        public GameModeSelectionEvent() : base(TutorialStep.CLASSIC_MODE_SELECTION){}
 
         public override IObservable<Unit> Execute(TutorialView view)
         {
-            return ShowStep(view.ShowGameModeSelection);
+            return ShowStep(view.ShowClassicModeSelection);
         }
 
         /// <summary>
@@ -20,10 +20,10 @@ namespace Garvotor.Sylania.Tutorial.Presentation.Events
         /// </summary>
         public override bool ShouldExecute()
         {
-            if (IsStepAvailable(TutorialStep.CLASSIC_BOARD)){
+            if (StepWasNotShown(TutorialStep.CLASSIC_BOARD)){
                 return true;
             }
-            SkipStep(TutorialStep.GAME_MODE_SELECTION);
+            SkipStep(TutorialStep.CLASSIC_MODE_SELECTION);
             return false;
         }
     }

@@ -32,6 +32,7 @@ namespace Garvotor.Sylania.Bingo {
             BingoConfigurationProvider.Set(soundPlayer);
             BingoConfigurationProvider.Set(questionService);
             BingoConfigurationProvider.Set(gameLanguage);
+            BingoConfigurationProvider.Set(anotherChance);
             BingoConfigurationProvider.Set(errorPublisher);
         }
     }

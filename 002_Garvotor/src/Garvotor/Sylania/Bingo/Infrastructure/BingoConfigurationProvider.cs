@@ -100,6 +100,11 @@ namespace Garvotor.Sylania.Bingo.Infrastructure
             return DependencyProvider.Get<BingoGameLanguageGateway>();
         }
 
+        public static BingoAnotherChanceGateway GetAnotherChance()
+        {
+            return DependencyProvider.Get<BingoAnotherChanceGateway>();
+        }
+
         public static UniRx.IObserver<System.Exception> GetErrorPublisher()
         {
             return DependencyProvider.Get<UniRx.IObserver<System.Exception>>();

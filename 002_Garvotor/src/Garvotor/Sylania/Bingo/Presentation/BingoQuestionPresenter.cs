@@ -11,6 +11,7 @@ using Garvotor.Utilities.Rx;
 using Functional.Maybe;
 using UniRx;
 using Unit = UniRx.Unit;
+using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Garvotor.Sylania.Bingo.Presentation
 {
@@ -114,7 +115,7 @@ namespace Garvotor.Sylania.Bingo.Presentation
         {
             // Fresh round: another-chance state is prepared and buffered guesses cleared before
             // the first question.
-            anotherChanceGateway.Prepare();
+            anotherChanceGateway.RequestVideo();
             clearGuessesBuffer.Execute();
             FindAndShowNewQuestion(category);
         }
