@@ -117,6 +117,16 @@ namespace Garvotor.Sylania.Shared.Infrastructure
             return (ApiEnvironment) PlayerPrefs.GetInt(MicroservicesEnvironmentKey, (int) ApiEnvironment.Development);
         }
 
+        public bool ShouldUseDevMicroservices()
+        {
+            return GetMicroservicesEnvironment() == ApiEnvironment.Development;
+        }
+
+        public void ToggleDevMicroservices(bool useDevelopment)
+        {
+            SetMicroservicesEnvironment(useDevelopment ? ApiEnvironment.Development : ApiEnvironment.Production);
+        }
+
         private void Use(string url)
         {
            PlayerPrefs.SetString(ApiEnvironmentKey, url);

@@ -82,8 +82,8 @@ namespace Garvotor.Sylania.DevelopmentTools.DebugMenu.Components
         {
             ProductionPreview.text = ApiEnvironments.ProductionEnvironment;
             DevelopmentPreview.text = ApiEnvironments.DevelopmentEnvironment;
-            ProxyPreview.text = ApiEnvironments.ProxyEnvironment;
-            SylaniaProxyPreview.text = ApiEnvironments.SylaniaProxyEnvironment;
+            ProxyPreview.text = ApiEnvironments.DevEterProxyEnvironment;
+            SylaniaProxyPreview.text = ApiEnvironments.DevSylaniaProxyEnvironment;
             CustomPreview.text = string.Empty;
             CustomInput.text = string.Empty;
         }
@@ -94,8 +94,8 @@ namespace Garvotor.Sylania.DevelopmentTools.DebugMenu.Components
             {
                 { ApiEnvironments.ProductionEnvironment, Production },
                 { ApiEnvironments.DevelopmentEnvironment, Development },
-                { ApiEnvironments.ProxyEnvironment, Proxy },
-                { ApiEnvironments.SylaniaProxyEnvironment, SylaniaProxy }
+                { ApiEnvironments.DevEterProxyEnvironment, Proxy },
+                { ApiEnvironments.DevSylaniaProxyEnvironment, SylaniaProxy }
             };
         }
 
@@ -105,13 +105,13 @@ namespace Garvotor.Sylania.DevelopmentTools.DebugMenu.Components
             // SylaniaProxy and Custom set it to Dev but let the tester switch it.
             AddButtonListener(Production, () =>
             {
-                apiEnvironments.UseProduction();
+                apiEnvironments.UseCustom(ApiEnvironments.ProductionEnvironment);
                 microserviceEnvironments.SetForcedProd();
             });
 
             AddButtonListener(Development, () =>
             {
-                apiEnvironments.UseDevelopment();
+                apiEnvironments.UseCustom(ApiEnvironments.DevelopmentEnvironment);
                 microserviceEnvironments.SetForcedDev();
             });
 
@@ -123,7 +123,7 @@ namespace Garvotor.Sylania.DevelopmentTools.DebugMenu.Components
 
             AddButtonListener(SylaniaProxy, () =>
             {
-                apiEnvironments.UseSylaniaProxy();
+                apiEnvironments.UseCustom(ApiEnvironments.DevSylaniaProxyEnvironment);
                 microserviceEnvironments.SetTogglableDev();
             });
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Garvotor.Sylania.Tutorial;
+using Garvotor.Sylania.Shared.Core.Factories;
 
 namespace Garvotor.Sylania.DevelopmentTools.DebugMenu.Components
 {
@@ -36,12 +36,12 @@ namespace Garvotor.Sylania.DevelopmentTools.DebugMenu.Components
 
         private void RefreshToggle()
         {
-            tutorialToggle.isOn = TutorialStorage.TutorialEnabled();
+            tutorialToggle.isOn = InfrastructureFactory.TutorialStorage().TutorialEnabled();
         }
 
         private void OnToggle(bool active)
         {
-            TutorialStorage.ToggleTutorial(active);
+            InfrastructureFactory.TutorialStorage().ToggleTutorial(active);
             RefreshToggle();
 
             ChangeWarning.SetActive(tutorialToggle.enabled);

@@ -148,14 +148,14 @@ namespace Garvotor.Sylania.PlayerSettings.UnityDelivery.Views
                 country =>
                 {
                     ShowCountry(countryCode, country.Name);
-                    allCountryItems.First(item => item.Code == countryCode).SelectCountry();
+                    allCountryItems.First(item => item.Code == countryCode).SetSelected();
                 }
             );
         }
 
         private void UnCheckSelectedCountries()
         {
-            allCountryItems.ForEach(item => item.UnCheckSelectedCountry());
+            allCountryItems.ForEach(item => item.Unselect());
         }
 
         private void InitializeCountries(List<Country> countries)
@@ -168,7 +168,7 @@ namespace Garvotor.Sylania.PlayerSettings.UnityDelivery.Views
                     flag =>
                     {
                         var boxView = Instantiate(countryItemViewPrefab, countriesContainer.transform);
-                        boxView.Show(country.Name, flag, country.Code, OnSelectNewCountry);
+                        boxView.Show(country.Name, country.Code, OnSelectNewCountry);
                         allCountryItems.Add(boxView);
                     }
                 );
@@ -200,7 +200,7 @@ namespace Garvotor.Sylania.PlayerSettings.UnityDelivery.Views
             // ToList takes a snapshot before the items are unchecked, so the selection state is
             // not changed while it is still being filtered.
             allCountryItems.Where(country => country.IsSelectedCountry()).ToList()
-                .ForEach(country => country.UnCheckSelectedCountry());
+                .ForEach(country => country.Unselect());
             ShowCountry(selectedCountryCode, selectedCountryName);
             HideCountryPopUp();
         }

@@ -48,6 +48,11 @@ namespace Garvotor.Sylania.PlayerSettings.UnityDelivery.Widgets
 			selectedFlag.SetActive(false);
 		}
 
+		public bool IsSelectedCountry()
+		{
+			return selectedFlag.activeSelf;
+		}
+
 		private void LoadFlagSprite()
 		{
 			// The path is built from the lower-cased code, so a code of "ES" loads the resource at
