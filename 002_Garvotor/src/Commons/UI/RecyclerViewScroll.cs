@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Events;
+using UniRx;
+using UniRx.Triggers;
 
 namespace Commons.UI
 {
@@ -21,6 +24,7 @@ namespace Commons.UI
         private int size;
         private int firstShown;
         private List<Component> shownTiles = new List<Component>();
+        private CompositeDisposable configured = new CompositeDisposable();
 
         /// <summary>
         /// Index of the item the first tile shows.
@@ -39,6 +43,49 @@ namespace Commons.UI
             }
             shownTiles = tiles.OfType<Component>().ToList();
             return tiles;
+        }
+
+        /// <summary>
+        /// The tiles show the models from FirstIndex on and those past the last model are hidden:
+        /// bindItemView fills a tile (tile, tile index, model index), onHideItemView runs on a tile
+        /// before it is filled again, a tap on a shown tile calls onClickItemView and a scroll calls
+        /// onHideAll.
+        /// </summary>
+        public void Configure<T>(int items, Action<T, int, int> bindItemView, Action<T, int, int> onClickItemView = null,
+            Action<T, int, int> onHideItemView = null, Action onHideAll = null) where T : Component
+        {
+            size = items;
+            configured.Dispose();
+            configured = new CompositeDisposable();
+            var tiles = Configure<T>();
+            for (var tileIndex = 0; tileIndex < tiles.Count; tileIndex++)
+            {
+                var tile = tiles[tileIndex];
+                var position = tileIndex;
+                var modelIndex = firstShown + tileIndex;
+                onHideItemView?.Invoke(tile, position, modelIndex);
+                tile.gameObject.SetActive(modelIndex < items);
+                if (modelIndex < items)
+                {
+                    bindItemView(tile, position, modelIndex);
+                    configured.Add(tile.OnPointerClickAsObservable()
+                        .Subscribe(_ => onClickItemView?.Invoke(tile, position, modelIndex)));
+                }
+            }
+            if (onHideAll != null && RecyclerScroll != null)
+            {
+                UnityAction<Vector2> hideAll = _ => onHideAll();
+                RecyclerScroll.onValueChanged.AddListener(hideAll);
+                configured.Add(Disposable.Create(() => RecyclerScroll.onValueChanged.RemoveListener(hideAll)));
+            }
+        }
+
+        /// <summary>
+        /// The tiles the last Configure found.
+        /// </summary>
+        public List<T> GetTiles<T>()
+        {
+            return shownTiles.OfType<T>().ToList();
         }
 
         public void SetScrollSize(int size)

@@ -10,5 +10,9 @@ namespace Almenix.Core.Exceptions
         public InvalidArgumentException()
         {
         }
+
+        public InvalidArgumentException(string message) : base(message)
+        {
+        }
     }
 }

@@ -4,7 +4,8 @@ using UniRx;
 namespace Almenix.Core.Processors
 {
 	/// <summary>
-	/// Keeps the subscriptions of every started processor so they can all be disposed together.
+	/// Starts processors, those behind a feature toggle only while it is on. Startable.Start returns
+	/// nothing in this version, so no subscription is kept for Dispose.
 	/// </summary>
 	public class StartablesContext
 	{
@@ -18,14 +19,14 @@ namespace Almenix.Core.Processors
 
 		public void Start(Startable startable)
 		{
-			disposables.Add(startable.Start());
+			startable.Start();
 		}
 
 		public void Start(params Startable[] startables)
 		{
 			foreach (var startable in startables)
 			{
-				disposables.Add(startable.Start());
+				startable.Start();
 			}
 		}
 

@@ -170,6 +170,14 @@ namespace Almenix.Infrastructure.Factories
             return Provider.GetOrInstanciate<Navigator>(() => new UnityNavigator());
         }
 
+        /// <summary>
+        /// The prefab paths the host gave through AlmeNix.SetClanPrefabProvider.
+        /// </summary>
+        public static ClanPrefabProvider ProvideClanPrefabProvider()
+        {
+            return Provider.Get<ClanPrefabProvider>();
+        }
+
         public static void SetLocalizedResources(I18nTexts i18NTexts)
         {
             Provider.Set(i18NTexts);

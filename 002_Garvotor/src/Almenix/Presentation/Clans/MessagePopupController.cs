@@ -1,5 +1,6 @@
 using System;
 using Almenix.Infrastructure.Factories;
+using Functional.Maybe;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;

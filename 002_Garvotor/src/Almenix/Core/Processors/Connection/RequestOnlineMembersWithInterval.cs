@@ -42,6 +42,7 @@ namespace Almenix.Core.Processors.Connection
 				.SelectMany(_ => getLocalClan.Execute())
 				.SelectMany(clan => getOnlineMembers.Execute(clan.Id))
 				.OnErrorRetry()
+				.Select(onlineUsers => new MembersConnectionStatus(onlineUsers.GetCount()))
 				.Subscribe(PublishMembersConnectionStatus);
 		}
 

@@ -4,9 +4,12 @@ using Almenix.Presentation.Clans.Members;
 using Almenix.Presentation.Clans.MyClan;
 using Almenix.Presentation.Services;
 using Almenix.Utils;
+using Functional.Maybe;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
+using SocialModule.Core.Infraestructure.Utils;
+using Country = Almenix.Core.Domain.Countries.Country;
 using ViewNavigator.Infrastructure.Behaviours;
 
 namespace Almenix.Presentation.Clans.ClanInfo
@@ -116,13 +119,10 @@ namespace Almenix.Presentation.Clans.ClanInfo
 
 		public void NavigateToMyClan(ClanViewModel clanViewModel)
 		{
-			var view = MyClanProvider.ProvideView(clanViewModel, "clan_info");
-			// A navigator is fetched only when the view has none yet, before a new view is pushed.
-			if (navigator == null)
-			{
-				navigator = ClanProvider.ProvideViewNavigator();
-			}
-			PushView(view);
+			// The my-clan screen is UnityNavigator's: the clans' navigator opens it with the clan of
+			// this id.
+			ClanProvider.ProvideGetClanById().Execute(clanViewModel.Id)
+				.Subscribe(clan => ClanProvider.ProvideNavigator().NavigateToMyClanScreen(clan, "clan_info"));
 		}
 
 		public void ShowMessagePopup(string message, string confirmButtonText, System.Action onConfirmButton)
@@ -137,7 +137,7 @@ namespace Almenix.Presentation.Clans.ClanInfo
 
 		public void ShowToastMessage(string message)
 		{
-			var toast = Toast.Create(message, System.TimeSpan.FromSeconds(4), Configuration.PopupContainer);
+			var toast = Toast.Create(message, System.TimeSpan.FromSeconds(4), Configuration.PopupContainer.OrElse(Configuration.RootScreenTransform));
 			toast.Show();
 		}
 

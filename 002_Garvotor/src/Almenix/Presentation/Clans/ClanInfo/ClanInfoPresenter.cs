@@ -137,11 +137,11 @@ namespace Almenix.Presentation.Clans.ClanInfo
 				{
 					view.ShowMessagePopup(i18NTexts.GetText("TID_clan_join_other"),
 						i18NTexts.GetText("TID_accept"),
-						() => DoJoinToClan(switchClan.Execute));
+						() => DoJoinToClan(id => getClanById.Execute(id).SelectMany(switchClan.Execute)));
 				}
 				else
 				{
-					DoJoinToClan(addClanUser.Execute);
+					DoJoinToClan(id => getClanById.Execute(id).SelectMany(addClanUser.Execute));
 				}
 			});
 		}
@@ -175,7 +175,7 @@ namespace Almenix.Presentation.Clans.ClanInfo
 		private void TrackViewClanInfo()
 		{
 			analyticsEvent.OnNext(
-				ViewClanInfoAnalyticsEvent.Create(referral, model.Type.GetId(), model.Location.Id));
+				ViewClanInfoAnalyticsEvent.Create(referral, model.Type.GetId(), 0, model.Location.Id));
 		}
 
 		private void TrackJoinClan(ClanViewModel viewModel)

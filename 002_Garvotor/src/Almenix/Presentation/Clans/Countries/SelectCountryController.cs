@@ -29,7 +29,7 @@ namespace Almenix.Presentation.Clans.Countries
         protected override void DidLoad()
         {
             presenter = SelectCountryProvider.ProvidePresenter(this);
-            presenter.OnLoad();
+            presenter.OnStart();
         }
 
         protected override void DidAppear()
@@ -42,7 +42,7 @@ namespace Almenix.Presentation.Clans.Countries
             return Back.OnPointerClickAsObservable().Subscribe(_ => DismissOverlay());
         }
 
-        public void ShowCountries(IList<Country> countryList)
+        public void AddCountries(IList<Country> countryList)
         {
             countries = countryList.ToList();
             // Each tile is marked selected by comparing it with the country given through

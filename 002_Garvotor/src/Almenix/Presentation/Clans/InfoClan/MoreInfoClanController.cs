@@ -4,14 +4,16 @@ using Almenix.Core.Domain.Clans;
 using Almenix.Infrastructure.Factories;
 using Almenix.Presentation.Clans;
 using Almenix.Presentation.Clans.MyClan;
-using Almenix.Presentation.Clans.SearchClans;
 using Almenix.Presentation.Services;
 using Almenix.Core.Domain.Countries;
 using Almenix.Utils;
 using Garvotor.I18n;
+using Functional.Maybe;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;
+using SocialModule.Core.Infraestructure.Utils;
+using Country = Almenix.Core.Domain.Countries.Country;
 using ViewNavigator.Infrastructure.Behaviours;
 
 namespace Almenix.Presentation.Clans.InfoClan
@@ -196,10 +198,9 @@ namespace Almenix.Presentation.Clans.InfoClan
 
 		public void NavigateToSearchClan()
 		{
-			var searchView = SearchClanProvider.ProvideView();
-			// Resets navigation after leaving, so the user cannot go back to the old team's
-			// screens.
-			RestartNavigation(searchView);
+			// After leaving, the clans' navigator opens UnityNavigator's search screen in place of
+			// the old team's screens.
+			ClanProvider.ProvideNavigator().NavigateToSearchClanScreen("leave_clan");
 		}
 
 		public void ShowInviteUserButton()
@@ -214,7 +215,7 @@ namespace Almenix.Presentation.Clans.InfoClan
 
 		public void ShowMessage(string message)
 		{
-			Toast.Create(message, TimeSpan.FromSeconds(4), Configuration.PopupContainer).Show();
+			Toast.Create(message, TimeSpan.FromSeconds(4), Configuration.PopupContainer.OrElse(Configuration.RootScreenTransform)).Show();
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using Almenix.Core.Configurations;
 using Almenix.Presentation.MatchRequests;
 using Almenix.Presentation.Clans.MyClan;
 using UnityEngine;
@@ -20,7 +21,7 @@ namespace Almenix.Presentation.Clans.Members
             // hidden for other members.
             Online.SetActive((memberModel.IsOnline.HasValue && memberModel.IsOnline.Value) || memberModel.IsLoggedUser());
             Offline.SetActive(memberModel.IsOnline.HasValue && !memberModel.IsOnline.Value && !memberModel.IsLoggedUser());
-            asyncMatchWidgetView.Bind(memberModel.Id);
+            asyncMatchWidgetView.Bind(UserConfigurations.LoggedUserId, memberModel.Id);
         }
     }
 }

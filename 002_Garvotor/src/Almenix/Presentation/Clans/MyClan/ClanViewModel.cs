@@ -4,8 +4,10 @@ using System.Linq;
 using Almenix.Core.Configurations;
 using Almenix.Core.Domain.Clans;
 using Almenix.Core.Domain.Countries;
+using Almenix.Infrastructure.Factories;
 using Almenix.Presentation.Clans.Ranking;
 using Functional.Maybe;
+using UniRx;
 using UnityEngine;
 
 namespace Almenix.Presentation.Clans.MyClan
@@ -21,8 +23,9 @@ namespace Almenix.Presentation.Clans.MyClan
 			Name = request.Name;
 			Description = request.Description;
 			Type = request.ClanType;
-			Emblem = request.Emblem;
-			Location = request.Location;
+			// The request names its emblem and country by id; the clans' services give them.
+			Emblem = ClanProvider.ProvideEmblemService().Find(request.EmblemId);
+			ClanProvider.ProvideCountryService().Find(request.LocationId).Subscribe(country => Location = country);
 			Members = new List<MemberViewModel>();
 			// A team being created counts its creator, so it starts with 1 member although Members
 			// is empty.

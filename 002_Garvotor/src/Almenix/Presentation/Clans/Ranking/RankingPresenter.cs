@@ -15,9 +15,11 @@ namespace Almenix.Presentation.Clans.Ranking
         private RankingViewModel model;
         private readonly RankingView view;
         private readonly GetClansRanking getClansRanking;
+        private readonly MapClan mapClan;
 
-        public RankingPresenter(RankingView view, RankingViewModel model, GetClansRanking getClansRanking)
+        public RankingPresenter(RankingView view, RankingViewModel model, GetClansRanking getClansRanking, MapClan mapClan)
         {
+            this.mapClan = mapClan;
             this.view = view;
             this.model = model;
             this.getClansRanking = getClansRanking;
@@ -28,6 +30,8 @@ namespace Almenix.Presentation.Clans.Ranking
             getClansRanking.Execute(
                         model.Filter.Country.ToMaybe()
                     )
+                    // The ranking comes as clan models; each is mapped to its clan, in order.
+                    .SelectMany(clanModels => clanModels.Select(mapClan.Execute).Concat().ToList())
                     .Subscribe(
                         ranking =>
                         {

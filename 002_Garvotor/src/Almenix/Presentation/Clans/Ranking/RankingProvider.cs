@@ -33,7 +33,8 @@ namespace Almenix.Presentation.Clans.Ranking
             return new RankingPresenter(
                     view,
                     new RankingViewModel(filter),
-                    ClanProvider.ProvideGetClansRanking()
+                    ClanProvider.ProvideGetClansRanking(),
+                    new Core.Actions.Clans.MapClan(ClanProvider.ProvideCountryService(), ClanProvider.ProvideEmblemService())
                 );
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using Commons;
 using UsersRanking.Commons;
+using WidgetView = UsersRanking.Commons.WidgetView;
 using Almenix.Presentation.Clans.ClanInfo;
 using Almenix.Presentation.Clans.MyClan;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using Commons;
+using UsersRanking.Commons;
 using UniRx;
 
 namespace Almenix.Presentation.Clans.Ranking

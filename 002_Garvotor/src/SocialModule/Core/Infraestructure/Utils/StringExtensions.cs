@@ -66,5 +66,13 @@ namespace SocialModule.Core.Infraestructure.Utils
             // "HELLO".
             return input.IsNullOrEmpty() ? input : (input.First().ToString().ToUpper() + input.Substring(1));
         }
+
+        /// <summary>
+        /// The text on one line: each line break (\r\n, \n or \r) becomes a space.
+        /// </summary>
+        public static string OneLine(this string input)
+        {
+            return input.IsNullOrEmpty() ? input : Regex.Replace(input, "\r\n|\n|\r", " ");
+        }
     }
 }
