@@ -1,6 +1,8 @@
 using Garvotor.Sylania.BattleMode.Core.Actions;
+using Garvotor.Sylania.BattleMode.Shared;
 using Garvotor.Sylania.Inventory.Core;
 using Garvotor.Sylania.Inventory.Core.Actions;
+using Garvotor.Sylania.Inventory.Core.Domain;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Infrastructure;
 
@@ -14,11 +16,11 @@ namespace Garvotor.Sylania.BattleMode.Core
         public BattleModeActionProvider(ConsumablesRepository consumablesRepository,
             HasEnoughCurrency hasEnoughCurrency,
             SubstractCurrency substractCurrency,
-            AnotherChanceUsesRepository anotherChanceUsesRepository, Metrics metrics)
+            BattleAnotherChanceGateway anotherChanceGateway, Metrics metrics)
         {
             TryToUseAnotherChance = new TryToUseAnotherChance(consumablesRepository, hasEnoughCurrency,
                 substractCurrency,
-                anotherChanceUsesRepository, metrics);
+                anotherChanceGateway, metrics);
         }
 
         public TryToUseAnotherChance TryToUseAnotherChance { get; private set; }
