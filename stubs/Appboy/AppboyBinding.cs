@@ -1,9 +1,11 @@
 // Stands in for the Braze (Appboy) SDK for Unity's binding (Appboy): it takes the user, the custom
-// events, the purchases and the attributes; with no Braze service here, nothing is sent. A feed refresh
-// brings the cards of the data file NewsFeed.json beside it, as the service would bring the app's feed.
+// events, the purchases and the attributes; with no Braze service here, nothing is sent. Each custom event is
+// printed with its properties, as the device's log shows it. A feed refresh brings the cards of the data file
+// NewsFeed.json beside it, as the service would bring the app's feed.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -37,6 +39,8 @@ namespace Appboy
 
         public static void LogCustomEvent(string eventName, IDictionary<string, object> properties)
         {
+            Console.WriteLine("Braze: logged custom event " + eventName + " {" + string.Join(", ",
+                (properties ?? new Dictionary<string, object>()).Select(property => property.Key + ": " + property.Value).ToArray()) + "}");
         }
 
         public static void LogPurchase(string productId, string currencyCode, decimal price, int quantity, IDictionary<string, object> properties)
