@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TalbeRix.Events;
 using Functional.Maybe;
 using Recyclers.Domain.Events;
 using Recyclers.Domain.Models;

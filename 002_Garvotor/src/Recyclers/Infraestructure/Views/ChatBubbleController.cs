@@ -89,7 +89,7 @@ namespace Recyclers.Infraestructure.Views
             var parentTransform = lastText.SelectOrElse(t => t.transform, () => ContentContainer);
             var grid = Instantiate(EmojisContainerPrefab, parentTransform);
 
-            grid.transform.ScaleOne();
+            grid.ScaleOne();
 
             var emojisControllerBase = grid.GetComponent<EmojisGridController>();
             // Unknown ids yield null sprites, which are still passed on to the grid.

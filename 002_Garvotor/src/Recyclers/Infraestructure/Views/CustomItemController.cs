@@ -32,7 +32,7 @@ namespace Recyclers.Infraestructure.Views
             // whichever holder had it before.
             customItem.Content.SetParent(ContentHolder);
             customItem.Content.localScale = Vector3.one;
-            customItem.Content.Stretch();
+            customItem.Content.gameObject.Stretch();
             customItem.Content.gameObject.SetActive(true);
         }
 
