@@ -16,6 +16,7 @@ namespace SocialServer
         private readonly Dictionary<string, int> online = new Dictionary<string, int>();
         private readonly List<Clan> clans = new List<Clan>();
         private readonly List<ItemRequest> itemRequests = new List<ItemRequest>();
+        private readonly Dictionary<string, string> matchRequesters = new Dictionary<string, string>();
         private int lastId;
 
         public Social(Action<IEnumerable<string>, string, JsonNode> send)
@@ -105,12 +106,17 @@ namespace SocialServer
                     return null;
                 case "createMatchRequest":
                     MatchEvent(user, "matchRequestCreated", new JsonObject { ["requestBy"] = user, ["ttl"] = (int?)body["ttl"] ?? 0, ["id"] = Text(body, "id") });
+                    matchRequesters[Text(body, "id") ?? string.Empty] = user;
                     return null;
                 case "acceptMatchRequest":
-                    MatchEvent(user, "matchRequestAccepted", new JsonObject { ["requestBy"] = user, ["acceptBy"] = user, ["id"] = Text(body, "id") });
+                    // the request is the clan's (its id): the one who asked is who it was kept for
+                    string requester = matchRequesters.TryGetValue(Text(body, "id") ?? string.Empty, out string asked) ? asked
+                        : throw new Refused("not_found", "no such match request");
+                    MatchEvent(user, "matchRequestAccepted", new JsonObject { ["requestBy"] = requester, ["acceptBy"] = user, ["id"] = Text(body, "id") });
                     return null;
                 case "cancelMatchRequest":
                     MatchEvent(user, "matchRequestCancelled", new JsonObject { ["requestBy"] = user, ["id"] = Text(body, "id") });
+                    matchRequesters.Remove(Text(body, "id") ?? string.Empty);
                     return null;
                 default:
                     throw new Refused("unknown_type", "no such request: " + type);
@@ -167,7 +173,8 @@ namespace SocialServer
                 throw new Refused("clan_full", "the clan is full");
             }
             clan.Members.Add(new Member { Id = userId, Role = "MEMBER" });
-            send(clan.Members.Where(m => m.Id != userId).Select(m => m.Id), "updatedRequired", new JsonObject { ["id"] = clan.Id });
+            // the joiner too: its device stores the clan it joined when it hears of it
+            send(clan.Members.Select(m => m.Id), "updatedRequired", new JsonObject { ["id"] = clan.Id });
         }
 
         private void RemoveClanUser(string user, string clanId, string userId)

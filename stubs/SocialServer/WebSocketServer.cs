@@ -1,5 +1,6 @@
 // Stands in for the game's social server (WebSocket): accepts the players' sockets on 127.0.0.1
-// (the user named by the handshake's Basic credentials), reads each JSON request
+// (the user named by the handshake's Basic credentials, without the app's prefix: "tc2_dev-1" is
+// the player "1", the id the client names itself by in its requests), reads each JSON request
 // { type, trackingId, body } and answers { type, status, trackingId, body } from the Social
 // state; events go to the named users' open sockets.
 using System;
@@ -156,7 +157,7 @@ namespace SocialServer
         }
 
         /// <summary>
-        /// The user of "Basic base64(user:password)".
+        /// The user of "Basic base64(APP-user:password)".
         /// </summary>
         private static string UserOf(string authorization)
         {
@@ -169,7 +170,8 @@ namespace SocialServer
             {
                 string credentials = Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(Basic.Length).Trim()));
                 int colon = credentials.IndexOf(':');
-                return colon > 0 ? credentials.Substring(0, colon) : null;
+                string login = colon > 0 ? credentials.Substring(0, colon) : null;
+                return login?.Substring(login.IndexOf('-') + 1);
             }
             catch (FormatException)
             {

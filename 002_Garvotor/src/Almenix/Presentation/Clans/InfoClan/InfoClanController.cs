@@ -208,7 +208,7 @@ namespace Almenix.Presentation.Clans.InfoClan {
 
         public void ShowClanCodeCopyButton(string text) {
             ClanCodeCopy.gameObject.SetActive(true);
-            ClanCodeCopy.GetComponentInChildren<Text>().text = text;
+            ClanCodeCopy.GetComponentInChildren<Text>(true).text = text;
         }
 
         public void HideClanCodeCopyButton() {

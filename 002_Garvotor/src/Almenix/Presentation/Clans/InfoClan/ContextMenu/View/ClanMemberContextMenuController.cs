@@ -79,7 +79,7 @@ namespace Almenix.Presentation.Clans.InfoClan.ContextMenu.View
             RectTransform component = buttonObject.GetComponent<RectTransform>();
             component.localPosition = Vector3.zero;
             component.localScale = Vector3.one;
-            var buttontext = buttonObject.GetComponentInChildren<Text>();
+            var buttontext = buttonObject.GetComponentInChildren<Text>(true);
             buttontext.text = label;
             Image icon = component.Find("Icon").GetComponent<Image>();
             // The icon is shown only when a sprite exists for the id; otherwise its object is
