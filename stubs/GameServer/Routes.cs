@@ -34,6 +34,10 @@ namespace GameServer
         public Reply Answer(string method, string path, NameValueCollection query, JsonObject body, string session)
         {
             var match = UserPath.Match(path);
+            if (method + " " + path == "POST item-request/claims")
+            {
+                return shop.ClaimedItems(body);
+            }
             if (!match.Success)
             {
                 return account.Answer(method + " " + path, body) ?? Reply.Error(NotFound, "no route " + method + " " + path);

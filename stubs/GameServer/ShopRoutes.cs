@@ -58,6 +58,22 @@ namespace GameServer
             return null;
         }
 
+        /// <summary>
+        /// Items a player claimed from its clan mates' contributions: the item request service (the social server
+        /// stand-in, which holds the contributions) adds them to the player's inventory.
+        /// </summary>
+        public Reply ClaimedItems(JsonObject body)
+        {
+            var player = store.FindById(long.Parse((string) body["userId"]));
+            if (player == null)
+            {
+                return Reply.Error(BadRequest, "no such player");
+            }
+            var item = (string) body["itemId"];
+            player.Inventory[item] = player.Amount(item) + (int) body["amount"];
+            return Reply.Ok();
+        }
+
         /// <summary>Lives back to their limit, paid with the amount of the item the request names.</summary>
         private static Reply RefillLives(Player player, JsonObject body)
         {

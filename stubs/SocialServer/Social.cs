@@ -1,5 +1,6 @@
 // Stands in for the game's social server (WebSocket): what it keeps while it runs (players,
-// clans, item requests) and its answer to each request type the client sends.
+// clans, item requests) and its answer to each request type the client sends; it also answers the
+// item request service's claim of a request's contributions, as it holds them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -246,6 +247,33 @@ namespace SocialServer
             SendItemRequests(Find(request.ClanId));
         }
 
+        /// <summary>
+        /// The item request service's claim (HTTP, see WebSocketServer): the requester takes the contributions it names
+        /// that are still to take; they are consumed, and the answer counts them.
+        /// </summary>
+        public JsonObject Claim(JsonNode claim)
+        {
+            lock (this)
+            {
+                ItemRequest request = itemRequests.Find(r => r.Id == (string)claim["itemRequestId"] && r.Requester == (string)claim["userId"]);
+                var named = (claim["contributionIds"] as JsonArray)?.Select(c => (string)c).ToList() ?? new List<string>();
+                int claimed = 0;
+                for (int i = 0; request != null && i < request.Contributors.Count; i++)
+                {
+                    if (named.Contains(request.Id + "-" + i) && request.Consumed.Add(request.Id + "-" + i))
+                    {
+                        claimed++;
+                    }
+                }
+                Clan clan = request == null ? null : clans.Find(c => c.Id == request.ClanId);
+                if (claimed > 0 && clan != null)
+                {
+                    SendItemRequests(clan);
+                }
+                return new JsonObject { ["success"] = request != null, ["content"] = new JsonObject { ["claimed"] = claimed } };
+            }
+        }
+
         private void SendItemRequests(Clan clan)
         {
             long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
@@ -359,6 +387,7 @@ namespace SocialServer
         private sealed class ItemRequest
         {
             public readonly List<string> Contributors = new List<string>();
+            public readonly HashSet<string> Consumed = new HashSet<string>();
             public string Id;
             public string ClanId;
             public string Requester;
@@ -376,7 +405,8 @@ namespace SocialServer
                     ["id"] = Id, ["requester"] = Requester, ["requesterName"] = Requester, ["itemId"] = ItemId, ["createdAt"] = CreatedAt,
                     ["contributions"] = new JsonArray(Contributors.Select((c, i) => (JsonNode)new JsonObject
                     {
-                        ["id"] = Id + "-" + i, ["userId"] = c, ["requesterStatus"] = "ACTIVE", ["contributorStatus"] = "ACTIVE"
+                        ["id"] = Id + "-" + i, ["userId"] = c, ["requesterStatus"] = Consumed.Contains(Id + "-" + i) ? "CONSUMED" : "ACTIVE",
+                        ["contributorStatus"] = "ACTIVE"
                     }).ToArray()),
                     ["maxContributions"] = MaxContributions, ["status"] = status, ["tag"] = Tag, ["remainingTime"] = remaining
                 };

@@ -18,10 +18,21 @@ namespace SocialServer
         private readonly HttpListener listener = new HttpListener();
         private readonly Dictionary<WebSocket, string> sockets = new Dictionary<WebSocket, string>();
         private readonly Social social;
+        private readonly string gameApi;
 
-        public WebSocketServer(int port)
+        /// <summary>
+        /// The players' sockets on port; with claimPort, the item request service's claims there too
+        /// (POST /api/item-request/contribution/claim), whose items go to the player's inventory on the
+        /// game's API (gameApi, e.g. http://127.0.0.1:5280/api) when one is given.
+        /// </summary>
+        public WebSocketServer(int port, int claimPort = 0, string gameApi = null)
         {
+            this.gameApi = gameApi;
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            if (claimPort > 0)
+            {
+                listener.Prefixes.Add("http://127.0.0.1:" + claimPort + "/api/item-request/");
+            }
             social = new Social(Send);
         }
 
@@ -49,6 +60,11 @@ namespace SocialServer
                 {
                     return;
                 }
+                if (context.Request.HttpMethod == "POST" && context.Request.Url.AbsolutePath == "/api/item-request/contribution/claim")
+                {
+                    AnswerClaim(context);
+                    continue;
+                }
                 string user = UserOf(context.Request.Headers["Authorization"]);
                 if (!context.Request.IsWebSocketRequest || user == null)
                 {
@@ -59,6 +75,35 @@ namespace SocialServer
                 WebSocket socket = context.AcceptWebSocketAsync(null).GetAwaiter().GetResult().WebSocket;
                 new Thread(() => Serve(socket, user)) { IsBackground = true }.Start();
             }
+        }
+
+        private void AnswerClaim(HttpListenerContext context)
+        {
+            string body = new System.IO.StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+            JsonNode claim;
+            try
+            {
+                claim = JsonNode.Parse(body);
+            }
+            catch (System.Text.Json.JsonException)
+            {
+                claim = null;
+            }
+            JsonObject claimed = claim == null ? new JsonObject { ["success"] = false } : social.Claim(claim);
+            if (claim != null && gameApi != null && (int)claimed["content"]["claimed"] > 0)
+            {
+                var credit = new JsonObject { ["userId"] = (string)claim["userId"], ["itemId"] = (string)claim["itemId"], ["amount"] = (int)claimed["content"]["claimed"] };
+                using (var client = new System.Net.Http.HttpClient())
+                {
+                    client.PostAsync(gameApi + "/item-request/claims", new System.Net.Http.StringContent(credit.ToJsonString(), Encoding.UTF8, "application/json"))
+                        .GetAwaiter().GetResult();
+                }
+            }
+            byte[] answer = Encoding.UTF8.GetBytes(claimed.ToJsonString());
+            context.Response.StatusCode = claim == null ? 400 : 200;
+            context.Response.ContentType = "application/json";
+            context.Response.OutputStream.Write(answer, 0, answer.Length);
+            context.Response.Close();
         }
 
         private void Serve(WebSocket socket, string user)

@@ -34,6 +34,8 @@ namespace Tests.Social
             Provider.Set<UserClanRepository>(clans);
             clans.Put(new Clan { Id = "c1", Members = new List<Member>(), Emblem = new InMemoryEmblemService().First(),
                 Location = new Country("es", "TID_country_es") }).Subscribe();
+            // The repository keeps it on the thread pool, whose work the next frame waits for.
+            FrameLoop.RunFrame();
             var matches = new List<AsyncMatchCreatedEvent>();
             var analytics = new List<AnalyticsEvent>();
             // AsyncMatch.Instance keeps the subject of the provider it first met, which a flush replaces.

@@ -120,6 +120,22 @@ namespace Tests.Social
             Assert.Equal(new[] { "new" }, shown.Select(r => r.Id));
         }
 
+        [Fact]
+        public void AMatesContributionToTheRequestIsGivenToClaimThoughNoButtonPositionWasSaved()
+        {
+            var toClaim = new List<ItemRequestContributionView>();
+            module.ObserveContributionsToClaimAsRequester().Subscribe(e => toClaim.Add(e.GetContribution()));
+            var request = Request("mine", "me", 60000);
+            request.contributions.Add(new ContributionDto("mine-0", "mate1", "ACTIVE", "ACTIVE"));
+            request.contributions.Add(new ContributionDto("mine-1", "mate2", "CONSUMED", "ACTIVE"));
+
+            server.Emit("itemRequestUpdated", new ItemRequestUpdatesDto { list = new List<ItemRequestDto> { request } });
+
+            var claim = Assert.Single(toClaim);
+            Assert.Equal(new[] { "mine-0" }, claim.Ids);
+            Assert.Equal("mine", claim.ItemRequestId);
+        }
+
         private static ItemRequestDto Request(string id, string requester, long remainingTime)
         {
             return new ItemRequestDto

@@ -16,13 +16,14 @@ namespace ItemRequests.Presentation.Actions
         }
 
         /// <summary>
-        /// Emits the event only once the stored position for its request is found; a later Put
-        /// replaces the position that is read.
+        /// Emits the event with the stored position for its request, or as it came when none is
+        /// stored; a later Put replaces the position that is read.
         /// </summary>
         public IObservable<ContributionEvent> Execute(ContributionEvent contributionEvent)
         {
             return repository.Find(contributionEvent.GetContribution().ItemRequestId)
-               .Select(pos => contributionEvent.SetTapPosition(pos.x, pos.y));
+               .Select(pos => contributionEvent.SetTapPosition(pos.x, pos.y))
+               .DefaultIfEmpty(contributionEvent);
         }
     }
 }
