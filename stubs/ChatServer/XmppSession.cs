@@ -1,5 +1,6 @@
 // Stands in for the game's chat server (XMPP): one client's session. It offers SASL PLAIN, binds
-// the resource, then answers the client's iqs (conversations, users, sync, history, ping) and takes its
+// the resource, then answers the client's iqs (conversations, made or asked for by id, which joins the
+// user to them; users, sync, history, ping) and takes its
 // messages: each one sent with a body is acknowledged to the sender with the server's id and
 // delivery time, and passed on to the conversation's other members.
 using System;
@@ -154,7 +155,13 @@ namespace ChatServer
             }
             else if (payload != null && (payload.Name == Conversation + "conversation" || payload.Name == Conversation + "query"))
             {
-                content = ConversationXml(Child(payload, "id"), null);
+                // Asking for a conversation by id joins it: a clan's members hear its messages from then on.
+                string id = Child(payload, "id");
+                if (id != null)
+                {
+                    server.Join(id, new[] { User });
+                }
+                content = ConversationXml(id, null);
             }
             else if (payload != null && payload.Name.NamespaceName == Conversation.NamespaceName)
             {

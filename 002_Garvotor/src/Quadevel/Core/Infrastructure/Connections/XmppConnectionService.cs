@@ -98,6 +98,7 @@ namespace Quadevel.Core.Infrastructure.Connections
 
         private void StartListenToConnection()
         {
+            internetConnectionAvailable = internetNotifier.IsConnected();
             internetNotifierDisposable = internetNotifier.GetConnectionObservable().Subscribe(OnConnectivityChanged);
         }
 
@@ -215,8 +216,17 @@ namespace Quadevel.Core.Infrastructure.Connections
                                                .Subscribe((_) => DoConnect());
         }
 
+        /// <summary>
+        /// The notifier replays its last state to a new subscriber: only a change of state reconnects
+        /// or disconnects, so the replayed "connected" starts no second connect beside Connect's own.
+        /// </summary>
         private void OnConnectivityChanged(bool connected)
         {
+            if (connected == internetConnectionAvailable)
+            {
+                return;
+            }
+            internetConnectionAvailable = connected;
             if (connected)
             {
                 QuadeVelLog.Info(this, "The internet connection is back");
