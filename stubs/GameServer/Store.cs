@@ -12,6 +12,12 @@ namespace GameServer
     {
         public const int LivesLimit = 5;
 
+        /// <summary>
+        /// The country a new player is placed in: the game's server takes it from where the player signs up, and this
+        /// machine's address is in no country, so every new player here is in this made-up one.
+        /// </summary>
+        public const string NewPlayersCountry = "AR";
+
         private readonly object gate = new object();
         private readonly List<Player> players = new List<Player>();
         private readonly List<Battle> battles = new List<Battle>();
@@ -70,7 +76,7 @@ namespace GameServer
                 {
                     username = name + suffix;
                 }
-                var created = new Player(players.Count + 1, email, username);
+                var created = new Player(players.Count + 1, email, username) { Country = NewPlayersCountry };
                 var settings = AppSettings();
                 created.Inventory["gold"] = (int) settings["initial_bundle"]["gold"];
                 created.Inventory["live"] = LivesLimit;

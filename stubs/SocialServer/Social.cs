@@ -205,9 +205,11 @@ namespace SocialServer
         {
             var users = new SortedSet<string>(online.Keys);
             users.UnionWith(clans.SelectMany(c => c.Members).Select(m => m.Id));
-            // a location asks for one country's ranking: a player's country is the one their clan gives
+            // a location asks for one country's ranking (a country's code in either case: "AR", "ar"): a player's country is
+            // the one their clan gives
             string location = Text(body, "location");
-            IEnumerable<JsonNode> items = users.Where(id => string.IsNullOrEmpty(location) || ClanOf(id)?.Location == location).Select(id =>
+            IEnumerable<JsonNode> items = users.Where(id => string.IsNullOrEmpty(location)
+                || string.Equals(ClanOf(id)?.Location, location, StringComparison.OrdinalIgnoreCase)).Select(id =>
             {
                 Clan clan = ClanOf(id);
                 // every row carries a clan object (the client reads clan.name of each row); a player with no clan gets an empty one
@@ -292,7 +294,7 @@ namespace SocialServer
             string name = Text(condition, "name");
             string location = Text(condition, "location");
             return (string.IsNullOrEmpty(name) || clan.Name.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0)
-                && (string.IsNullOrEmpty(location) || location == clan.Location);
+                && (string.IsNullOrEmpty(location) || string.Equals(location, clan.Location, StringComparison.OrdinalIgnoreCase));
         }
 
         private static JsonObject Page(IEnumerable<Clan> found, JsonObject condition)

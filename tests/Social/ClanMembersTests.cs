@@ -26,10 +26,13 @@ using Garvotor.Platform.WebSockets;
 using SocialModule.Core.Infraestructure.Clan;
 using SocialModule.Core.Infraestructure.Connection;
 using SocialModule.Core.Infraestructure.Messages;
+using SocialModule.Core.Infraestructure.Rankings.Connection;
+using SocialModule.Core.Infraestructure.Rankings.Players;
 using SocialModule.Core.Processors.Connection;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
+using UsersRanking.Presentation;
 using Xunit;
 
 namespace Tests.Social
@@ -135,6 +138,27 @@ namespace Tests.Social
             Assert.Equal(new[] { "1", "2" }, new[] { match.RequestBy, match.Target });
         }
 
+        [Fact]
+        public void TheCountryRankingListsThePlayersOfThePlayersCountry()
+        {
+            var row = LeaderOnThisDeviceWithAMember("2");
+            Clan other = null;
+            new CreateClan(ClanServiceOf("3"), new InMemoryUserClanRepository(), MapClan(), new Subject<ClanEvent>())
+                .Execute(new CreateClanRequest { Name = "Larks", EmblemId = "Emblem1", LocationId = "es" }).Subscribe(clan => other = clan);
+            RunFramesUntil(() => other != null);
+            // The player's country as the game's server gives it (RankingPresenter hands it to SocialModule.SetUserLocation).
+            global::SocialModule.Core.Configuration.UserConfigurations.LoggedUserLocation = new global::SocialModule.Core.Infraestructure.Utils.LocationInfo { CountryCode = "AR" };
+            var connected = Connect("1");
+            IList<RankingItem> rows = null;
+
+            new PlayerRankingLocalService(connected.Messages, new UsersRankingConnectionService(connected.Connection)).GetRanking()
+                .Subscribe(items => rows = items);
+            RunFramesUntil(() => rows != null);
+
+            Assert.Equal(new[] { "1", "2" }, rows.Select(r => r.Title));
+            Assert.Equal(new[] { true, false }, rows.Select(r => r.Highlight));
+        }
+
         /// <summary>
         /// The player of this device leads a clan, on its screen, that another player joined: the row of that member.
         /// </summary>
@@ -142,7 +166,7 @@ namespace Tests.Social
         {
             LogInOnThisDevice("1");
             Clan created = null;
-            ClanProvider.ProvideCreateClan().Execute(new CreateClanRequest { Name = "Night Owls", EmblemId = "Emblem3", LocationId = "es" })
+            ClanProvider.ProvideCreateClan().Execute(new CreateClanRequest { Name = "Night Owls", EmblemId = "Emblem3", LocationId = "ar" })
                 .Subscribe(clan => created = clan);
             RunFramesUntil(() => created != null);
             ClanProvider.ProvideNavigator().NavigateToMyClanScreen(created, "test");
@@ -182,8 +206,14 @@ namespace Tests.Social
             return new WebSocketClanService(MessagesOf(userId));
         }
 
-        /// <summary>A player's clan messages over a socket of its own, connected as the social module connects it.</summary>
         private AlmeNixMessagesService MessagesOf(string userId)
+        {
+            var connected = Connect(userId);
+            return new AlmeNixMessagesService(connected.Messages, connected.Connection);
+        }
+
+        /// <summary>A player's social messages over a socket of its own, connected as the social module connects it.</summary>
+        private (WebSocketMessagesService Messages, ConnectionService Connection) Connect(string userId)
         {
             var socket = new MessageServiceSocket(new NormalWebSocket());
             sockets.Add(socket);
@@ -192,7 +222,7 @@ namespace Tests.Social
                 Scheduler.MainThread, new Online());
             connection.Connect(url, "app-" + userId, "secret");
             RunFramesUntil(connection.IsConnected);
-            return new AlmeNixMessagesService(messages, connection);
+            return (messages, connection);
         }
 
         private static MapClan MapClan()
