@@ -21,8 +21,13 @@ namespace SocialModule.Core.Infraestructure.Messages
             // trackingId.
             request.trackingId = uuidGenerator.Next();
 
-            return GetSuccessResponseFor<T>(request)
-                .DoOnSubscribe(() => socket.Send(request));
+            // Sent once its answer is listened for: the answer may come back before a later subscription.
+            return Observable.Create<Response<T>>(observer =>
+            {
+                var answer = GetSuccessResponseFor<T>(request).Subscribe(observer);
+                socket.Send(request);
+                return answer;
+            });
         }
 
         private IObservable<Response<T>> GetSuccessResponseFor<T>(Request request)
