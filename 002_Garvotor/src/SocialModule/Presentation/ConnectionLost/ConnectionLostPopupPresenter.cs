@@ -50,11 +50,7 @@ namespace SocialModule.Presentation.ConnectionLost
 			disposables = new CompositeDisposable(
 				SubscribeToDisconnectedStatus(),
 				SubscribeToConnectedStatus(),
-				SubscribeToConnectingStatus(),
-				SubscribeToWaitingReconnectStatus(),
-				SubscribeToNeedsForceStatus(),
-				SubscribeToConnectionFailedError(),
-				SubscribeToInternetUnreachableError()
+				SubscribeToConnectingStatus()
 			);
 		}
 
@@ -67,7 +63,7 @@ namespace SocialModule.Presentation.ConnectionLost
 		private IDisposable SubscribeToDisconnectedStatus()
 		{
 			return connectionStatusObservable
-				.Where(status => status.IsDisconnected())
+				.Where(status => ConnectionStatus.Disconnected == status)
 				.Subscribe(status =>
 				{
 					view.UpdateState(i18NTexts.GetText("TID_connected_not"));
@@ -78,7 +74,7 @@ namespace SocialModule.Presentation.ConnectionLost
 		private IDisposable SubscribeToConnectedStatus()
 		{
 			return connectionStatusObservable
-				.Where(status => status.IsConnected())
+				.Where(status => ConnectionStatus.Connected == status)
 				.Subscribe(status =>
 				{
 					view.UpdateState(i18NTexts.GetText("TID_connected"));
@@ -92,7 +88,7 @@ namespace SocialModule.Presentation.ConnectionLost
 		private IDisposable SubscribeToConnectingStatus()
 		{
 			return connectionStatusObservable
-				.Where(status => status.IsConnecting())
+				.Where(status => ConnectionStatus.Connecting == status)
 				.Subscribe(status =>
 				{
 					view.UpdateState(i18NTexts.GetText("TID_connecting"));
@@ -100,63 +96,13 @@ namespace SocialModule.Presentation.ConnectionLost
 				});
 		}
 
-		private IDisposable SubscribeToWaitingReconnectStatus()
-		{
-			return connectionStatusObservable
-				.Where(status => status.IsWaitingReconnect())
-				.Do(_ => view.DisableRetryButton())
-				.Do(status => status.ReduceReconnectionTimeDelay(errorMessageDisplayTime))
-				.Delay(TimeSpan.FromSeconds(errorMessageDisplayTime), timeBasedOperation)
-				.Where(status => status.ReconnectionTimeDelay > 0)
-				.Subscribe(status =>
-				{
-					view.WaitReconnectState(status.ReconnectionTimeDelay,
-						counter => i18NTexts.GetText("TID_reconnecting_time", counter));
-				});
-		}
-		private IDisposable SubscribeToInternetUnreachableError()
-		{
-			return connectionStatusObservable
-				.Where(status => status.IsInternetUnreachable() && !status.NeedsForce)
-				.Subscribe(status =>
-				{
-					view.UpdateState(i18NTexts.GetText("TID_internet_fail"));
-					view.DisableRetryButton();
-				});
-		}
-
-		private IDisposable SubscribeToConnectionFailedError()
-		{
-			return connectionStatusObservable
-				.Where(status => status.IsConnectionFailed() && !status.NeedsForce)
-				.Subscribe(status =>
-				{
-					view.UpdateState(i18NTexts.GetText("TID_no_server_response"));
-					view.DisableRetryButton();
-				});
-		}
-
-		private IDisposable SubscribeToNeedsForceStatus()
-		{
-			return connectionStatusObservable
-				.Where(status => status.IsNeedsForce())
-				.Subscribe(ShowNeedsForceStatus);
-		}
-
+		/// <summary>
+		/// The connection's status tells no cause (the service retries on its own while the internet is up), so the
+		/// popup opens with the general message and the retry at hand.
+		/// </summary>
 		private void ShowNeedsForceStatus(ConnectionStatus connectionStatus)
 		{
-			if (connectionStatus.IsInternetUnreachable())
-			{
-				view.UpdateState(i18NTexts.GetText("TID_not_connected_try_again"));
-			}
-			else if (connectionStatus.IsConnectionFailed())
-			{
-				view.UpdateState(i18NTexts.GetText("TID_not_connected_try_again_servers"));
-			}
-			else
-			{
-				view.UpdateState(i18NTexts.GetText("TID_connected_not"));
-			}
+			view.UpdateState(i18NTexts.GetText("TID_connected_not"));
 			view.EnableRetryButton();
 		}
 		

@@ -5,7 +5,8 @@ using UniRx;
 namespace SocialModule.Core.Processors.Connection
 {
     /// <summary>
-    /// Runs the action only for connection statuses that need a forced reconnect.
+    /// Runs the action when a connection that was up is lost: the status leaves Connected for another than Closed
+    /// (Closed is the player's own disconnect).
     /// </summary>
     public class ListenConnectionLost
     {
@@ -22,7 +23,9 @@ namespace SocialModule.Core.Processors.Connection
         {
             // The caller owns the returned subscription and must dispose it to stop listening.
             return connectionStatus
-                .Where(status => status.IsNeedsForce())
+                .Pairwise()
+                .Where(change => ConnectionStatus.Connected == change.Previous && ConnectionStatus.Closed != change.Current)
+                .Select(change => change.Current)
                 .Subscribe(onConnectionLostAction);
         }
     }
