@@ -1,5 +1,6 @@
 // Stands in for the game's social server (WebSocket): what it keeps while it runs (players,
-// clans, item requests) and its answer to each request type the client sends.
+// clans, item requests) and its answer to each request type the client sends; it also answers the
+// item request service's claim of a request's contributions, as it holds them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,7 @@ namespace SocialServer
         private readonly Dictionary<string, int> online = new Dictionary<string, int>();
         private readonly List<Clan> clans = new List<Clan>();
         private readonly List<ItemRequest> itemRequests = new List<ItemRequest>();
+        private readonly Dictionary<string, string> matchRequesters = new Dictionary<string, string>();
         private int lastId;
 
         public Social(Action<IEnumerable<string>, string, JsonNode> send)
@@ -105,12 +107,17 @@ namespace SocialServer
                     return null;
                 case "createMatchRequest":
                     MatchEvent(user, "matchRequestCreated", new JsonObject { ["requestBy"] = user, ["ttl"] = (int?)body["ttl"] ?? 0, ["id"] = Text(body, "id") });
+                    matchRequesters[Text(body, "id") ?? string.Empty] = user;
                     return null;
                 case "acceptMatchRequest":
-                    MatchEvent(user, "matchRequestAccepted", new JsonObject { ["requestBy"] = user, ["acceptBy"] = user, ["id"] = Text(body, "id") });
+                    // the request is the clan's (its id): the one who asked is who it was kept for
+                    string requester = matchRequesters.TryGetValue(Text(body, "id") ?? string.Empty, out string asked) ? asked
+                        : throw new Refused("not_found", "no such match request");
+                    MatchEvent(user, "matchRequestAccepted", new JsonObject { ["requestBy"] = requester, ["acceptBy"] = user, ["id"] = Text(body, "id") });
                     return null;
                 case "cancelMatchRequest":
                     MatchEvent(user, "matchRequestCancelled", new JsonObject { ["requestBy"] = user, ["id"] = Text(body, "id") });
+                    matchRequesters.Remove(Text(body, "id") ?? string.Empty);
                     return null;
                 default:
                     throw new Refused("unknown_type", "no such request: " + type);
@@ -167,7 +174,8 @@ namespace SocialServer
                 throw new Refused("clan_full", "the clan is full");
             }
             clan.Members.Add(new Member { Id = userId, Role = "MEMBER" });
-            send(clan.Members.Where(m => m.Id != userId).Select(m => m.Id), "updatedRequired", new JsonObject { ["id"] = clan.Id });
+            // the joiner too: its device stores the clan it joined when it hears of it
+            send(clan.Members.Select(m => m.Id), "updatedRequired", new JsonObject { ["id"] = clan.Id });
         }
 
         private void RemoveClanUser(string user, string clanId, string userId)
@@ -197,9 +205,11 @@ namespace SocialServer
         {
             var users = new SortedSet<string>(online.Keys);
             users.UnionWith(clans.SelectMany(c => c.Members).Select(m => m.Id));
-            // a location asks for one country's ranking: a player's country is the one their clan gives
+            // a location asks for one country's ranking (a country's code in either case: "AR", "ar"): a player's country is
+            // the one their clan gives
             string location = Text(body, "location");
-            IEnumerable<JsonNode> items = users.Where(id => string.IsNullOrEmpty(location) || ClanOf(id)?.Location == location).Select(id =>
+            IEnumerable<JsonNode> items = users.Where(id => string.IsNullOrEmpty(location)
+                || string.Equals(ClanOf(id)?.Location, location, StringComparison.OrdinalIgnoreCase)).Select(id =>
             {
                 Clan clan = ClanOf(id);
                 // every row carries a clan object (the client reads clan.name of each row); a player with no clan gets an empty one
@@ -239,6 +249,33 @@ namespace SocialServer
             SendItemRequests(Find(request.ClanId));
         }
 
+        /// <summary>
+        /// The item request service's claim (HTTP, see WebSocketServer): the requester takes the contributions it names
+        /// that are still to take; they are consumed, and the answer counts them.
+        /// </summary>
+        public JsonObject Claim(JsonNode claim)
+        {
+            lock (this)
+            {
+                ItemRequest request = itemRequests.Find(r => r.Id == (string)claim["itemRequestId"] && r.Requester == (string)claim["userId"]);
+                var named = (claim["contributionIds"] as JsonArray)?.Select(c => (string)c).ToList() ?? new List<string>();
+                int claimed = 0;
+                for (int i = 0; request != null && i < request.Contributors.Count; i++)
+                {
+                    if (named.Contains(request.Id + "-" + i) && request.Consumed.Add(request.Id + "-" + i))
+                    {
+                        claimed++;
+                    }
+                }
+                Clan clan = request == null ? null : clans.Find(c => c.Id == request.ClanId);
+                if (claimed > 0 && clan != null)
+                {
+                    SendItemRequests(clan);
+                }
+                return new JsonObject { ["success"] = request != null, ["content"] = new JsonObject { ["claimed"] = claimed } };
+            }
+        }
+
         private void SendItemRequests(Clan clan)
         {
             long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
@@ -257,7 +294,7 @@ namespace SocialServer
             string name = Text(condition, "name");
             string location = Text(condition, "location");
             return (string.IsNullOrEmpty(name) || clan.Name.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0)
-                && (string.IsNullOrEmpty(location) || location == clan.Location);
+                && (string.IsNullOrEmpty(location) || string.Equals(location, clan.Location, StringComparison.OrdinalIgnoreCase));
         }
 
         private static JsonObject Page(IEnumerable<Clan> found, JsonObject condition)
@@ -352,6 +389,7 @@ namespace SocialServer
         private sealed class ItemRequest
         {
             public readonly List<string> Contributors = new List<string>();
+            public readonly HashSet<string> Consumed = new HashSet<string>();
             public string Id;
             public string ClanId;
             public string Requester;
@@ -369,7 +407,8 @@ namespace SocialServer
                     ["id"] = Id, ["requester"] = Requester, ["requesterName"] = Requester, ["itemId"] = ItemId, ["createdAt"] = CreatedAt,
                     ["contributions"] = new JsonArray(Contributors.Select((c, i) => (JsonNode)new JsonObject
                     {
-                        ["id"] = Id + "-" + i, ["userId"] = c, ["requesterStatus"] = "ACTIVE", ["contributorStatus"] = "ACTIVE"
+                        ["id"] = Id + "-" + i, ["userId"] = c, ["requesterStatus"] = Consumed.Contains(Id + "-" + i) ? "CONSUMED" : "ACTIVE",
+                        ["contributorStatus"] = "ACTIVE"
                     }).ToArray()),
                     ["maxContributions"] = MaxContributions, ["status"] = status, ["tag"] = Tag, ["remainingTime"] = remaining
                 };
