@@ -40,10 +40,21 @@ namespace GameServer
         /// <summary>Until when (UTC) each consumable's pass bought with a timed deal lasts, by consumable name.</summary>
         public Dictionary<string, DateTime> Passes { get; } = new Dictionary<string, DateTime>();
 
-        /// <summary>The mission's status (NEW until started, IN_PROGRESS) and when it was started (UTC), or null; DISMISSED once dismissed.</summary>
+        /// <summary>
+        /// The mission's status (NEW until started, IN_PROGRESS, PENDING_COLLECT while a task's reward waits) and when it was
+        /// started (UTC), or null; DISMISSED once dismissed, COLLECTED once every task's reward is collected.
+        /// </summary>
         public string MissionStatus { get; set; } = "NEW";
 
         public DateTime? MissionStarted { get; set; }
+
+        /// <summary>The index of the mission's task in play (those before it are finished) and what the player did of it.</summary>
+        public int MissionTask { get; set; }
+
+        public int MissionProgress { get; set; }
+
+        /// <summary>The gold the piggy bank's jar holds.</summary>
+        public int PiggyBankGold { get; set; }
 
         public Streak Streak { get; } = new Streak();
 
@@ -57,8 +68,11 @@ namespace GameServer
         /// <summary>How many questions of each category the player was dealt for battles.</summary>
         public Dictionary<string, int> QuestionsDealt { get; } = new Dictionary<string, int>();
 
-        /// <summary>The player's level, its points and the progress stage it plays in (from 1; past the last, all are done).</summary>
-        public int Level { get; set; } = 1;
+        /// <summary>
+        /// The player's level (0 at first: the client's progress tutorial waits for level 1), its points
+        /// and the progress stage it plays in (from 1; past the last, all are done).
+        /// </summary>
+        public int Level { get; set; }
 
         public int Points { get; set; }
 
