@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Garvotor.Sylania.Shared.Core;
+using static Tests.Helpers;
 
 namespace Tests.Accounts
 {
@@ -71,15 +71,6 @@ namespace Tests.Accounts
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
             }
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint) probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
     }
 }

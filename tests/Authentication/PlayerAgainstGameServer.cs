@@ -1,11 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using ApiServer = GameServer.ApiServer;
+using static Tests.Helpers;
 
 namespace Tests.Authentication
 {
@@ -53,9 +52,12 @@ namespace Tests.Authentication
         public string RemoteSettings { get; set; }
 
         /// <summary>Types the commands into a Player, then quits it, and gives back what it printed.</summary>
-        public string Run(params string[] commands)
+        public string Run(params string[] commands) => Run(Launch(), commands);
+
+        /// <summary>Types the commands into the started Player, then quits it, and gives back what it printed.</summary>
+        internal static string Run(Process started, params string[] commands)
         {
-            using (var player = Launch())
+            using (var player = started)
             {
                 var errors = player.StandardError.ReadToEndAsync();
                 foreach (var command in commands)
@@ -78,15 +80,7 @@ namespace Tests.Authentication
 
         private Process Launch()
         {
-            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false
-            };
-            start.Environment["UNITY_PLAYERPREFS_PATH"] = folder;
-            start.Environment["UNITY_PERSISTENT_DATA_PATH"] = folder;
+            var start = PlayerStart(folder);
             start.Environment["UNITY_APP_VERSION"] = "1.0.0-RC1";
             if (RemoteSettings != null)
             {
@@ -96,6 +90,21 @@ namespace Tests.Authentication
             return Process.Start(start);
         }
 
+        /// <summary>The Player in a process of its own (the start fills the game's process-wide providers), its PlayerPrefs and data in FOLDER.</summary>
+        internal static ProcessStartInfo PlayerStart(string folder)
+        {
+            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false
+            };
+            start.Environment["UNITY_PLAYERPREFS_PATH"] = folder;
+            start.Environment["UNITY_PERSISTENT_DATA_PATH"] = folder;
+            return start;
+        }
+
         public void Dispose()
         {
             server.Dispose();
@@ -103,15 +112,6 @@ namespace Tests.Authentication
             {
                 Directory.Delete(folder, true);
             }
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint) probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
     }
 

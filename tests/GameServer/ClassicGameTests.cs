@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Functional.Maybe;
-using Garvotor.Sylania.Authentication.Core.Actions.Messages;
 using Garvotor.Sylania.Authentication.Core.Infrastructure;
 using Garvotor.Sylania.ClassicMode.Core;
 using Garvotor.Sylania.ClassicMode.Core.Actions.Messages;
@@ -21,11 +17,9 @@ using Garvotor.Sylania.Quests.Infrastructure;
 using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Service;
 using Garvotor.Sylania.Shared.Infrastructure;
-using Tests.Accounts;
 using UniRx;
 using UnityEngine;
 using Xunit;
-using ApiServer = GameServer.ApiServer;
 
 namespace Tests.GameServer
 {
@@ -34,30 +28,13 @@ namespace Tests.GameServer
     /// assigned) deals a question, a right answer keeps the turn and a wrong one loses it; the quests gateway's quests
     /// wait at no progress until an answer finishes the one for answering, whose collection pays it and leaves the other.
     /// </summary>
-    public class ClassicGameTests : IDisposable
+    public class ClassicGameTests : AgainstGameServer
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
-        private readonly string version = Environment.GetEnvironmentVariable(Application.VersionVariable);
-        private readonly ApiServer server;
-
-        public ClassicGameTests()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            server = new ApiServer(((IPEndPoint) probe.LocalEndpoint).Port);
-            probe.Stop();
-            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
-            Environment.SetEnvironmentVariable(Application.VersionVariable, "1.0.0-RC1");
-            FrameLoop.Reset();
-            server.Start();
-            new ApiEnvironments().UseCustom(server.ApiAddress);
-        }
-
         [Fact]
         public void ARightAnswerKeepsTheTurnAndAWrongOneEndsIt()
         {
             var http = new UnityHttpGateway(new UnitySessionStore());
-            var gateway = new HttpClassicModeGateway(SignUp(http, "bea"), http, null);
+            var gateway = new HttpClassicModeGateway(Resolver(SignUp(http, "bea")), http, null);
             GameState game = null;
             Question question = null;
             var outcomes = new List<string>();
@@ -85,7 +62,7 @@ namespace Tests.GameServer
         public void AnAnsweredQuestionFinishesTheQuestForAnsweringWhoseCollectionPaysIt()
         {
             var http = new UnityHttpGateway(new UnitySessionStore());
-            var player = SignUp(http, "quinn");
+            var player = Resolver(SignUp(http, "quinn"));
             var quests = new HttpQuestsGateway(player, http);
             var classic = new HttpClassicModeGateway(player, http, null);
             var inventory = new HttpInventoryApiGateway(player, http, new FeatureChecker(new AppConfigService(
@@ -113,16 +90,6 @@ namespace Tests.GameServer
             Assert.Equal(new[] { 0, 2 }, tickets);
         }
 
-        /// <summary>A new player signed up by email, as the addresses under that player's resource name it.</summary>
-        private static LocalUrlResolver SignUp(UnityHttpGateway http, string name)
-        {
-            RegisteredUserDetail player = null;
-            new HttpAuthenticationGateway(new LocalUrlResolver(new ApiEnvironments(), new LoggedPlayer(0, "nobody")), http)
-                .RegisterEmailUser(name + "@example.com", "UTC", Maybe<string>.Nothing).Subscribe(result => player = result);
-            FrameLoop.RunUntilSettled(TimeSpan.FromSeconds(10));
-            return new LocalUrlResolver(new ApiEnvironments(), new LoggedPlayer(player.Id, name));
-        }
-
         private static string Progress(Maybe<CurrentQuests> current)
         {
             return string.Join(", ", current.Value.quests.Select(quest => quest.Type + " " + quest.Progress + "/" + quest.Goal));
@@ -132,12 +99,6 @@ namespace Tests.GameServer
         {
             var guess = PlayerGuess.Guess(gameId, question.Id, question, question.Category, answer, new PowerUpsCollection(), "NORMAL");
             return gateway.GuessAndGetNextStep(gameId, new List<PlayerGuess> { guess }, new List<ConsumableUsed>(), QuestionRate.Neutral, "NORMAL", false);
-        }
-
-        public void Dispose()
-        {
-            server.Dispose();
-            Environment.SetEnvironmentVariable(Application.VersionVariable, version);
         }
     }
 }

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Functional.Maybe;
 using Garvotor.Sylania.Authentication.Core.Infrastructure;
 using Garvotor.Sylania.BattleMode.Core.Actions;
@@ -13,7 +10,6 @@ using Garvotor.Sylania.Integration.BattleMode;
 using Garvotor.Sylania.Inventory.Core.Domain;
 using Garvotor.Sylania.QuestionWarehouse.Core.Domain.Services;
 using Garvotor.Sylania.QuestionWarehouse.Infraestructure;
-using Garvotor.Sylania.Rating.Core.Domain;
 using Garvotor.Sylania.Rating.Core.Services;
 using Garvotor.Sylania.Rating.Infraestructure;
 using Garvotor.Sylania.Shared.Core;
@@ -24,8 +20,6 @@ using Tests.Battle;
 using UniRx;
 using UnityEngine;
 using Xunit;
-using ApiServer = GameServer.ApiServer;
-using Question = Garvotor.Sylania.Questions.Core.Domain.Question;
 
 namespace Tests.GameServer
 {
@@ -34,30 +28,14 @@ namespace Tests.GameServer
     /// question warehouse, none twice; a finished duel's refresh brings the player's new rating, kept where the home
     /// header reads it.
     /// </summary>
-    public class DuelTests : IDisposable
+    public class DuelTests : AgainstGameServer
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
-        private readonly string version = Environment.GetEnvironmentVariable(Application.VersionVariable);
         private readonly UnityHttpGateway http = new UnityHttpGateway(new UnitySessionStore());
-        private readonly ApiServer server;
-
-        public DuelTests()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            server = new ApiServer(((IPEndPoint) probe.LocalEndpoint).Port);
-            probe.Stop();
-            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
-            Environment.SetEnvironmentVariable(Application.VersionVariable, "1.0.0-RC1");
-            FrameLoop.Reset();
-            server.Start();
-            new ApiEnvironments().UseCustom(server.ApiAddress);
-        }
 
         [Fact]
         public void AStreakInOneCategoryIsDealtNoQuestionTwice()
         {
-            var player = SignUp("dan");
+            var player = SignUp(http, "dan", 20);
             var findQuestion = new FindQuestion(new BattleQuestionServiceModuleGateway(new QuestionService(
                 new InMemoryQuestionsRepository(), new HttpQuestionGateway(Resolver(player), http), 5)), new Subject<Exception>(), new GameLanguage("en"));
 
@@ -69,10 +47,10 @@ namespace Tests.GameServer
         [Fact]
         public void TheWinnersRefreshOfTheFinishedDuelKeepsTheirNewRating()
         {
-            var winner = SignUp("ann");
+            var winner = SignUp(http, "ann", 20);
             var question = Wait(new HttpQuestionGateway(Resolver(winner), http).FindQuestions("en", new List<Category> { Category.History }))[0];
             Play(winner, new BattleAnswer(question.Id, question.CorrectAnswer.ToIndex(), true), Wrong(), Wrong(), Wrong());
-            Play(SignUp("bob"), Wrong(), Wrong(), Wrong());
+            Play(SignUp(http, "bob", 20), Wrong(), Wrong(), Wrong());
             Wait(new HttpAuthenticationGateway(Resolver(winner), http).LogInWithEmail("ann@example.com", null, Maybe<string>.Nothing, "UTC"));
             var ratings = new EloRatingService(new InMemoryEloRatingRepository(), winner, new NoMetrics());
 
@@ -81,19 +59,6 @@ namespace Tests.GameServer
                 new BattleEloRatingModuleGateway(null, ratings), new Subject<Exception>()).Execute(BattleMatchMode.DUEL));
 
             Assert.Equal(1016, Wait(ratings.FindElo()).Value.Value);
-        }
-
-        public void Dispose()
-        {
-            server.Dispose();
-            Environment.SetEnvironmentVariable(Application.VersionVariable, version);
-        }
-
-        private LoggedPlayer SignUp(string name)
-        {
-            var registered = Wait(new HttpAuthenticationGateway(Resolver(new LoggedPlayer(0, "nobody")), http)
-                .RegisterEmailUser(name + "@example.com", "UTC", Maybe<string>.Nothing));
-            return new LoggedPlayer(registered.Id, name);
         }
 
         /// <summary>Joins a duel (or opens one) and sends each answer as a streak of its own in History.</summary>
@@ -108,8 +73,6 @@ namespace Tests.GameServer
         }
 
         private static BattleAnswer Wrong() => new BattleAnswer(0, -1, false);
-
-        private static LocalUrlResolver Resolver(LoggedPlayer player) => new LocalUrlResolver(new ApiEnvironments(), player);
 
         private static T Wait<T>(UniRx.IObservable<T> request)
         {

@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Functional.Maybe;
 using Garvotor.Sylania.Authentication.Core.Actions.Messages;
 using Garvotor.Sylania.Authentication.Core.Infrastructure;
@@ -10,7 +7,6 @@ using Tests.Accounts;
 using UniRx;
 using UnityEngine;
 using Xunit;
-using ApiServer = GameServer.ApiServer;
 
 namespace Tests.GameServer
 {
@@ -18,26 +14,13 @@ namespace Tests.GameServer
     /// The game's authentication gateway against the game server stand-in, the game pointed at it
     /// by the api_environment setting of an RC build.
     /// </summary>
-    public class SignUpAndLogInTests : IDisposable
+    public class SignUpAndLogInTests : AgainstGameServer
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
-        private readonly string version = Environment.GetEnvironmentVariable(Application.VersionVariable);
-        private readonly ApiServer server = new ApiServer(FreePort());
-
-        public SignUpAndLogInTests()
-        {
-            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
-            Environment.SetEnvironmentVariable(Application.VersionVariable, "1.0.0-RC1");
-            FrameLoop.Reset();
-            server.Start();
-            new ApiEnvironments().UseCustom(server.ApiAddress);
-        }
-
         [Fact]
         public void APlayerWhoSignedUpWithAnEmailLogsInWithItAgain()
         {
             var sessionStore = new UnitySessionStore();
-            var resolver = new LocalUrlResolver(new ApiEnvironments(), new LoggedPlayer(0, "nobody"));
+            var resolver = Resolver(new LoggedPlayer(0, "nobody"));
             var gateway = new HttpAuthenticationGateway(resolver, new UnityHttpGateway(sessionStore));
             RegisteredUserDetail registered = null;
             LoginDetail logged = null;
@@ -54,21 +37,6 @@ namespace Tests.GameServer
             Assert.Equal("ann", logged.Username);
             Assert.StartsWith("sid=", sessionStore.GetSession());
             Assert.NotEqual(signUpSession, sessionStore.GetSession());
-        }
-
-        public void Dispose()
-        {
-            server.Dispose();
-            Environment.SetEnvironmentVariable(Application.VersionVariable, version);
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint) probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
     }
 }

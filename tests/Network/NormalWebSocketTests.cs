@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Net;
-using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
 using Garvotor.Platform.WebSockets;
 using UniRx;
-using UnityEngine;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.Network
 {
@@ -36,13 +34,13 @@ namespace Tests.Network
 
             socket.Send("hello");
             socket.Connect();
-            RunFramesUntil(() => messages.Count == 1);
+            RunFramesUntil(() => messages.Count == 1, 5000);
             Assert.True(opened);
             Assert.True(socket.IsConnected);
             socket.Send("again");
-            RunFramesUntil(() => messages.Count == 2);
+            RunFramesUntil(() => messages.Count == 2, 5000);
             socket.Disconnect();
-            RunFramesUntil(() => closed != null);
+            RunFramesUntil(() => closed != null, 5000);
 
             Assert.Equal(new[] { "echo hello", "echo again" }, messages);
             Assert.Equal(new[] { "hello", "again" }, heard);
@@ -74,26 +72,6 @@ namespace Tests.Network
                 byte[] answer = Encoding.UTF8.GetBytes("echo " + text);
                 socket.SendAsync(new ArraySegment<byte>(answer), WebSocketMessageType.Text, true, System.Threading.CancellationToken.None).GetAwaiter().GetResult();
             }
-        }
-
-        private static void RunFramesUntil(Func<bool> done)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.ElapsedMilliseconds < 5000, "timed out");
-                FrameLoop.RunFrame();
-                Thread.Sleep(5);
-            }
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
@@ -15,6 +13,7 @@ using Xunit;
 using CancellationToken = System.Threading.CancellationToken;
 using Decoder = Garvotor.JWT.Decoder;
 using Encoder = Garvotor.JWT.Encoder;
+using static Tests.Helpers;
 
 namespace Tests.Platform
 {
@@ -32,7 +31,7 @@ namespace Tests.Platform
             var socket = new ConnectToJWTWebSocket(server.Url + "accounts", server.Url + "connections", 0.5f).Execute();
             socket.MessageStream.Subscribe(response => answers.Add(response.Data));
             socket.Send("{\"hello\":1}");
-            RunFramesUntil(() => answers.Count == 1 && server.Connections == 2 && socket.IsConnected);
+            RunFramesUntil(() => answers.Count == 1 && server.Connections == 2 && socket.IsConnected, 10000);
             socket.Disconnect();
 
             Assert.Equal(new[] { "{\"ok\":true}" }, answers);
@@ -41,17 +40,6 @@ namespace Tests.Platform
             Assert.Equal(2, server.ConnectionRequests.Count);
             Assert.All(server.ConnectionRequests, body => Assert.Contains("\"accesskeySecret\":\"secret-1\"", body));
             Assert.Throws<SignatureVerificationException>(() => Decoder.DecodeIntoString(Encoder.Encode("{}", "other-key"), SigningKey));
-        }
-
-        private static void RunFramesUntil(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
-                FrameLoop.RunFrame();
-                Thread.Sleep(5);
-            }
         }
 
         /// <summary>
@@ -64,10 +52,7 @@ namespace Tests.Platform
 
             public Server()
             {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-                probe.Stop();
+                Url = "http://127.0.0.1:" + FreePort() + "/";
                 listener.Prefixes.Add(Url);
                 listener.Start();
                 new Thread(Serve) { IsBackground = true }.Start();

@@ -1,10 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Almenix.Core.Actions.Clans;
 using Almenix.Core.Configurations;
 using Almenix.Core.Domain.Clans;
@@ -17,6 +12,7 @@ using SocialModule.Core.Infraestructure.Messages;
 using UniRx;
 using UnityEngine;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.Servers
 {
@@ -58,26 +54,6 @@ namespace Tests.Servers
                 Assert.Equal(1, found[0].GetMembersAmount().Value);
                 socket.Disconnect();
             }
-        }
-
-        private static void RunFramesUntil(Func<bool> done)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.ElapsedMilliseconds < 20000, "timed out");
-                FrameLoop.RunFrame();
-                Thread.Sleep(5);
-            }
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
     }
 }

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using static Tests.Helpers;
 
 namespace Tests.Shell
 {
@@ -19,11 +19,7 @@ namespace Tests.Shell
 
         public LocalHttpServer()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint) probe.LocalEndpoint).Port;
-            probe.Stop();
-            BaseUrl = "http://127.0.0.1:" + port;
+            BaseUrl = "http://127.0.0.1:" + FreePort();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
             worker = new Thread(Serve) { IsBackground = true };

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Tests.Authentication;
 using Xunit;
 
 namespace Tests.Shell
@@ -16,29 +17,11 @@ namespace Tests.Shell
         [Fact]
         public void ANewPlayerReachesTheLandingScreen()
         {
-            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false
-            };
-            start.Environment["UNITY_PLAYERPREFS_PATH"] = folder;
-            start.Environment["UNITY_PERSISTENT_DATA_PATH"] = folder;
             Directory.CreateDirectory(folder);
 
-            using (var player = Process.Start(start))
-            {
-                var errors = player.StandardError.ReadToEndAsync();
-                player.StandardInput.WriteLine("seconds 10");
-                player.StandardInput.WriteLine("list");
-                player.StandardInput.WriteLine("quit");
-                var screen = player.StandardOutput.ReadToEnd();
-                player.WaitForExit(60000);
-                errors.Wait();
+            var screen = PlayerAgainstGameServer.Run(Process.Start(PlayerAgainstGameServer.PlayerStart(folder)), "seconds 10", "list");
 
-                Assert.Contains("Canvas/LandingScreen(Clone)/emailLogInButton [button]", screen);
-            }
+            Assert.Contains("Canvas/LandingScreen(Clone)/emailLogInButton [button]", screen);
         }
 
         public void Dispose()

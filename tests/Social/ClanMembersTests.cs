@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Almenix.Core.Actions.Clans;
 using Almenix.Core.Configurations;
 using Almenix.Core.Domain.Clans;
@@ -34,6 +30,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UsersRanking.Presentation;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.Social
 {
@@ -228,32 +225,6 @@ namespace Tests.Social
         private static MapClan MapClan()
         {
             return new MapClan(new LocalizedResourcesCountryService(), new InMemoryEmblemService());
-        }
-
-        private static void RunFramesUntil(Func<bool> done)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.ElapsedMilliseconds < 20000, "timed out");
-                FrameLoop.RunFrame();
-                Thread.Sleep(5);
-            }
-        }
-
-        private class Online : InternetNotifier
-        {
-            public UniRx.IObservable<bool> GetConnectionObservable() { return Observable.Return(true); }
-            public bool IsConnected() { return true; }
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
     }
 }

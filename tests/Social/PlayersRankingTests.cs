@@ -13,6 +13,7 @@ using UnityEngine;
 using UsersRanking.Core.Actions;
 using UsersRanking.Presentation;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.Social
 {
@@ -34,7 +35,7 @@ namespace Tests.Social
                 items = new[] { Row("ann", "Ann", "120", "Owls"), Row("me", "Me", "90", "Foxes") }
             });
             var connection = new ConnectionService(new OpenSocket(), new PingServiceImpl(server), Scheduler.Immediate,
-                Scheduler.MainThread, Scheduler.Immediate, new AlwaysOnline());
+                Scheduler.MainThread, Scheduler.Immediate, new Online());
             var ranking = new FriendsRankingService(server, new UsersRankingConnectionService(connection));
 
             IList<RankingItem> rows = null;
@@ -97,12 +98,6 @@ namespace Tests.Social
             public UniRx.IObservable<Unit> CloseStream() { return new Subject<Unit>(); }
             public void Disconnect() { }
             public void ClearCache() { }
-        }
-
-        private class AlwaysOnline : InternetNotifier
-        {
-            public UniRx.IObservable<bool> GetConnectionObservable() { return Observable.Return(true); }
-            public bool IsConnected() { return true; }
         }
     }
 }

@@ -19,6 +19,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 using AnalyticsEvent = SocialModule.Core.Domain.Events.AnalyticsEvent;
+using static Tests.Helpers;
 
 namespace Tests.SocialModule
 {
@@ -102,12 +103,6 @@ namespace Tests.SocialModule
         private class Pong : PingService
         {
             public UniRx.IObservable<Unit> Ping() { return Observable.ReturnUnit(); }
-        }
-
-        private class Online : InternetNotifier
-        {
-            public UniRx.IObservable<bool> GetConnectionObservable() { return Observable.Return(true); }
-            public bool IsConnected() { return true; }
         }
     }
 }

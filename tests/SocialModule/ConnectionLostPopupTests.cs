@@ -1,8 +1,3 @@
-using System;
-using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Garvotor.I18n;
 using Garvotor.Platform.WebSockets;
 using SocialModule.Core.Domain.Social;
@@ -13,6 +8,7 @@ using SocialModule.Presentation.ConnectionLost;
 using UniRx;
 using UnityEngine;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.SocialModule
 {
@@ -62,32 +58,6 @@ namespace Tests.SocialModule
             listening.Dispose();
             connection.Disconnect();
             server.Dispose();
-        }
-
-        private static void RunFramesUntil(Func<bool> done)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.ElapsedMilliseconds < 20000, "timed out");
-                FrameLoop.RunFrame();
-                Thread.Sleep(5);
-            }
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
-        private class Online : InternetNotifier
-        {
-            public UniRx.IObservable<bool> GetConnectionObservable() { return Observable.Return(true); }
-            public bool IsConnected() { return true; }
         }
     }
 }

@@ -11,10 +11,10 @@ using SocialModule.Core.Domain.Chat;
 using SocialModule.Core.Domain.Social;
 using SocialModule.Core.Infraestructure.Chat;
 using SocialModule.Core.Infraestructure.Connection;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.SocialModule
 {
@@ -65,7 +65,7 @@ namespace Tests.SocialModule
                 room.Find("input").GetComponent<InputField>().text = "hola";
                 room.Find("sendButton").GetComponent<Button>().onClick.Invoke();
                 RunFramesUntil(() => room.Find("messages/content/msg1/ack") != null
-                    && room.Find("messages/content/msg1/ack").GetComponent<Text>().text != string.Empty);
+                    && room.Find("messages/content/msg1/ack").GetComponent<Text>().text != string.Empty, pauseMilliseconds: 10);
 
                 Assert.Equal("hola", room.Find("messages/content/msg1/body").GetComponent<Text>().text);
                 Assert.Equal("", room.Find("input").GetComponent<InputField>().text);
@@ -83,7 +83,7 @@ namespace Tests.SocialModule
                 var chat = OpenClanRoomAsBob(server, out Transform room);
 
                 SendAs("ann", server.Port, "clan-1-chat", "hola bob");
-                RunFramesUntil(() => room.Find("messages/content/msg1/body") != null);
+                RunFramesUntil(() => room.Find("messages/content/msg1/body") != null, pauseMilliseconds: 10);
 
                 Assert.Equal("hola bob", room.Find("messages/content/msg1/body").GetComponent<Text>().text);
                 chat.Disconnect();
@@ -114,7 +114,7 @@ namespace Tests.SocialModule
             chat.AddClanConversationToParent(chatContent.transform, "clan-1-chat");
             var shown = chatContent.transform.Find("QuadeVel Root/ChatRoomScreen(Clone)");
             // The room shows once the chat server gave the conversation: its loading hides.
-            RunFramesUntil(() => !shown.Find("loading").gameObject.activeSelf);
+            RunFramesUntil(() => !shown.Find("loading").gameObject.activeSelf, pauseMilliseconds: 10);
             room = shown;
             return chat;
         }
@@ -200,23 +200,6 @@ namespace Tests.SocialModule
                 chat.Stop();
                 silent.Stop();
             }
-        }
-
-        private static void RunFramesUntil(Func<bool> condition)
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!condition())
-            {
-                Assert.True(clock.ElapsedMilliseconds < 20000, "timed out");
-                FrameLoop.RunFrame();
-                Thread.Sleep(10);
-            }
-        }
-
-        private class Online : InternetNotifier
-        {
-            public UniRx.IObservable<bool> GetConnectionObservable() { return Observable.Return(true); }
-            public bool IsConnected() { return true; }
         }
     }
 }
