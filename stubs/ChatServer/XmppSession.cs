@@ -1,6 +1,6 @@
 // Stands in for the game's chat server (XMPP): one client's session. It offers SASL PLAIN, binds
 // the resource, then answers the client's iqs (conversations, made or asked for by id, which joins the
-// user to them; users, sync, history, ping) and takes its
+// user to them, a group's with its admin; users, sync, history, ping) and takes its
 // messages: each one sent with a body is acknowledged to the sender with the server's id and
 // delivery time, and passed on to the conversation's other members.
 using System;
@@ -186,8 +186,11 @@ namespace ChatServer
         private string ConversationXml(string id, string type)
         {
             List<string> members = server.Members(id);
+            type = type ?? (members.Count > 2 ? "GROUP" : "SINGLE");
+            // A group names its admins: the member that made it or first joined it.
+            string admins = type == "GROUP" && members.Count > 0 ? "<admins>" + Escape(members[0]) + "</admins>" : string.Empty;
             return "<conversation xmlns='com:garvotor:conversation'><id>" + Escape(id) + "</id><type>"
-                + Escape(type ?? (members.Count > 2 ? "GROUP" : "SINGLE")) + "</type><users>" + Escape(string.Join(",", members)) + "</users></conversation>";
+                + Escape(type) + "</type><users>" + Escape(string.Join(",", members)) + "</users>" + admins + "</conversation>";
         }
 
         private string Header()

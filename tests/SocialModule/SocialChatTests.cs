@@ -80,12 +80,15 @@ namespace Tests.SocialModule
             using (var server = new ChatServer.XmppServer(0))
             {
                 server.Start();
+                // Two clan mates wrote before: with the player, a clan of three, whose conversation comes as a group.
+                SendAs("ann", server.Port, "clan-1-chat", "hola");
+                SendAs("cid", server.Port, "clan-1-chat", "hola ann");
                 var chat = OpenClanRoomAsBob(server, out Transform room);
 
                 SendAs("ann", server.Port, "clan-1-chat", "hola bob");
-                RunFramesUntil(() => room.Find("messages/content/msg1/body") != null);
+                RunFramesUntil(() => room.Find("messages/content/msg3/body") != null);
 
-                Assert.Equal("hola bob", room.Find("messages/content/msg1/body").GetComponent<Text>().text);
+                Assert.Equal("hola bob", room.Find("messages/content/msg3/body").GetComponent<Text>().text);
                 chat.Disconnect();
                 chat.Stop();
             }
