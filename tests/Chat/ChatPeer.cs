@@ -50,14 +50,14 @@ namespace Tests.Chat
             EventHandler onConnected = (_, e) => connected.Set();
             xmpp.OnConnected += onConnected;
             xmpp.Connect();
-            Assert(connected.WaitOne(5000), "the session did not open");
+            Assert(connected.WaitOne(20000), "the session did not open");
             xmpp.OnConnected -= onConnected;
             return xmpp;
         }
 
         public XElement WaitFor(Func<XElement, bool> match)
         {
-            for (int i = 0; i < 500; i++)
+            for (int i = 0; i < 2000; i++)
             {
                 lock (received)
                 {

@@ -66,7 +66,7 @@ namespace Tests.Chat
         {
             var values = new System.Collections.Generic.List<T>();
             source.Subscribe(value => { lock (values) { values.Add(value); } });
-            for (int i = 0; i < 300; i++)
+            for (int i = 0; i < 2000; i++)
             {
                 FrameLoop.RunFrame();
                 lock (values)

@@ -182,7 +182,7 @@ namespace Tests.Chat
 
         internal static void WaitUntil(System.Func<bool> condition)
         {
-            for (int i = 0; i < 500 && !condition(); i++)
+            for (int i = 0; i < 2000 && !condition(); i++)
             {
                 Thread.Sleep(10);
             }

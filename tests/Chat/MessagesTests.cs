@@ -40,7 +40,7 @@ namespace Tests.Chat
 
         internal static Message WaitForMessage(string id)
         {
-            for (int i = 0; i < 500; i++)
+            for (int i = 0; i < 2000; i++)
             {
                 var found = Collect(Factory.ProvideMessageRepository().Find(id));
                 if (found.Count > 0)

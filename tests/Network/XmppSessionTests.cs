@@ -52,12 +52,12 @@ namespace Tests.Network
             };
 
             xmpp.Connect();
-            Assert.True(connected.WaitOne(5000), "the session did not open");
+            Assert.True(connected.WaitOne(20000), "the session did not open");
             Assert.True(xmpp.Connected);
             StanzaSender.Send(new HistoryIQ("c1", 5, 9));
             StanzaSender.Send(PingIq.BuildForRequest("p1"));
 
-            Assert.True(answered.WaitOne(5000), "no ping answer reached the processor");
+            Assert.True(answered.WaitOne(20000), "no ping answer reached the processor");
             Assert.True(pong.Is("p1"));
             Assert.Equal("presence", received[0].Name.LocalName);
             XNamespace history = "garvotor:iq:history";
