@@ -11,6 +11,10 @@
 // played; a state a trigger enters answers to the trigger's name and takes the first other name the code asks of it
 // (IsName): the controller's own name for the state a trigger leads to ("ShowRateTransition" after "rate") is known
 // only to the code. A name taken by one trigger's state is not another's.
+// A clip's events are saved asset state: PrefabStates.txt names, for an object's animator, the method the clip of a
+// state (or of "Default", its default state) calls at its end; when that state plays to its end the animator sends
+// the message to its object's scripts, as Unity sends an animation event. Such a state is also entered by a bool of
+// its name set true (a transition on that bool); other bools enter no state.
 using System;
 using System.Collections.Generic;
 
@@ -37,6 +41,8 @@ namespace UnityEngine
         /// <summary>The names the code asked of trigger states (IsName), each with the trigger whose state took it.</summary>
         private readonly Dictionary<string, string> askedNames = new Dictionary<string, string>();
         private float stateTime;
+        /// <summary>The saved clip events: for a state, the method its clip calls at its end.</summary>
+        private readonly Dictionary<string, string> clipEnds = new Dictionary<string, string>();
 
         public Animator()
         {
@@ -105,6 +111,10 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             bools[StringToHash(name)] = value;
+            if (value && clipEnds.ContainsKey(name) && isActiveAndEnabled)
+            {
+                Enter(name, true);
+            }
         }
 
         public void SetBool(int id, bool value)
@@ -188,6 +198,12 @@ namespace UnityEngine
             return new[] { GetBehaviour<T>() };
         }
 
+        /// <summary>The clip of STATE calls METHOD at its end (PrefabStates.txt's "PREFAB/PATH clip STATE METHOD").</summary>
+        internal void AddClipEnd(string state, string method)
+        {
+            clipEnds[state] = method;
+        }
+
         private void Enter(string name, bool byTrigger)
         {
             var fromRest = stateName == null;
@@ -213,6 +229,11 @@ namespace UnityEngine
             }
             stateTime += deltaTime * speed;
             Notify(behaviour => behaviour.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0));
+            string method;
+            if (stateTime >= StateSeconds && clipEnds.TryGetValue(stateName, out method))
+            {
+                gameObject.SendMessage(method);
+            }
             if (stateName == DefaultState && stateTime >= StateSeconds)
             {
                 Enter(IdleState, false);

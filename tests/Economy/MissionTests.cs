@@ -7,7 +7,8 @@ namespace Tests.Economy
     /// <summary>
     /// The home's mission widget (the missions module as the start wires it), as the Player runs the game against the
     /// game server stand-in: a task done is collected from the missions screen, whose claim is paid in crowns and starts
-    /// the next task; a mission past its time is dismissed from the timed-up popup.
+    /// the next task, which the screen shows once its collect animation ends; a mission past its time is dismissed from
+    /// the timed-up popup.
     /// </summary>
     public class MissionTests : IDisposable
     {
@@ -23,11 +24,12 @@ namespace Tests.Economy
             player.MissionStarted = DateTime.UtcNow;
             player.MissionProgress = 5;
 
-            game.Run("frames 60", "wait", "frames 30", "click " + Widget, "wait", "frames 60", "wait", "frames 60");
+            var screen = game.Run("frames 60", "wait", "frames 30", "click " + Widget, "wait", "frames 60", "wait", "frames 60", "list");
 
             Assert.Equal(1, player.MissionTask);
             Assert.Equal("IN_PROGRESS", player.MissionStatus);
             Assert.Equal(20, player.Amount("crown"));
+            Assert.Contains("Canvas/MissionsScreen(Clone)/taskContainer/defaultTaskPrefab(Clone)#2/progressContainer/progressText \"0/3\"", screen);
         }
 
         [Fact]
