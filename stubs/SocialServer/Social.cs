@@ -1,6 +1,6 @@
 // Stands in for the game's social server (WebSocket): what it keeps while it runs (players,
 // clans, item requests) and its answer to each request type the client sends; it also answers the
-// item request service's claim of a request's contributions, as it holds them.
+// item request service's claims of a request's contributions and of a contributor's reward, as it holds them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -250,19 +250,24 @@ namespace SocialServer
         }
 
         /// <summary>
-        /// The item request service's claim (HTTP, see WebSocketServer): the requester takes the contributions it names
-        /// that are still to take; they are consumed, and the answer counts them.
+        /// The item request service's claims (HTTP, see WebSocketServer): the requester takes the contributions it names
+        /// that are still to take, or a contributor (asContributor) the reward for its own that it names; each is taken
+        /// once, the clan hears of it, and the answer counts them.
         /// </summary>
-        public JsonObject Claim(JsonNode claim)
+        public JsonObject Claim(JsonNode claim, bool asContributor)
         {
             lock (this)
             {
-                ItemRequest request = itemRequests.Find(r => r.Id == (string)claim["itemRequestId"] && r.Requester == (string)claim["userId"]);
+                string user = (string)claim["userId"];
+                ItemRequest request = itemRequests.Find(r => r.Id == (string)claim["itemRequestId"]
+                    && (asContributor ? r.Contributors.Contains(user) : r.Requester == user));
                 var named = (claim["contributionIds"] as JsonArray)?.Select(c => (string)c).ToList() ?? new List<string>();
                 int claimed = 0;
                 for (int i = 0; request != null && i < request.Contributors.Count; i++)
                 {
-                    if (named.Contains(request.Id + "-" + i) && request.Consumed.Add(request.Id + "-" + i))
+                    string id = request.Id + "-" + i;
+                    if (named.Contains(id) && (!asContributor || request.Contributors[i] == user)
+                        && (asContributor ? request.Rewarded : request.Consumed).Add(id))
                     {
                         claimed++;
                     }
@@ -390,6 +395,7 @@ namespace SocialServer
         {
             public readonly List<string> Contributors = new List<string>();
             public readonly HashSet<string> Consumed = new HashSet<string>();
+            public readonly HashSet<string> Rewarded = new HashSet<string>();
             public string Id;
             public string ClanId;
             public string Requester;
@@ -408,7 +414,7 @@ namespace SocialServer
                     ["contributions"] = new JsonArray(Contributors.Select((c, i) => (JsonNode)new JsonObject
                     {
                         ["id"] = Id + "-" + i, ["userId"] = c, ["requesterStatus"] = Consumed.Contains(Id + "-" + i) ? "CONSUMED" : "ACTIVE",
-                        ["contributorStatus"] = "ACTIVE"
+                        ["contributorStatus"] = Rewarded.Contains(Id + "-" + i) ? "CONSUMED" : "ACTIVE"
                     }).ToArray()),
                     ["maxContributions"] = MaxContributions, ["status"] = status, ["tag"] = Tag, ["remainingTime"] = remaining
                 };

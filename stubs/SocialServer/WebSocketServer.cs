@@ -22,8 +22,9 @@ namespace SocialServer
 
         /// <summary>
         /// The players' sockets on port; with claimPort, the item request service's claims there too
-        /// (POST /api/item-request/contribution/claim), whose items go to the player's inventory on the
-        /// game's API (gameApi, e.g. http://127.0.0.1:5280/api) when one is given.
+        /// (POST /api/item-request/contribution/claim, the requester's, and .../contribution/reward/claim, a
+        /// contributor's reward), whose items go to the player's inventory on the game's API (gameApi, e.g.
+        /// http://127.0.0.1:5280/api) when one is given.
         /// </summary>
         public WebSocketServer(int port, int claimPort = 0, string gameApi = null)
         {
@@ -60,9 +61,10 @@ namespace SocialServer
                 {
                     return;
                 }
-                if (context.Request.HttpMethod == "POST" && context.Request.Url.AbsolutePath == "/api/item-request/contribution/claim")
+                string path = context.Request.Url.AbsolutePath;
+                if (context.Request.HttpMethod == "POST" && (path == "/api/item-request/contribution/claim" || path == "/api/item-request/contribution/reward/claim"))
                 {
-                    AnswerClaim(context);
+                    AnswerClaim(context, path.Contains("/reward/"));
                     continue;
                 }
                 string user = UserOf(context.Request.Headers["Authorization"]);
@@ -77,7 +79,10 @@ namespace SocialServer
             }
         }
 
-        private void AnswerClaim(HttpListenerContext context)
+        /// <summary>
+        /// A contributor's reward is gold, one a contribution: the client adds what the answer counts as gold.
+        /// </summary>
+        private void AnswerClaim(HttpListenerContext context, bool reward)
         {
             string body = new System.IO.StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
             JsonNode claim;
@@ -89,10 +94,10 @@ namespace SocialServer
             {
                 claim = null;
             }
-            JsonObject claimed = claim == null ? new JsonObject { ["success"] = false } : social.Claim(claim);
+            JsonObject claimed = claim == null ? new JsonObject { ["success"] = false } : social.Claim(claim, reward);
             if (claim != null && gameApi != null && (int)claimed["content"]["claimed"] > 0)
             {
-                var credit = new JsonObject { ["userId"] = (string)claim["userId"], ["itemId"] = (string)claim["itemId"], ["amount"] = (int)claimed["content"]["claimed"] };
+                var credit = new JsonObject { ["userId"] = (string)claim["userId"], ["itemId"] = reward ? "gold" : (string)claim["itemId"], ["amount"] = (int)claimed["content"]["claimed"] };
                 using (var client = new System.Net.Http.HttpClient())
                 {
                     client.PostAsync(gameApi + "/item-request/claims", new System.Net.Http.StringContent(credit.ToJsonString(), Encoding.UTF8, "application/json"))

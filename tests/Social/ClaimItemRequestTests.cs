@@ -55,7 +55,7 @@ namespace Tests.Social
             }
         }
 
-        private class SilentMetrics : Metrics
+        internal class SilentMetrics : Metrics
         {
             public override void CurrencyEarned(Currency currency, int amount, int balance, AddCurrency.Concept concept)
             {

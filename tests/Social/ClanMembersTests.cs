@@ -18,9 +18,18 @@ using Almenix.Presentation.MatchRequests;
 using Almenix.Presentation.Services;
 using Functional.Maybe;
 using Garvotor.I18n;
+using Garvotor.Sylania.Inventory.Core.Actions;
+using Garvotor.Sylania.Inventory.Core.Domain;
+using Garvotor.Sylania.ItemRequest.Core;
+using Garvotor.Sylania.ItemRequest.Core.Actions;
+using Garvotor.Sylania.ItemRequest.Core.Infrastructure;
+using Garvotor.Sylania.Shared.Infrastructure;
 using Garvotor.Platform.WebSockets;
+using ItemRequests.Core.Infrastructure.Message;
+using ItemRequests.Presentation.Model;
 using SocialModule.Core.Infraestructure.Clan;
 using SocialModule.Core.Infraestructure.Connection;
+using SocialModule.Core.Infraestructure.ItemRequest;
 using SocialModule.Core.Infraestructure.Messages;
 using SocialModule.Core.Infraestructure.Rankings.Connection;
 using SocialModule.Core.Infraestructure.Rankings.Players;
@@ -29,6 +38,7 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using UsersRanking.Presentation;
+using Tests.Accounts;
 using Xunit;
 using static Tests.Helpers;
 
@@ -44,6 +54,7 @@ namespace Tests.Social
         private readonly SocialServer.WebSocketServer server;
         private readonly List<MessageServiceSocket> sockets = new List<MessageServiceSocket>();
         private readonly string url;
+        private readonly int claimPort = FreePort();
 
         public ClanMembersTests()
         {
@@ -52,7 +63,7 @@ namespace Tests.Social
             ClanProvider.ProvideClanRepository().Remove();
             int port = FreePort();
             url = "ws://127.0.0.1:" + port + "/";
-            server = new SocialServer.WebSocketServer(port);
+            server = new SocialServer.WebSocketServer(port, claimPort);
             server.Start();
             I18N.Init(new Tests.Chat.ConversationsTests.Texts());
             EmblemSpriteService.LoadSprites();
@@ -154,6 +165,48 @@ namespace Tests.Social
 
             Assert.Equal(new[] { "1", "2" }, rows.Select(r => r.Title));
             Assert.Equal(new[] { true, false }, rows.Select(r => r.Highlight));
+        }
+
+        [Fact]
+        public void TheGiverOfALifeClaimsItsRewardOnceAndGetsItAsGold()
+        {
+            var asker = Connect("1");
+            var giver = Connect("2");
+            Clan created = null;
+            new CreateClan(new WebSocketClanService(new AlmeNixMessagesService(asker.Messages, asker.Connection)), new InMemoryUserClanRepository(),
+                MapClan(), new Subject<ClanEvent>()).Execute(new CreateClanRequest { Name = "Night Owls", EmblemId = "Emblem3", LocationId = "ar" })
+                .Subscribe(clan => created = clan);
+            RunFramesUntil(() => created != null);
+            UserConfigurations.LoggedUserId = "2";
+            var joined = false;
+            new AddClanUser(new WebSocketClanService(new AlmeNixMessagesService(giver.Messages, giver.Connection)), new Subject<ClanEvent>())
+                .Execute(new Clan { Id = created.Id, Members = new List<Member>() }).Subscribe(_ => joined = true);
+            RunFramesUntil(() => joined);
+            // Each member's item request messages as the social module hands them to the item request module.
+            var giverRequests = new ItemRequestMessagesService(giver.Messages, giver.Connection);
+            IList<ItemRequests.Core.Domain.ItemRequest> heard = null;
+            new ListenItemRequestMessagesService(giverRequests).GetItemRequestUpdates().Subscribe(list => heard = list);
+            new ItemRequestMessagesService(asker.Messages, asker.Connection).Send<Response>(ItemRequestCreate.From("live", new[] { "2" }, "clan")).Subscribe();
+            RunFramesUntil(() => heard != null);
+            giverRequests.Send<Response>(new ItemRequestContribution(heard[0].Id)).Subscribe();
+            RunFramesUntil(() => ItemRequestContributionView.AsContributor(heard[0], "2").IsSomething());
+            var reward = ItemRequestContributionView.AsContributor(heard[0], "2").Value;
+            // The client's gateway as ItemRequestGatewayFactory makes it, on this server's claim port (the factory's is a fixed one).
+            var gateway = (ItemRequestGateway) Activator.CreateInstance(typeof(ItemRequestGatewayFactory).Assembly
+                .GetType("Garvotor.Sylania.ItemRequest.Core.Infrastructure.HttpItemRequestGateway"), "http://127.0.0.1:" + claimPort + "/api");
+            var inventory = new InventoryService(new SystemClock());
+            var claim = new ClaimContributorRewardAction(gateway, new LoggedPlayer(2, "giver"), new AddCurrency(inventory, new ClaimItemRequestTests.SilentMetrics()));
+            var paid = new List<int>();
+
+            claim.Execute(reward.Ids, reward.ItemRequestId, reward.ItemId).Subscribe(paid.Add);
+            RunFramesUntil(() => paid.Count == 1);
+            // The members hear it claimed: the giver's client gives it to claim no more.
+            RunFramesUntil(() => ItemRequestContributionView.AsContributor(heard[0], "2").IsNothing());
+            claim.Execute(reward.Ids, reward.ItemRequestId, reward.ItemId).Subscribe(paid.Add);
+            RunFramesUntil(() => paid.Count == 2);
+
+            Assert.Equal(new[] { 1, 0 }, paid);
+            Assert.Equal(1, inventory.Get(Currency.Gold));
         }
 
         /// <summary>
