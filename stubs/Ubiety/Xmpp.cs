@@ -52,6 +52,11 @@ namespace Ubiety
 
         public void Disconnect()
         {
+            // The protocol state is the one session's: a client whose session a later Connect took leaves it alone.
+            if (ProtocolState.Client != this)
+            {
+                return;
+            }
             AsyncSocket socket = ProtocolState.Socket;
             try
             {
@@ -114,7 +119,7 @@ namespace Ubiety
             {
                 if (!socket.Closed)
                 {
-                    RaiseError(new ErrorEventArgs(e.Message, ErrorType.ConnectionFailed, ErrorSeverity.Reconnect));
+                    RaiseIfCurrent(socket, new ErrorEventArgs(e.Message, ErrorType.ConnectionFailed, ErrorSeverity.Reconnect));
                 }
                 return;
             }
@@ -128,7 +133,7 @@ namespace Ubiety
                 if (!socket.Closed)
                 {
                     socket.Close();
-                    RaiseError(new ErrorEventArgs("The server closed the stream.", ErrorType.XmlError, ErrorSeverity.Disconnect));
+                    RaiseIfCurrent(socket, new ErrorEventArgs("The server closed the stream.", ErrorType.XmlError, ErrorSeverity.Disconnect));
                 }
             }
             catch (Exception e)
@@ -136,8 +141,17 @@ namespace Ubiety
                 if (!socket.Closed)
                 {
                     socket.Close();
-                    RaiseError(new ErrorEventArgs(e.Message, e is System.Xml.XmlException ? ErrorType.XmlError : ErrorType.ConnectionFailed, ErrorSeverity.Disconnect));
+                    RaiseIfCurrent(socket, new ErrorEventArgs(e.Message, e is System.Xml.XmlException ? ErrorType.XmlError : ErrorType.ConnectionFailed, ErrorSeverity.Disconnect));
                 }
+            }
+        }
+
+        /// <summary>A socket a later Connect replaced is only closed: its end is no error of the session now open.</summary>
+        private void RaiseIfCurrent(AsyncSocket socket, ErrorEventArgs error)
+        {
+            if (ProtocolState.Socket == socket)
+            {
+                RaiseError(error);
             }
         }
     }
