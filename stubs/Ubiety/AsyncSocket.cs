@@ -91,6 +91,31 @@ namespace Ubiety.Infrastructure
             {
                 throw new IOException("The XMPP socket is not connected.");
             }
+            Send(xml);
+        }
+
+        /// <summary>Writes the stream's end and closes. The socket counts as closed before the end goes out, so the
+        /// server's close that answers it is no error of the session.</summary>
+        internal void End(string xml)
+        {
+            bool open = Connected;
+            closed = true;
+            if (open)
+            {
+                try
+                {
+                    Send(xml);
+                }
+                catch (System.Exception)
+                {
+                    // Closing anyway.
+                }
+            }
+            Close();
+        }
+
+        private void Send(string xml)
+        {
             byte[] bytes = Encoding.UTF8.GetBytes(xml);
             lock (writeLock)
             {

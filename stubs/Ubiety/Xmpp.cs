@@ -57,15 +57,7 @@ namespace Ubiety
             {
                 return;
             }
-            AsyncSocket socket = ProtocolState.Socket;
-            try
-            {
-                socket.Write("</stream:stream>");
-            }
-            catch (Exception)
-            {
-                // Closing anyway.
-            }
+            ProtocolState.Socket.End("</stream:stream>");
             ProtocolState.Disconnect();
         }
 

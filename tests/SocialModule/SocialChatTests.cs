@@ -49,8 +49,7 @@ namespace Tests.SocialModule
                 Assert.True(connected.WaitOne(20000));
                 Assert.Equal("app-bob", Factory.GetXmpp().Settings.Id.User);
                 Assert.Equal("127.0.0.1", Factory.GetXmpp().Settings.Id.Server);
-                chat.Disconnect();
-                chat.Stop();
+                LogOut(chat);
             }
         }
 
@@ -69,8 +68,7 @@ namespace Tests.SocialModule
 
                 Assert.Equal("hola", room.Find("messages/content/msg1/body").GetComponent<Text>().text);
                 Assert.Equal("", room.Find("input").GetComponent<InputField>().text);
-                chat.Disconnect();
-                chat.Stop();
+                LogOut(chat);
             }
         }
 
@@ -89,8 +87,7 @@ namespace Tests.SocialModule
                 RunFramesUntil(() => room.Find("messages/content/msg3/body") != null, pauseMilliseconds: 10);
 
                 Assert.Equal("hola bob", room.Find("messages/content/msg3/body").GetComponent<Text>().text);
-                chat.Disconnect();
-                chat.Stop();
+                LogOut(chat);
             }
         }
 
@@ -120,6 +117,15 @@ namespace Tests.SocialModule
             RunFramesUntil(() => !shown.Find("loading").gameObject.activeSelf, pauseMilliseconds: 10);
             room = shown;
             return chat;
+        }
+
+        /// <summary>Logs out as the game does, and waits until the log-out, which runs in the background, has cleared the
+        /// chat's credentials: the session and its reconnection timers end with the test, before its chat server.</summary>
+        private static void LogOut(ChatService chat)
+        {
+            chat.Disconnect();
+            chat.Stop();
+            RunFramesUntil(() => !Quadevel.Core.Configurations.Configuration.HasCredentials());
         }
 
         /// <summary>Another member's own client: it logs in (PLAIN, bind) and sends one message to the conversation.</summary>
@@ -199,8 +205,7 @@ namespace Tests.SocialModule
             finally
             {
                 FrameLoop.OperationWaitLimit = waitLimit;
-                chat.Disconnect();
-                chat.Stop();
+                LogOut(chat);
                 silent.Stop();
             }
         }
