@@ -1,8 +1,10 @@
 // Stands in for the game's HTTP API server: what a player's play earns on the way. Crowns and characters won are worth
 // points (Data/progress.json), which move the level within the progress stage played; each answer counts for the
 // mission's task in play (Data/missions.json); each right answer puts gold in the piggy bank's jar, up to its capacity.
+// Rewards (a stage's, a quest's, an event's) go to the inventory.
 using System;
 using System.Linq;
+using System.Text.Json.Nodes;
 
 namespace GameServer
 {
@@ -70,6 +72,22 @@ namespace GameServer
         {
             return (int) store.Mission()["seconds_to_finish"] -
                    (player.MissionStarted == null ? 0 : (int) (DateTime.UtcNow - player.MissionStarted.Value).TotalSeconds);
+        }
+
+        /// <summary>Rewards ({type, quantity}: a stage's, a quest's, an event's) to the inventory.</summary>
+        public static void AddRewards(Player player, JsonArray rewards)
+        {
+            foreach (var reward in rewards)
+            {
+                var item = InventoryItem((string) reward["type"]);
+                player.Inventory[item] = player.Amount(item) + (int) reward["quantity"];
+            }
+        }
+
+        /// <summary>The inventory's name of a reward's type or a price's currency (the events' "crowns" is kept as "crown").</summary>
+        public static string InventoryItem(string type)
+        {
+            return type == "crowns" ? "crown" : type;
         }
 
         private static void AddPoints(Store store, Player player, int points)

@@ -92,7 +92,7 @@ namespace GameServer
             }
             if (progress.Attempts >= (int) liveEvent["free_attempts"])
             {
-                var item = Item((string) liveEvent["challenge_price"]["currency"]);
+                var item = Earnings.InventoryItem((string) liveEvent["challenge_price"]["currency"]);
                 var cost = (int) liveEvent["challenge_price"]["amount"];
                 if (player.Amount(item) < cost)
                 {
@@ -147,30 +147,15 @@ namespace GameServer
                 return Reply.Error(BadRequest, "no card won");
             }
             var rewards = challenges[progress.Completed]["rewards"].AsArray();
-            Pay(player, rewards);
+            Earnings.AddRewards(player, rewards);
             progress.Completed++;
             progress.Attempts = 0;
             progress.RightAnswers = 0;
             if (progress.Completed == challenges.Count)
             {
-                Pay(player, liveEvent["rewards"].AsArray());
+                Earnings.AddRewards(player, liveEvent["rewards"].AsArray());
             }
             return Reply.Ok(new JsonObject { ["rewards"] = rewards.DeepClone() });
-        }
-
-        private static void Pay(Player player, JsonArray rewards)
-        {
-            foreach (var reward in rewards)
-            {
-                var item = Item((string) reward["type"]);
-                player.Inventory[item] = player.Amount(item) + (int) reward["quantity"];
-            }
-        }
-
-        /// <summary>The inventory's name of an events currency ("crowns" is kept as "crown").</summary>
-        private static string Item(string currency)
-        {
-            return currency == "crowns" ? "crown" : currency;
         }
     }
 }

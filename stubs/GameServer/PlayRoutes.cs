@@ -370,11 +370,7 @@ namespace GameServer
             var stagePoints = current?["levels"].AsArray().Max(level => (int) level["points"]);
             if (current != null && player.Points >= stagePoints)
             {
-                foreach (var reward in current["rewards"].AsArray())
-                {
-                    var item = (string) reward["type"];
-                    player.Inventory[item] = player.Amount(item) + (int) reward["quantity"];
-                }
+                Earnings.AddRewards(player, current["rewards"].AsArray());
                 player.ProgressStage++;
                 player.Points -= stagePoints.Value;
                 Earnings.MoveLevel(store, player);

@@ -76,11 +76,7 @@ namespace GameServer
             {
                 return Reply.Error(BadRequest, "no finished quest " + id);
             }
-            foreach (var reward in quest["reward"].AsArray())
-            {
-                var item = (string) reward["type"];
-                player.Inventory[item] = player.Amount(item) + (int) reward["quantity"];
-            }
+            Earnings.AddRewards(player, quest["reward"].AsArray());
             player.QuestsCollected.Add(id);
             return Reply.Ok(Quests(player));
         }
