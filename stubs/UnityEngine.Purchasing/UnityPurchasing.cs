@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 
 namespace UnityEngine.Purchasing
@@ -31,18 +30,21 @@ namespace UnityEngine.Purchasing
         public static bool PaymentsAccepted { get; set; }
 
         /// <summary>
-        /// The price text the store gives a product, from the store's product list beside this file
-        /// (StoreProducts.txt: store id, price, currency a line), e.g. "0.99 USD"; empty for a product it does not list.
+        /// The price text the store gives each product of its product list beside this file (StoreProducts.txt: store id,
+        /// price, currency a line), e.g. "0.99 USD", by store id; a product it does not list has none.
         /// </summary>
-        internal static string PriceOf(string storeSpecificId)
+        internal static Dictionary<string, string> Prices()
         {
-            var root = Resources.FindProjectRoot(Directory.GetCurrentDirectory()) ?? Resources.FindProjectRoot(AppDomain.CurrentDomain.BaseDirectory);
-            var file = root == null ? null : Path.Combine(Path.Combine(Path.Combine(root, "stubs"), "UnityEngine.Purchasing"), "StoreProducts.txt");
-            var listed = (file != null && File.Exists(file) ? File.ReadAllLines(file) : new string[0])
-                .Select(line => line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-                .FirstOrDefault(words => words.Length == 3 && words[0] == storeSpecificId);
-            return listed == null ? string.Empty
-                : decimal.Parse(listed[1], CultureInfo.InvariantCulture).ToString("0.00", CultureInfo.InvariantCulture) + " " + listed[2];
+            var prices = new Dictionary<string, string>();
+            foreach (var line in Resources.StubsFileLines("UnityEngine.Purchasing", "StoreProducts.txt"))
+            {
+                var words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 3 && !prices.ContainsKey(words[0]))
+                {
+                    prices[words[0]] = decimal.Parse(words[1], CultureInfo.InvariantCulture).ToString("0.00", CultureInfo.InvariantCulture) + " " + words[2];
+                }
+            }
+            return prices;
         }
     }
 
@@ -55,8 +57,10 @@ namespace UnityEngine.Purchasing
         internal StandInStoreController(IStoreListener listener, IEnumerable<ProductDefinition> definitions)
         {
             this.listener = listener;
-            collection = new ProductCollection(definitions.Select(definition =>
-                new Product(definition, new ProductMetadata(StandInStore.PriceOf(definition.storeSpecificId)))));
+            var prices = StandInStore.Prices();
+            string price;
+            collection = new ProductCollection(definitions.Select(definition => new Product(definition,
+                new ProductMetadata(prices.TryGetValue(definition.storeSpecificId, out price) ? price : string.Empty))));
         }
 
         public ProductCollection products
