@@ -1,4 +1,7 @@
+using System.Linq;
+using Commons.Extensions;
 using Garvotor.Sylania.Utils;
+using SocialModule.Presentation.ConnectionLost;
 using UnityEngine;
 
 public class SocialModulePopupContainer : MonoBehaviour, CustomBackHandler
@@ -7,7 +10,19 @@ public class SocialModulePopupContainer : MonoBehaviour, CustomBackHandler
 
     private void Awake()
     {
+        // Starting inactive also stops Update, since Unity skips it on inactive objects, so
+        // connection-lost popups are only closed while presented.
         Hide();
+    }
+
+    private void Update()
+    {
+        var childs = popupContainer.gameObject.GetActiveChilds();
+
+        childs
+            .Where(child => child.active)
+            .Where(child => child.GetComponent<ConnectionLostPopupView>() != null)
+            .ForEach(lostConnectionObject => { lostConnectionObject.SetActive(false); });
     }
 
     public virtual void Hide()

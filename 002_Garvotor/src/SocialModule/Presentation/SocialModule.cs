@@ -13,8 +13,6 @@ using SocialModule.Core.Domain.Ranking;
 using SocialModule.Core.Domain.Social;
 using SocialModule.Core.FeatureToggles;
 using SocialModule.Core.Infraestructure.Connection;
-using SocialModule.Core.Processors.Connection;
-using SocialModule.Presentation.ConnectionLost;
 using SocialModule.Presentation.Tabs;
 using UniRx;
 using UnityEngine;
@@ -119,9 +117,6 @@ namespace SocialModule.Presentation
         public void Init()
         {
             SocialFactory.ProvideSocialService().Init();
-            // The connection lost popup shows while the social server's connection is lost.
-            new ListenConnectionLost(SocialFactory.ProvideConnectionService().GetConnectionStatusObservable(),
-                ConnectionLostPopupProvider.ProvideOnConnectionLostAction()).Start();
         }
 
         public static void Connect(string userId, string password)

@@ -50,7 +50,11 @@ namespace SocialModule.Presentation.ConnectionLost
 			disposables = new CompositeDisposable(
 				SubscribeToDisconnectedStatus(),
 				SubscribeToConnectedStatus(),
-				SubscribeToConnectingStatus()
+				SubscribeToConnectingStatus(),
+				SubscribeToWaitingReconnectStatus(),
+				SubscribeToNeedsForceStatus(),
+				SubscribeToConnectionFailedError(),
+				SubscribeToInternetUnreachableError()
 			);
 		}
 
@@ -63,7 +67,7 @@ namespace SocialModule.Presentation.ConnectionLost
 		private IDisposable SubscribeToDisconnectedStatus()
 		{
 			return connectionStatusObservable
-				.Where(status => ConnectionStatus.Disconnected == status)
+				.Where(status => status.IsDisconnected())
 				.Subscribe(status =>
 				{
 					view.UpdateState(i18NTexts.GetText("TID_connected_not"));
@@ -74,7 +78,7 @@ namespace SocialModule.Presentation.ConnectionLost
 		private IDisposable SubscribeToConnectedStatus()
 		{
 			return connectionStatusObservable
-				.Where(status => ConnectionStatus.Connected == status)
+				.Where(status => status.IsConnected())
 				.Subscribe(status =>
 				{
 					view.UpdateState(i18NTexts.GetText("TID_connected"));
@@ -88,7 +92,7 @@ namespace SocialModule.Presentation.ConnectionLost
 		private IDisposable SubscribeToConnectingStatus()
 		{
 			return connectionStatusObservable
-				.Where(status => ConnectionStatus.Connecting == status)
+				.Where(status => status.IsConnecting())
 				.Subscribe(status =>
 				{
 					view.UpdateState(i18NTexts.GetText("TID_connecting"));
@@ -96,13 +100,63 @@ namespace SocialModule.Presentation.ConnectionLost
 				});
 		}
 
-		/// <summary>
-		/// The connection's status tells no cause (the service retries on its own while the internet is up), so the
-		/// popup opens with the general message and the retry at hand.
-		/// </summary>
+		private IDisposable SubscribeToWaitingReconnectStatus()
+		{
+			return connectionStatusObservable
+				.Where(status => status.IsWaitingReconnect())
+				.Do(_ => view.DisableRetryButton())
+				.Do(status => status.ReduceReconnectionTimeDelay(errorMessageDisplayTime))
+				.Delay(TimeSpan.FromSeconds(errorMessageDisplayTime), timeBasedOperation)
+				.Where(status => status.ReconnectionTimeDelay > 0)
+				.Subscribe(status =>
+				{
+					view.WaitReconnectState(status.ReconnectionTimeDelay,
+						counter => i18NTexts.GetText("TID_reconnecting_time", counter));
+				});
+		}
+		private IDisposable SubscribeToInternetUnreachableError()
+		{
+			return connectionStatusObservable
+				.Where(status => status.IsInternetUnreachable() && !status.NeedsForce)
+				.Subscribe(status =>
+				{
+					view.UpdateState(i18NTexts.GetText("TID_internet_fail"));
+					view.DisableRetryButton();
+				});
+		}
+
+		private IDisposable SubscribeToConnectionFailedError()
+		{
+			return connectionStatusObservable
+				.Where(status => status.IsConnectionFailed() && !status.NeedsForce)
+				.Subscribe(status =>
+				{
+					view.UpdateState(i18NTexts.GetText("TID_no_server_response"));
+					view.DisableRetryButton();
+				});
+		}
+
+		private IDisposable SubscribeToNeedsForceStatus()
+		{
+			return connectionStatusObservable
+				.Where(status => status.IsNeedsForce())
+				.Subscribe(ShowNeedsForceStatus);
+		}
+
 		private void ShowNeedsForceStatus(ConnectionStatus connectionStatus)
 		{
-			view.UpdateState(i18NTexts.GetText("TID_connected_not"));
+			if (connectionStatus.IsInternetUnreachable())
+			{
+				view.UpdateState(i18NTexts.GetText("TID_not_connected_try_again"));
+			}
+			else if (connectionStatus.IsConnectionFailed())
+			{
+				view.UpdateState(i18NTexts.GetText("TID_not_connected_try_again_servers"));
+			}
+			else
+			{
+				view.UpdateState(i18NTexts.GetText("TID_connected_not"));
+			}
 			view.EnableRetryButton();
 		}
 		

@@ -18,7 +18,6 @@ using SocialModule.Core.Domain.MatchRequests;
 using SocialModule.Core.FeatureToggles;
 using SocialModule.Core.Infraestructure.Chat;
 using SocialModule.Core.Infraestructure.Clan;
-using SocialModule.Core.Domain.Connections;
 using SocialModule.Core.Infraestructure.Connection;
 using SocialModule.Core.Infraestructure.Messages;
 using SocialModule.Core.Infraestructure.Rankings.Connection;
@@ -106,11 +105,6 @@ namespace SocialModule.Core.Domain.Social
             // Shares the MessageService key with ProvideMessageService; whichever runs first
             // creates the single instance both return.
             return Provider.GetOrInstanciate<MessageService>(()=> new WebSocketMessagesService(ProvideSocket(), ProvideUUIDGenerator()));
-        }
-
-        public static ForceReconnect ProvideForceReconnect()
-        {
-            return Provider.GetOrInstanciate<ForceReconnect>(() => new ForceReconnect(ProvideConnectionService()));
         }
 
         public static ConnectionService ProvideConnectionService()

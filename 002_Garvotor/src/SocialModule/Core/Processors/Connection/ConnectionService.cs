@@ -191,15 +191,6 @@ namespace SocialModule.Core.Processors.Connection
             socket.Disconnect();
         }
 
-        /// <summary>
-        /// Tries to reconnect at once with the credentials of the last Connect (the connection lost popup's retry).
-        /// </summary>
-        public void ForceReconnect()
-        {
-            SetConnectingStatus();
-            StartTryingReconnect();
-        }
-
         private void StopPingSending()
         {
             Dispose(pingDisposable);

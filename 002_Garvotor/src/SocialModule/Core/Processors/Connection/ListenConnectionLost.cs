@@ -5,8 +5,7 @@ using UniRx;
 namespace SocialModule.Core.Processors.Connection
 {
     /// <summary>
-    /// Runs the action when a connection that was up is lost: the status leaves Connected for another than Closed
-    /// (Closed is the player's own disconnect).
+    /// Runs the action only for connection statuses that need a forced reconnect.
     /// </summary>
     public class ListenConnectionLost
     {
@@ -23,9 +22,7 @@ namespace SocialModule.Core.Processors.Connection
         {
             // The caller owns the returned subscription and must dispose it to stop listening.
             return connectionStatus
-                .Pairwise()
-                .Where(change => ConnectionStatus.Connected == change.Previous && ConnectionStatus.Closed != change.Current)
-                .Select(change => change.Current)
+                .Where(status => status.IsNeedsForce())
                 .Subscribe(onConnectionLostAction);
         }
     }
