@@ -13,8 +13,9 @@
 // only to the code. A name taken by one trigger's state is not another's.
 // A clip's events are saved asset state: PrefabStates.txt names, for an object's animator, the method the clip of a
 // state (or of "Default", its default state) calls at its end; when that state plays to its end the animator sends
-// the message to its object's scripts, as Unity sends an animation event. Such a state is also entered by a bool of
-// its name set true (a transition on that bool); other bools enter no state.
+// the message to its object's scripts, as Unity sends an animation event. Such a state (also one saved with a clip
+// that calls nothing) is also entered by a bool of its name set true (a transition on that bool); other bools enter
+// no state.
 using System;
 using System.Collections.Generic;
 
@@ -198,7 +199,7 @@ namespace UnityEngine
             return new[] { GetBehaviour<T>() };
         }
 
-        /// <summary>The clip of STATE calls METHOD at its end (PrefabStates.txt's "PREFAB/PATH clip STATE METHOD").</summary>
+        /// <summary>The clip of STATE calls METHOD (or nothing, when null) at its end (PrefabStates.txt's "PREFAB/PATH clip STATE [METHOD]").</summary>
         internal void AddClipEnd(string state, string method)
         {
             clipEnds[state] = method;
@@ -230,7 +231,7 @@ namespace UnityEngine
             stateTime += deltaTime * speed;
             Notify(behaviour => behaviour.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0));
             string method;
-            if (stateTime >= StateSeconds && clipEnds.TryGetValue(stateName, out method))
+            if (stateTime >= StateSeconds && clipEnds.TryGetValue(stateName, out method) && method != null)
             {
                 gameObject.SendMessage(method);
             }
