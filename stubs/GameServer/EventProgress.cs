@@ -13,6 +13,9 @@ namespace GameServer
         /// <summary>The bingo answers scored right since the last card was won or a challenge started.</summary>
         public int RightAnswers { get; set; }
 
+        /// <summary>The available challenge's card was won: completing the challenge pays its rewards.</summary>
+        public bool CardWon { get; set; }
+
         public bool TicketsGifted { get; set; }
     }
 }

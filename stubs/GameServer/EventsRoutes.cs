@@ -1,6 +1,6 @@
 // Stands in for the game's HTTP API server: the live event of Data/events.json (its calendar, its challenges
-// started and completed, the tickets gift) and the bingo cards played for its challenges (answers scored, the
-// reward of a won card paid into the inventory).
+// started and completed, the tickets gift) and the bingo cards played for its challenges (answers scored, a won
+// card's reward named; completing its challenge pays it into the inventory).
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -45,9 +45,7 @@ namespace GameServer
             }
             if (route == eventPath + "complete")
             {
-                return progress.Completed == 0
-                    ? Reply.Error(BadRequest, "no challenge completed")
-                    : Reply.Ok(ActiveEvent(liveEvent, progress));
+                return CompleteChallenge(liveEvent, player);
             }
             return null;
         }
@@ -135,8 +133,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A won card, one with answers scored right: the available challenge's rewards are paid and it is completed
-        /// (the last one pays the event's rewards too); the reply names the card's reward.
+        /// A won card, one with answers scored right: the available challenge is won, to be completed; the reply names
+        /// the card's reward, the challenge's rewards.
         /// </summary>
         private static Reply PayCard(JsonObject liveEvent, Player player)
         {
@@ -146,16 +144,33 @@ namespace GameServer
             {
                 return Reply.Error(BadRequest, "no card won");
             }
-            var rewards = challenges[progress.Completed]["rewards"].AsArray();
-            Earnings.AddRewards(player, rewards);
-            progress.Completed++;
-            progress.Attempts = 0;
+            progress.CardWon = true;
             progress.RightAnswers = 0;
-            if (progress.Completed == challenges.Count)
+            return Reply.Ok(new JsonObject { ["rewards"] = challenges[progress.Completed]["rewards"].DeepClone() });
+        }
+
+        /// <summary>
+        /// The won challenge is completed and its rewards paid (the last one pays the event's rewards too), once: a
+        /// later call pays nothing; the reply is the event as it stands.
+        /// </summary>
+        private static Reply CompleteChallenge(JsonObject liveEvent, Player player)
+        {
+            var progress = player.EventProgress;
+            var challenges = liveEvent["challenges"].AsArray();
+            if (progress.CardWon)
             {
-                Earnings.AddRewards(player, liveEvent["rewards"].AsArray());
+                Earnings.AddRewards(player, challenges[progress.Completed]["rewards"].AsArray());
+                progress.Completed++;
+                progress.Attempts = 0;
+                progress.CardWon = false;
+                if (progress.Completed == challenges.Count)
+                {
+                    Earnings.AddRewards(player, liveEvent["rewards"].AsArray());
+                }
             }
-            return Reply.Ok(new JsonObject { ["rewards"] = rewards.DeepClone() });
+            return progress.Completed == 0
+                ? Reply.Error(BadRequest, "no challenge completed")
+                : Reply.Ok(ActiveEvent(liveEvent, progress));
         }
     }
 }

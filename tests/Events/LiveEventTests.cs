@@ -12,7 +12,8 @@ namespace Tests.Events
     /// <summary>
     /// The live event as the Player runs the game against the game server stand-in: home's events button names the
     /// event and opens its lobby, whose first challenge opens a bingo card aiming at the challenge's target; right
-    /// answers on the card's tiles add to its score until the card is won and the server pays its reward.
+    /// answers on the card's tiles add to its score until the card is won, whose close goes back to the lobby that
+    /// completes the challenge: its crowns paid once, the next challenge playable.
     /// </summary>
     public class LiveEventTests : IDisposable
     {
@@ -43,7 +44,7 @@ namespace Tests.Events
         }
 
         [Fact]
-        public void RightAnswersOnTheCardsTilesScoreUntilTheCardIsWonAndItsRewardIsPaid()
+        public void RightAnswersOnTheCardsTilesScoreUntilTheCardIsWonWhoseCloseCompletesTheChallengeInTheLobby()
         {
             using (var player = game.Start())
             {
@@ -66,10 +67,13 @@ namespace Tests.Events
                 Assert.Equal(scores.OrderBy(score => score).Distinct(), scores);
                 Assert.True(scores.Last() >= 30);
                 Assert.Contains("Canvas/BingoFinishPopup(Clone)/amountText \"1\"", screen);
-                var lobby = player.Type("click Canvas/BingoFinishPopup(Clone)/close", "frames 60", "wait", "frames 60",
-                    "click " + Lobby + "/goBackButton", "wait", "frames 60",
-                    "click " + Home + "/eventsButton/enterEventButton", "wait", "frames 60", "list");
+                var lobby = player.Type("click Canvas/BingoFinishPopup(Clone)/close", "frames 60", "wait", "frames 60", "list");
+                Assert.Contains("Canvas/ShowdownChallengeRewardPopup(Clone)/amountText \"1\"", lobby);
+                lobby = player.Type("click Canvas/ShowdownChallengeRewardPopup(Clone)/closeButton", "frames 120", "list");
                 Assert.Contains(Lobby + "/progressWidget/progressLabel \"1/3\"", lobby);
+                Assert.Equal(1, game.Server.Store.FindByEmail("vic@example.com").Amount("crown"));
+                var next = player.Type("click " + Lobby + "/showdownScrollRect/challengeTemplate(Clone)#2/playButton", "wait", "frames 60", "list");
+                Assert.Contains(Card + "/objectiveScoreLabel \"80\"", next);
             }
         }
 

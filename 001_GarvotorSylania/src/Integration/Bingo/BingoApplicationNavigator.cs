@@ -11,7 +11,8 @@ namespace Garvotor.Sylania.Integration.Bingo
 {
     /// <summary>
     /// Where bingo leads out of its card: a tile's question on the shared question screen, and back to
-    /// the events lobby it is played from (home when events are off).
+    /// the events lobby it is played from (home when events are off): after a won card the lobby completes its
+    /// challenge, else it shows the event as it stands.
     /// </summary>
     public class BingoApplicationNavigator : BingoNavigatorGateway
     {
@@ -24,10 +25,12 @@ namespace Garvotor.Sylania.Integration.Bingo
             this.featureChecker = featureChecker;
         }
 
-        public IObservable<Unit> Exit()
+        public IObservable<Unit> Exit(bool won)
         {
             return featureChecker.IsEventsFeatureEnabled()
-                ? navigator.Navigate<UnityEventsLobbyView>(new EventsLobbyIdleBundle())
+                ? won
+                    ? navigator.Navigate<UnityEventsLobbyView>(new EventsLobbyAdvanceBundle())
+                    : navigator.Navigate<UnityEventsLobbyView>(new EventsLobbyIdleBundle())
                 : navigator.Navigate<HomePresenter>(presenter => presenter.Present());
         }
 

@@ -238,13 +238,13 @@ namespace Garvotor.Sylania.Bingo.Presentation
 
         void ShowBingoWon(BingoRewards rewards)
         {
-            view.ShowBingoWon(rewards, PlayAgain, view.ExitGame);
+            view.ShowBingoWon(rewards, PlayAgain, () => view.ExitGame(true));
             LogFinishGameEvent(BingoLoggerGameResult.Win, rewards.Rewards);
         }
 
         void OnGameLost()
         {
-            view.ShowBingoLost(card.GetCurrentScore(), card.GetObjectiveScore(), PlayAgain, view.ExitGame);
+            view.ShowBingoLost(card.GetCurrentScore(), card.GetObjectiveScore(), PlayAgain, () => view.ExitGame(false));
             LogFinishGameEvent(BingoLoggerGameResult.Lost, new List<BingoCurrencyAmount>());
         }
 
@@ -265,7 +265,7 @@ namespace Garvotor.Sylania.Bingo.Presentation
 
         void ResignGame()
         {
-            view.ExitGame();
+            view.ExitGame(false);
             LogResignGameEvent();
         }
 

@@ -42,7 +42,7 @@ namespace Garvotor.Sylania.Bingo.Presentation
 
         void SpinToCategory (BingoCategory category);
 
-        void ExitGame ();
+        void ExitGame (bool won);
 
         /// <summary>
         /// Retry and close are passed as callbacks.

@@ -147,9 +147,9 @@ namespace Garvotor.Sylania.Bingo.UnityDelivery
             startGameButton.gameObject.SetActive(true);
         }
 
-        public void ExitGame()
+        public void ExitGame(bool won)
         {
-            navigator.ExitBingo().Subscribe();
+            navigator.ExitBingo(won).Subscribe();
         }
 
         public void ShowBingoWon(BingoRewards reward, Action onRetry, Action onClose)

@@ -56,9 +56,9 @@ namespace Garvotor.Sylania.Bingo.Presentation.Navigators
             navigatorGateway.PresentQuestionOf(category);
         }
 
-        public virtual IObservable<Unit> ExitBingo()
+        public virtual IObservable<Unit> ExitBingo(bool won)
         {
-            return navigatorGateway.Exit();
+            return navigatorGateway.Exit(won);
         }
 
         public void ShowFinishBingoForWon(BingoRewards reward, System.Action onRetry, System.Action onClose)
