@@ -253,11 +253,12 @@ namespace GameServer
 
         /// <summary>
         /// A finished battle's Elo change for the player: K 32 times the team's result (win 1, tie 0.5, lose 0) less the
-        /// result the two teams' ratings expected, worked out once from the ratings the battle finished with.
+        /// result the two teams' ratings expected, worked out once from the ratings the battle finished with. A friendly
+        /// duel changes no rating.
         /// </summary>
         private static int EloDelta(Battle battle, Player player)
         {
-            if (battle.State != "FINISHED")
+            if (battle.State != "FINISHED" || battle.Mode == "FRIENDLY_TEAM_DUEL")
             {
                 return 0;
             }
