@@ -1,3 +1,4 @@
+using System.Linq;
 using Almenix.Core.Actions.Geolocation;
 using Almenix.Core.Configurations;
 using Almenix.Core.Infrastructure.Clans;
@@ -5,12 +6,15 @@ using Almenix.Core.Infrastructure.Clans.Dtos;
 using Almenix.Core.Infrastructure.Connection;
 using Almenix.Infrastructure.Factories;
 using Almenix.Presentation.Clans;
+using Almenix.Presentation.Clans.Countries;
 using Almenix.Presentation.Clans.InfoClan;
 using Almenix.Presentation.Services;
 using Functional.Maybe;
 using Garvotor.I18n;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.Social
 {
@@ -71,6 +75,33 @@ namespace Tests.Social
             Assert.Equal("Night Owls", info.ClanName.text);
             Assert.Equal("1/50", info.ClanMembersValue.text);
             Assert.Null(Configuration.RootScreenTransform.GetComponentInChildren<MessagesPopup>());
+        }
+
+        [Fact]
+        public void ACountryPickedInTheListIsTheCreatedClansAndShowsOnItsInfo()
+        {
+            string location = null;
+            server.Answer = message =>
+            {
+                location = (message as CreateClanDto)?.location ?? location;
+                var leader = new MemberDto { id = "me", name = "me", role = "LEADER" };
+                return message.GetType() == "createClan"
+                    ? (object) new ClanDTO { id = "c1", code = "c-1", name = "Night Owls", emblem = "Emblem0", location = location, type = "OPEN", conversation = "c1-chat" }
+                    : new InfoClanDto { id = "c1", code = "c-1", name = "Night Owls", emblem = "Emblem0", location = location, type = "OPEN", conversation = "c1-chat", members = new[] { leader } };
+            };
+
+            screen.TitleInputField.text = "Night Owls";
+            screen.SelectCountryButton.onClick.Invoke();
+            CountryItemController andorra = null;
+            RunFramesUntil(() => (andorra = Configuration.RootScreenTransform.GetComponentsInChildren<CountryItemController>()
+                .SingleOrDefault(row => row.Text.text == "TID_country_ad")) != null);
+            ExecuteEvents.Execute(andorra.Button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
+            screen.CreateButton.onClick.Invoke();
+            RunFramesUntil(() => Configuration.RootScreenTransform.GetComponentInChildren<InfoClanController>() != null);
+
+            Assert.Equal("ad", location);
+            Assert.Equal("TID_clan_location: TID_country_ad",
+                Configuration.RootScreenTransform.GetComponentInChildren<InfoClanController>().ClanLocation.text);
         }
     }
 }
