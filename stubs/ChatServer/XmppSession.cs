@@ -91,9 +91,10 @@ namespace ChatServer
                 return;
             }
             string resource = bind.Descendants().Where(e => e.Name.LocalName == "resource").Select(e => e.Value).FirstOrDefault() ?? "res";
-            fullJid = login + "@" + host + "/" + resource;
             int dash = login.IndexOf('-');
             User = dash >= 0 ? login.Substring(dash + 1) : login;
+            // The session's address names the user as the client knows itself (a ping's result is told to it there).
+            fullJid = User + "@" + host + "/" + resource;
             Write("<iq type='result' id='" + Escape(Attribute(bind, "id")) + "'><bind xmlns='urn:ietf:params:xml:ns:xmpp-bind'><jid>" + Escape(fullJid) + "</jid></bind></iq>");
             XElement stanza;
             while ((stanza = Next(reader)) != null)
