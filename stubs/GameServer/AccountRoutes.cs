@@ -6,6 +6,7 @@ namespace GameServer
     public sealed class AccountRoutes
     {
         private const int BadRequest = 400;
+        private const int NotFound = 404;
         private const int UserNotFoundCode = 301;
         private const int UserHasPasswordCode = 602;
         private const int InvalidPasswordCode = 604;
@@ -70,6 +71,13 @@ namespace GameServer
                     return Reply.Ok(new JsonObject { ["success"] = false });
             }
             return null;
+        }
+
+        /// <summary>A player's id and name, as the social server shows them, or 404.</summary>
+        public Reply Name(string id)
+        {
+            var player = long.TryParse(id, out var number) ? store.FindById(number) : null;
+            return player == null ? Reply.Error(NotFound, "no such player") : Reply.Ok(new JsonObject { ["id"] = player.Id, ["username"] = player.Username });
         }
 
         private Reply SignUp(JsonObject body)

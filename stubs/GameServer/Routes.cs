@@ -1,6 +1,7 @@
 // Stands in for the game's HTTP API server: the routes the game's Http*Gateway classes call, each
 // answered from the request and the players kept in memory. Paths are taken under the API address,
-// e.g. "users/login" or "users/7/inventory"; those under a player's resource need that player's session.
+// e.g. "users/login" or "users/7/inventory"; those under a player's resource need that player's session. The social server
+// credits claimed items (item-request/claims) and asks for players' names (social/users/ID) without one.
 using System.Collections.Specialized;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -11,6 +12,9 @@ namespace GameServer
     {
         private const int InvalidSession = 403;
         private const int NotFound = 404;
+
+        /// <summary>Where the social server asks for a player's name (GET social/users/ID).</summary>
+        private const string SocialUsers = "social/users/";
 
         private static readonly Regex UserPath = new Regex("^users/(\\d+)(?:/(.*))?$");
 
@@ -41,6 +45,10 @@ namespace GameServer
             if (method + " " + path == "POST item-request/claims")
             {
                 return shop.ClaimedItems(body);
+            }
+            if (method == "GET" && path.StartsWith(SocialUsers))
+            {
+                return account.Name(path.Substring(SocialUsers.Length));
             }
             if (!match.Success)
             {

@@ -14,15 +14,17 @@ namespace SocialServer
         private const long ItemRequestLifetime = 8 * 60 * 60 * 1000L;
 
         private readonly Action<IEnumerable<string>, string, JsonNode> send;
+        private readonly Func<string, string> nameOf;
         private readonly Dictionary<string, int> online = new Dictionary<string, int>();
         private readonly List<Clan> clans = new List<Clan>();
         private readonly List<ItemRequest> itemRequests = new List<ItemRequest>();
         private readonly Dictionary<string, string> matchRequesters = new Dictionary<string, string>();
         private int lastId;
 
-        public Social(Action<IEnumerable<string>, string, JsonNode> send)
+        public Social(Action<IEnumerable<string>, string, JsonNode> send, Func<string, string> nameOf)
         {
             this.send = send;
+            this.nameOf = nameOf;
         }
 
         public void LogIn(string user)
@@ -75,14 +77,14 @@ namespace SocialServer
                 case "updatedRequired":
                     return null;
                 case "createClan":
-                    return CreateClan(user, body).Info();
+                    return CreateClan(user, body).Info(nameOf);
                 case "updateClan":
                     UpdateClan(user, body);
                     return null;
                 case "getClanByUserId":
-                    return ClanOf(Text(body, "userId") ?? user)?.Info() ?? new JsonObject();
+                    return ClanOf(Text(body, "userId") ?? user)?.Info(nameOf) ?? new JsonObject();
                 case "getClanById":
-                    return Find(Text(body, "id")).Info();
+                    return Find(Text(body, "id")).Info(nameOf);
                 case "searchClan":
                     return Page(clans.Where(c => Matches(c, body)).OrderBy(c => c.Name, StringComparer.OrdinalIgnoreCase), body);
                 case "getClansRanking":
@@ -215,7 +217,7 @@ namespace SocialServer
                 // every row carries a clan object (the client reads clan.name of each row); a player with no clan gets an empty one
                 return (JsonNode)new JsonObject
                 {
-                    ["user"] = new JsonObject { ["id"] = id, ["name"] = id, ["location"] = clan?.Location, ["score"] = "0" },
+                    ["user"] = new JsonObject { ["id"] = id, ["name"] = nameOf(id), ["location"] = clan?.Location, ["score"] = "0" },
                     ["clan"] = new JsonObject { ["id"] = clan?.Id, ["name"] = clan?.Name }
                 };
             });
@@ -252,7 +254,8 @@ namespace SocialServer
         /// <summary>
         /// The item request service's claims (HTTP, see WebSocketServer): the requester takes the contributions it names
         /// that are still to take, or a contributor (asContributor) the reward for its own that it names; each is taken
-        /// once, the clan hears of it, and the answer counts them.
+        /// once, the claimer alone hears of it (the others' claims don't change: told of the giver's, the asker claimed
+        /// again what it was claiming), and the answer counts them.
         /// </summary>
         public JsonObject Claim(JsonNode claim, bool asContributor)
         {
@@ -275,17 +278,17 @@ namespace SocialServer
                 Clan clan = request == null ? null : clans.Find(c => c.Id == request.ClanId);
                 if (claimed > 0 && clan != null)
                 {
-                    SendItemRequests(clan);
+                    SendItemRequests(clan, new[] { user });
                 }
                 return new JsonObject { ["success"] = request != null, ["content"] = new JsonObject { ["claimed"] = claimed } };
             }
         }
 
-        private void SendItemRequests(Clan clan)
+        private void SendItemRequests(Clan clan, IEnumerable<string> users = null)
         {
             long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-            var list = new JsonArray(itemRequests.Where(r => r.ClanId == clan.Id).Select(r => (JsonNode)r.Dto(now)).ToArray());
-            send(clan.Members.Select(m => m.Id), "itemRequestUpdated", new JsonObject { ["list"] = list });
+            var list = new JsonArray(itemRequests.Where(r => r.ClanId == clan.Id).Select(r => (JsonNode)r.Dto(now, nameOf)).ToArray());
+            send(users ?? clan.Members.Select(m => m.Id), "itemRequestUpdated", new JsonObject { ["list"] = list });
         }
 
         private void MatchEvent(string user, string type, JsonObject body)
@@ -368,7 +371,7 @@ namespace SocialServer
             public string Type;
             public string Conversation;
 
-            public JsonObject Info()
+            public JsonObject Info(Func<string, string> nameOf)
             {
                 JsonObject info = Summary();
                 info["code"] = Code;
@@ -377,7 +380,7 @@ namespace SocialServer
                 info["conversation"] = Conversation;
                 info["members"] = new JsonArray(Members.Select(m => (JsonNode)new JsonObject
                 {
-                    ["id"] = m.Id, ["name"] = m.Id, ["role"] = m.Role, ["score"] = 0
+                    ["id"] = m.Id, ["name"] = nameOf(m.Id), ["role"] = m.Role, ["score"] = 0
                 }).ToArray());
                 return info;
             }
@@ -404,13 +407,13 @@ namespace SocialServer
             public long CreatedAt;
             public int MaxContributions;
 
-            public JsonObject Dto(long now)
+            public JsonObject Dto(long now, Func<string, string> nameOf)
             {
                 long remaining = Math.Max(0, CreatedAt + ItemRequestLifetime - now);
                 string status = Contributors.Count >= MaxContributions ? "COMPLETED" : remaining > 0 ? "ACTIVE" : "EXPIRED";
                 return new JsonObject
                 {
-                    ["id"] = Id, ["requester"] = Requester, ["requesterName"] = Requester, ["itemId"] = ItemId, ["createdAt"] = CreatedAt,
+                    ["id"] = Id, ["requester"] = Requester, ["requesterName"] = nameOf(Requester), ["itemId"] = ItemId, ["createdAt"] = CreatedAt,
                     ["contributions"] = new JsonArray(Contributors.Select((c, i) => (JsonNode)new JsonObject
                     {
                         ["id"] = Id + "-" + i, ["userId"] = c, ["requesterStatus"] = Consumed.Contains(Id + "-" + i) ? "CONSUMED" : "ACTIVE",

@@ -24,7 +24,7 @@ namespace SocialServer
         /// The players' sockets on port; with claimPort, the item request service's claims there too
         /// (POST /api/item-request/contribution/claim, the requester's, and .../contribution/reward/claim, a
         /// contributor's reward), whose items go to the player's inventory on the game's API (gameApi, e.g.
-        /// http://127.0.0.1:5280/api) when one is given.
+        /// http://127.0.0.1:5280/api) when one is given; the players' names are that API's too.
         /// </summary>
         public WebSocketServer(int port, int claimPort = 0, string gameApi = null)
         {
@@ -34,7 +34,7 @@ namespace SocialServer
             {
                 listener.Prefixes.Add("http://127.0.0.1:" + claimPort + "/api/item-request/");
             }
-            social = new Social(Send);
+            social = new Social(Send, NameOf);
         }
 
         public void Start()
@@ -109,6 +109,22 @@ namespace SocialServer
             context.Response.ContentType = "application/json";
             context.Response.OutputStream.Write(answer, 0, answer.Length);
             context.Response.Close();
+        }
+
+        /// <summary>
+        /// A player's name as the game's API has it (GET social/users/ID), or the player's id where no API is given or it knows none.
+        /// </summary>
+        private string NameOf(string user)
+        {
+            if (gameApi == null)
+            {
+                return user;
+            }
+            using (var client = new System.Net.Http.HttpClient())
+            {
+                var answer = client.GetAsync(gameApi + "/social/users/" + user).GetAwaiter().GetResult();
+                return answer.IsSuccessStatusCode ? (string)JsonNode.Parse(answer.Content.ReadAsStringAsync().GetAwaiter().GetResult())["username"] : user;
+            }
         }
 
         private void Serve(WebSocket socket, string user)
