@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Tests.Authentication;
+using Tests.ClassicMode;
 using Xunit;
 
 namespace Tests.Battle
@@ -44,7 +44,7 @@ namespace Tests.Battle
 
                 var question = player.Type("click " + Category, "wait", "frames 60",
                     "click Canvas/BattleCategoryPopUp(Clone)/proceedButton", "wait", "frames 60", "list");
-                var end = player.Type("click Canvas/QuestionScreen(Clone)/questionWidget/" + WrongAnswer(store, question),
+                var end = player.Type("click Canvas/QuestionScreen(Clone)/questionWidget/" + WrongAnswer(question),
                     "frames 120", "click Canvas/TutorialScreen(Clone)/overlay/continueButton", "frames 10",
                     "click Canvas/AnotherChancePopUp(Clone)/closeButton", "frames 60", "wait", "frames 300", "list");
                 var home = player.Type("click " + Popup + "/closeButton", "frames 60", "wait", "frames 60", "list");
@@ -62,12 +62,10 @@ namespace Tests.Battle
             game.Dispose();
         }
 
-        /// <summary>An answer button other than the right one of the question shown, found by its statement among the server's questions.</summary>
-        private static string WrongAnswer(global::GameServer.Store store, string screen)
+        /// <summary>An answer button other than the right one of the question shown.</summary>
+        private static string WrongAnswer(string screen)
         {
-            var statement = Regex.Match(screen, "questionWidget/statement \"(.*)\"").Groups[1].Value;
-            var question = store.Questions().First(each => (string) each["text"] == statement);
-            return new[] { "firstAnswer", "secondAnswer", "thirdAnswer", "fourthAnswer" }[((int) question["correct"] + 1) % 4];
+            return ClassicTurn.Answers[((int) ClassicTurn.QuestionOn(screen)["correct"] + 1) % 4];
         }
     }
 }

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Tests.Authentication;
+using Tests.ClassicMode;
 using Xunit;
 
 namespace Tests.Events
@@ -87,13 +86,10 @@ namespace Tests.Events
             return int.Parse(Regex.Match(screen, Regex.Escape(Card) + "/scoreLabel \"(\\d+)\"").Groups[1].Value);
         }
 
-        /// <summary>The answer button of the question shown, found by its statement among the server's questions.</summary>
+        /// <summary>The answer button of the question shown.</summary>
         private static string RightAnswer(string screen)
         {
-            var statement = Regex.Match(screen, "questionWidget/statement \"(.*)\"").Groups[1].Value;
-            var questions = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "questions.json")));
-            var question = questions.AsArray().First(each => (string) each["text"] == statement);
-            return new[] { "firstAnswer", "secondAnswer", "thirdAnswer", "fourthAnswer" }[(int) question["correct"]];
+            return ClassicTurn.Answers[(int) ClassicTurn.QuestionOn(screen)["correct"]];
         }
     }
 }
