@@ -19,6 +19,7 @@ namespace SocialServer
         private readonly Dictionary<WebSocket, string> sockets = new Dictionary<WebSocket, string>();
         private readonly Social social;
         private readonly string gameApi;
+        private readonly System.Net.Http.HttpClient gameApiClient = new System.Net.Http.HttpClient();
 
         /// <summary>
         /// The players' sockets on port; with claimPort, the item request service's claims there too
@@ -46,6 +47,7 @@ namespace SocialServer
         public void Dispose()
         {
             listener.Close();
+            gameApiClient.Dispose();
         }
 
         private void Accept()
@@ -98,11 +100,8 @@ namespace SocialServer
             if (claim != null && gameApi != null && (int)claimed["content"]["claimed"] > 0)
             {
                 var credit = new JsonObject { ["userId"] = (string)claim["userId"], ["itemId"] = reward ? "gold" : (string)claim["itemId"], ["amount"] = (int)claimed["content"]["claimed"] };
-                using (var client = new System.Net.Http.HttpClient())
-                {
-                    client.PostAsync(gameApi + "/item-request/claims", new System.Net.Http.StringContent(credit.ToJsonString(), Encoding.UTF8, "application/json"))
-                        .GetAwaiter().GetResult();
-                }
+                gameApiClient.PostAsync(gameApi + "/item-request/claims", new System.Net.Http.StringContent(credit.ToJsonString(), Encoding.UTF8, "application/json"))
+                    .GetAwaiter().GetResult();
             }
             byte[] answer = Encoding.UTF8.GetBytes(claimed.ToJsonString());
             context.Response.StatusCode = claim == null ? 400 : 200;
@@ -120,11 +119,8 @@ namespace SocialServer
             {
                 return user;
             }
-            using (var client = new System.Net.Http.HttpClient())
-            {
-                var answer = client.GetAsync(gameApi + "/social/users/" + user).GetAwaiter().GetResult();
-                return answer.IsSuccessStatusCode ? (string)JsonNode.Parse(answer.Content.ReadAsStringAsync().GetAwaiter().GetResult())["username"] : user;
-            }
+            var answer = gameApiClient.GetAsync(gameApi + "/social/users/" + user).GetAwaiter().GetResult();
+            return answer.IsSuccessStatusCode ? (string)JsonNode.Parse(answer.Content.ReadAsStringAsync().GetAwaiter().GetResult())["username"] : user;
         }
 
         private void Serve(WebSocket socket, string user)
