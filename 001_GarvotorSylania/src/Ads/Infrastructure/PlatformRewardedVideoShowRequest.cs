@@ -77,6 +77,7 @@ namespace Garvotor.Sylania.Ads.Infrastructure
             // With no reward within 2 seconds of the close, the timeout error turns into false,
             // meaning skipped.
             return OnRewardSubject
+                .Take(1)
                 .Timeout(System.TimeSpan.FromSeconds(2))
                 .Catch<bool, System.Exception>(e => Observable.Return(false));
         }
