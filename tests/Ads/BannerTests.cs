@@ -62,6 +62,36 @@ namespace Tests.Ads
             Assert.False(gamesBanner.Visible);
         }
 
+        /// <summary>
+        /// The question screen asks for the rate banner while the rating shows, and for none once its next question
+        /// starts (ToggleBanner): the banner goes with that answer, the screen staying in front.
+        /// </summary>
+        [Fact]
+        public void TheBannerGoesWhenTheScreenInFrontNoLongerAsksForIt()
+        {
+            var canvas = new GameObject("Canvas", typeof(Canvas));
+            var detector = canvas.AddComponent<BannerShowerDetector>();
+            var player = new LoggedPlayer(7, "ana");
+            var metrics = new Metrics("key", player);
+            var config = new InMemoryAdConfigurationRepository(new EnvironmentResolverByVersionName(),
+                new PlatformResolverByCompilationDirective()).GetConfiguration();
+            var banners = new BannerProvider(new BannersOn(), config, metrics, new AdCounterService(new UnityAdCounterRepository(player), metrics));
+            new BannerService(detector, banners, () => true);
+            var question = new GameObject("QuestionScreen", typeof(QuestionScreen));
+            question.transform.SetParent(canvas.transform);
+            detector.StartShowing();
+
+            question.GetComponent<QuestionScreen>().ShowBanner.Value = true;
+            FrameLoop.RunFrames(3);
+            var rateBanner = View(banners, BannerPlacementId.RateScreen);
+            Assert.True(rateBanner.Visible);
+
+            question.GetComponent<QuestionScreen>().ShowBanner.Value = false;
+            FrameLoop.RunFrames(2);
+
+            Assert.False(rateBanner.Visible);
+        }
+
         private static BannerView View(BannerProvider banners, BannerPlacementId placement)
         {
             var banner = banners.Get(placement).Value;
@@ -84,6 +114,16 @@ namespace Tests.Ads
             public UniRx.IObservable<bool> ShouldShowBanner() => Observable.Return(true);
 
             public BannerPlacementId GetPlacement() => BannerPlacementId.GamesScreen;
+        }
+
+        /// <summary>The question screen's answer (UnityClassicQuestionView): the banner its presenter toggles.</summary>
+        public class QuestionScreen : MonoBehaviour, BannerShower
+        {
+            public readonly ReactiveProperty<bool> ShowBanner = new ReactiveProperty<bool>();
+
+            public UniRx.IObservable<bool> ShouldShowBanner() => ShowBanner;
+
+            public BannerPlacementId GetPlacement() => BannerPlacementId.RateScreen;
         }
 
         private class BannersOn : FeatureChecker

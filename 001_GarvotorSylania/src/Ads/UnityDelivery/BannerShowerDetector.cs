@@ -99,6 +99,10 @@ namespace Garvotor.Sylania.Ads.UnityDelivery
                 {
                     OnShow(screen.GetPlacement());
                 }
+                else if (!shouldShow)
+                {
+                    OnHide();
+                }
             });
         }
 
