@@ -89,6 +89,37 @@ namespace Tests.ClassicMode
             Assert.Equal(50 - Cost, inventory.Get(Currency.Gold));
         }
 
+        /// <summary>
+        /// The duel asks whether the gold offer is showing (BattleQuestionPresenter.Abort) before a later miss offers it:
+        /// the offer accepted once is paid once.
+        /// </summary>
+        [Fact]
+        public void AGoldOfferAskedAboutBeforeItOpensIsPaidOnce()
+        {
+            var inventory = new InventoryService(null);
+            inventory.Set(Currency.Gold, new Garvotor.Sylania.Inventory.Core.Actions.Messages.DefaultInventoryCurrency(50));
+            var metrics = new Metrics("key", new LoggedPlayer(42, "ana"));
+            var settings = new AppSettingsService(new InMemoryAppSettingsRepository(new Prices()));
+            settings.Initialize().Subscribe();
+            var usesByGold = new UnityAnotherChanceUsesByGoldRepository();
+            var modal = new LazyInit<AnotherChanceModal>(prefab => UnityEngine.Object.Instantiate(prefab));
+            var presenter = new GoldAnotherChancePresenter(modal, new GetAnotherChancePrice(settings, usesByGold),
+                InfrastructureFactory.TutorialEventPublisher(), metrics, null);
+            var byGold = new TryToUseAnotherChanceByGold(new ConsumablesRepository(new UnityStocksRepository()),
+                new HasEnoughCurrency(inventory), new SubstractCurrency(inventory, null, metrics), usesByGold, metrics);
+            var results = new List<Result>();
+
+            var showing = presenter.IsShowing();
+            presenter.Present(Metrics.Placement.BattleMode, byGold.Execute, () => { }).Subscribe(results.Add);
+            FrameLoop.RunSeconds(1);
+            Find(modal.Get(), "acceptWithGoldBigButton").onClick.Invoke();
+            FrameLoop.RunSeconds(1);
+
+            Assert.False(showing);
+            Assert.Equal(new[] { Result.Used }, results);
+            Assert.Equal(50 - Cost, inventory.Get(Currency.Gold));
+        }
+
         private static Button Find(Component view, string name)
         {
             return view.GetComponentsInChildren<Button>(true).First(button => button.name == name);

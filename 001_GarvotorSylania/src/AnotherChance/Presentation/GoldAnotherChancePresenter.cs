@@ -140,7 +140,7 @@ namespace Garvotor.Sylania.AnotherChance.Presentation
 
         public virtual bool IsShowing()
         {
-            return GetModal().IsShowing();
+            return lazyView.Get().IsShowing();
         }
 
         /// <summary>
