@@ -64,8 +64,8 @@ namespace Garvotor.Sylania.AnotherChance.Presentation
         public virtual IObservable<Result> Present(Metrics.Placement placement, bool showLife = true)
         {
             metrics.ShowAnotherChanceModalByVideo(placement);
-            // Each GetModal call adds handlers again, and Hide removes only one set, so repeated
-            // calls can fire clicks more than once.
+            // Each GetModal call keeps a single set of handlers attached, and Hide removes that
+            // set.
             return GetModal().OpenWithVideoButton(showLife)
                 .SelectMany(_ => modalClick)
                 .SelectMany(offerAccepted => ShowRewardedVideo(offerAccepted, placement))
@@ -126,6 +126,8 @@ namespace Garvotor.Sylania.AnotherChance.Presentation
         private AnotherChanceModal GetModal()
         {
             var modal = lazyView.Get();
+            modal.OnClose -= OnModalClose;
+            modal.OnAcceptWithVideo -= OnModalAccept;
             modal.OnClose += OnModalClose;
             modal.OnAcceptWithVideo += OnModalAccept;
             return modal;
