@@ -219,6 +219,9 @@ namespace Garvotor.Sylania.AnotherChance.Presentation
         private AnotherChanceModal GetModal()
         {
             var modal = lazyView.Get();
+            modal.OnClose -= OnModalClose;
+            modal.OnAcceptWithVideo -= OnModalVideoSelected;
+            modal.OnAcceptWithGold -= OnModalGoldSelected;
             modal.OnClose += OnModalClose;
             modal.OnAcceptWithVideo += OnModalVideoSelected;
             modal.OnAcceptWithGold += OnModalGoldSelected;
