@@ -45,6 +45,7 @@ namespace Garvotor.Sylania.Authentication.Core.Actions
 		{
 			return facebookGateway
 				.LogIn()
+				.Where(result => !string.IsNullOrEmpty(result.accessToken))
 				.SelectMany(result => CheckAccount(result))
 				.PublishError(errorPublisher);
 		}
