@@ -110,8 +110,7 @@ namespace Garvotor.Sylania.Authentication.Core.Actions
 
 				var playerDetail =
 					UserProfile.FromFacebook(socialLoginResult.Id, socialLoginResult.Username, 0, facebookLoginResult.userId, facebookLoginResult.fullName, true, true);
-				// This inner subscription has no error handler, and its errors never reach
-				// errorPublisher.
+				// Errors from this inner subscription are passed to errorPublisher.
 				authenticationService.ExecutePostLogin(socialLoginResult.Id, socialLoginResult.Email, playerDetail, socialLoginResult.IsNewUser)
 					.Do(_ =>
 					{
@@ -128,7 +127,8 @@ namespace Garvotor.Sylania.Authentication.Core.Actions
 							// Counted as a link at the Landing location whenever post-login emits.
 							metrics.LinkSocialAccount(Metrics.LinkSocialAccountLocation.Landing);
 							metrics.UserTimeZone(timeZoneId);
-						}
+						},
+						error => errorPublisher.OnNext(error)
 					);
 			};
 		}
