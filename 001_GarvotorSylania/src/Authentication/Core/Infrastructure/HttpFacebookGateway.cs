@@ -84,7 +84,17 @@ namespace Garvotor.Sylania.Authentication.Core.Infrastructure
 
         private void EmitUserDetails(IGraphResult result, IObserver<FacebookLoginResult> emitter)
         {
-            emitter.OnNext(FacebookLoginResult.From(result));
+            FacebookLoginResult loginResult;
+            try
+            {
+                loginResult = FacebookLoginResult.From(result);
+            }
+            catch (Exception e)
+            {
+                emitter.OnError(e);
+                return;
+            }
+            emitter.OnNext(loginResult);
             emitter.OnCompleted();
         }
 
