@@ -183,8 +183,8 @@ namespace Garvotor.Sylania.Authentication.Core.Service
 
         private void DoCampaignAuthentication()
         {
-            // Passes the Maybe's string form, not the bare id number.
-            campaignLogin.Login(playerDetails.GetId().ToString(), playerDetails.GetEmail());
+            // Passes the bare id number as a string.
+            campaignLogin.Login(playerDetails.GetId().Value.ToString(), playerDetails.GetEmail());
         }
     }
 }
