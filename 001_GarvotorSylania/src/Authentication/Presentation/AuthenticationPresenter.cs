@@ -80,10 +80,10 @@ namespace Garvotor.Sylania.Authentication.Presentation
 
         public void Register(string email)
         {
-            // The second callback is the completion handler, not the error handler, so the alert
-            // shows on every successful completion too.
+            // The second callback is the error handler, so the alert shows only when registration
+            // fails.
             var disposable = registerEmailUser(email).Subscribe(_ => PresentDashboard(),
-                () => registrationModal.ShowUnexpectedAuthenticationErrorAlert());
+                error => registrationModal.ShowUnexpectedAuthenticationErrorAlert());
             subscriptions.Add(disposable);
         }
 
