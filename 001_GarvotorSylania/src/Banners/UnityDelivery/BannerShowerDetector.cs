@@ -101,6 +101,10 @@ namespace Garvotor.Sylania.Banners.UnityDelivery
         public void StartShowing()
         {
             showingBanners = true;
+            if (lastActiveScreen != null)
+            {
+                UpdateBanner(lastActiveScreen);
+            }
         }
 
         /// <summary>
