@@ -1,12 +1,18 @@
 using System;
+using System.Collections.Generic;
+using Functional.Maybe;
+using Garvotor.Sylania.BattleMode.Core.Actions;
 using Garvotor.Sylania.BattleMode.Core;
 using Garvotor.Sylania.BattleMode.Core.Domain;
+using Garvotor.Sylania.BattleMode.Core.Domain.Services;
+using Garvotor.Sylania.BattleMode.Infraestructure;
 using Garvotor.Sylania.BattleMode.Presentation;
 using Garvotor.Sylania.BattleMode.Presentation.BattleContent;
 using Garvotor.Sylania.BattleMode.Presentation.Widget;
 using Garvotor.Sylania.BattleMode.Shared;
 using Garvotor.Sylania.BattleMode.UnityDelivery;
 using Garvotor.Sylania.BattleMode.UnityDelivery.BattleContent;
+using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Core.Domain;
 using Garvotor.Sylania.Shared.Presentation.Widgets;
 using Garvotor.Translation;
@@ -48,6 +54,41 @@ namespace Tests.Battle
             Assert.Equal("0", scores.Find("opponentScoreNumber").GetComponent<TMPro.TextMeshProUGUI>().text);
         }
 
+        /// <summary>
+        /// Each answer presents the duel again and sets the next poll (battle_polling_time_in_seconds): two answers in one
+        /// polling time ask the server once when it is up, not once for each answer.
+        /// </summary>
+        [Fact]
+        public void AnswersInOnePollingTimeRefreshTheDuelOnce()
+        {
+            var view = new LobbyView();
+            var translator = TranslatorProvider.GetTranslator();
+            var battles = new InMemoryBattleRepository();
+            var duel = Duel();
+            battles.Put(duel);
+            var refreshes = new Refreshes();
+            new BattleModePresenter(view, new BattleContentPresenterFactory(new Ana(), translator, Scheduler.Immediate), new NoLobby(),
+                new GetLocalBattle(battles), refreshes, new Ana(), translator, null, new PollingTime(), new NoAnotherChance(), null,
+                null, new NoAds(), new NoSettings(), Scheduler.Immediate, null, new RulesSeen(), null, null);
+
+            view.Guess(duel, Category.History);
+            FrameLoop.RunSeconds(5);
+            view.Guess(duel, Category.Arts);
+            FrameLoop.RunSeconds(20);
+
+            Assert.Equal(1, refreshes.Count);
+        }
+
+        private static BattleGame Duel()
+        {
+            var scores = new List<PlayerScore>();
+            return new BattleGame(77, BattleState.ACTIVE, TeamStatus.NO_RESULT,
+                new TeamProgress("a", new List<PlayerProgress> { new PlayerProgress(UserProfile.NotFromFacebook(1, "ana"), 3, 0, scores, Maybe<Category>.Nothing) }, 0, 0),
+                new TeamProgress("b", new List<PlayerProgress> { new PlayerProgress(UserProfile.NotFromFacebook(2, "kai"), 3, 0, scores, Maybe<Category>.Nothing) }, 0, 0),
+                DateTime.UtcNow.AddHours(1), BattleScoreMode.STREAK, BattleMatchMode.DUEL, new List<BattleReward>(), 3,
+                Maybe<BattlePlayerEloRating>.Nothing, 0);
+        }
+
         /// <summary>The duel screen's own widgets, its content widget woken as the screen would wake it.</summary>
         private class LobbyView : BattleModeView
         {
@@ -67,6 +108,7 @@ namespace Tests.Battle
             public event Action<BattleGame, Category, int> QuestionGuessed = (game, category, answers) => { };
 
             public void OpenLobby() => LobbyOpened();
+            public void Guess(BattleGame duel, Category category) => QuestionGuessed(duel, category, 1);
             public UnityBattleContentWidget GetBattleContentWidget() => Content;
             public BattleTimerWidget GetTimerWidget() => screen.GetTimerWidget();
             public BattleLobbyWidget GetLobbyWidget() => screen.GetLobbyWidget();
@@ -96,6 +138,34 @@ namespace Tests.Battle
             {
                 public override void Present() { }
             }
+        }
+
+        private class Refreshes : RefreshBattle
+        {
+            public int Count;
+
+            public UniRx.IObservable<Maybe<BattleGame>> Execute(BattleMatchMode battleMatchMode)
+            {
+                Count++;
+                return Observable.Empty<Maybe<BattleGame>>();
+            }
+        }
+
+        private class Ana : BattlePlayerDetailsGateway
+        {
+            public Maybe<long> GetId() => 1L.ToMaybe();
+        }
+
+        private class PollingTime : BattleAppConfigGateway
+        {
+            public string GetPollingTimeInSeconds() => "15";
+            public string GetShowAdsOnChances() => "0";
+            public string GetSecondsBetweenShownAds() => "0";
+        }
+
+        private class NoAds : BattleAdsService
+        {
+            public override void Request(BattleMatchMode battleMatchMode) { }
         }
 
         private class NoSettings : GameSettingsWidgetPresenterFactory

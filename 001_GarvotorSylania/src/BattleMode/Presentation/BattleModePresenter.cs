@@ -33,6 +33,7 @@ namespace Garvotor.Sylania.BattleMode.Presentation {
         private readonly GetLocalBattle getLocalBattle;
         private readonly Func<int> pollingTimeInSeconds;
         private IDisposable timerSubscription;
+        private IDisposable refreshSubscription;
         private readonly Func<long, BattleState, IObservable<Unit>> sendPendingGuess;
         private BattleLobbyWidgetPresenter lobby;
         private readonly Translator translator;
@@ -255,8 +256,10 @@ namespace Garvotor.Sylania.BattleMode.Presentation {
         }
 
         void ScheduledNextRefresh (BattleGame battleGame) {
-            subscriptions.Add (Observable.Timer (TimeSpan.FromSeconds (pollingTimeInSeconds ()))
-                                         .Subscribe (_ => RefreshGame (battleGame.BattleMatchMode)));
+            refreshSubscription?.Dispose ();
+            refreshSubscription = Observable.Timer (TimeSpan.FromSeconds (pollingTimeInSeconds ()))
+                                         .Subscribe (_ => RefreshGame (battleGame.BattleMatchMode));
+            subscriptions.Add (refreshSubscription);
         }
 
         void OnCategoryClicked (Category category) {
