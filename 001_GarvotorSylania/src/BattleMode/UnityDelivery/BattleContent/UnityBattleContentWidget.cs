@@ -24,12 +24,12 @@ namespace Garvotor.Sylania.BattleMode.UnityDelivery.BattleContent
         public event Action<Category> OnCategoryClick;
 
         /// <summary>
-        /// Each button receives the value OnCategoryClick has at this moment. The click then calls
-        /// that delegate with the button's own category.
+        /// Each button receives a handler that reads OnCategoryClick when clicked. The click then calls
+        /// its current subscribers with the button's own category.
         /// </summary>
         private void Awake()
         {
-            categoryButtons.ForEach(button => { button.BindButton(OnCategoryClick); });
+            categoryButtons.ForEach(button => { button.BindButton(category => { var handler = OnCategoryClick; if (handler != null) handler(category); }); });
         }
 
         public void EnableCategoryButtons()
