@@ -36,7 +36,7 @@ namespace Garvotor.Sylania.ClassicMode.Core.Infrastructure
         {
             GameId = playerGuess.GameId;
             QuestionId = playerGuess.QuestionId;
-            Question = QuestionPersitible.From(playerGuess.Question);
+            Question = (playerGuess.Question != null ? QuestionPersitible.From(playerGuess.Question) : null);
             Category = playerGuess.Category;
             AnswerIndex = playerGuess.AnswerIndex;
             StepType = playerGuess.StepType;
