@@ -46,6 +46,36 @@ namespace Tests.Accounts
             Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
         }
 
+        [Fact]
+        public void APickClosedWithoutAcceptingIsNotSavedWhenThePlayerReopensAndAccepts()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, folder);
+            FrameLoop.Reset();
+            var modalPrefab = Resources.Load<UnityLanguageSelectionModal>("Prefabs/LanguageSelectionPopup");
+            if (Get(modalPrefab, "languageItems") == null || ((Array) Get(modalPrefab, "languageItems")).Length == 0)
+            {
+                Set(modalPrefab, "languageItems", new[] { Item(modalPrefab, "en"), Item(modalPrefab, "es") });
+            }
+            var presenter = new LanguageSelectionModalPresenter(
+                new LazyInit<UnityLanguageSelectionModal>(prefab => UnityEngine.Object.Instantiate(prefab)),
+                new UnityGameLanguageService(new UnityApplicationLanguage()));
+
+            presenter.Present();
+            FrameLoop.RunFrames(30);
+            var modal = (UnityLanguageSelectionModal) presenter.GetView();
+            modal.GetComponentsInChildren<LanguageItem>(true)[1].GetComponent<Button>().onClick.Invoke();
+            ((Button) Get(modal, "closeButton")).onClick.Invoke();
+            FrameLoop.RunFrames(30);
+            presenter.Present();
+            FrameLoop.RunFrames(30);
+            ((Button) Get(modal, "acceptButton")).onClick.Invoke();
+            FrameLoop.RunFrames(30);
+
+            Assert.Equal("en", new UnityGameLanguageService(new UnityApplicationLanguage()).GetGameLanguage());
+            Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, null);
+        }
+
         private static LanguageItem Item(Component modal, string code)
         {
             var item = Resources.Load<LanguageItem>("Prefabs/LanguageItem-" + code);

@@ -34,7 +34,8 @@ namespace Garvotor.Sylania.Shared.Presentation.Modals
             // The view must receive the supported languages before the selection, since selecting
             // looks items up by code.
             GetView().SetSupportedLanguages(gameLanguageService.SupportedLanguagesByCode());
-            GetView().SetSelectedLanguage(gameLanguageService.GetGameLanguage());
+            selectedCode = gameLanguageService.GetGameLanguage();
+            GetView().SetSelectedLanguage(selectedCode);
             GetView().Open();
         }
 
@@ -51,8 +52,7 @@ namespace Garvotor.Sylania.Shared.Presentation.Modals
 
         public virtual void Accept()
         {
-            // If nothing was picked since construction, selectedCode is null and that is what gets
-            // saved.
+            // If nothing was picked since Present, the shown language is saved again.
             gameLanguageService.SetGameLanguage(selectedCode);
             Hide();
             OnClose();
