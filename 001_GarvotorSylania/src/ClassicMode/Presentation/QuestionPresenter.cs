@@ -185,7 +185,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
             view.ClearImage();
             view.ShowInitialQuestion();
             view.ToggleBanner(false);
-            view.EnableQuestionReport();
+            if (featureChecker.IsQuestionReportEnabled()) view.EnableQuestionReport();
             FillQuestionData();
             AnotherChanceRewardedVideoRequest();
         }
@@ -198,7 +198,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
             view.ClearImage();
             view.ShowInitialQuestion();
             view.ToggleBanner(false);
-            view.EnableQuestionReport();
+            if (featureChecker.IsQuestionReportEnabled()) view.EnableQuestionReport();
             FillQuestionDataAndRefreshPowerUps();
             AnotherChanceRewardedVideoRequest();
         }
