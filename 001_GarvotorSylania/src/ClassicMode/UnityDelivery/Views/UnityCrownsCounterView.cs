@@ -34,15 +34,14 @@ namespace Garvotor.Sylania.ClassicMode.UnityDelivery.Views
         }
 
         /// <summary>
-        /// The effect is triggered first, and the numbers change 0.25 s later. Show runs when this
-        /// method is called, not after the delay, but the text is only set on subscribe through
-        /// Set.
+        /// The effect is triggered first, and the numbers change 0.25 s later. Show runs after the
+        /// delay and sets the text through Set.
         /// </summary>
         public IObservable<Unit> UpdateCounter(int currentAmount, int collectionLimit, int nextLevel)
         {
             animator.SetTrigger("showFx");
             return Observable.ReturnUnit().Delay(TimeSpan.FromSeconds(0.25))
-                .SelectMany(Show(currentAmount, collectionLimit, nextLevel));
+                .SelectMany(_ => Show(currentAmount, collectionLimit, nextLevel));
         }
         
         private void Set(int currentAmount, int collectionLimit, int currentLevel)
