@@ -84,13 +84,13 @@ namespace Garvotor.Sylania.DevelopmentTools.DebugMenu.Infrastructure
         }
 
         /// <summary>
-        /// A stored empty string counts as no offset. The inner Select yields a nested Maybe, so
-        /// callers must unwrap twice.
+        /// A stored empty string counts as no offset. The inner Maybe is flattened, so callers
+        /// unwrap once.
         /// </summary>
         public Maybe<string> GetFakeTimeZoneOffset()
         {
             return PlayerPrefs.GetString(FakeTimeZoneOffsetKey).ToMaybe()
-                .Select(tz => tz.IsEmpty() ? Maybe<string>.Nothing : tz.ToMaybe());
+                .SelectMany(tz => tz.IsEmpty() ? Maybe<string>.Nothing : tz.ToMaybe());
         }
     }
 }
