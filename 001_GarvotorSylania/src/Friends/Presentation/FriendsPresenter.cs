@@ -119,6 +119,7 @@ namespace Garvotor.Sylania.Friends.Presentation
         
         private void ShowSearchResults(IObservable<List<UserProfile>> filteredFriends, IObservable<List<UserProfile>> searchedUsers)
         {
+            searchSubscriptions.Dispose();
             friendsScrollPresenter.Hide();
             searchResultsWidget.Show();
             
@@ -128,8 +129,8 @@ namespace Garvotor.Sylania.Friends.Presentation
             IDisposable searchedUsersSubscription = 
                 searchedUsers.Subscribe(users => { searchResultsWidget.ShowUsersWithHeader(users, Header.Other); });
             
-            subscriptions.Add(filteredFriendsSubscription);
-            subscriptions.Add(searchedUsersSubscription);
+            searchSubscriptions.Add(filteredFriendsSubscription);
+            searchSubscriptions.Add(searchedUsersSubscription);
         }
 
         public virtual void Hide()
