@@ -42,7 +42,11 @@ namespace Garvotor.Ads.IronSource
                 ironSourceWrapper.OnInterstitialAdClickedEvent += OnInterstitialAdClicked;
                 ironSourceWrapper.OnInterstitialAdClosedEvent += OnInterstitialAdClosed;
             },
-            IronSourceAdsUtils.ThrowIronSourceException);
+            error =>
+            {
+                failToShow.OnNext(error.ToString());
+                failToShow.OnCompleted();
+            });
         }
 
         void OnInterstitialAdClicked()
