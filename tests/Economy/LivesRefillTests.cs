@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Garvotor.Collections;
 using Garvotor.Translation;
@@ -6,6 +7,7 @@ using Garvotor.Sylania.Inventory.Core.Actions;
 using Garvotor.Sylania.Inventory.Core.Domain;
 using Garvotor.Sylania.Inventory.Infrastructure.Response;
 using Garvotor.Sylania.Notifications.Core;
+using Garvotor.Sylania.Shared.Core;
 using Garvotor.Sylania.Shared.Infrastructure;
 using UniRx;
 using UnityEngine;
@@ -49,6 +51,38 @@ namespace Tests.Economy
 
             Assert.Equal(4, inventory.Get(Currency.Lives));
             Assert.Equal(1, refilled);
+        }
+
+        /// <summary>
+        /// A lives refill brings no pass times, so a pass still ends when the time the last full
+        /// synchronization gave it runs out.
+        /// </summary>
+        [Fact]
+        public void APassEndsOnTimeThoughTheLivesAreRefreshedMeanwhile()
+        {
+            var clock = new SteppedClock();
+            var passInventory = new InventoryService(clock);
+            passInventory.Set(new Messages.Passes(new List<Messages.ConsumablePass>
+            {
+                new Messages.ConsumablePass(Currency.DoubleGuesses, 60000)
+            }));
+            passInventory.SetLastUpdated(clock.NowInUTC());
+            var refill = new LivesRefillService(new NoNotifications(), new KeyTranslator());
+            refill.synchronizeLives = new SynchronizeLives(server, passInventory, refill, new Metrics0(), clock,
+                Observer.Create<Exception>(e => { throw e; }));
+
+            clock.Utc = clock.Utc.AddSeconds(50);
+            refill.synchronizeLives.Execute().Subscribe();
+            clock.Utc = clock.Utc.AddSeconds(20);
+
+            Assert.False(passInventory.GetPass(Currency.DoubleGuesses).HasValue);
+        }
+
+        private sealed class SteppedClock : Clock
+        {
+            public DateTime Utc = new DateTime(2026, 1, 1, 12, 0, 0, DateTimeKind.Utc);
+            public DateTime NowInUTC() { return Utc; }
+            public DateTime Now() { return Utc.ToLocalTime(); }
         }
 
         private sealed class LivesServer : InventoryGateway

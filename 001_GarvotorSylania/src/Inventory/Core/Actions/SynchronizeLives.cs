@@ -50,7 +50,6 @@ namespace Garvotor.Sylania.Inventory.Core.Actions
                 .Do(SetRefillData)
                 .Do(SetInventoryLives)
                 .Do(SendCurrencyBalanceMetrics)
-                .Do(SetLastUpdated)
                 .AsUnitObservable()
                 .PublishError(errorPublisher);
         }
