@@ -77,11 +77,34 @@ namespace Tests.Economy
             Assert.Throws<NotEnoughCurrencyException>(() => inventory.Subtract(Currency.Gold, 1));
         }
 
+        /// <summary>
+        /// An inventory without a refill section still synchronizes, with no lives limit.
+        /// </summary>
+        [Fact]
+        public void AnInventoryWithoutRefillsStillSynchronizes()
+        {
+            var refill = new LivesRefillService(notifications, new KeyTranslator());
+            var json = @"{ ""inventory"": { ""gold"": { ""amount"": 250 }, ""live"": { ""amount"": 3, ""infinite"": false } } }";
+            new SynchronizeInventory(new ServerInventoryGateway(json), inventory, refill, metrics, new SystemClock(),
+                Observer.Create<Exception>(errors.Add)).Execute().Subscribe();
+
+            Assert.Empty(errors);
+            Assert.Equal(250, inventory.Get(Currency.Gold));
+            Assert.Equal(3, inventory.Get(Currency.Lives));
+        }
+
         private class ServerInventoryGateway : InventoryGateway
         {
+            private readonly string json;
+
+            public ServerInventoryGateway(string json = ServerInventory)
+            {
+                this.json = json;
+            }
+
             public UniRx.IObservable<Messages.Inventory> GetInventory()
             {
-                return Observable.Return(InventoryResponse.Deserialize(ServerInventory).ToInventory());
+                return Observable.Return(InventoryResponse.Deserialize(json).ToInventory());
             }
 
             public UniRx.IObservable<Unit> PayToRefillLives(

@@ -45,7 +45,7 @@ namespace Garvotor.Sylania.Inventory.Infrastructure.Response
                 GetItem(inventoryResponse.doubleGuesses),
                 GetItem(inventoryResponse.extraTimes),
                 GetLives(inventoryResponse, refillsResponse),
-                refillsResponse.lives.secondsBetweenRefills,
+                refillsResponse.lives.ToMaybe().OrElse(new RefillResponse()).secondsBetweenRefills,
                 GetSecondsUntilRefill(refillsResponse.lives),
                 GetFeatures(features),
                 GetPasses(passes),
@@ -102,7 +102,7 @@ namespace Garvotor.Sylania.Inventory.Infrastructure.Response
                 inventoryResponse.lives.ToMaybe()
                     .Select(live => live.amount)
                     .OrElse(CurrencyResponse.NoAmount().amount),
-                refillsResponse.lives.limit,
+                refillsResponse.lives.ToMaybe().OrElse(new RefillResponse()).limit,
                 HasInfiniteLives(inventoryResponse)
             );
         }
