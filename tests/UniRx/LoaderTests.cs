@@ -107,6 +107,24 @@ namespace Tests.Rx
         }
 
         [Fact]
+        public void ShowLoadingIfTakesLongerThanEndsTheLoaderWhenSlowWorkFails()
+        {
+            FrameLoop.Reset();
+            var loader = new CountingLoader();
+            var work = Observable.Timer(System.TimeSpan.FromSeconds(2))
+                .SelectMany(_ => Observable.Throw<string>(new System.InvalidOperationException("no server")));
+            var wait = Observable.Timer(System.TimeSpan.FromSeconds(0.5));
+            System.Exception error = null;
+
+            work.ShowLoadingIfTakesLongerThan(wait, Tuple.Create, loader).Subscribe(_ => { }, e => error = e);
+
+            FrameLoop.RunSeconds(2.5f);
+            Assert.IsType<System.InvalidOperationException>(error);
+            Assert.Equal(1, loader.Begins);
+            Assert.Equal(1, loader.Ends);
+        }
+
+        [Fact]
         public void ShowLoadingIfTakesLongerThanGivesQuickWorkItsResultAfterTheWaitWithoutALoaderLeftOn()
         {
             FrameLoop.Reset();

@@ -37,7 +37,7 @@ namespace Garvotor.Sylania.Loader.Presentation
             var left = withLoader.Do(_ => loaderSubject.OnCompleted());
 
             // Zip emits once both sides have emitted and pairs their values in order.
-            return Observable.Zip(left, right, selector);
+            return Observable.Zip(left, right, selector).Finally(loaderSubject.OnCompleted);
         }
     }
 }
