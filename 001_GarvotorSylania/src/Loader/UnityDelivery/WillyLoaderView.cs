@@ -12,6 +12,7 @@ namespace Garvotor.Sylania.Loader.UnityDelivery
     {
         private int inProgress;
         private Animator animator;
+        private IDisposable hideSubscription;
 
         private void Awake()
         {
@@ -47,6 +48,8 @@ namespace Garvotor.Sylania.Loader.UnityDelivery
 
         private void Show()
         {
+            hideSubscription?.Dispose();
+            hideSubscription = null;
             gameObject.SetActive(true);
         }
 
@@ -55,9 +58,11 @@ namespace Garvotor.Sylania.Loader.UnityDelivery
             // Hiding waits for the close animation to leave the state machine before it
             // deactivates the object.
             animator.SetTrigger("close");
-            animator.GetBehaviour<UniRx.Triggers.ObservableStateMachineTrigger>()
+            hideSubscription?.Dispose();
+            hideSubscription = animator.GetBehaviour<UniRx.Triggers.ObservableStateMachineTrigger>()
                 .OnStateMachineExitAsObservable()
-                .Subscribe(_ => { gameObject.SetActive(false); });
+                .First()
+                .Subscribe(_ => { if (inProgress <= 0) gameObject.SetActive(false); });
         }
     }
 }
