@@ -161,15 +161,15 @@ namespace Garvotor.Sylania.LuckySpin.Presentation {
 
         /// <summary>
         /// The wheel starts spinning right away while the claim is in flight. The spin-start event
-        /// is mapped to null and merged with the claim, and First takes whichever arrives first.
+        /// is mapped to null and merged with the claim, and First takes the claim once it arrives.
         /// </summary>
         private void OnVideoSuccess(SpinDirection spinDirection) {
-            // If the spin-start value wins the race, SpinTo receives a null claim. Nothing here
-            // waits for the claim after that, so reordering this chain changes which value reaches
-            // SpinTo.
+            // The null spin-start value is filtered out, so SpinTo always receives the claim.
+            // Reordering this chain changes which value reaches SpinTo.
             var spinSubscription = roulettePresenter.StartSpin()
                 .Select(_ => (LuckySpinClaim)null)
                 .Merge(claimLuckySpinPrize.Execute())
+                .Where(claim => claim != null)
                 .First()
                 .SelectMany(config => SpinTo(spinDirection, config))
                 .DoOnSubscribe(() => SetSpinEnabled(false))
