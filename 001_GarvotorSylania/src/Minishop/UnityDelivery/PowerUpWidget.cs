@@ -56,8 +56,8 @@ namespace Garvotor.Sylania.Minishop.UnityDelivery
             else
             {
                 tooltip.Hide();
-                // Listeners are only added and never removed on this path, so each Show without a
-                // pass adds another handler.
+                // Earlier listeners are cleared first, so the button keeps a single handler.
+                button.onClick.RemoveAllListeners();
                 button.onClick.AddListener(() => { onClickEvent(); });
             }
 
