@@ -221,8 +221,9 @@ namespace Garvotor.Sylania.Missions.Presentation
         {
             // Nothing is shown as the win dialog; a mission with a different id does nothing at
             // all.
-            missionProgress.Where(mission => mission.Id == missionId).Do(mission =>
+            missionProgress.Do(mission =>
             {
+                if (mission.Id != missionId) return;
                 if (mission.IsTimedUp())
                 {
                     GoBack();
