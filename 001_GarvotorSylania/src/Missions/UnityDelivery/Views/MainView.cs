@@ -89,7 +89,7 @@ namespace Garvotor.Sylania.Missions.UnityDelivery.Views
 
         public virtual void SetHeader(HeaderState header)
         {
-            if (header == HeaderState.Default)
+            if (header == HeaderState.Timer)
             {
                 timeLabel.gameObject.SetActive(true);
                 headerLabel.gameObject.SetActive(false);
