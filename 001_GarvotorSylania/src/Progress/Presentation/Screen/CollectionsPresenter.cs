@@ -124,8 +124,8 @@ namespace Garvotor.Sylania.Progress.Presentation.Screen
             int stageNumber = stage.StageNumber;
             // When the level is an exact multiple of 6, the level just ended a stage, so the
             // previous stage is shown. For example, level 12 in stage 3 shows stage 2. Level 0
-            // also gives 0 here.
-            return GetCurrentLevelIndexInStage() == 0
+            // also gives 0 here, but it ends no stage, so the current stage is shown.
+            return GetCurrentLevelIndexInStage() == 0 && GetCurrentLevel() > 0
                 ? stageNumber - 1
                 : stageNumber;
         }
