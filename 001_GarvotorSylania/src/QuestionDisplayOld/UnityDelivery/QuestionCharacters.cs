@@ -34,8 +34,8 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
             GetByCategory(Category.Entertainment).Do(c => c.gameObject.SetActive(false));
             GetByCategory(Category.Sports).Do(c => c.gameObject.SetActive(false));
             GetByCategory(Category.History).Do(c => c.gameObject.SetActive(false));
-            // The streaks character has no category, so it is hidden directly.
-            andy.gameObject.SetActive(false);
+            // The streaks character has no category, so it is hidden through its own lookup.
+            GetForStreaksMode().Do(c => c.gameObject.SetActive(false));
         }
 
         public Maybe<SkeletonGraphic> GetByCategory(Category category)
