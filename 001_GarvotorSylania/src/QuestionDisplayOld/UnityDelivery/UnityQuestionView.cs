@@ -79,6 +79,7 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
         private IDisposable timeUpSubscription;
         public virtual event Action OnReportButtonClicked;
         private Vector2 originalImageSize;
+        private Texture2D loadedTexture;
 
 
         private void Awake()
@@ -385,7 +386,10 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
         {
             // The 2x2 size is only a placeholder. LoadImage resizes the texture to the decoded
             // image, and if decoding fails the texture keeps its placeholder content.
+            if (loadedTexture != null)
+                Destroy(loadedTexture);
             var texture = new Texture2D(2, 2);
+            loadedTexture = texture;
             texture.LoadImage(image);
             imageContainer.SetActive(true);
             imageText.text = text;
@@ -422,6 +426,11 @@ namespace Garvotor.Sylania.QuestionDisplayOld.UnityDelivery
         {
             imageContainer.SetActive(false);
             image.texture = null;
+            if (loadedTexture != null)
+            {
+                Destroy(loadedTexture);
+                loadedTexture = null;
+            }
             imageText.text = string.Empty;
             oldImageText.text = string.Empty;
         }
