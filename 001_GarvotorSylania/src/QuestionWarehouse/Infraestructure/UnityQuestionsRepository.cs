@@ -68,15 +68,16 @@ namespace Garvotor.Sylania.QuestionWarehouse.Infraestructure
         }
 
         /// <summary>
-        /// Deletes only the stored PlayerPrefs entries; the in-memory cache keeps its lists, so
-        /// this object can still return them.
+        /// Deletes the stored PlayerPrefs entries and the in-memory cached lists for the language.
         /// </summary>
         public void Clear(string language)
         {
             var categories = EnumEx.GetValues<Category>();
                 categories.ForEach(category =>
                 {
-                    var key = GetUserCategory(category, language).AsText();
+                    var userCategory = GetUserCategory(category, language);
+                    questionsByCategory.Remove(userCategory);
+                    var key = userCategory.AsText();
                     PlayerPrefs.DeleteKey(key);
                 });
         }
