@@ -25,7 +25,8 @@ namespace Garvotor.Sylania.RewardRoulette.Core.Infrastructure
             // wheel.
             return httpGateway.Get(url)
                 .Select(RouletteResponse.Deserialize)
-                .Select(roulette => roulette.GetRoulette());
+                .Select(roulette => roulette.GetRoulette())
+                .RethrowInvalidSession();
         }
 
         public IObservable<Reward> RequestRouletteReward(long gameId)
