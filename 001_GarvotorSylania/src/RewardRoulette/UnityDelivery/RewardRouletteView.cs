@@ -47,7 +47,7 @@ namespace Garvotor.Sylania.RewardRoulette.UnityDelivery
 
         public void StartSpinning()
         {
-            var angle = GetRotation();
+            var angle = transform.localEulerAngles.z;
             spinner = spinRouletteService.Do(angle, 0, 1, AccumTimeline(), angleToStop)
                 .Do(SetRotation)
                 .Compose(UpdateTicker)
