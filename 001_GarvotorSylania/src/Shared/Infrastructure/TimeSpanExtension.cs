@@ -18,6 +18,11 @@ namespace Garvotor.Sylania.Shared.Infrastructure
             // Convert.ToInt32 rounds to the nearest value rather than truncating. This absorbs
             // floating error such as 29.9999 minutes becoming 30.
             var integeredMinutes = Convert.ToInt32((timeSpanAsHours - integeredHours) * MinutesInAnHour);
+            if (Math.Abs(integeredMinutes) == MinutesInAnHour)
+            {
+                integeredHours += Math.Sign(integeredMinutes);
+                integeredMinutes = 0;
+            }
 
             return string.Format("{0}:{1}", integeredHours, integeredMinutes);
         }
