@@ -70,9 +70,9 @@ namespace Garvotor.Sylania.Shared.UnityDelivery
 
         protected void Vibrate()
         {
-            // Vibration also depends on IsPressable, so a click while a tween is running gives no
-            // vibration.
-            if(!vibrationEnable || !IsPressable()) {
+            // Vibration depends only on vibrationEnable, like sound, so the restore tween started
+            // on pointer up does not suppress it.
+            if(!vibrationEnable) {
                 return;
             }
             
