@@ -76,8 +76,8 @@ namespace Garvotor.Sylania.Shared.UnityDelivery.CollapsableLayout
 
         private void SetHidden(bool hide)
         {
-            // Calls made while inactive are dropped entirely, hidden included, so the stored state
-            // then lags the last request.
+            // Calls made while inactive store the requested state only; OnEnable applies it later.
+            hidden = hide;
             if (gameObject.activeInHierarchy == false)
             {
                 return;
