@@ -60,6 +60,8 @@ namespace Garvotor.Sylania.Shared.UnityDelivery.MeshMask
             if (Vertices.Count < TriVerticesCount)
                 CreateQuad();
 
+            // Deserialization can replace the Vertices list after construction, so bind to the current one.
+            _triangulator = new Triangulator(Vertices);
             var indices = _triangulator.Triangulate();
 
             TrisCount = indices.Length / TriVerticesCount;
