@@ -45,7 +45,7 @@ namespace Garvotor.Sylania.Shop.Services
 
         public List<ProductDetails> GetConfiguredProducts()
         {
-            return products;
+            return products ?? new List<ProductDetails>();
         }
 
         /// <summary>
