@@ -25,6 +25,7 @@ namespace Garvotor.Sylania.Shop.Services
         private readonly ShopGateway shopGateway;
         private readonly PurchaseAccreditationService purchaseAccreditationService;
         private readonly SubscriptionsService subscriptionsService;
+        private readonly AsyncSubject<Unit> initialized = new AsyncSubject<Unit>();
 
         protected StubbedShopService()
         {
@@ -64,7 +65,12 @@ namespace Garvotor.Sylania.Shop.Services
             // the gateway.
             subscriptionsService.Setup(null, () => { RefreshConfiguredProducts().Subscribe(); });
             return shopGateway.RetrieveProducts()
-                .Do(products => products.ForEach(AddProductToConfiguredProducts))
+                .Do(products =>
+                {
+                    products.ForEach(AddProductToConfiguredProducts);
+                    initialized.OnNext(Unit.Default);
+                    initialized.OnCompleted();
+                })
                 .AsUnitObservable();
         }
 
@@ -75,7 +81,7 @@ namespace Garvotor.Sylania.Shop.Services
 
         public virtual IObservable<List<ProductDetails>> GetConfiguredProductsAfterInitialization()
         {
-            return Observable.Return(configuredProducts.Values());
+            return initialized.Select(_ => configuredProducts.Values());
         }
 
 
