@@ -213,6 +213,7 @@ namespace Garvotor.Sylania.Social.Infrastructure
             }
 
             instance.ItemRequest(itemRequestModule);
+            itemRequestModuleInstance = itemRequestModule;
         }
 
         private void SetupRankingModule()
