@@ -44,7 +44,7 @@ namespace Garvotor.Sylania.Social.UnityDelivery
             // Resolves synchronously on the main thread; throws if the lookup fails or the address
             // list is empty.
             var hostEntry = Dns.GetHostEntry(GoogleDnsAddress);
-            var ipAddress = hostEntry.AddressList[0];
+            var ipAddress = Array.Find(hostEntry.AddressList, address => address.AddressFamily == AddressFamily.InterNetwork);
             remoteEP = new IPEndPoint(ipAddress, GoogleDnsPort);
         }
 
@@ -71,7 +71,7 @@ namespace Garvotor.Sylania.Social.UnityDelivery
         {
             if (IsNotAvailable(internetReachability))
             {
-                hasInternet = false;
+                InternetUnavailable();
             }
             else
             {
@@ -100,6 +100,7 @@ namespace Garvotor.Sylania.Social.UnityDelivery
             // On failure or timeout the state is marked unavailable and the probe is retried every
             // two seconds until a connect succeeds.
             connectionDisposable = ObserveInternetConnection()
+                .ObserveOnMainThread()
                 .OnErrorRetry<Unit, Exception>(_ => InternetUnavailable(), TimeSpan.FromMilliseconds(RetryDelay))
                 .Subscribe(_ =>
                 {
