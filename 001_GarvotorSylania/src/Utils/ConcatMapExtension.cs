@@ -8,7 +8,7 @@ namespace Garvotor.Sylania.Utils
     {
         /// <summary>
         /// Runs the selector for one source item at a time: a later item waits in a queue until the
-        /// previous inner stream emits.
+        /// previous inner stream completes.
         /// </summary>
         private class SelectConcatObservable<T>
         {
@@ -29,15 +29,15 @@ namespace Garvotor.Sylania.Utils
             {
                 // WaitItemTurn decides when each item reaches the selector; OnItemComplete
                 // releases the next queued item.
-                var result = source.SelectMany(item => WaitItemTurn(item)).SelectMany(selector);
+                var result = source.SelectMany(item => WaitItemTurn(item))
+                    .SelectMany(item => selector(item).DoOnCompleted(OnItemComplete));
 
-                // Fires on every inner emission, not on completion, so an inner stream emitting
-                // twice releases two queued items and one emitting nothing stalls the queue.
-                return result.Do(_ => OnItemComplete());
+                // Fires once when each inner stream completes, however many values it emitted.
+                return result;
             }
 
             /// <summary>
-            /// refCount counts items started but not yet released by an emission; only the first
+            /// refCount counts items started but not yet released by a completion; only the first
             /// runs at once, the rest wait in FIFO order.
             /// </summary>
             private IObservable<T> WaitItemTurn(T val)
