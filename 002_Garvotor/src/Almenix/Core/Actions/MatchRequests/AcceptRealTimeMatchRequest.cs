@@ -40,7 +40,7 @@ namespace Almenix.Core.Actions.MatchRequests
             disposable = matchRequestService.GetMatchRequestAcceptedObservable()
                                             .First()
                                             .Timeout(TimeSpan.FromSeconds(Configuration.DefaultTTLInSeconds))
-                                            .Subscribe(matchEvent => matchRequestEventSubject.OnNext(matchEvent));
+                                            .Subscribe(matchEvent => matchRequestEventSubject.OnNext(matchEvent), error => { });
         }
 
 
