@@ -53,7 +53,7 @@ namespace Almenix.Core.Actions.MatchRequests
             {
                 matchRequestService.GetMatchRequestAcceptedObservable().Take(1)
                                    .Timeout(TimeSpan.FromSeconds(Configuration.DefaultTTLInSeconds))
-                                   .Subscribe(matchEvent => matchRequestEventSubject.OnNext(matchEvent))
+                                   .Subscribe(matchEvent => matchRequestEventSubject.OnNext(matchEvent), error => { })
             };
         }
 
