@@ -155,8 +155,8 @@ namespace Almenix.Core.Domain.Clans
         }
 
         /// <summary>
-        /// This hashes the list reference, not its contents. Equal clans that hold different lists
-        /// can therefore get different hash codes, which matters in dictionaries and sets.
+        /// Members are hashed by content regardless of their order, so equal clans that hold
+        /// different lists get the same hash code.
         /// </summary>
         public override int GetHashCode()
         {
@@ -170,7 +170,7 @@ namespace Almenix.Core.Domain.Clans
                 hashCode = (hashCode*397) ^ (Emblem != null ? Emblem.GetHashCode() : 0);
                 hashCode = (hashCode*397) ^ (int) ClanType;
                 hashCode = (hashCode*397) ^ (Location != null ? Location.GetHashCode() : 0);
-                hashCode = (hashCode*397) ^ (Members != null ? Members.GetHashCode() : 0);
+                hashCode = (hashCode*397) ^ (Members != null ? Members.Aggregate(0, (acc, m) => acc + (m != null ? m.GetHashCode() : 0)) : 0);
                 return hashCode;
             }
         }
