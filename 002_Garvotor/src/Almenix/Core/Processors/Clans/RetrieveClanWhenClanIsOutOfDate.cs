@@ -35,7 +35,8 @@ namespace Almenix.Core.Processors.Clans
         public void Start()
         {
             messagesesService.ObserveEvents<object>(MessageType)
-                .SelectMany(_ => getRemoteClan.Execute())
+                .SelectMany(_ => getRemoteClan.Execute()
+                    .CatchIgnore((Exception exception) => { Debug.Log("WEBSOCKET - RetrieveClanWhenClanIsOutOfDate ex:" + exception); }))
                 .Subscribe(clan => {
                         userClanRepository.Put(clan);
                         clanEventSubject.OnNext(ClanJustUpdatedEvent.Create(clan));
