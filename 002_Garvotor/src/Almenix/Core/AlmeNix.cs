@@ -314,7 +314,7 @@ namespace Almenix.Core
         /// </summary>
         public static void AddMemberContextMenuItem(MemberContextMenuItem item)
         {
-            ClanProvider.ProvideMemberContextMenuItems().Add(item);
+            ClanProvider.ProvideInternalMemberContextMenuItems().Add(item);
         }
 
         /// <summary>

@@ -412,23 +412,31 @@ namespace Almenix.Infrastructure.Factories
             return Provider.Get<System.Func<IEnumerable<MemberContextMenuItem>>>().ToMaybe();
         }
 
-        public static HashSet<MemberContextMenuItem> ProvideMemberContextMenuItems()
+        /// <summary>
+        /// The cached set of built-in items; items the host adds go into it and stay.
+        /// </summary>
+        public static HashSet<MemberContextMenuItem> ProvideInternalMemberContextMenuItems()
         {
             // The built-in items are computed once. Turning on "user-profile-navigation" after the
             // first call does not add the profile entry.
-            var internals = Provider.GetOrInstanciate(() =>{
+            return Provider.GetOrInstanciate(() =>{
                 var memberContextMenuItems = new HashSet<MemberContextMenuItem>(){
                     ProvideExpelContextMenuItem()
                 };
                 ProvideProfileContextMenuItem().Do(profile => memberContextMenuItems.Add(profile));
                 return memberContextMenuItems;
             });
+        }
 
-            // The cached set is modified in place here, so custom items stay in it after this
-            // call. Every caller shares and can change the same set. Custom items that are equal
+        public static HashSet<MemberContextMenuItem> ProvideMemberContextMenuItems()
+        {
+            var internals = ProvideInternalMemberContextMenuItems();
+            // Custom items are added to a copy of the cached set, so each call reflects the
+            // current factory output. Custom items that are equal
             // to existing ones collapse, because the HashSet uses their equality.
-            GetCustomMemberContextMenuItems().Do(custom => internals.UnionWith(custom()));
-            return internals;
+            var memberContextMenuItemsWithCustom = new HashSet<MemberContextMenuItem>(internals, internals.Comparer);
+            GetCustomMemberContextMenuItems().Do(custom => memberContextMenuItemsWithCustom.UnionWith(custom()));
+            return memberContextMenuItemsWithCustom;
         }
 
         private static MemberContextMenuItem ProvideExpelContextMenuItem()
