@@ -180,11 +180,11 @@ namespace Almenix.Presentation.Clans {
         }
 
         /// <summary>
-        /// A new composite replaces the field on each resume without disposing the previous one, so
-        /// subscriptions from earlier resumes stay active until OnDestroy, and only the latest
-        /// composite is disposed there.
+        /// A new composite replaces the field on each resume after the previous one is disposed, so
+        /// only the latest subscriptions stay active, and OnDestroy disposes them.
         /// </summary>
         private void RegisterSubscriptions() {
+            disposables.Dispose ();
             disposables = new CompositeDisposable () {
                 GlobalRankingToggle.OnValueChangedAsObservable ().Where (isOn => isOn).Subscribe (_ => {
                     presenter.OnGeneralButtonPressed ();
