@@ -76,6 +76,7 @@ namespace Almenix.Presentation.Clans.InfoClan {
         /// </summary>
         void Update() {
             if (CollapseAnimator.GetBool("Open") != opened) {
+                CollapseAnimator.SetBool("Open", opened);
                 CollapseAnimator.Play(opened ? "TopBarUnfoldingIdle" : "TopBarFoldingIdle");
             }
         }
