@@ -102,9 +102,12 @@ namespace Almenix.Presentation.Clans.SearchClans
             {
                 item.SetOnClick((position) =>
                 {
-                    // The cast assumes the tapped row holds a ClanItemViewModel; the header row
+                    // Only rows holding a ClanItemViewModel are forwarded; the header row
                     // added by the presenter at index 0 is a different model type.
-                    presenter.OnClanItemClick((ClanItemViewModel) modelList[position], position);
+                    if (modelList[position] is ClanItemViewModel)
+                    {
+                        presenter.OnClanItemClick((ClanItemViewModel) modelList[position], position);
+                    }
                 });
                 item.gameObject.SetActive(false);
             });
