@@ -34,6 +34,7 @@ namespace Almenix.Presentation.Clans
         private readonly GetClansRanking getClansRanking;
         private readonly GetLocation getLocation;
         private readonly CompositeDisposable disposables = new CompositeDisposable();
+        private readonly SerialDisposable connectionSubscription = new SerialDisposable();
         private readonly EmblemService emblemService;
         private readonly Navigator navigator;
         private readonly Subject<AnalyticsEvent> clanTrackingSubject;
@@ -61,24 +62,23 @@ namespace Almenix.Presentation.Clans
             this.getConnectionChanges = getConnectionChanges;
             this.i18nTexts = i18nTexts;
             this.countryService = countryService;
+            disposables.Add(connectionSubscription);
         }
 
         /// <summary>
         /// Init runs straight away even when offline, so the tab texts and click handler are set at
-        /// once. When offline, it runs again on each change to connected. Nothing removes that
-        /// subscription, so every later reconnect loads the rankings again.
+        /// once. When offline, it runs again on the next change to connected. Only one such
+        /// subscription is kept, and it ends after that reload.
         /// </summary>
         public void OnResume()
         {
             Init();
-            // Each OnResume while offline adds another connection subscription, so several
-            // reconnect reloads can pile up.
+            // Each OnResume while offline replaces the previous connection subscription.
             if (!isConnected.Execute())
             {
-                disposables.Add(
-                    getConnectionChanges.Execute().Where(status => status)
-                        .Subscribe(status => { Init(); })
-                );
+                connectionSubscription.Disposable =
+                    getConnectionChanges.Execute().Where(status => status).Take(1)
+                        .Subscribe(status => { Init(); });
             }
         }
 
