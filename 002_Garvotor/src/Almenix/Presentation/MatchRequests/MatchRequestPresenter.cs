@@ -126,11 +126,11 @@ namespace Almenix.Presentation.MatchRequests
         {
             // The accepted-event subscription is made before the request is sent, so an acceptance
             // that arrives quickly is still seen.
-            disposable = new CompositeDisposable(
-                SubscribeToMatchRequestAcceptedEventSubject(waitingOpponentView),
-                SubscribeToRequestMatchRequest(waitingOpponentView, matchRequestType),
-                SubscribeToWaitingOpponentCancelEvent(waitingOpponentView),
-                SubscribeToWaitingOpponentExpiredEvent(waitingOpponentView));
+            disposable = new CompositeDisposable();
+            disposable.Add(SubscribeToMatchRequestAcceptedEventSubject(waitingOpponentView));
+            disposable.Add(SubscribeToRequestMatchRequest(waitingOpponentView, matchRequestType));
+            disposable.Add(SubscribeToWaitingOpponentCancelEvent(waitingOpponentView));
+            disposable.Add(SubscribeToWaitingOpponentExpiredEvent(waitingOpponentView));
         }
 
         IDisposable SubscribeToWaitingOpponentCancelEvent(WaitingOpponentView waitingOpponentView)
