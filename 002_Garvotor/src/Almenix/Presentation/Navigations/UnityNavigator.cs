@@ -26,6 +26,8 @@ namespace Almenix.Presentation.Navigations
     {
         Maybe<string> lastScreenResource = Maybe<string>.Nothing;
         Maybe<string> currentScreenResource = Maybe<string>.Nothing;
+        Bundle lastScreenBundle;
+        Bundle currentScreenBundle;
         Maybe<ScreenLifeCycle> currentScreen;
 
         /// <summary>
@@ -211,7 +213,8 @@ namespace Almenix.Presentation.Navigations
         /// </summary>
         public void Back()
         {
-            lastScreenResource.Do(screen => NavigateTo(screen));
+            var bundle = lastScreenBundle;
+            lastScreenResource.Do(screen => NavigateTo(screen, bundle));
         }
 
         /// <summary>
@@ -276,6 +279,8 @@ namespace Almenix.Presentation.Navigations
             // History has to shift before the new resource is recorded.
             lastScreenResource = currentScreenResource;
             currentScreenResource = screenResource.ToMaybe();
+            lastScreenBundle = currentScreenBundle;
+            currentScreenBundle = bundle;
 
             currentScreen.Do(screen =>
             {
@@ -313,6 +318,8 @@ namespace Almenix.Presentation.Navigations
         {
             lastScreenResource = Maybe<string>.Nothing;
             currentScreenResource = Maybe<string>.Nothing;
+            lastScreenBundle = null;
+            currentScreenBundle = null;
             currentScreen = Maybe<ScreenLifeCycle>.Nothing;
         }
     }
