@@ -38,7 +38,7 @@ namespace Com.Garvotor.Infrastructure
             data.Add(RequestPhraseField, request.GetPhrase());
             data.Add(RequestCriteriaField, criterias);
 
-            return Encoding.ASCII.GetBytes(data.ToString());
+            return Encoding.UTF8.GetBytes(data.ToString());
         }
 
         private Dictionary<string, string> MakeRequestHeader()
