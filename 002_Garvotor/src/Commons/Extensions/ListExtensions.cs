@@ -40,7 +40,6 @@ namespace Commons.Extensions {
 
 			private readonly UniRx.IObservable<T> source;
 			private readonly Func<UniRx.IObservable<T>> other;
-			bool hasValue = false;
 
 			public SwitchIfEmptyObservable(UniRx.IObservable<T> source, Func<UniRx.IObservable<T>> other) {
 				this.source = source;
@@ -48,7 +47,10 @@ namespace Commons.Extensions {
 			}
 
 			public IDisposable Subscribe(UniRx.IObserver<T> observer) {
+				bool hasValue = false;
 				return source.Subscribe(value => {
+					if(hasValue)
+						return;
 					hasValue = true;
 					observer.OnNext(value);
 					// Completes the observer right after the first value.
