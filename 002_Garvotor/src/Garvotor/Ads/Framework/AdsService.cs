@@ -195,7 +195,7 @@ namespace Garvotor.Ads.Framework
 
             var initializeAdProviders = new InitializeAdProviders(providerAppIdPairs);
             initializeAdProviders.Execute()
-                                 .Subscribe(provider => Debug.Log($"{provider.ID} initialized"));
+                                 .Subscribe(provider => Debug.Log($"{provider.ID} initialized"), err => errorEmmiter.OnNext(err));
         }
 
         /// <summary>
