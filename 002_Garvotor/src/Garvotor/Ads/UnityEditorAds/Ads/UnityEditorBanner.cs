@@ -37,7 +37,10 @@ namespace Garvotor.Ads.UnityEditorAds.Ads
 
         protected override void DisposeHandler()
         {
-            view.Destroy();
+            if (view != null)
+            {
+                view.Destroy();
+            }
         }
 
         /// <summary>
