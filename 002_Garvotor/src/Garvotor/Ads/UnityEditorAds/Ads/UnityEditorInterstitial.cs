@@ -35,7 +35,10 @@ namespace Garvotor.Ads.UnityEditorAds.Ads
 
         protected override void DisposeHandler()
         {
-            Object.Destroy(view.gameObject);
+            if (view != null)
+            {
+                Object.Destroy(view.gameObject);
+            }
         }
     }
 }
