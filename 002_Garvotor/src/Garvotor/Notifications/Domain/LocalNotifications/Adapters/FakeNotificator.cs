@@ -28,7 +28,7 @@ namespace Garvotor.Notifications.Domain.LocalNotifications.Adapters
         public void Schedule(Notification notification, Date date)
         {
             Debug.Log("Schedule");
-            // The id is the last key plus one, so the first one is 1 when the store is empty.
+            // The id is the largest key plus one, so the first one is 1 when the store is empty.
             var id = _scheduledNotificationsRepository.NextId();
             ScheduledNotification scheduledNotification = new ScheduledNotification(id, notification, date);
             _scheduledNotificationsRepository.Add(scheduledNotification.Id, scheduledNotification);
@@ -145,8 +145,8 @@ namespace Garvotor.Notifications.Domain.LocalNotifications.Adapters
 
             public int NextId()
             {
-                // Takes the key in dictionary order, not the largest key.
-                return _scheduledNotifications.Select(kvp => kvp.Key).LastOrDefault() + 1;
+                // Takes the largest key, so the result never matches an existing key.
+                return _scheduledNotifications.Keys.DefaultIfEmpty(0).Max() + 1;
             }
         }
     }
