@@ -95,8 +95,8 @@ namespace Garvotor.Platform.Support.Util {
                                                 userCarrier);
             // The query already starts with "?", so the base URL must not carry its own query
             // string.
-            var dirtyURL = boardURL + parameters;
-            return System.Uri.EscapeUriString(dirtyURL);
+            var dirtyURL = System.Uri.EscapeUriString(boardURL) + parameters;
+            return dirtyURL;
         }
 
         private static string BuildUrlParameters(string application,
@@ -118,20 +118,24 @@ namespace Garvotor.Platform.Support.Util {
             // string.Format writes a null argument as an empty string, so a missing value gives
             // "email=" rather than throwing.
             var parametersURL = string.Format(formatUrl,
-                                              application,
-                                              gameVersion,
-                                              userId,
-                                              userName,
-                                              userEmail,
-                                              userLanguage,
-                                              userPlatform,
-                                              userDevice,
-                                              userOsVersion,
-                                              userConnectionType,
-                                              userCarrier);
-            // EscapeUriString turns characters such as spaces into escapes, so a user name "Ann
+                                              EscapeValue(application),
+                                              EscapeValue(gameVersion),
+                                              EscapeValue(userId),
+                                              EscapeValue(userName),
+                                              EscapeValue(userEmail),
+                                              EscapeValue(userLanguage),
+                                              EscapeValue(userPlatform),
+                                              EscapeValue(userDevice),
+                                              EscapeValue(userOsVersion),
+                                              EscapeValue(userConnectionType),
+                                              EscapeValue(userCarrier));
+            // EscapeDataString turns characters such as spaces into escapes, so a user name "Ann
             // Lee" is sent as "Ann%20Lee".
-            return System.Uri.EscapeUriString(parametersURL);
+            return parametersURL;
+        }
+
+        private static string EscapeValue(string value) {
+            return value == null ? string.Empty : System.Uri.EscapeDataString(value);
         }
     }
 }
