@@ -50,6 +50,24 @@ namespace Tests.Network
             listener.Stop();
         }
 
+        [Fact]
+        public void AFlushWhileTheConnectionIsDownEndsAndKeepsTheTextForTheNextOpen()
+        {
+            var socket = new NormalWebSocket();
+            socket.Send("hello");
+            socket.Send("again");
+
+            var flush = new Thread(() => socket.Cache.SendAll()) { IsBackground = true };
+            flush.Start();
+
+            Assert.True(flush.Join(5000));
+            Assert.False(socket.IsConnected);
+            var resent = new List<string>();
+            socket.Cache.SetSendAction(resent.Add);
+            socket.Cache.SendAll();
+            Assert.Equal(new[] { "hello", "again" }, resent);
+        }
+
         /// <summary>
         /// A WebSocket server of .NET for one client: answers each text with "echo " and the text,
         /// and answers the client's close.

@@ -44,7 +44,8 @@ namespace Garvotor.Platform.WebSockets
         /// </summary>
         public void SendAll()
         {
-            while(cache.Count > 0)
+            var pending = cache.Count;
+            while(pending-- > 0 && cache.Count > 0)
                 send(cache.Dequeue());
         }
         
