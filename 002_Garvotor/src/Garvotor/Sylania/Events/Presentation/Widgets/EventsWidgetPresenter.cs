@@ -22,7 +22,7 @@ namespace Garvotor.Sylania.Events.Presentation.Widgets
         private readonly ClaimTicketsGiftReward claimTicketsGiftReward;
         /// <summary>
         /// Set only once a calendar retrieval has delivered a value. OnButtonClicked reads it, so a
-        /// click before the first retrieval finds it null.
+        /// click before the first retrieval is ignored.
         /// </summary>
         private EventsCalendar events;
         private readonly Disposer subscriptions = Disposer.Create();
@@ -62,6 +62,10 @@ namespace Garvotor.Sylania.Events.Presentation.Widgets
 
         private void OnButtonClicked()
         {
+            if (events == null)
+            {
+                return;
+            }
             // Runs only when there is a current event. Navigation waits for the ticket gift claim,
             // but the badge is hidden and marked as seen straight away.
             events.GetCurrentEvent()
