@@ -10,6 +10,7 @@ namespace Garvotor.Sylania.Loader.UnityDelivery
     {
         private int inProgress;
         private Animator animator;
+        private IDisposable hideSubscription;
 
         private void Awake() {
             // Expects the Animator on the first child.
@@ -46,11 +47,13 @@ namespace Garvotor.Sylania.Loader.UnityDelivery
         }
 
         private void Hide() {
-            // Every hide adds a new exit subscription, and the object is deactivated only after
+            // Every hide replaces the previous exit subscription, and the object is deactivated only after
             // the close animation exits the state machine.
             animator.SetTrigger("close");
-            animator.GetBehaviour<UniRx.Triggers.ObservableStateMachineTrigger>()
+            hideSubscription?.Dispose();
+            hideSubscription = animator.GetBehaviour<UniRx.Triggers.ObservableStateMachineTrigger>()
                 .OnStateMachineExitAsObservable()
+                .First()
                 .Subscribe(_ => gameObject.SetActive(false));
         }
     }
