@@ -47,6 +47,20 @@ namespace Garvotor.Sylania.Missions.Core
 
             // Every other field is carried over as is, including Progress and the same Targets
             // list.
+            var categoryTask = this as CategoryTask;
+            if (categoryTask != null)
+            {
+                return new CategoryTask(TaskStatus.InProgress, Progress, Goal, Reward, Type, categoryTask.Category,
+                    Targets);
+            }
+
+            var streakTask = this as StreakTask;
+            if (streakTask != null)
+            {
+                return new StreakTask(TaskStatus.InProgress, Progress, Goal, Reward, Type,
+                    streakTask.QuestionsQuantity, Targets);
+            }
+
             return new MissionTask(TaskStatus.InProgress, Progress, Goal, Reward, Type, Targets);
         }
     }
