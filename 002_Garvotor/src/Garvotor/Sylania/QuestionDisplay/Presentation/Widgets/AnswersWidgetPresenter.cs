@@ -156,6 +156,7 @@ namespace Garvotor.Sylania.QuestionDisplay.Presentation.Widgets
 
         private void TimeUp()
         {
+            isUsingDoubleGuess = false;
             StopInteractability();
         }
 
