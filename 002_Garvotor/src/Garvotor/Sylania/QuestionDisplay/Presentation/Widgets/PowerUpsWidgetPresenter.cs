@@ -182,11 +182,14 @@ namespace Garvotor.Sylania.QuestionDisplay.Presentation.Widgets
         }
         
         /// <summary>
-        /// Uses the question fields set by OnNewQuestion, so a click before any new question reads
-        /// a null question.
+        /// Uses the question fields set by OnNewQuestion, so a click before any new question is
+        /// ignored.
         /// </summary>
         private void OnBomb()
         {
+            if (currentQuestion == null)
+                return;
+
             // A present result means the bomb was paid for; the buttons are disabled before the
             // bombed answers are sent on. An absent result is treated as lack of gold.
             powerUpsGateway.TryToUseBomb(currentQuestion.CorrectAnswer, currentQuestion.Category, currentGameMode)
@@ -197,6 +200,9 @@ namespace Garvotor.Sylania.QuestionDisplay.Presentation.Widgets
 
         private void OnDoubleGuess()
         {
+            if (currentQuestion == null)
+                return;
+
             var canBeUsed = powerUpsGateway.TryToUseDoubleGuess(currentQuestion.Category, currentGameMode);
 
             if (!canBeUsed)
@@ -213,6 +219,9 @@ namespace Garvotor.Sylania.QuestionDisplay.Presentation.Widgets
         
         private void OnExtraTime()
         {
+            if (currentQuestion == null)
+                return;
+
             var canBeUsed = powerUpsGateway.TryToUseExtraTime(currentQuestion.Category, currentGameMode);
 
             if (!canBeUsed)
@@ -227,6 +236,9 @@ namespace Garvotor.Sylania.QuestionDisplay.Presentation.Widgets
 
         private void OnSkip()
         {
+            if (currentQuestion == null)
+                return;
+
             var skipped = powerUpsGateway.TryToUseSkip(currentQuestion.Category, currentGameMode);
             
             if (!skipped)
