@@ -35,6 +35,8 @@ namespace Garvotor.Sylania.QuestionDisplay.UnityDelivery.Widgets
         /// </summary>
         private Vector2 originalImageSize;
 
+        private Texture2D loadedTexture;
+
         private void Awake()
         {
             originalImageSize = image.rectTransform.sizeDelta;
@@ -80,6 +82,8 @@ namespace Garvotor.Sylania.QuestionDisplay.UnityDelivery.Widgets
                 var texture = new Texture2D(2, 2);
                 texture.LoadImage(data);
                 SetImageTexture(texture);
+                if (loadedTexture != null) Object.Destroy(loadedTexture);
+                loadedTexture = texture;
             });
 
             imageContainer.SetActive(true);
@@ -120,6 +124,8 @@ namespace Garvotor.Sylania.QuestionDisplay.UnityDelivery.Widgets
         {
             imageContainer.SetActive(false);
             image.texture = null;
+            if (loadedTexture != null) Object.Destroy(loadedTexture);
+            loadedTexture = null;
             imageText.text = string.Empty;
             oldImageText.text = string.Empty;
         }
