@@ -21,7 +21,8 @@ namespace Garvotor.Sylania.Quests.Core.Domain.Service {
 		/// </summary>
 		public virtual Maybe<int> GetPosition(long questId) {
 			List<long> ids = questsPositionsRepository.Get();
-			return ids.IndexOf (questId).ToMaybe ();
+			int index = ids.IndexOf (questId);
+			return index >= 0 ? index.ToMaybe () : Maybe<int>.Nothing;
 		}
 			
 		/// <summary>
