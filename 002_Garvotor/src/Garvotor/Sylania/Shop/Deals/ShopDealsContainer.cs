@@ -18,15 +18,16 @@ namespace Garvotor.Sylania.Shop.Deals
         [UsedImplicitly, SerializeField] private TextMeshProUGUI remainingTime;
 
         /// <summary>
-        /// The subscription is not kept, so the timer runs until the time reaches zero even if this
-        /// object is destroyed earlier.
+        /// The subscription is tied to this object, so the timer runs until the time reaches zero or
+        /// this object is destroyed.
         /// </summary>
         public virtual void InitializeTimer(DateTime dealsExpirationDate)
         {
             Observable.Timer(TimeSpan.Zero, TimeSpan.FromSeconds(1))
                 .Select(_ => TimeLeft(dealsExpirationDate))
                 .First(timeLeft => UpdateRemainingTime(timeLeft) <= 0)
-                .Subscribe();
+                .Subscribe()
+                .AddTo(this);
         }
 
         /// <summary>
@@ -55,6 +56,11 @@ namespace Garvotor.Sylania.Shop.Deals
                 dealView.SetRewardAmount(reward.GetAmount());
                 dealView.ShowCostImage(false);
                 dealView.SetFreeCost();
+            }
+            else
+            {
+                dealView.SetRewardAmount(reward.GetAmount());
+                dealView.SetCostAmount(cost.GetAmount());
             }
 
             // Durable rewards overwrite the reward amount text with a formatted duration and show
