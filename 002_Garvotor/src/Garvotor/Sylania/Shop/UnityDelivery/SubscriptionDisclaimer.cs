@@ -22,11 +22,15 @@ namespace Garvotor.Sylania.Shop.UnityDelivery
         [SerializeField] private LayoutElement elementToExpand;
         
         /// <summary>
-        /// Always starts in the Android layout; the iOS toggle must be called to change it.
+        /// Starts in the iOS layout on iOS builds and in the Android layout otherwise.
         /// </summary>
         private void Awake()
         {
+#if UNITY_IOS
+            ToggleCompleteDisclaimerForIos(iosDisclaimerStartsVisible);
+#else
             ShowForAndroid();
+#endif
         }
         
         /// <summary>
