@@ -7,8 +7,8 @@ using UnityEngine;
 namespace Garvotor.Sylania.UnityDelivery.Widgets
 {
     /// <summary>
-    /// Same tween settings as FloatTweener but over Color; here neither Awake nor Update ties its
-    /// subscription to the object's lifetime.
+    /// Same tween settings as FloatTweener but over Color; Awake and Update tie their
+    /// subscriptions to the object's lifetime.
     /// </summary>
     public abstract class ColorTweener : MonoBehaviour
     {
@@ -67,7 +67,7 @@ namespace Garvotor.Sylania.UnityDelivery.Widgets
         {
             if (playOnAwake)
             {
-                Play().Subscribe();
+                Play().Subscribe().AddTo(this);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Garvotor.Sylania.UnityDelivery.Widgets
             if (playNow)
             {
                 playNow = false;
-                Play().Subscribe();
+                Play().Subscribe().AddTo(this);
             }
         }
     }
