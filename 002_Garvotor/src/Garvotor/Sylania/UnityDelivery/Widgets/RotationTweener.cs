@@ -19,9 +19,8 @@ namespace Garvotor.Sylania.UnityDelivery.Widgets
             var rotation = transform.localRotation.eulerAngles;
             float x = rotation.x;
             float y = rotation.y;
-            // X and Y are read in local space but written to world rotation; the two agree only
-            // without a rotated parent.
-            transform.rotation = Quaternion.Euler(x, y, z);
+            // X and Y are read and written in local space.
+            transform.localRotation = Quaternion.Euler(x, y, z);
         }
     }
 }
