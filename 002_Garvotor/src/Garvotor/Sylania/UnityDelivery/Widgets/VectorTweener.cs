@@ -54,8 +54,8 @@ namespace Garvotor.Sylania.UnityDelivery.Widgets
             }
             if (loop)
             {
-                // Endless once looping; with no AddTo here, the subscription is never disposed
-                // automatically.
+                // Endless once looping; with no AddTo here, the caller must tie the subscription
+                // to a lifetime.
                 tween = tween.Repeat();
             }
 
@@ -66,7 +66,7 @@ namespace Garvotor.Sylania.UnityDelivery.Widgets
         {
             if (playOnAwake)
             {
-                Play().Subscribe();
+                Play().Subscribe().AddTo(this);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Garvotor.Sylania.UnityDelivery.Widgets
             if (playNow)
             {
                 playNow = false;
-                Play().Subscribe();
+                Play().Subscribe().AddTo(this);
             }
         }
     }
