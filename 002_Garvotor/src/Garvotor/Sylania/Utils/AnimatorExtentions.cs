@@ -13,7 +13,7 @@ namespace Garvotor.Sylania.Utils
             float timeToConsiderComplete = 1.0f, string stateName = null)
         {
             animator.SetTrigger(triggerName);
-            return animator.OnStateComplete(timeToConsiderComplete, stateName);
+            return WaitCompletion(animator, timeToConsiderComplete, stateName, true);
         }
 
         public static IObservable<Unit> OnStateComplete(
@@ -21,7 +21,15 @@ namespace Garvotor.Sylania.Utils
             float timeToConsiderComplete = 1.0f,
             string stateName = null)
         {
+            return WaitCompletion(animator, timeToConsiderComplete, stateName, false);
+        }
+
+        private static IObservable<Unit> WaitCompletion(Animator animator, float timeToConsiderComplete,
+            string stateName, bool afterTrigger)
+        {
             float lastUpdateTime = 0f;
+            bool firstUpdateSeen = false;
+            int? staleStateHash = null;
             ObservableStateMachineTrigger observableStateMachineTrigger =
                 animator.GetBehaviour<ObservableStateMachineTrigger>();
 
@@ -37,6 +45,31 @@ namespace Garvotor.Sylania.Utils
             // the state restarted or was replaced.
             return observableStateMachineTrigger.OnStateUpdateAsObservable()
                 .Where(info => InStateName(info, stateName))
+                .Where(info =>
+                {
+                    // After a trigger with no state name, a state already past the threshold when
+                    // first seen is ignored until it plays again from below the threshold.
+                    if (afterTrigger && (stateName == null) && !firstUpdateSeen)
+                    {
+                        firstUpdateSeen = true;
+                        if (info.StateInfo.normalizedTime >= timeToConsiderComplete)
+                        {
+                            staleStateHash = info.StateInfo.fullPathHash;
+                        }
+                    }
+
+                    if (staleStateHash == info.StateInfo.fullPathHash)
+                    {
+                        if (info.StateInfo.normalizedTime >= timeToConsiderComplete)
+                        {
+                            return false;
+                        }
+
+                        staleStateHash = null;
+                    }
+
+                    return true;
+                })
                 .Do(info =>
                 {
                     if (lastUpdateTime < info.StateInfo.normalizedTime)
