@@ -102,6 +102,7 @@ namespace Garvotor.UITester {
         }
 
         private void FailTest(UITest test, IErrorLog errorLog, Action onComplete, Exception e) {
+            StopCoroutine(this.timeout);
             errorLog.Log(test.Fixture, test.Name, e.ToString());
             test.State = RunState.Failed;
             onComplete();
