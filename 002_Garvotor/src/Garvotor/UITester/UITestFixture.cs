@@ -100,9 +100,11 @@ namespace Garvotor.UITester {
 
         public Type FixtureType {
             get {
-                // Type.GetType with a plain full name returns null when the type lives outside the
-                // calling assembly and mscorlib.
-                return Type.GetType(fixtureFullName);
+                // The stored full name is not assembly-qualified, so every loaded assembly is
+                // searched for it.
+                return AppDomain.CurrentDomain.GetAssemblies()
+                    .Select(a => a.GetType(fixtureFullName))
+                    .FirstOrDefault(t => t != null);
             }
         }
 
