@@ -32,7 +32,7 @@ namespace Garvotor.Utilities.Rx {
 
 		//integration
 		public static IObservable<float> Integrate(this IObservable<float> xs, IObservable<float> ts) {
-			var dxs = xs.Pairwise((x0, x1) => x1 - x0);
+			var dxs = xs.Pairwise((x0, x1) => (x0 + x1) * 0.5f);
 			var dts = ts.Pairwise((t0, t1) => t1 - t0);
 			var areaInSegments = Observable.Zip(dxs, dts, (dx, dt) => dx * dt);
 			return areaInSegments.Scan((i, c) => i + c);
