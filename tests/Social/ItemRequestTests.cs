@@ -13,6 +13,7 @@ using ItemRequests.Presentation.Services;
 using UniRx;
 using UnityEngine;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.Social
 {
@@ -79,6 +80,27 @@ namespace Tests.Social
             Assert.False(view.Enabled);
             Assert.True(view.RemainingTimeShown);
             Assert.InRange(view.SecondsRemaining, 3590, 3600);
+        }
+
+        [Fact]
+        public void ALongerWaitTheServerGivesDuringACountdownKeepsTheButtonLockedPastTheFirstWait()
+        {
+            var view = new ButtonView();
+            var presenter = ItemRequestButtonPresenterProvider.Provide(view);
+            presenter.Init();
+            presenter.OnResume();
+            FrameLoop.RunFrames(3);
+            server.Emit("remainingTimeToNextItemRequestCreation", new TimeToNextItemRequestDto { timeToNextItemRequestCreation = 5000 });
+            FrameLoop.RunFrames(3);
+            Assert.False(view.Enabled);
+
+            server.Emit("remainingTimeToNextItemRequestCreation", new TimeToNextItemRequestDto { timeToNextItemRequestCreation = 3600000 });
+            var changed = Time.time;
+            RunFramesUntil(() => Time.time > changed + 10, pauseMilliseconds: 0);
+
+            Assert.False(view.Enabled);
+            Assert.InRange(view.SecondsRemaining, 3580, 3600);
+            presenter.OnDestroy();
         }
 
         [Fact]

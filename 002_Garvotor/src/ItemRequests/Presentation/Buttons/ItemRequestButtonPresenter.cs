@@ -34,6 +34,7 @@ namespace ItemRequests.Presentation.Buttons
         private CompositeDisposable disposables = new CompositeDisposable();
         private Func<IObservable<string[]>> getMembers;
         private bool unlockedButton;
+        private IDisposable countDownSubscription;
 
         public ItemRequestButtonPresenter(ItemRequestButtonView view, I18nTexts i18NTexts, CreateItemRequest createItemRequest, GetRemainingTimeToNewItemRequest getRemainingTimeToNewItemRequest, IObservable<ItemRequestRemainingTimeChangedEvent> itemRequestRemainingTimeChangedEventObservable, IScheduler scheduler, IToast toast, IObserver<AnalyticsEvent> analyticsObserver, IScheduler mainThread)
         {
@@ -134,12 +135,15 @@ namespace ItemRequests.Presentation.Buttons
         /// </summary>
         private void InitCountDown(TimeSpan timeSpan)
         {
-            var count = (int) timeSpan.TotalSeconds;
+            var count = Math.Max((int) timeSpan.TotalSeconds, 0);
 
-            disposables.Add(Observable.Interval(TimeSpan.FromSeconds(1), scheduler)
-                .StartWith(count).Take((int) timeSpan.TotalSeconds + 1)
+            if (countDownSubscription != null)
+                disposables.Remove(countDownSubscription);
+            countDownSubscription = Observable.Interval(TimeSpan.FromSeconds(1), scheduler)
+                .StartWith(count).Take(count + 1)
                 .Select(_ => count--)
-                .Subscribe(view.UpdateRemainingTime, SetActiveState));
+                .Subscribe(view.UpdateRemainingTime, SetActiveState);
+            disposables.Add(countDownSubscription);
         }
 
         private void SetActiveState()
