@@ -9,8 +9,7 @@ namespace ItemRequests.Presentation.Model
 {
     /// <summary>
     /// Groups one or more contribution ids of a single item request. Equality compares the ids in
-    /// order, but the hash uses the list reference; two views that are equal yet hold different
-    /// lists get different hashes.
+    /// order, and the hash is computed from the ids in the same order.
     /// </summary>
     public class ItemRequestContributionView : IEquatable<ItemRequestContributionView>, IEqualityComparer<ItemRequestContributionView>
     {
@@ -107,7 +106,7 @@ namespace ItemRequests.Presentation.Model
         {
             unchecked
             {
-                var hashCode = Ids != null ? Ids.GetHashCode() : 0;
+                var hashCode = Ids != null ? Ids.Aggregate(0, (h, id) => (h * 397) ^ (id != null ? id.GetHashCode() : 0)) : 0;
                 hashCode = (hashCode * 397) ^ (ItemRequestId != null ? ItemRequestId.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (ItemId != null ? ItemId.GetHashCode() : 0);
                 return hashCode;
