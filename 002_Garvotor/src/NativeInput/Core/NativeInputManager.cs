@@ -34,7 +34,9 @@ namespace NativeInput.Core
         private void Initialize()
         {
             DontDestroyOnLoad(transform.gameObject);
-            nativeInput = new NativeInputAndroid();
+            nativeInput = Application.platform == RuntimePlatform.Android
+                ? (INativeInput) new NativeInputAndroid()
+                : new NativeInputEditor();
         }
 
         private void DisposeSubject()
