@@ -41,6 +41,8 @@ namespace Package.ViewNavigator.Domain {
         /// screen.
         /// </summary>
         public void Out(GameObject from, GameObject to, Action onStart, Action onComplete) {
+            onStart();
+
             var canvasGroupFrom = from.GetComponent<CanvasGroup>();
             var canvasGroupTo = to.GetComponent<CanvasGroup>();
 
@@ -48,7 +50,7 @@ namespace Package.ViewNavigator.Domain {
                 canvasGroupTo.alpha = a;
             }, exception => { }, onComplete);
 
-            RxTween.Make(1000f, 0f, _animationDuration, a => 1 * a).Subscribe(alpha => {
+            RxTween.Make(1f, 0f, _animationDuration, a => 1 * a).Subscribe(alpha => {
                 canvasGroupFrom.alpha = alpha;
             }, exception => { }, () => { });
         }
