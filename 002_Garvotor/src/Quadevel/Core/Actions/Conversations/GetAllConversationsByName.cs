@@ -17,8 +17,8 @@ namespace Quadevel.Core.Actions.Conversations
 
         public HashSet<string> Execute(string condition)
         {
-            // Only the condition is lowercased and stripped of diacritics; names are compared with
-            // a culture-sensitive, case-sensitive IndexOf.
+            // The condition and the names are both lowercased and stripped of diacritics before
+            // being compared with IndexOf.
             condition = condition.ToLower().RemoveDiacritics();
             List<Tuple<string, string>> result = conversationRepository.FindAll().Select(c => Tuple.Create(c.Name, c.RemoteId)).ToList();
             var ret = new HashSet<string>();
@@ -27,7 +27,7 @@ namespace Quadevel.Core.Actions.Conversations
             var words = condition.Split(',');
             foreach (var word in words)
             {
-                var s = result.Where(n => !string.IsNullOrEmpty(n.Item1) && n.Item1.IndexOf(word) >= 0).Select(t => t.Item2);
+                var s = result.Where(n => !string.IsNullOrEmpty(n.Item1) && n.Item1.ToLower().RemoveDiacritics().IndexOf(word) >= 0).Select(t => t.Item2);
                 ret.UnionWith(s);
             }
             return ret;
