@@ -41,9 +41,9 @@ namespace Quadevel.Core.Domain.Events
 
         public string GetId()
         {
-            // The id joins type, target and user without a separator, so different pairs can
+            // The id joins type, target, user and date without a separator, so different pairs can
             // produce the same id.
-            return GetEventType() + TargetUser + UserId;
+            return GetEventType() + TargetUser + UserId + Date;
         }
 
         public override string ToString()
