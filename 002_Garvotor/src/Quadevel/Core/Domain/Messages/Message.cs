@@ -103,8 +103,9 @@ namespace Quadevel.Core.Domain.Messages
         public Message MarkAsRead()
         {
             var message = Copy();
-            // Because ReadAt is shared with the original, this entry also appears on the message
+            // ReadAt gets its own dictionary first, so this entry does not appear on the message
             // it was copied from.
+            message.ReadAt = new Dictionary<string, long>(ReadAt);
             message.ReadAt[Configuration.GetLoggedUser()] = DateTime.UtcNow.ConvertToUnixTimestamp();
             return message;
         }
