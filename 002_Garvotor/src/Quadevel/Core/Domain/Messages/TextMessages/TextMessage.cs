@@ -103,12 +103,13 @@ namespace Quadevel.Core.Domain.Messages.TextMessages
         }
 
         /// <summary>
-        /// Writes into the ReadAt dictionary shared with the original, so the original also reads
-        /// as read afterwards.
+        /// Writes into a new ReadAt dictionary held by the copy alone, so the original keeps its
+        /// read state.
         /// </summary>
         public TextMessage MarkAsRead()
         {
             var message = Copy();
+            message.ReadAt = new Dictionary<string, long>(ReadAt);
             message.ReadAt[Configuration.GetLoggedUser()] = DateTime.UtcNow.ConvertToUnixTimestamp();
             return message;
         }
