@@ -46,7 +46,8 @@ namespace Tests.SocialModule
                 Factory.GetXmpp().OnConnected += (_, e) => connected.Set();
                 chat.Connect("bob", "secret");
 
-                Assert.True(connected.WaitOne(20000));
+                // The connect is deferred 2 s (simulated) while the protocol is disconnected.
+                RunFramesUntil(() => connected.WaitOne(0));
                 Assert.Equal("app-bob", Factory.GetXmpp().Settings.Id.User);
                 Assert.Equal("127.0.0.1", Factory.GetXmpp().Settings.Id.Server);
                 LogOut(chat);
@@ -109,7 +110,7 @@ namespace Tests.SocialModule
             var connected = new ManualResetEvent(false);
             Factory.GetXmpp().OnConnected += (_, e) => connected.Set();
             chat.Connect("bob", "secret");
-            Assert.True(connected.WaitOne(20000));
+            RunFramesUntil(() => connected.WaitOne(0));
             var chatContent = new GameObject("chatContent", typeof(RectTransform));
             chat.AddClanConversationToParent(chatContent.transform, "clan-1-chat");
             var shown = chatContent.transform.Find("QuadeVel Root/ChatRoomScreen(Clone)");
@@ -195,9 +196,10 @@ namespace Tests.SocialModule
             try
             {
                 chat.Connect("bob", "secret");
-                // Past the attempt's 5 s connecting window (real time), then past the first simulated second.
+                // Past the attempt's 5 s connecting window (real time), then past the first simulated second
+                // and the connect's 2 s deferral.
                 Thread.Sleep(5500);
-                FrameLoop.RunFrames(90);
+                FrameLoop.RunFrames(210);
                 Thread.Sleep(500);
 
                 Assert.Equal(1, accepted);

@@ -54,6 +54,7 @@ namespace Quadevel.Core.Infrastructure.Connections
         private bool internetConnectionAvailable;
         private IDisposable timeOutReconnectionDisposable;
         private IDisposable reconnectionDisposable;
+        private IDisposable deferredConnectDisposable;
 
         public XmppConnectionService(Xmpp xmpp, InternetNotifier internetNotifier, IObserver<ConnectionEvent> connectionObserver, ReconnectionPolicy reconnectionPolicy, ICoreEvents coreEvents, PingService pingService)
         {
@@ -85,20 +86,21 @@ namespace Quadevel.Core.Infrastructure.Connections
             // a background thread; otherwise it runs synchronously.
             if (ProtocolState.State is DisconnectState)
             {
-                Observable.Start(DoConnect).Delay(TimeSpan.FromSeconds(2)).Subscribe();
+                Dispose(deferredConnectDisposable);
+                deferredConnectDisposable = Observable.Timer(TimeSpan.FromSeconds(2)).SelectMany(_ => Observable.Start(DoConnect)).Subscribe();
             }
             else
             {
                 DoConnect();
             }
-            // Every Connect subscribes again without disposing the previous subscription, so
-            // repeated calls stack connectivity handlers.
+            // Every Connect replaces the previous connectivity subscription.
             StartListenToConnection();
         }
 
         private void StartListenToConnection()
         {
             internetConnectionAvailable = internetNotifier.IsConnected();
+            Dispose(internetNotifierDisposable);
             internetNotifierDisposable = internetNotifier.GetConnectionObservable().Subscribe(OnConnectivityChanged);
         }
 
@@ -112,6 +114,7 @@ namespace Quadevel.Core.Infrastructure.Connections
                 xmpp.Disconnect();
             }
             ConnectionChanged.OnNext(false);
+            Dispose(deferredConnectDisposable);
             Dispose(pingDisposable);
             Dispose(timeOutReconnectionDisposable);
             Dispose(reconnectionDisposable);
