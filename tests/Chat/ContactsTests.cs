@@ -48,6 +48,19 @@ namespace Tests.Chat
         }
 
         [Fact]
+        public void AUserAskedOfTheServerWhileTheChatIsOfflineIsNamedByItsId()
+        {
+            Factory.Flush();
+            FrameLoop.Reset();
+            string erin = "erin-" + System.Guid.NewGuid().ToString("N");
+
+            Contact found = WithFrames(Factory.GetContactService().FindRemote(erin));
+
+            Assert.Equal(erin, found.ContactId);
+            Assert.Equal(erin, found.UserName);
+        }
+
+        [Fact]
         public void AContactIsLastSeenAtTheLaterOfItsLastActivityAndItsLastMessage()
         {
             Factory.Flush();

@@ -110,7 +110,7 @@ namespace Quadevel.Core.Infrastructure.Contacts
         /// The id text goes into the query unchanged; the returned IQ id is the tracking id for the
         /// reply.
         /// </summary>
-        private static string GetUserinfo(string ids)
+        private string GetUserinfo(string ids)
         {
             var query = TagRegistry.GetIq<global::Ubiety.Core.Iq.Iq>("iq", "jabber:client");
             query.IqType = IqType.Get;
@@ -120,14 +120,15 @@ namespace Quadevel.Core.Infrastructure.Contacts
             userQuery.AddChildTag(idTag);
             query.Payload = userQuery;
 
-            // Sent on a background thread; a send failure is only logged and the caller still
-            // receives the id.
+            // Sent on a background thread; a send failure is logged and emits an empty event for
+            // the id, so waiters finish.
             Observable.Start(() =>
             {
                 StanzaSender.Send(query);
             }).Subscribe(u => { }, (Exception e) =>
             {
                 QuadeVelLog.Info(typeof(ContactXmppService), "Can not send request for get Users");
+                stanzasProccesed.OnNext(ContactEvent.BuildFromStanzaProccesed(query.Id, new List<Contact>()));
             });
             return query.Id;
         }
