@@ -22,7 +22,7 @@ namespace Quadevel.Core.Infrastructure.Messages
             // Delivery time doubles as creation time, so ordering and paging by CreatedAt depend
             // on the ack. Without an ack child these fields stay unset, and a non-numeric time
             // makes long.Parse throw.
-            tagDefinition.HasChildOfNamespace("com:garvotor:ack").ToMaybe().Select(n => AckExtractor.Extract(tagDefinition.GetChild("ack")))
+            tagDefinition.HasChildOfNamespace("com:garvotor:ack").ToMaybe().Where(n => n).Select(n => AckExtractor.Extract(tagDefinition.GetChild("ack")))
                 .Do(ack => messageBuilder
                     .DeliveredAt(long.Parse(ack.Delivered))
                     .CreatedAt(long.Parse(ack.Delivered))
