@@ -44,7 +44,7 @@ namespace Quadevel.Core.Infrastructure.XMPP.IQs
             return new DeleteMessageIQ
             {
                 IqType = IqType.Result,
-                Id = stanza.GetChild(Tag).GetChild("id").ToString()
+                Id = stanza.GetAttribute("id")
             };
         }
     }
