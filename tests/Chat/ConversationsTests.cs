@@ -53,6 +53,23 @@ namespace Tests.Chat
         }
 
         [Fact]
+        public void AGroupConversationTheServerGivesWithoutAdminsIsStoredWithItsMembers()
+        {
+            Factory.Flush();
+            using (var peer = new ChatPeer(_ => null))
+            {
+                Factory.ProvideStart().Execute();
+                peer.Connect();
+
+                peer.Push("<iq type='result' id='q1'><conversation xmlns='com:garvotor:conversation'><id>g9</id><type>GROUP</type><users>bob,alice,carol</users><name>trivia club</name></conversation></iq>");
+
+                WaitUntil(() => Collect(Factory.Get<IConversationRepository>().FindByRemoteId("g9")).Count == 1);
+                Assert.Equal("trivia club", Stored("g9").Name);
+                Assert.Equal(3, Stored("g9").Participants.Count);
+            }
+        }
+
+        [Fact]
         public void PinningAConversationStoresItPinnedAndAsksTheServerWhatChangedUnpinningDropsIt()
         {
             Factory.Flush();

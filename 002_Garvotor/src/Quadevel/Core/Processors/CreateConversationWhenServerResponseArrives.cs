@@ -99,7 +99,7 @@ namespace Quadevel.Core.Processors
             {
                 // With no admins extra the admin list is empty, so every group participant becomes
                 // a plain member.
-                var adminsList = admins.Select(MapperUtils.GetCommaSeparatedStrings).OrElseDefault().ToList();
+                var adminsList = admins.Select(MapperUtils.GetCommaSeparatedStrings).OrElse(new string[0]).ToList();
                 list = ExtractGroupParticipants(participants, adminsList, id);
             }   
             if ("SINGLE".Equals(type)){
