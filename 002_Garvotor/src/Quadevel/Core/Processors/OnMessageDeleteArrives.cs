@@ -37,16 +37,16 @@ namespace Quadevel.Core.Processors
                 .Cast<EventData, DeleteMessageEventData>()
                 .SelectMany((DeleteMessageEventData data) => messagesRepository.Find(data.MessageId))
                 .Subscribe((Message message) => {
-                    // The last message is recomputed before the delete runs, so it can still be
-                    // the message about to be deleted.
+                    // The last message is recomputed after the delete runs, so it cannot be
+                    // the deleted message.
                     conversationRepository.FindByRemoteId(message.ConversationId)
+                        // Deletion only happens inside the conversation stream; if no
+                        // conversation matches, the message stays stored.
+                        .Do((Conversation c) => messagesRepository.Delete(message.MessageId))
                         .Select((Conversation c) => c.SetLastMessage(messagesRepository.FindLastByConversationId(c.RemoteId)))
                         .Do(SaveConversation)
                         .Subscribe((Conversation c) =>
                         {
-                            // Deletion only happens inside the conversation subscription; if no
-                            // conversation matches, the message stays stored.
-                            messagesRepository.Delete(message.MessageId);
                             conversationEventObserver.OnNext(ConversationEvent.BuildFromConversationUpdated(c));
                         });
                 });
