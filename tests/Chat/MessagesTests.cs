@@ -38,6 +38,24 @@ namespace Tests.Chat
             }
         }
 
+        [Fact]
+        public void AMessageArrivingOlderThanOneTheUserAlreadySentIsStoredAsRead()
+        {
+            Factory.Flush();
+            using (var peer = new ChatPeer(_ => null))
+            {
+                Factory.ProvideStart().Execute();
+                peer.Connect();
+                Factory.ProvideMessageRepository().Put(new Message("m2", Message.Text, "later", 1700000002000, 1700000002000, null, null, "c2", "bob", 1));
+
+                peer.Push("<message type='chat' id='m1' from='c2@127.0.0.1'><sender><id>alice</id></sender><body>earlier</body><ack xmlns='com:garvotor:ack' messageId='m1'><delivered time='1700000001000'/></ack></message>");
+
+                Message arrived = WaitForMessage("m1");
+                Assert.Equal("earlier", arrived.Body);
+                Assert.True(arrived.IsRead());
+            }
+        }
+
         internal static Message WaitForMessage(string id)
         {
             for (int i = 0; i < 2000; i++)

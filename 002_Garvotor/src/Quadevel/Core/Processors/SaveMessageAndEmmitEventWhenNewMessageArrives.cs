@@ -52,7 +52,7 @@ namespace Quadevel.Core.Processors
       return GetNewestMessageRead(message.ConversationId)
         .Where(_ => !message.ReadAt.ContainsKey(loggedUser) && !message.WasSentBy(loggedUser))
         .Where(newestMessageRead => newestMessageRead.CreatedAt > message.CreatedAt)
-        .SelectOrElse(m => m.MarkAsRead(), () => message);
+        .SelectOrElse(_ => message.MarkAsRead(), () => message);
     }
 
     /// <summary>
