@@ -92,6 +92,8 @@ namespace Quadevel.Core.Utils
 				if (ReferenceEquals(obj, null)) 
 				{
 					obj = CreateItemAction();
+					if (obj is IPooleable)
+						((IPooleable)obj).SetPool(this);
 					Items.Add(obj);
 				}
             }
