@@ -374,9 +374,8 @@ namespace Quadevel.Core.Utils.Reflections
                 }
                 else
                 {
-                    var method = propertyInfo.GetGetMethod();
-                    // Invokes only the public getter. A non-public property in the middle of the
-                    // path has no public getter, so method is null here.
+                    var method = propertyInfo.GetGetMethod(true);
+                    // Invokes the getter, whether it is public or not.
                     var invokeResult = method.Invoke(obj, bindingFlags, null, null, null);
                     return GetObjectMemberInfo(invokeResult, next, bindingFlags);
                 }               
