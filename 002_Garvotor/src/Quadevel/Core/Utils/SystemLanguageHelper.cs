@@ -21,8 +21,10 @@ namespace Quadevel.Core.Utils
                     ret = "zh-Hans";
                     break;
                 case SystemLanguage.Chinese:
-                case SystemLanguage.ChineseTraditional:
                     ret = "zh-CN";
+                    break;
+                case SystemLanguage.ChineseTraditional:
+                    ret = "zh-Hant";
                     break;
                 case SystemLanguage.Danish:
                     ret = "da-DK";
@@ -40,7 +42,7 @@ namespace Quadevel.Core.Utils
                     ret = "es-ES";
                     break;
                 case SystemLanguage.Finnish:
-                    ret = "sv-FI";
+                    ret = "fi-FI";
                     break;
                 case SystemLanguage.French:
                     ret = "fr-FR";
