@@ -40,9 +40,8 @@ namespace Quadevel.Presentation.Chat.View.Items
                     break;
             }
             
-            // Shows only the last 12 characters of Id, so an Id shorter than 12 throws
-            // ArgumentOutOfRangeException.
-            return string.Format("Date='{0:f} Type='{1}' Id='{2}' Content='{3}'", chatItem.GetDate().ToDateTime().ToString("g", System.Globalization.CultureInfo.InvariantCulture), chatItem.Type, chatItem.Id.Substring(chatItem.Id.Length - 12), item);
+            // Shows only the last 12 characters of Id; a shorter Id is shown whole.
+            return string.Format("Date='{0:f} Type='{1}' Id='{2}' Content='{3}'", chatItem.GetDate().ToDateTime().ToString("g", System.Globalization.CultureInfo.InvariantCulture), chatItem.Type, chatItem.Id.Substring(Math.Max(0, chatItem.Id.Length - 12)), item);
         }
     }
 }
