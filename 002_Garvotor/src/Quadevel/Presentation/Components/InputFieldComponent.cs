@@ -46,28 +46,9 @@ namespace Quadevel.Presentation.Components
 
             nativeTmpInputField = inputField.gameObject.GetComponent<NativeInputField>();
 
-            // Only events from opened keyboard sessions are flattened in; this subscription is
-            // created once, so after HideKeyboard disposes it this instance forwards nothing more.
-            nativeInputSubcription = nativeTmpInputField
-                .GetObservable()
-                .Where(e => e.IsOpenKeyboard())
-                .SelectMany(e => e.EventsObservable)
-                .Subscribe(nativeInputEvent =>
-                {
-                    if (nativeInputEvent.IsNewInput())
-                    {
-                        NewInput(nativeInputEvent.Text);
-                    }
-                    else if (nativeInputEvent.IsTextChanged())
-                    {
-                        TextChanged(nativeInputEvent.Text);
-                    }
-                    else if (nativeInputEvent.IsKeyboardHeightChanged())
-                    {
-                        keyboardHeight = nativeInputEvent.KeyboardHeight;
-                        FitToKeyboard();
-                    }
-                });
+            // Only events from opened keyboard sessions are flattened in; HideKeyboard disposes
+            // this subscription and creates a new one for later keyboard sessions.
+            nativeInputSubcription = SubscribeToNativeInput();
 
             // The close button starts hidden; tapping it clears the text, which hides it again,
             // then closes the keyboard.
@@ -77,6 +58,7 @@ namespace Quadevel.Presentation.Components
                     .GetComponentInChildren<HitArea>()
                     .OnTapDown += () =>
                     {
+                        inputField.text = string.Empty;
                         TextChanged(string.Empty);
                         HideKeyboard();
                     };
@@ -143,6 +125,30 @@ namespace Quadevel.Presentation.Components
             return bottomOffset * QuadeVelCanvas.GetCanvas().scaleFactor;
         }
 
+        private IDisposable SubscribeToNativeInput()
+        {
+            return nativeTmpInputField
+                .GetObservable()
+                .Where(e => e.IsOpenKeyboard())
+                .SelectMany(e => e.EventsObservable)
+                .Subscribe(nativeInputEvent =>
+                {
+                    if (nativeInputEvent.IsNewInput())
+                    {
+                        NewInput(nativeInputEvent.Text);
+                    }
+                    else if (nativeInputEvent.IsTextChanged())
+                    {
+                        TextChanged(nativeInputEvent.Text);
+                    }
+                    else if (nativeInputEvent.IsKeyboardHeightChanged())
+                    {
+                        keyboardHeight = nativeInputEvent.KeyboardHeight;
+                        FitToKeyboard();
+                    }
+                });
+        }
+
         private void DisposeSubscription()
         {
             if (nativeInputSubcription == null)
@@ -171,7 +177,7 @@ namespace Quadevel.Presentation.Components
         }
 
         /// <summary>
-        /// Restores the full-screen size before closing the keyboard and drops the keyboard event
+        /// Restores the full-screen size before closing the keyboard and renews the keyboard event
         /// subscription.
         /// </summary>
         public void HideKeyboard()
@@ -189,6 +195,7 @@ namespace Quadevel.Presentation.Components
         {
             DisposeSubscription();
             nativeTmpInputField.CloseKeyboard();
+            nativeInputSubcription = SubscribeToNativeInput();
         }
     }
 }
