@@ -64,8 +64,7 @@ namespace Quadevel.Presentation.Conversations.Model
         }
 
         /// <summary>
-        /// ContactId stays null and LastUpdate stays 0 here, so in CompareTo groups order after any
-        /// single chat with a positive timestamp.
+        /// ContactId stays null here; LastUpdate follows the last message or the creation date.
         /// </summary>
         private static ConversationViewModel FromGroup(Conversation model)
         {
@@ -80,6 +79,7 @@ namespace Quadevel.Presentation.Conversations.Model
                 Permanent = model.Permanent,
                 UnreadMessages = model.UnreadMessages,
                 LastMessage = model.LastMessage.Select(MessageView.From),
+                LastUpdate = model.LastMessage.SelectOrElse(m => m.GetSentAt(), () => model.CreationDate),
                 IsPinned = model.Pinned,
             };
         }
