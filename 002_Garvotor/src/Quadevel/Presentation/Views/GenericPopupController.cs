@@ -38,7 +38,7 @@ namespace Quadevel.Presentation.Views
 	    }
 
 	    /// <summary>
-	    /// The subject completes and is disposed after one result, so each popup instance reports
+	    /// The subject completes and is disposed after one result, so each showing of the popup reports
 	    /// only once.
 	    /// </summary>
 	    private void Notify(PopupResultEvent popupResultEvent)
@@ -62,8 +62,8 @@ namespace Quadevel.Presentation.Views
 	    }
 
         /// <summary>
-        /// Show does not create a new subject, so after a result has been sent the returned subject
-        /// is null.
+        /// Show creates a new subject when the previous one was disposed after a result had been
+        /// sent.
         /// </summary>
         public IObservable<PopupResultEvent> Show(string description, string title = "", bool setAsAutoDestroyable = false)
         {
@@ -77,6 +77,7 @@ namespace Quadevel.Presentation.Views
             // first.
             transform.SetAsLastSibling();
 
+            subject = subject ?? new Subject<PopupResultEvent>();
             return subject;
 		}
 
