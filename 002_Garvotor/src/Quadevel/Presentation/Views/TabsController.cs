@@ -75,7 +75,7 @@ public class TabsController : MonoBehaviour
                 easingFunc
             );
             
-            if (Vector3.Distance (ScrollRect.content.localPosition, positionTarget) < 0)
+            if (elapsedTime >= transitionTime)
                 elapsedTime = -1;
             
         }
