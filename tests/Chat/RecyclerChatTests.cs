@@ -77,6 +77,25 @@ namespace Tests.Chat
             Assert.Equal(Monday.ToShortTimeString(), bubble.AckLabel.text);
         }
 
+        [Fact]
+        public void AReceivedTextCutInTheMiddleOfAnEmojiShowsTheTextWithoutTheHalfEmoji()
+        {
+            RecyclerChatProvider.SetConfiguration(new RecyclerChatConfiguration(50f, 20, 2, 26, 4, true, new List<Color> { Color.red }, 5));
+            var bubble = new GameObject("FriendBubble", typeof(RectTransform)).AddComponent<FriendChatBubbleController>();
+            bubble.ContentContainer = new GameObject("Content", typeof(RectTransform)).GetComponent<RectTransform>();
+            bubble.TextPrefab = new GameObject("Label", typeof(RectTransform), typeof(Text));
+            bubble.AckLabel = new GameObject("Ack").AddComponent<Text>();
+            bubble.UserName = new GameObject("UserName").AddComponent<Text>();
+            bubble.HorizontalLayoutGroup = bubble.gameObject.AddComponent<HorizontalLayoutGroup>();
+            bubble.HeaderRectOffset = new RectOffset();
+            bubble.Pointer = new GameObject("Pointer");
+            var message = Message("ana1", "ana", 0, "See you tomorrow \uD83D");
+
+            bubble.UpdateState(message);
+
+            Assert.Equal(new[] { "See you tomorrow " }, bubble.ContentContainer.GetComponentsInChildren<Text>().Select(t => t.text));
+        }
+
         private static ChatMessagesPresenter GroupPresenter(out RecyclingView view)
         {
             var proxy = DispatchProxy.Create<RecyclerChatView, RecyclingView>();

@@ -63,7 +63,7 @@ namespace Recyclers.Actions
                 }
                 else
                 {
-                    var character = char.ConvertFromUtf32(unicodeCode);
+                    var character = unicodeCode <= 0xFFFF ? ((char)unicodeCode).ToString() : char.ConvertFromUtf32(unicodeCode);
                     
                     character = RemoveEmojis.Replace(character, string.Empty);
                     
@@ -108,7 +108,7 @@ namespace Recyclers.Actions
         {
             for (var i = 0; i < s.Length; i++)
             {
-                var unicodeCodePoint = char.ConvertToUtf32(s, i);
+                var unicodeCodePoint = char.IsSurrogatePair(s, i) ? char.ConvertToUtf32(s, i) : s[i];
 
                 // Code points above 0xFFFF occupy two UTF-16 chars, so the second one is skipped.
                 if (unicodeCodePoint > 0xFFFF)
