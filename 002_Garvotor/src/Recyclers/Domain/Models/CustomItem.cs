@@ -48,8 +48,8 @@ namespace Recyclers.Domain.Models
         }
 
         /// <summary>
-        /// Custom items sort among themselves by date and come before every other item; if x is not
-        /// custom, it sorts after y.
+        /// Custom items sort among themselves by date and come before every other item; if only x is not
+        /// custom, it sorts after y. Two non-custom items compare as equal.
         /// </summary>
         public static int CompareTo(ChatItem x, ChatItem y)
         {
@@ -59,6 +59,11 @@ namespace Recyclers.Domain.Models
             if (xIsCustomMessageAction && yIsCustomMessageAction)
             {
                 return x.GetDate().CompareTo(y.GetDate());
+            }
+
+            if (!xIsCustomMessageAction && !yIsCustomMessageAction)
+            {
+                return 0;
             }
 
             return xIsCustomMessageAction ? -1 : 1;
