@@ -108,8 +108,8 @@ public class SelectEmblemPopupController : ScreenLifeCycle, SelectEmblemView
             var emblemItemController = slot.GetComponent<EmblemItemController>();
             emblemItemController.gameObject.name = emblem.Id;
             // Marks the item matching the emblem id passed in through the bundle. The comparison
-            // is called on the unwrapped id, so it needs an id in the bundle.
-            emblemItemController.Button.isOn = selectedEmblemId.OrElseDefault().Equals(emblem.Id);
+            // also works when the bundle carries no id.
+            emblemItemController.Button.isOn = string.Equals(selectedEmblemId.OrElseDefault(), emblem.Id);
             emblemItemController.SetSprite(EmblemSpriteService.GetSprite(emblem.ResourceId));
             // Once parented under the grid, scale and position are reset so the grid layout
             // controls placement.
