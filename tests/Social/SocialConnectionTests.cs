@@ -44,6 +44,30 @@ namespace Tests.Social
             Assert.True(connection.IsConnected());
         }
 
+        [Fact]
+        public void AConnectionThatAnswersAfterThePlayerClosedItStaysClosed()
+        {
+            FrameLoop.Reset();
+            var socket = new SlowSocket();
+            var connection = new ConnectionService(socket, new Pong(), Scheduler.Immediate, Scheduler.MainThread,
+                Scheduler.Immediate, new Internet());
+            connection.Connect("ws://127.0.0.1:1/social", "me", "secret");
+            connection.Disconnect();
+
+            socket.Answer.OnNext(Unit.Default);
+            FrameLoop.RunFrames(2);
+
+            Assert.False(connection.IsConnected());
+        }
+
+        /// <summary>Connect answers only when the test says so.</summary>
+        private class SlowSocket : FlakySocket, Socket
+        {
+            public readonly Subject<Unit> Answer = new Subject<Unit>();
+
+            public new UniRx.IObservable<Unit> Connect(string url, string username, string password) { return Answer; }
+        }
+
         /// <summary>The first Connect fails; reconnecting works.</summary>
         private class FlakySocket : Socket
         {

@@ -30,6 +30,7 @@ namespace SocialModule.Core.Processors.Connection
 
         private IDisposable pingDisposable;
         private IDisposable reconnectionDisposable;
+        private IDisposable connectDisposable;
         private IDisposable internetDisposable;
         private Maybe<ConnectionCredentials> connectionCredentials;
 		private ReactiveProperty<ConnectionStatus> connectionStatus = new ReactiveProperty<ConnectionStatus>(ConnectionStatus.Disconnected);
@@ -56,7 +57,7 @@ namespace SocialModule.Core.Processors.Connection
             // Credentials are stored only once the socket emits, and cleared again when the
             // sequence completes or fails, so the duplicate guard holds only while the connect is
             // in flight.
-            socket.Connect(url, username, password)
+            connectDisposable = socket.Connect(url, username, password)
 				.Do((_) => connectionCredentials = credentials.ToMaybe())
 				.Timeout(GetNextReconnectionTimeSpan(), timeBasedOperations)
 				.SubscribeOn(asyncConversions)
@@ -184,6 +185,7 @@ namespace SocialModule.Core.Processors.Connection
             connectionCredentials = Maybe<ConnectionCredentials>.Nothing;
 
             Dispose(focusDisposables);
+            Dispose(connectDisposable);
             StopPingSending();
             StopTryingReconnect();
             UnsubscribeInternetConnectionState();
