@@ -65,9 +65,9 @@ namespace SocialModule.Core.Processors.Connection
 			if (connectionCredentials.IsSomething() && connectionCredentials.Value.Equals(credentials))
 				return;
 
-			// Credentials are stored only once the socket emits, and cleared again when the
-			// sequence completes or fails, so the early return above only holds while a connect is
-			// in flight.
+			// Credentials are stored before the socket call and cleared again when the sequence
+			// fails, so the early return above holds while a connect is in flight or established.
+			connectionCredentials = credentials.ToMaybe();
 			socket
 				.Connect(url, username, password)
 				.Do(_ => connectionCredentials = credentials.ToMaybe())
@@ -75,7 +75,7 @@ namespace SocialModule.Core.Processors.Connection
 				.Timeout(Timeout, timeBasedOperations)
 				.SubscribeOn(asyncConversions)
 				.ObserveOn(mainThread)
-				.DoOnTerminate(() => connectionCredentials = Maybe<ConnectionCredentials>.Nothing)
+				.DoOnError(_ => connectionCredentials = Maybe<ConnectionCredentials>.Nothing)
 				.Subscribe(_ => OnConnectionSuccess(), exception => OnConnectException());
 			
 			// Runs on every connect call, replacing any earlier focus subscription so only one is
@@ -211,7 +211,7 @@ namespace SocialModule.Core.Processors.Connection
 		{
 			if (internetNotifier.IsConnected())
 			{
-				socket
+				reconnectionDisposable = socket
 					.Reconnect()
 					.Timeout(Timeout, timeBasedOperations)
 					.Subscribe(_ => OnConnectionSuccess(), t => OnConnectException());
