@@ -64,7 +64,7 @@ namespace SocialModule.Presentation.ItemRequests.Navigations
 					
 			screen.OnCreate(bundle);
 			if (resumeOnCreate)
-				screen.OnResume(bundle.GetReferral());
+				screen.OnResume(bundle?.GetReferral());
 
 			currentScreen = screen.ToMaybe();
 		}
