@@ -48,6 +48,7 @@ namespace UsersRanking.Presentation {
             Title.text = model.Title;
             SubTitle.text = model.SubTitle;
             HighlightedUser.SetActive(model.Highlight);
+            StandardUser.SetActive(!model.Highlight);
             PrimaryScore.text = model.PrimaryScore.ToString();
             SecondaryScore.text = model.SecondaryScore.ToString();
 
