@@ -66,8 +66,15 @@ namespace Utils
             /// </summary>
             public IDisposable Subscribe(UniRx.IObserver<T> observer)
             {
-                return source.Subscribe(value =>
+                var disposables = new CompositeDisposable();
+                var completedByValue = false;
+                disposables.Add(source.Subscribe(value =>
                 {
+                    if (completedByValue)
+                    {
+                        return;
+                    }
+                    completedByValue = true;
                     hasValue = true;
                     observer.OnNext(value);
                     // The observer is completed right after the first value, so a single value
@@ -79,9 +86,10 @@ namespace Utils
                     {
                         // The fallback's values, error and completion go straight to the same
                         // observer.
-                        other.Invoke().Subscribe(observer.OnNext, observer.OnError, observer.OnCompleted);
+                        disposables.Add(other.Invoke().Subscribe(observer.OnNext, observer.OnError, observer.OnCompleted));
                     }
-                });
+                }));
+                return disposables;
             }
         }
 
