@@ -29,6 +29,7 @@ namespace ViewNavigator.Domain
         private List<TabBarButton> _tabBarButtons = new List<TabBarButton>();
         private TabBarButton _currentTabBarButton = null;
         private readonly FadeTransition _transition = new FadeTransition(0.35f);
+        private bool _isTransitioning = false;
 
         /// <summary>
         /// Navigators and buttons must exist before the checks, and the checks must pass before
@@ -148,8 +149,8 @@ namespace ViewNavigator.Domain
 
         private void NavigateToIndex(int index)
         {
-            // Clicking the tab already shown does nothing.
-            if (_currentInnerNavigator == _innerNavigators[index])
+            // Clicking the tab already shown, or any tab while a fade runs, does nothing.
+            if (_isTransitioning || _currentInnerNavigator == _innerNavigators[index])
             {
                 return;
             }
@@ -172,6 +173,7 @@ namespace ViewNavigator.Domain
         private void DoTransitionBetween(Package.ViewNavigator.Domain.Navigator currentView,
             Package.ViewNavigator.Domain.Navigator targetView)
         {
+            _isTransitioning = true;
             _transition.In(currentView.gameObject, targetView.gameObject,
                 () =>
                 {
@@ -182,9 +184,10 @@ namespace ViewNavigator.Domain
                 {
                     currentView.gameObject.SetActive(false);
                     targetView.DoAppear();
-                    // The current navigator changes only when the fade ends, so a click during the
-                    // fade still compares against the old tab.
+                    // The current navigator changes only when the fade ends; clicks during the
+                    // fade are ignored.
                     _currentInnerNavigator = targetView;
+                    _isTransitioning = false;
                 });
         }
 
