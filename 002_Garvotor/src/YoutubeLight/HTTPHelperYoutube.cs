@@ -76,7 +76,7 @@ namespace YoutubeLight
                 }
                 stringBuilder.Append(kvp.Key);
                 stringBuilder.Append("=");
-                stringBuilder.Append(kvp.Value);
+                stringBuilder.Append(kvp.Key == paramToReplace ? kvp.Value : Uri.EscapeDataString(kvp.Value));
                 needAmportsand = false;
             }
             // UriBuilder replaces only the query and keeps scheme, host, path and fragment.
