@@ -119,7 +119,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
             this.tutorialEventPublisher = tutorialEventPublisher;
             this.featureChecker = featureChecker;
             // The question report is enabled here when the feature is on; PresentQuestion enables
-            // it again for each question regardless of the feature flag.
+            // it again for each question under the same flag.
             if (featureChecker.IsQuestionReportEnabled())
             {
                 view.EnableQuestionReport();
@@ -199,7 +199,7 @@ namespace Garvotor.Sylania.ClassicMode.Presentation
             view.ClearImage();
             view.ShowInitialQuestion();
             view.ToggleBanner(false);
-            view.EnableQuestionReport();
+            if (featureChecker.IsQuestionReportEnabled()) view.EnableQuestionReport();
             FillQuestionData();
             AnotherChanceRewardedVideoRequest();
         }
