@@ -93,8 +93,8 @@ namespace Garvotor.Sylania.Ads.UnityDelivery
             }
             currentBannerShowerSubscription = screen.ShouldShowBanner().Subscribe(shouldShow =>
             {
-                // Until StartShowing is called, true values are ignored; a later StartShowing does
-                // not replay a value already sent.
+                // Until StartShowing is called, true values are ignored; StartShowing then asks the
+                // front screen again.
                 if (shouldShow && showingBanners)
                 {
                     OnShow(screen.GetPlacement());
@@ -109,6 +109,10 @@ namespace Garvotor.Sylania.Ads.UnityDelivery
         public void StartShowing()
         {
             showingBanners = true;
+            if (lastActiveScreen != null)
+            {
+                UpdateBanner(lastActiveScreen);
+            }
         }
 
         private void OnApplicationPause(bool pauseStatus)
