@@ -15,7 +15,7 @@ namespace Garvotor.Sylania.Utils
         {
             animator.SetTrigger(triggerName);
 
-            return OnStateComplete(animator, timeToConsiderComplete, stateName);
+            return WaitCompletion(animator, timeToConsiderComplete, stateName, true);
         }
 
         /// <summary>
@@ -24,7 +24,14 @@ namespace Garvotor.Sylania.Utils
         /// </summary>
         public static IObservable<Unit> OnStateComplete(this Animator animator, float timeToConsiderComplete = 1, string stateName = null)
         {
+            return WaitCompletion(animator, timeToConsiderComplete, stateName, false);
+        }
+
+        private static IObservable<Unit> WaitCompletion(Animator animator, float timeToConsiderComplete, string stateName, bool afterTrigger)
+        {
             var lastUpdateTime = 0f;
+            var firstUpdateSeen = false;
+            int? staleStateHash = null;
             var trigger = animator.GetBehaviour<ObservableStateMachineTrigger>();
 
             if (trigger == null)
@@ -37,6 +44,32 @@ namespace Garvotor.Sylania.Utils
             return trigger
                 .OnStateUpdateAsObservable()
                 .Where(info => InStateName(info, stateName))
+                .Where(info =>
+                {
+                    // After a trigger with no state name, a state already past the threshold when
+                    // first seen is the one the trigger leaves, so it is ignored until it plays
+                    // again from below the threshold.
+                    if (afterTrigger && stateName == null && !firstUpdateSeen)
+                    {
+                        firstUpdateSeen = true;
+                        if (info.StateInfo.normalizedTime >= timeToConsiderComplete)
+                        {
+                            staleStateHash = info.StateInfo.fullPathHash;
+                        }
+                    }
+
+                    if (staleStateHash == info.StateInfo.fullPathHash)
+                    {
+                        if (info.StateInfo.normalizedTime >= timeToConsiderComplete)
+                        {
+                            return false;
+                        }
+
+                        staleStateHash = null;
+                    }
+
+                    return true;
+                })
                 .Do(info =>
                 {
                     if (lastUpdateTime < info.StateInfo.normalizedTime)
