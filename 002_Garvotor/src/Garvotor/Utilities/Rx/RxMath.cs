@@ -39,17 +39,17 @@ namespace Garvotor.Utilities.Rx {
 		}
 
 		public static IObservable<float> IntegrateWithDelta(this IObservable<float> xs, float dt) {
-			var areaInSegments = xs.Pairwise((x0, x1) => (x1 - x0) * dt);
+			var areaInSegments = xs.Pairwise((x0, x1) => (x0 + x1) * 0.5f * dt);
 			return areaInSegments.Scan((i, c) => i + c);
 		}
 
 		public static IObservable<float> IntegrateWithUnityDelta(this IObservable<float> xs) {
-			var areaInSegments = xs.Pairwise((x0, x1) => (x1-x0) * UnityEngine.Time.deltaTime);
+			var areaInSegments = xs.Pairwise((x0, x1) => (x0 + x1) * 0.5f * UnityEngine.Time.deltaTime);
 			return areaInSegments.Scan((i, c) => i + c);
 		}
 
 		public static IObservable<float> IntegrateWithDeltas(this IObservable<float> xs, IObservable<float> dts) {
-			var dxs = xs.Pairwise((x0, x1) => x1 - x0);
+			var dxs = xs.Pairwise((x0, x1) => (x0 + x1) * 0.5f);
 			var dtf = dts.Skip(1); //because dxs is used, instead of xs, dtf has one extra, and needs skipping one item
 			var areaInSegments = Observable.Zip(dxs, dtf, (dx, dt) => dx * dt);
 			return areaInSegments.Scan((i, c) => i + c);
