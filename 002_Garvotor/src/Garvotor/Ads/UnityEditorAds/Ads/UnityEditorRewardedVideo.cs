@@ -51,7 +51,10 @@ namespace Garvotor.Ads.UnityEditorAds.Ads
 
         protected override void DisposeHandler()
         {
-            view.Destroy();
+            if (view != null)
+            {
+                view.Destroy();
+            }
         }
     }
 }
