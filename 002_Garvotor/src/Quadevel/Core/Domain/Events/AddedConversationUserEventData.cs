@@ -40,7 +40,7 @@ namespace Quadevel.Core.Domain.Events
         {
             // It shares this id format with RemovedUserEventData, and only the type prefix tells
             // the two apart.
-            return GetEventType() + TargetUser + UserId;
+            return GetEventType() + TargetUser + UserId + Date;
         }
 
         public override string ToString()
