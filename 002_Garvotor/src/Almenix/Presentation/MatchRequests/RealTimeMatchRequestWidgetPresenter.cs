@@ -145,13 +145,11 @@ namespace Almenix.Presentation.MatchRequests
         {
             // Replaces the earlier composite, so each request keeps its own set of subscriptions,
             // and ExitViewFromCancelState disposes them all together.
-            disposable = new CompositeDisposable
-            {
-                SubscribeToMatchRequestAcceptedEventSubject(),
-                SubscribeToRequestMatchRequest(),
-                SubscribeToWaitingOpponentCancelEvent(),
-                SubscribeToWaitingOpponentExpiredEvent(),
-            };
+            disposable = new CompositeDisposable();
+            disposable.Add(SubscribeToMatchRequestAcceptedEventSubject());
+            disposable.Add(SubscribeToRequestMatchRequest());
+            disposable.Add(SubscribeToWaitingOpponentCancelEvent());
+            disposable.Add(SubscribeToWaitingOpponentExpiredEvent());
         }
 
         private IDisposable SubscribeToMatchRequestAcceptedEventSubject()
