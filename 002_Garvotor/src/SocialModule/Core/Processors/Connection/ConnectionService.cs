@@ -54,15 +54,15 @@ namespace SocialModule.Core.Processors.Connection
             // stops a second socket connect from starting.
             if (connectionCredentials.IsSomething() && connectionCredentials.Value.Equals(credentials)) return;
 
-            // Credentials are stored only once the socket emits, and cleared again when the
-            // sequence completes or fails, so the duplicate guard holds only while the connect is
-            // in flight.
+            // Credentials are stored before the socket call and cleared again when the sequence
+            // fails, so the duplicate guard holds while a connect is in flight or established.
+            connectionCredentials = credentials.ToMaybe();
             connectDisposable = socket.Connect(url, username, password)
 				.Do((_) => connectionCredentials = credentials.ToMaybe())
 				.Timeout(GetNextReconnectionTimeSpan(), timeBasedOperations)
 				.SubscribeOn(asyncConversions)
 				.ObserveOn(mainThread)
-				.DoOnTerminate(() => connectionCredentials = Maybe<ConnectionCredentials>.Nothing)
+				.DoOnError(_ => connectionCredentials = Maybe<ConnectionCredentials>.Nothing)
 				.Subscribe(_ => OnConnectionSuccess(), exception => OnConnectException());
 
             // Runs on every Connect, even when the attempt fails, so focus changes can still start
