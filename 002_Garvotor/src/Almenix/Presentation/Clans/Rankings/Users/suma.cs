@@ -21,6 +21,7 @@ namespace Almenix.Presentation.Clans.Rankings.Users
     {
         private readonly GetPlayersRanking getPlayersRanking;
         private readonly CompositeDisposable disposables = new CompositeDisposable();
+        private readonly SerialDisposable connectionSubscription = new SerialDisposable();
         private readonly UsersRankingView view;
         private readonly ISubject<UserInfoDto> userInfoSubject;
         private readonly Navigator navigator;
@@ -37,22 +38,21 @@ namespace Almenix.Presentation.Clans.Rankings.Users
             this.isConnected = isConnected;
             this.getConnectionChanges = getConnectionChanges;
             this.view = view;
+            disposables.Add(connectionSubscription);
         }
 
         /// <summary>
-        /// When online, the ranking loads once. When offline, it loads on every change to
-        /// connected. That subscription is never removed, so it also loads again on each later
-        /// reconnect.
+        /// When online, the ranking loads once. When offline, it loads on the next change to
+        /// connected. Only one such subscription is kept, and it ends after that load.
         /// </summary>
         public void OnResume()
         {
             if (isConnected.Execute()) { Init(); }
             else
             {
-                disposables.Add(
-                getConnectionChanges.Execute().Where(status => status)
-                    .Subscribe(_ => { Init(); })
-                );
+                connectionSubscription.Disposable =
+                getConnectionChanges.Execute().Where(status => status).Take(1)
+                    .Subscribe(_ => { Init(); });
             }
         }
 
