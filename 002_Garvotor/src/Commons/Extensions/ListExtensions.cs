@@ -48,7 +48,8 @@ namespace Commons.Extensions {
 
 			public IDisposable Subscribe(UniRx.IObserver<T> observer) {
 				bool hasValue = false;
-				return source.Subscribe(value => {
+				var disposables = new CompositeDisposable();
+				disposables.Add(source.Subscribe(value => {
 					if(hasValue)
 						return;
 					hasValue = true;
@@ -57,8 +58,9 @@ namespace Commons.Extensions {
 					observer.OnCompleted();
 				}, observer.OnError, () => {
 					if(!hasValue)
-						other().Subscribe(observer.OnNext, observer.OnError, observer.OnCompleted);
-				});
+						disposables.Add(other().Subscribe(observer.OnNext, observer.OnError, observer.OnCompleted));
+				}));
+				return disposables;
 			}
 		}
 		
