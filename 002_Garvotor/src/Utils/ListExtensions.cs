@@ -53,7 +53,6 @@ namespace Utils
         {
             private readonly UniRx.IObservable<T> source;
             private readonly Func<UniRx.IObservable<T>> other;
-            private bool hasValue = false;
 
             public SwitchIfEmptyObservable(UniRx.IObservable<T> source, Func<UniRx.IObservable<T>> other)
             {
@@ -67,14 +66,13 @@ namespace Utils
             public IDisposable Subscribe(UniRx.IObserver<T> observer)
             {
                 var disposables = new CompositeDisposable();
-                var completedByValue = false;
+                var hasValue = false;
                 disposables.Add(source.Subscribe(value =>
                 {
-                    if (completedByValue)
+                    if (hasValue)
                     {
                         return;
                     }
-                    completedByValue = true;
                     hasValue = true;
                     observer.OnNext(value);
                     // The observer is completed right after the first value, so a single value
