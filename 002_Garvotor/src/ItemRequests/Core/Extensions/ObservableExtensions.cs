@@ -17,7 +17,6 @@ namespace ItemRequests.Core.Extensions
         private class SwitchIfEmptyObservable<T> : IObservable<T>{
             private readonly IObservable<T> source;
             private readonly Func<IObservable<T>> other;
-            private bool hasValue = false;
 			
             public SwitchIfEmptyObservable(IObservable<T> source, Func<IObservable<T>> other) {
                 this.source = source;
@@ -25,8 +24,12 @@ namespace ItemRequests.Core.Extensions
             }
 			
             public IDisposable Subscribe(IObserver<T> observer){
-                return source.Subscribe(
+                var hasValue = false;
+                var disposables = new CompositeDisposable();
+                disposables.Add(source.Subscribe(
                     value => {
+                        if(hasValue)
+                            return;
                         hasValue = true;
                         observer.OnNext(value);
                         observer.OnCompleted();
@@ -37,9 +40,10 @@ namespace ItemRequests.Core.Extensions
                             // The fallback is built only here, so no fallback work starts when the
                             // source produced a value.
                             var newSource = other();
-                            newSource.Subscribe(observer.OnNext, observer.OnError, observer.OnCompleted);
+                            disposables.Add(newSource.Subscribe(observer.OnNext, observer.OnError, observer.OnCompleted));
                         }
-                    });
+                    }));
+                return disposables;
             }
         }
     }
