@@ -227,9 +227,9 @@ namespace Garvotor.Sylania.Missions.Presentation
         /// </summary>
         private void OnClaimSuccess(Maybe<MissionProgress> missionProgress)
         {
-            missionProgress.Where(mission => mission.Id == missionId)
-                .Do(mission =>
+            missionProgress.Do(mission =>
                 {
+                    if (mission.Id != missionId) return;
                     if (mission.IsTimedUp())
                         GoBack();
                     else
