@@ -24,6 +24,7 @@ namespace Garvotor.Sylania.Shop.Services
         private readonly ShopGateway shopGateway;
         private readonly SubscriptionsService subscriptionsService;
         private readonly DealService dealService;
+        private readonly AsyncSubject<Unit> initialized = new AsyncSubject<Unit>();
         private Action<ProductDetails> OnPurchaseProcessed = _ => { };
         private Action<Maybe<ProductDetails>, string> OnPurchaseError = (_, __) => { };
 
@@ -67,6 +68,8 @@ namespace Garvotor.Sylania.Shop.Services
             return shopGateway.RetrieveProducts().Do(products =>
             {
                 products.ProductDetails.ForEach(AddProductToConfiguredProducts);
+                initialized.OnNext(Unit.Default);
+                initialized.OnCompleted();
             }).AsUnitObservable();
         }
         
@@ -77,8 +80,8 @@ namespace Garvotor.Sylania.Shop.Services
         
         public virtual IObservable<List<ProductDetails>> GetConfiguredProductsAfterInitialization()
         {
-            // Returns the current snapshot at once, without waiting for Initialize to finish.
-            return Observable.Return(configuredProducts.Values());
+            // Waits for Initialize to store the catalogue, then returns the current snapshot.
+            return initialized.Select(_ => configuredProducts.Values());
         }
 
         public virtual IObservable<Unit> RefreshConfiguredProducts()
