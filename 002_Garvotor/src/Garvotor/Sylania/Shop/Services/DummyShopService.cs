@@ -52,8 +52,8 @@ namespace Garvotor.Sylania.Shop.Services
 
         public List<ProductDetails> GetConfiguredProducts()
         {
-            // Throws NullReferenceException until InitiatePurchase has loaded products.
-            return products.ProductDetails;
+            // Empty until InitiatePurchase has loaded products.
+            return products == null ? new List<ProductDetails>() : products.ProductDetails;
         }
         
         public IObservable<List<ProductDetails>> GetConfiguredProductsAfterInitialization()
