@@ -4,7 +4,7 @@ using Functional.Maybe;
 using JetBrains.Annotations;
 
 namespace Garvotor.Collections {
-    public static partial class Map {
+    public static class Map {
         /// <summary>
         /// Entries are put in order, so a repeated key keeps the last value given.
         /// </summary>

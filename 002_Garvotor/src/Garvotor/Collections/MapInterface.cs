@@ -6,7 +6,7 @@ namespace Garvotor.Collections
     /// <summary>
     /// Key-value map whose lookups and removals return Maybe instead of throwing or returning null.
     /// </summary>
-    public partial interface Map<K, V>
+    public interface Map<K, V>
     {
         bool IsEmpty();
         bool ContainsKey(K key);
