@@ -104,11 +104,11 @@ namespace Garvotor.Sylania.Inventory.Core.Presentation
         {
             view.ToggleInfiniteLives(true);
 
-            // Divides by 1000, so despite its name this value is whole seconds, e.g. 90500 ms
+            // Divides by 1000, so this value is whole seconds, e.g. 90500 ms
             // gives 90.
-            var remainingMillis = (int) (pass.RemainingMillisToExpire / 1000);
+            var remainingSeconds = (int) (pass.RemainingMillisToExpire / 1000);
 
-            UpdateLivesTimer(remainingMillis.ToMaybe());
+            UpdateLivesTimer(remainingSeconds.ToMaybe());
         }
 
         private void OnRefill()
