@@ -13,10 +13,10 @@ namespace Garvotor.Sylania.Authentication.UnityDelivery.Modals
         private readonly ModalWidget popUp;
         private readonly Translator translator;
         /// <summary>
-        /// Despite the names, these fields hold translated text, fixed once in the constructor.
+        /// These fields hold translated text, fixed once in the constructor.
         /// </summary>
-        private readonly string errorTitleKey;
-        private readonly string errorOkButtonKey;
+        private readonly string errorTitle;
+        private readonly string errorOkButton;
 
         protected RegistrationModal()
         {
@@ -26,23 +26,23 @@ namespace Garvotor.Sylania.Authentication.UnityDelivery.Modals
         {
             this.popUp = popUp;
             this.translator = translator;
-            errorTitleKey = Translate("TID_error");
-            errorOkButtonKey = Translate("TID_ok");
+            errorTitle = Translate("TID_error");
+            errorOkButton = Translate("TID_ok");
         }
 
         public virtual void ShowUnexpectedAuthenticationErrorAlert()
         {
-            popUp.ShowAlert(errorTitleKey, Translate("TID_unknown_error"), errorOkButtonKey, DoNothing);
+            popUp.ShowAlert(errorTitle, Translate("TID_unknown_error"), errorOkButton, DoNothing);
         }
 
         public virtual void ShowInvalidEmailFormatAlert()
         {
-            popUp.ShowAlert(errorTitleKey, Translate("TID_email_typo_title"), errorOkButtonKey, DoNothing);
+            popUp.ShowAlert(errorTitle, Translate("TID_email_typo_title"), errorOkButton, DoNothing);
         }
 
         public virtual void ShowInvalidPasswordAlert()
         {
-            popUp.ShowAlert(errorTitleKey, Translate("TID_error_invalid_password"), errorOkButtonKey, DoNothing);
+            popUp.ShowAlert(errorTitle, Translate("TID_error_invalid_password"), errorOkButton, DoNothing);
         }
 
         public virtual void ShowRegisterNewUserConfirmation(Action OnOk)
@@ -63,7 +63,7 @@ namespace Garvotor.Sylania.Authentication.UnityDelivery.Modals
         {
             // Reuses the translated OK text as the button label; OnOk runs when the alert is
             // dismissed.
-            popUp.ShowAlert(Translate("TID_password_sent"), Translate("TID_recover_password_success"), errorOkButtonKey, OnOk);
+            popUp.ShowAlert(Translate("TID_password_sent"), Translate("TID_recover_password_success"), errorOkButton, OnOk);
         }
 
         private static void DoNothing()
@@ -78,7 +78,7 @@ namespace Garvotor.Sylania.Authentication.UnityDelivery.Modals
         public virtual void ShowInvalidResetPassword(Action OnOk)
         {
             // Unlike the other error alerts, this one runs the caller's callback on dismiss.
-            popUp.ShowAlert(errorTitleKey, Translate("TID_password_reseted_recently"), errorOkButtonKey, OnOk);
+            popUp.ShowAlert(errorTitle, Translate("TID_password_reseted_recently"), errorOkButton, OnOk);
         }
     }
 }
