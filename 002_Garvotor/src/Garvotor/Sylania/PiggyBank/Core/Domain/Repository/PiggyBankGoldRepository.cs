@@ -21,12 +21,12 @@ namespace Garvotor.Sylania.PiggyBank.Core.Domain.Repository
         }
 
         /// <summary>
-        /// The parameter name is misleading: the value stored is the gold reward. Save() flushes to
+        /// The value stored is the gold reward. Save() flushes to
         /// disk at once so a crash does not lose it.
         /// </summary>
-        internal void Save(int milestone)
+        internal void Save(int goldReward)
         {
-            PlayerPrefs.SetInt(GoldRewardKey, milestone);
+            PlayerPrefs.SetInt(GoldRewardKey, goldReward);
             PlayerPrefs.Save();
         }
 
