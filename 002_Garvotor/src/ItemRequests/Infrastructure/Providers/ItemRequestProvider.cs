@@ -127,12 +127,10 @@ namespace ItemRequests.Infrastructure.Providers {
             return Provider.GetOrInstanciate<Init>(() =>
                 new Init(ProvideListenToItemRequestUpdates(), ProvideListenToItemRequestExpires(),
                     ProvideListenTimeToNextItemRequestCreation(), ProvideTrackCompletedAndCancelledItemRequest(),
-                    ProvideScheduleItemRequestNotifications()));
+                    ProvideTrackItemRequestNotifications()));
         }
 
-        static TrackItemRequestNotifications ProvideScheduleItemRequestNotifications() {
-            // The provider name says Schedule while the type is TrackItemRequestNotifications;
-            // both refer to this one instance.
+        static TrackItemRequestNotifications ProvideTrackItemRequestNotifications() {
             return Provider.GetOrInstanciate<TrackItemRequestNotifications>(() =>
                 new TrackItemRequestNotifications(ProvideRemainingTimeChangedSubject(),
                     ProvideCreateItemRequestNotification(), Scheduler.DefaultSchedulers.AsyncConversions));
