@@ -136,7 +136,7 @@ namespace SocialModule.Core.Domain.Social
                                 // Removes whatever placeholder was there, so the parent holds only
                                 // the new avatar.
                                 DestroyChildren(parentTransform);
-                                var clanAvatar = GetFreeClanAvatar();
+                                var clanAvatar = InstantiateClanAvatar();
                                 clanAvatar.SetClanSprite(emblemSprite);
                                 clanAvatar.transform.SetParent(parentTransform);
                                 // Reset after reparenting so the avatar sits at the parent's
@@ -158,9 +158,9 @@ namespace SocialModule.Core.Domain.Social
             parent.DetachChildren();
         }
 
-        private ClanEmblemAvatar GetFreeClanAvatar()
+        private ClanEmblemAvatar InstantiateClanAvatar()
         {
-            // Creates a new instance on every call; there is no pooling, despite the name.
+            // Creates a new instance on every call; there is no pooling.
             var prefabGameObject = UnityEngine.Object.Instantiate(Resources.Load("SocialModule/Widgets/Avatar")) as GameObject;
             return prefabGameObject.GetComponent<ClanEmblemAvatar>();
         }
