@@ -23,7 +23,7 @@ namespace Garvotor.Sylania.Missions.Infrastructure.Provider
                 MissionsActionProvider.ProvideRetrieveMissionsWithCache(),
                 MissionsActionProvider.ProvideLoseMission(),
                 MissionsActionProvider.ProvideStartMission(),
-                MissionsServiceProvider.ProviderMissionNavigator(),
+                MissionsServiceProvider.ProvideMissionNavigator(),
                 MissionsServiceProvider.ProvideMissionMetrics(),
                 MissionConfigurationProvider.ProvideLoaderView(),
                 MissionConfigurationProvider.ProvideMissionsFeatureCheckerGateway());

@@ -38,10 +38,7 @@ namespace Garvotor.Sylania.Missions.Infrastructure.Provider
             ));
         }
 
-        /// <summary>
-        /// The name reads "Provider" rather than "Provide"; callers use it as it is spelled.
-        /// </summary>
-        public static MissionWidgetNavigator ProviderMissionNavigator()
+        public static MissionWidgetNavigator ProvideMissionNavigator()
         {
             return DependencyProvider.GetOrInstanciate<MissionWidgetNavigator>(() =>
                     new MissionWidgetNavigator(
