@@ -13,8 +13,7 @@ namespace Garvotor.Notifications.Domain
             Message = message;
             BadgeNumber = badgeNumber;
             Ticker = ticker;
-            // The property name lacks an "I"; every reader uses this exact spelling.
-            SmallmageName = smallImageName;
+            SmallImageName = smallImageName;
             LargeImageName = largeImageName;
             SoundName = soundName;
             Payload = payload;
@@ -24,7 +23,7 @@ namespace Garvotor.Notifications.Domain
         public string Message { get; private set; }
         public int BadgeNumber { get; private set; }
         public string Ticker { get; private set; }
-        public string SmallmageName { get; private set; }
+        public string SmallImageName { get; private set; }
         public string LargeImageName { get; private set; }
         public string SoundName { get; private set; }
         public JObject Payload { get; private set; }

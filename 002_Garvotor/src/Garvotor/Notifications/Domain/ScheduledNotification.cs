@@ -42,7 +42,7 @@ namespace Garvotor.Notifications.Domain
 
         public string SmallImageName
         {
-            get { return _notification.SmallmageName; }
+            get { return _notification.SmallImageName; }
         }
 
         public string LargeImageName

@@ -48,7 +48,7 @@ namespace Garvotor.Notifications.Domain.LocalNotifications.Adapters
                 notification.Title,
                 notification.Message,
                 notification.Ticker,
-                notification.SmallmageName,
+                notification.SmallImageName,
                 notification.LargeImageName,
                 notification.SoundName,
                 notification.Payload?.ToString(),
