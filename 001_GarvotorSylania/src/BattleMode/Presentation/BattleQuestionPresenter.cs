@@ -290,9 +290,8 @@ namespace Garvotor.Sylania.BattleMode.Presentation
 
         private IObservable<Unit> ShowAds()
         {
-            // This local shadows the answers field and holds a chance count, not answers.
-            var answers = playerChancesBeforeGuess - 1;
-            return battleAdsService.Show(currentGame.BattleMatchMode, answers, currentGame.ChancesByPlayer, currentGame.SecondsLeft());
+            var remainingChances = playerChancesBeforeGuess - 1;
+            return battleAdsService.Show(currentGame.BattleMatchMode, remainingChances, currentGame.ChancesByPlayer, currentGame.SecondsLeft());
         }
 
         private void Abort()
