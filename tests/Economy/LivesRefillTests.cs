@@ -36,7 +36,7 @@ namespace Tests.Economy
         {
             FrameLoop.Reset();
             var refill = new LivesRefillService(new NoNotifications(), new KeyTranslator());
-            refill.synchronizeLives = new SynchronizeLives(server, inventory, refill, new Metrics0(),
+            refill.synchronizeLives = new SynchronizeLives(server, inventory, refill, new SilentMetrics(),
                 new SystemClock(), Observer.Create<Exception>(e => { throw e; }));
             var refilled = 0;
             refill.OnLivesRefill += () => refilled++;
@@ -68,7 +68,7 @@ namespace Tests.Economy
             }));
             passInventory.SetLastUpdated(clock.NowInUTC());
             var refill = new LivesRefillService(new NoNotifications(), new KeyTranslator());
-            refill.synchronizeLives = new SynchronizeLives(server, passInventory, refill, new Metrics0(), clock,
+            refill.synchronizeLives = new SynchronizeLives(server, passInventory, refill, new SilentMetrics(), clock,
                 Observer.Create<Exception>(e => { throw e; }));
 
             clock.Utc = clock.Utc.AddSeconds(50);
@@ -121,7 +121,7 @@ namespace Tests.Economy
             public string TranslateSingularOrPlural(string key, int value) { return key; }
         }
 
-        private sealed class Metrics0 : Metrics
+        private sealed class SilentMetrics : Metrics
         {
             public override void SetCurrencyBalance(Currency currency, int balance)
             {

@@ -39,8 +39,8 @@ namespace Tests.Economy
             var settings = new AppSettingsService(new InMemoryAppSettingsRepository(new SettingsGateway()));
             settings.Initialize().Subscribe();
             presenter = new MinishopWidgetPresenter(widget, new LazyInit<MinishopBuyModal>(modal => modal), shopPopup,
-                new ExchangeGold(inventory, server, new Metrics0()),
-                new MinishopService(inventory, settings, new NothingLocked()), new Loader(), null, new Metrics0());
+                new ExchangeGold(inventory, server, new SilentMetrics()),
+                new MinishopService(inventory, settings, new NothingLocked()), new Loader(), null, new SilentMetrics());
             inventory.Set(Currency.Bombs, new PowerUpsInventoryCurrency(0));
             presenter.PresentForStreaksMode();
         }
@@ -133,7 +133,7 @@ namespace Tests.Economy
             public void End() { }
         }
 
-        private sealed class Metrics0 : Metrics
+        private sealed class SilentMetrics : Metrics
         {
             public override void SetCurrencyBalance(Currency currency, int balance) { }
             public override void NotEnoughGold() { }

@@ -40,9 +40,9 @@ namespace Tests.Economy
             var hasEnough = new HasEnoughCurrencyInInventoryModuleGateway(new HasEnoughCurrency(inventory));
             dealService = new DealService(server, new UnityTradedDealsRepository(persistence),
                 new DealsRepository(), new DealIdRepository(persistence), new DummyBadgeNotifier(),
-                new DealsAddCurrencyGateway(new AddCurrency(inventory, new Metrics0())), Observer.Create<Exception>(e => { throw e; }),
+                new DealsAddCurrencyGateway(new AddCurrency(inventory, new SilentMetrics())), Observer.Create<Exception>(e => { throw e; }),
                 new ShopMetricsLogger(events, events), new TradeDurableDealInventoryModuleGateway(inventory,
-                    new SubstractCurrency(inventory, null, new Metrics0())), hasEnough);
+                    new SubstractCurrency(inventory, null, new SilentMetrics())), hasEnough);
             dealService.SaveDeals(new Deals(new List<Deal> { BombsForHalfAnHour, FreeGold }, DateTime.UtcNow.AddDays(1), "d1"));
             new ShopDealsWidgetPresenter(widget, null, null, null, dealService, hasEnough, null);
         }
@@ -90,7 +90,7 @@ namespace Tests.Economy
             Assert.False(dealService.WasTraded("daily_gold"));
         }
 
-        private sealed class Metrics0 : Metrics
+        private sealed class SilentMetrics : Metrics
         {
             public override void CurrencySpent(Currency currency, int amount, int balance, SubstractReason reason,
                 SubstractedAt location)
