@@ -54,11 +54,6 @@ namespace Garvotor.Sylania.Inventory.Core.Actions
                 .PublishError(errorPublisher);
         }
 
-        private void SetLastUpdated(Messages.Inventory obj)
-        {
-            inventoryService.SetLastUpdated(clock.NowInUTC());
-        }
-
         private void SetRefillData(Messages.Inventory inventory)
         {
             livesRefillService.SetRefillData(
