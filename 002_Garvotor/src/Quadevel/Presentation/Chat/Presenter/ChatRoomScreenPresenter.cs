@@ -497,7 +497,7 @@ namespace Quadevel.Presentation.Chat.Presenter
                 .Where(m => m.GetMessage().BelongsTo(remoteId))
                 .SubscribeOn(Scheduler.DefaultSchedulers.AsyncConversions)
                 .ObserveOn(_mainThread)
-                .SelectMany(messageEvent => _mapMessageView.Execute(messageEvent.GetMessage()), (e, messageView) =>
+                .SelectMany(messageEvent => _mapMessageView.Execute(messageEvent.GetMessage()).ObserveOn(_mainThread), (e, messageView) =>
                 {
                     // The extra stored under "TRACKING_ID" becomes OldId, so the presenter can
                     // find the row still shown under the old id and move it to the new one.
