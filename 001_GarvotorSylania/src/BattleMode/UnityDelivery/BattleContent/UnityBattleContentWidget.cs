@@ -29,7 +29,7 @@ namespace Garvotor.Sylania.BattleMode.UnityDelivery.BattleContent
         /// </summary>
         private void Awake()
         {
-            categoryButtons.ForEach(button => { button.BindButton(category => { var handler = OnCategoryClick; if (handler != null) handler(category); }); });
+            categoryButtons.ForEach(button => { button.BindButton(category => OnCategoryClick?.Invoke(category)); });
         }
 
         public void EnableCategoryButtons()

@@ -95,8 +95,7 @@ namespace Garvotor.Platform.Support.Util {
                                                 userCarrier);
             // The query already starts with "?", so the base URL must not carry its own query
             // string.
-            var dirtyURL = System.Uri.EscapeUriString(boardURL) + parameters;
-            return dirtyURL;
+            return System.Uri.EscapeUriString(boardURL) + parameters;
         }
 
         private static string BuildUrlParameters(string application,

@@ -58,7 +58,6 @@ namespace SocialModule.Core.Processors.Connection
             // fails, so the duplicate guard holds while a connect is in flight or established.
             connectionCredentials = credentials.ToMaybe();
             connectDisposable = socket.Connect(url, username, password)
-				.Do((_) => connectionCredentials = credentials.ToMaybe())
 				.Timeout(GetNextReconnectionTimeSpan(), timeBasedOperations)
 				.SubscribeOn(asyncConversions)
 				.ObserveOn(mainThread)
