@@ -5,7 +5,7 @@ namespace Garvotor.Sylania.PlayerSettings.Core.Actions.Messages
     public class SaveUserAccountSettingsResult
     {
         /// <summary>
-        /// Server error code for a username already taken; every other code maps to Unknown.
+        /// Server error code for a username already taken; every other code maps to UNEXPECTED_ERROR.
         /// </summary>
         private const int EXISTING_USERNAME_CODE_ERROR = 212;
 
