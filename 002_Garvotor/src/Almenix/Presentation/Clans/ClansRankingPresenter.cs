@@ -259,8 +259,8 @@ namespace Almenix.Presentation.Clans
         }
 
         /// <summary>
-        /// Maps the player's own clan from its domain model. The emblem lookup here uses the clan
-        /// Id, whereas the ranking mapping uses the emblem id.
+        /// Maps the player's own clan from its domain model. The emblem is looked up by its id, as
+        /// in the ranking mapping.
         /// </summary>
         private IClanViewModel ToViewModel(Almenix.Core.Domain.Clans.Clan clan)
         {
@@ -270,7 +270,7 @@ namespace Almenix.Presentation.Clans
                 Name = clan.Name,
                 MembersCount = clan.Members.Count,
                 Score = clan.Score,
-                Emblem = emblemService.Find(clan.Id),
+                Emblem = emblemService.Find(clan.Emblem.Id),
                 Clantype = clan.ClanType,
                 LocationId = clan.Location.Id
             };
