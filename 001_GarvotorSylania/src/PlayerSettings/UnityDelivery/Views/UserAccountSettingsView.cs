@@ -139,8 +139,8 @@ namespace Garvotor.Sylania.PlayerSettings.UnityDelivery.Views
         }
 
         /// <summary>
-        /// An unknown code does nothing at all. A country that has no flag gets no item, so First
-        /// throws when that country is selected.
+        /// An unknown code does nothing at all. A country that has no flag gets no item, so no item
+        /// is marked for it.
         /// </summary>
         private void CheckCountry(string countryCode, List<Country> countries)
         {
@@ -148,7 +148,7 @@ namespace Garvotor.Sylania.PlayerSettings.UnityDelivery.Views
                 country =>
                 {
                     ShowCountry(countryCode, country.Name);
-                    allCountryItems.First(item => item.Code == countryCode).SetSelected();
+                    allCountryItems.FirstMaybe(item => item.Code == countryCode).Do(item => item.SetSelected());
                 }
             );
         }
