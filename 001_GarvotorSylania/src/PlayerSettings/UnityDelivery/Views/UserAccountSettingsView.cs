@@ -122,8 +122,8 @@ namespace Garvotor.Sylania.PlayerSettings.UnityDelivery.Views
             this.userName.text = userName;
             this.email.text = email;
             this.userCountryCode = userCountryCode;
-            // Country items are built only once, on the first Show, and the countries list passed
-            // later is then ignored for building.
+            // Country items are built when there are none: on the first Show and on each Show
+            // after Hide, which destroys them.
             if (allCountryItems.IsEmpty())
             {
                 InitializeCountries(countries);
@@ -180,10 +180,11 @@ namespace Garvotor.Sylania.PlayerSettings.UnityDelivery.Views
             gameObject.SetActive(false);
             foreach (var item in allCountryItems)
             {
-                // Destroy is given the component, not its GameObject, and the list is not cleared,
-                // so the next Show does not build the items again.
-                Destroy(item);
+                // The whole row goes, and the list is cleared, so the next Show builds the items
+                // again.
+                Destroy(item.gameObject);
             }
+            allCountryItems.Clear();
         }
 
         private void SaveSettings()
