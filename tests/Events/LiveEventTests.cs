@@ -76,6 +76,27 @@ namespace Tests.Events
             }
         }
 
+        [Fact]
+        public void TheCardShownAgainAfterAQuestionTakesNoTapOnItsTilesUntilItSpinsAgain()
+        {
+            using (var player = game.Start())
+            {
+                player.Type(PlayerAgainstGameServer.SignUp("wes").Concat(OpenFirstChallenge).ToArray());
+                var screen = player.Type("click Canvas/PopUpBingoRules(Clone)/closeButton", "frames 60",
+                    "click " + Card + "/startGameButton", "seconds 3", "list");
+                var tile = Regex.Match(screen, "(" + Regex.Escape(Card) + "/card/\\S+/button) \\[button\\]").Groups[1].Value;
+                var question = player.Type("click " + tile, "wait", "frames 60", "list");
+                screen = player.Type("click Canvas/QuestionScreen(Clone)/questionWidget/" + RightAnswer(question), "frames 5", "list");
+                for (var step = 0; step < 200 && !screen.Contains(Card + "/scoreLabel"); step++)
+                {
+                    screen = player.Type("frames 5", "list");
+                }
+
+                Assert.Contains(Card + "/scoreLabel \"0\"", screen);
+                Assert.DoesNotMatch(Regex.Escape(Card) + "/card/\\S+/button \\[button\\]", screen);
+            }
+        }
+
         public void Dispose()
         {
             game.Dispose();

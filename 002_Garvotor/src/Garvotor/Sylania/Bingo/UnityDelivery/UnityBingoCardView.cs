@@ -341,12 +341,12 @@ namespace Garvotor.Sylania.Bingo.UnityDelivery
         }
 
         /// <summary>
-        /// GetComponentsInChildren skips inactive objects by default, so the hidden template is not
-        /// returned.
+        /// Inactive tiles are included, so Show disables them while the card is still hidden; the
+        /// hidden template is not returned, as Awake moved it out of the card.
         /// </summary>
         private IEnumerable<UnityBingoTileView> GetTiles()
         {
-            return card.GetComponentsInChildren<UnityBingoTileView>();
+            return card.GetComponentsInChildren<UnityBingoTileView>(true);
         }
 
         /// <summary>
