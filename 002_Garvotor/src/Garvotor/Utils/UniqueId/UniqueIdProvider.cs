@@ -12,10 +12,14 @@ namespace Garvotor.Utils.UniqueId {
         }
 
         /// <summary>
-        /// Always takes the Android path.
+        /// Takes the Android path on an Android device; elsewhere the installation id kept in secure storage.
         /// </summary>
         public string Get() {
+#if UNITY_ANDROID && !UNITY_EDITOR
             return GetAndroidUniqueId();
+#else
+            return GetDefaultUniqueId();
+#endif
         }
 
         /// <summary>
