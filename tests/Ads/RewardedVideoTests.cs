@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Garvotor.Ads.Formats;
 using Garvotor.Ads.Framework;
 using Garvotor.Ads.GoogleMobileAds;
 using Garvotor.Ads.IronSource;
@@ -54,6 +55,36 @@ namespace Tests.Ads
 
             Assert.Equal("rewarded", outcome);
             Assert.Equal(1, new UnityAdCounterRepository(player).VideoRewardTimesShown());
+        }
+
+        /// <summary>
+        /// Two rewarded videos of the ironSource provider, one after the other: the first, closed, hears nothing of the second.
+        /// </summary>
+        [Fact]
+        public void AClosedRewardedVideoKeepsItsRewardWhenALaterOneIsShown()
+        {
+            var provider = new IronSourceAdsProvider("IronSource");
+            provider.Initialize("app").Subscribe();
+            var placement = new Placement("another-chance-reward", Format.RewardedVideo, "another-chance-reward", "iron_source");
+            var videos = new List<IRewardedVideo>();
+            var rewards = new List<RewardedVideoReward>();
+
+            for (var shown = 0; shown < 2; shown++)
+            {
+                provider.RequestRewardedVideo(placement).Subscribe(videos.Add);
+                for (var frame = 0; frame < 600 && videos.Count == shown; frame++)
+                {
+                    FrameLoop.RunFrames(1);
+                }
+                videos[shown].Show();
+                for (var frame = 0; frame < 600 && !videos[shown].Reward.HasValue; frame++)
+                {
+                    FrameLoop.RunFrames(1);
+                }
+                rewards.Add(videos[shown].Reward.Value);
+            }
+
+            Assert.Same(rewards[0], videos[0].Reward.Value);
         }
 
         [Fact]

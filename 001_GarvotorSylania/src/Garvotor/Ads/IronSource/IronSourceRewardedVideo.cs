@@ -49,8 +49,7 @@ namespace Garvotor.Ads.IronSource
                ironSourceWrapper.OnRewardedVideoAdClickedEvent += OnRewardedVideoAdClickedHandler;
                ironSourceWrapper.OnRewardedVideoAdClosedEvent += OnRewardedVideoAdClosedHandler;
                ironSourceWrapper.OnRewardedVideoAdRewardedEvent += OnRewardedVideoAdRewardedHandler;
-               // Once expired is set here, Dispose returns early and never removes these handlers.
-               // They stay attached to the wrapper after close.
+               // Expired marks the video spent once it plays; Dispose still removes these handlers.
                expired = true;
            },
                  IronSourceAdsUtils.ThrowIronSourceException);
@@ -74,15 +73,12 @@ namespace Garvotor.Ads.IronSource
         {
             close.OnNext(Unit.Default);
             close.OnCompleted();
-            // Dispose is a no-op at this point because expired was already set when the show
-            // started.
+            // Dispose removes the handlers, so later videos' events do not reach this one.
             this.Dispose();
         }
 
         public void Dispose()
         {
-            if (this.expired)
-                return;
             ironSourceWrapper.OnRewardedVideoAdClickedEvent -= OnRewardedVideoAdClickedHandler;
             ironSourceWrapper.OnRewardedVideoAdClosedEvent -= OnRewardedVideoAdClosedHandler;
             ironSourceWrapper.OnRewardedVideoAdRewardedEvent -= OnRewardedVideoAdRewardedHandler;
