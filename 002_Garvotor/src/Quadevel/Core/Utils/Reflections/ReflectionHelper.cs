@@ -342,6 +342,12 @@ namespace Quadevel.Core.Utils.Reflections
                     value = ConvertToType(fieldInfo.FieldType, value);
                     fieldInfo.SetValue(objectMemberInfo.Obj, value);
                 }
+                // A struct's member was set on a boxed copy, which is set back on the member holding it.
+                var ownerIndex = propertyName.LastIndexOf('.');
+                if (ownerIndex > -1 && objectMemberInfo.Obj.GetType().IsValueType)
+                {
+                    SetProperty(obj, propertyName.Substring(0, ownerIndex), objectMemberInfo.Obj);
+                }
             }
             else
             {
