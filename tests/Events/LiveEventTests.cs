@@ -27,6 +27,14 @@ namespace Tests.Events
             "click " + FirstChallenge + "/playButton", "wait", "frames 60", "list"
         };
 
+        private static readonly string[] StartCard =
+        {
+            "click Canvas/PopUpBingoRules(Clone)/closeButton", "frames 60", "click " + Card + "/startGameButton", "seconds 3", "list"
+        };
+
+        /// <summary>A tile's button that takes a tap, its path the group.</summary>
+        private static readonly string TappableTile = "(" + Regex.Escape(Card) + "/card/\\S+/button) \\[button\\]";
+
         private readonly PlayerAgainstGameServer game = new PlayerAgainstGameServer();
 
         [Fact]
@@ -48,13 +56,12 @@ namespace Tests.Events
             using (var player = game.Start())
             {
                 player.Type(PlayerAgainstGameServer.SignUp("vic").Concat(OpenFirstChallenge).ToArray());
-                var screen = player.Type("click Canvas/PopUpBingoRules(Clone)/closeButton", "frames 60",
-                    "click " + Card + "/startGameButton", "seconds 3", "list");
+                var screen = player.Type(StartCard);
                 var scores = new List<int> { Score(screen) };
                 var answered = new List<string>();
                 while (!screen.Contains("Canvas/BingoFinishPopup(Clone)") && answered.Count < 25)
                 {
-                    var tile = Regex.Matches(screen, "(" + Regex.Escape(Card) + "/card/\\S+/button) \\[button\\]")
+                    var tile = Regex.Matches(screen, TappableTile)
                         .Select(match => match.Groups[1].Value).First(path => !answered.Contains(path));
                     answered.Add(tile);
                     var question = player.Type("click " + tile, "wait", "frames 60", "list");
@@ -82,9 +89,8 @@ namespace Tests.Events
             using (var player = game.Start())
             {
                 player.Type(PlayerAgainstGameServer.SignUp("wes").Concat(OpenFirstChallenge).ToArray());
-                var screen = player.Type("click Canvas/PopUpBingoRules(Clone)/closeButton", "frames 60",
-                    "click " + Card + "/startGameButton", "seconds 3", "list");
-                var tile = Regex.Match(screen, "(" + Regex.Escape(Card) + "/card/\\S+/button) \\[button\\]").Groups[1].Value;
+                var screen = player.Type(StartCard);
+                var tile = Regex.Match(screen, TappableTile).Groups[1].Value;
                 var question = player.Type("click " + tile, "wait", "frames 60", "list");
                 screen = player.Type("click Canvas/QuestionScreen(Clone)/questionWidget/" + RightAnswer(question), "frames 5", "list");
                 for (var step = 0; step < 200 && !screen.Contains(Card + "/scoreLabel"); step++)
@@ -93,7 +99,7 @@ namespace Tests.Events
                 }
 
                 Assert.Contains(Card + "/scoreLabel \"0\"", screen);
-                Assert.DoesNotMatch(Regex.Escape(Card) + "/card/\\S+/button \\[button\\]", screen);
+                Assert.DoesNotMatch(TappableTile, screen);
             }
         }
 
